@@ -3,6 +3,16 @@ using System;
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
 {
     /// <summary>
+    /// The type codes of a SecurityException.
+    /// </summary>
+    public enum eSecurityException
+    {
+        InvalidPassword = 1,
+        PasswordTimeout = 2,
+        DeviceInUse = 3
+    }
+
+    /// <summary>
     /// Raised for password problems. The type code says which one: 1 means the password is invalid,
     /// 2 means it timed out.
     /// </summary>

@@ -7,7 +7,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
 	/// One flag per kind of message; several can be true together, so handlers should test each
 	/// flag rather than assume only one is set.
 	/// </summary>
-	public class MessagePackage_Received_EventArgs : EventArgs
+	public partial class MessagePackage_Received_EventArgs : EventArgs
 	{
 		public bool bPing;
 		public bool bLiveData;

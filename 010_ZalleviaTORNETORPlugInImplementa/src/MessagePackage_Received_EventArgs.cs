@@ -5,7 +5,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
     /// <summary>
     /// Delivers a received communication package together with the device it came from.
     /// </summary>
-    public class MessagePackage_Received_EventArgs : EventArgs
+    public partial class MessagePackage_Received_EventArgs : EventArgs
     {
         protected IDevice m_itfDevice;
         protected ICommunicationPackage m_itfMessagePackage;

@@ -14,7 +14,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
     /// Current counts up toward Max; the two are unsigned 64-bit, so a percentage needs a guard
     /// against Max being 0, for example 50 of 200 gives 25 percent.
     /// </summary>
-    public class ProgressIOEventArgs : EventArgs
+    public partial class ProgressIOEventArgs : EventArgs
     {
         public UInt64 Current;
         public UInt64 Max;

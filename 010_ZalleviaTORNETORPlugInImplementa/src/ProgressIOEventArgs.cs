@@ -5,7 +5,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
     /// <summary>
     /// Reports how far an I/O operation has progressed, as a position out of a total count.
     /// </summary>
-    public class ProgressIOEventArgs : EventArgs
+    public partial class ProgressIOEventArgs : EventArgs
     {
         protected eProgressIOOperationType m_eProgressIOOperationType;
         protected long m_lPosition;

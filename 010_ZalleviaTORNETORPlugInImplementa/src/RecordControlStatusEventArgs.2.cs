@@ -55,12 +55,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
 	#endregion Enum    --------------------------------------------------------------------------- 
 
 	#region Event    --------------------------------------------------------------------------------
-	public class RecordControlStatusEventArgs: EventArgs
+	public partial class RecordControlStatusEventArgs: EventArgs
 	{
-		public eRecordControl_RecordStatus RecordStatus;
 		public RecordControlStatusEventArgs(eRecordControl_RecordStatus RecordStatus)
 		{
-			this.RecordStatus = RecordStatus;
+			m_eDeviceRecordStatus = RecordStatus;
 		}
 	}
 	#endregion Event    -------------------------------------------------------------------------- 

@@ -6,7 +6,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
     /// Record-control state: the record mode, the monitoring mode (which uses the same mode enum),
     /// the overall status and an error flag.
     /// </summary>
-    public class RecordControlStatusEventArgs : EventArgs
+    public partial class RecordControlStatusEventArgs : EventArgs
     {
         protected eDevice_RecordMode m_eDevice_RecordMode;
         protected eDevice_RecordMode m_eMonitoringMode;

@@ -7,7 +7,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
 	/// One package of a transfer split into several: iPackageNumber counts toward iAllPackages, and
 	/// the data may come as text in strData or as bytes in baBinaryData.
 	/// </summary>
-	public class RequestPackageAsync_Ready_EventArgs : EventArgs
+	public partial class RequestPackageAsync_Ready_EventArgs : EventArgs
 	{
 		public string strData;
 		public Int32 iPackageNumber;

@@ -5,7 +5,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
     /// <summary>
     /// Result of an asynchronous request, with the same layout as the send result.
     /// </summary>
-    public class RequestPackageAsync_Ready_EventArgs : EventArgs
+    public partial class RequestPackageAsync_Ready_EventArgs : EventArgs
     {
         protected bool m_bSuccess;
         protected byte[] m_baReceivedData;

@@ -6,7 +6,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
 	/// <summary>
 	/// Both flags are needed because a send can fail without a timeout.
 	/// </summary>
-	public class SendPackageAsync_Ready_EventArgs : EventArgs
+	public partial class SendPackageAsync_Ready_EventArgs : EventArgs
 	{
 		public bool bTimeOut;
 		public bool bTransmitOK;

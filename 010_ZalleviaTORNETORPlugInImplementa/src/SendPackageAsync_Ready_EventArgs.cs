@@ -6,7 +6,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
     /// Result of an asynchronous send. The received data belongs to the reply and may be meaningful
     /// only when Success is true.
     /// </summary>
-    public class SendPackageAsync_Ready_EventArgs : EventArgs
+    public partial class SendPackageAsync_Ready_EventArgs : EventArgs
     {
         protected bool m_bSuccess;
         protected byte[] m_baReceivedData;

@@ -119,7 +119,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
  
                 // The separator is prepended before the byte's digits, so it ends up between this
                 // byte and the less significant byte written before it.
-                if ((i < (iUseNumberOfByte - 1)) && ((strSeparator.Length == 1)))
+                if ((i > 0) && ((strSeparator.Length == 1)))
                 {
                     strReturnString = strSeparator + strReturnString;
                 }
