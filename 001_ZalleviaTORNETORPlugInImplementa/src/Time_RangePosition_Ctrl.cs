@@ -1976,6 +1976,32 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		}
 
 		/// <summary>
+		/// The reverse of Range2Pos: converts the pixel positions of the handles back to times,
+		/// with the same mapping. A hidden marker follows RangeMinimum.
+		/// </summary>
+		private void Pos2Range() 
+		{
+			int tmpPixelRange;
+			if (orientationBar == eRangeBarOrientation.horizontal) tmpPixelRange = this.Width;
+			else tmpPixelRange = this.Height;
+
+			double tickRange = (double)(tmpPixelRange - 2*m_iMarkWidth -2);
+			if (tickRange == 0) tickRange = 1; // no!
+			double timeRange = m_oTotalMaximum.Ticks - m_oTotalMinimum.Ticks;
+			if (timeRange <= 0.0) timeRange = 1.0;
+
+			double timeTickRatio = timeRange / tickRange;
+			long tmpLongTimeticks_Min = m_oTotalMinimum.Ticks;
+
+			// value = pos / Range;
+			m_oValue = new DateTime(tmpLongTimeticks_Min + (long)Math.Round(timeTickRatio*(m_iValuePixelPos - this.m_iPixelPos_Min)));
+			m_oRangeMin = new DateTime(tmpLongTimeticks_Min + (long)Math.Round(timeTickRatio*(m_iMinRangePixelPos - this.m_iPixelPos_Min)));
+			m_oRangeMax = new DateTime(tmpLongTimeticks_Min + (long)Math.Round(timeTickRatio*(m_iMaxRangePixelPos - this.m_iPixelPos_Min)));
+			if (!DisplayMarker) m_oMarker = m_oRangeMin;
+			else m_oMarker = new DateTime(tmpLongTimeticks_Min + (long)Math.Round(timeTickRatio*(m_iMarkerPixelPos - this.m_iPixelPos_Min)));
+		}
+
+		/// <summary>
 		/// Uses the same mapping as Range2Pos for one arbitrary time. Times outside the total range
 		/// are not clamped and give pixels beyond the bar ends.
 		/// </summary>

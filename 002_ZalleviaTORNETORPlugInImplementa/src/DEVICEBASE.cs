@@ -82,6 +82,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         /// <summary>
         /// Fired if a record control signal displaying process has been finished.
         /// </summary>
+        private RecordControlArchivateEventHandler aj;
         public event RecordControlArchivateEventHandler RecordControlArchivate
         {
             add { aj = (RecordControlArchivateEventHandler)Delegate.Combine(aj, value); }
@@ -160,6 +161,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         /// <summary>
         /// Fired for each single signal if a record has been done.
         /// </summary>
+        private RecordControlDisplayUpdateEventHandler ak;
         public event RecordControlDisplayUpdateEventHandler RecordControlDisplayUpdate
         {
             add { ak = (RecordControlDisplayUpdateEventHandler)Delegate.Combine(ak, value); }

@@ -414,7 +414,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		{
 			bool bOffline = true;
 
-			if (NetworkState == eDeviceManager_NetworkState.ONLINE)
+			if (NetworkState == eDeviceManager_NetworkState.Online)
 				bOffline = false;
 
 			// Create the dialog
@@ -459,7 +459,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				KnownDevices_GetCreate(oORetSingleSequenz.Device, true);
 
 				if (!bOffline)
-					SetNetworkOnline(eSynchronisationType.ADD, bSilent);
+					SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, bSilent);
 				else
 					SetNetworkOffline(true);
 

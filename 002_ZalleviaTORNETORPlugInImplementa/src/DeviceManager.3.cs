@@ -362,7 +362,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			try
 			{
 				CheckNetworkCommunicationError();
-				if (NetworkState == eDeviceManager_NetworkState.eDeviceManager_NetworkState_Online)
+				if (NetworkState == eDeviceManager_NetworkState.Online)
 				{
 					NetworkCommunicationError_Raise(this, new DeviceManager_EventArgs(e.Device, e));
 				}

@@ -958,19 +958,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         {
             System.Diagnostics.Trace.WriteLine("$$$ RecordControl_ReSyncWithNetworkState() Begin");
 
-            // Off and Simulation always reset to PreRecording with status Off and keep the
+            // Offline and Empty always reset to record mode and status Inactive and keep the
             // monitoring mode passed in. A network state not listed here changes nothing.
             switch (NetworkState)
             {
-                case eDeviceManager_NetworkState.eOff:
-                case eDeviceManager_NetworkState.eSimulation:
+                case eDeviceManager_NetworkState.Offline:
+                case eDeviceManager_NetworkState.Empty:
                     RecordControl_ChangeRun(
-                        true, eDevice_RecordMode.ePreRecording,
+                        true, eDevice_RecordMode.Inactive,
                         true, eMonitoringMode,
-                        true, eRecordControl_RecordStatus.eOff);
+                        true, eRecordControl_RecordStatus.Inactive);
                     return;
 
-                case eDeviceManager_NetworkState.eOnline:
+                case eDeviceManager_NetworkState.Online:
                     MultiSequenz oMultiSeq = MultiSequenz;
                     if (oMultiSeq == null)
                     {
@@ -997,7 +997,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                         if (oDevice != null)
                         {
                             if (!oDevice.DeviceOnline ||
-                                oDevice.DeviceStatus != eDevice_DeviceStatus.eOk)
+                                oDevice.DeviceStatus != eDevice_DeviceStatus.OK_Online)
                             {
                                 bAllDevicesAreOnline = false;
                             }
@@ -1033,7 +1033,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     }
 
                     bool bAllDeviceStatusAreEqual = true;
-                    eDevice_RecordStatus_V0101 eRunStatus = eDevice_RecordStatus_V0101.eOff;
+                    eDevice_RecordStatus_V0101 eRunStatus = eDevice_RecordStatus_V0101.NotAvailable;
                     bool bSomeDevicesAreOutOfRunRange = false;
 
                     if (bAllDevicesAreOnline)
@@ -1073,11 +1073,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                 {
                                     if (i == 0)
                                     {
-                                        eRunStatus = oDevice.RecordStatus;
+                                        eRunStatus = (eDevice_RecordStatus_V0101)oDevice.RecordStatus;
                                     }
                                     else
                                     {
-                                        if (eRunStatus != oDevice.RecordStatus)
+                                        if (eRunStatus != (eDevice_RecordStatus_V0101)oDevice.RecordStatus)
                                         {
                                             bAllDeviceStatusAreEqual = false;
                                         }
@@ -1101,12 +1101,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
                                 switch (eRunStatus)
                                 {
-                                    case eDevice_RecordStatus_V0101.eReady:
+                                    case eDevice_RecordStatus_V0101.Ready_NoDataAvailable:
                                     // A device error is shown as Ready, so a new run can be
                                     // started.
-                                    case eDevice_RecordStatus_V0101.eError:
+                                    case eDevice_RecordStatus_V0101.Error:
 
-                                        eRecordStatus = eRecordControl_RecordStatus.eReady;
+                                        eRecordStatus = eRecordControl_RecordStatus.Inactive;
 
                                         lock (m_oRecordControl_ThreadLock)
                                         {
@@ -1118,23 +1118,23 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
                                         break;
 
-                                    case eDevice_RecordStatus_V0101.eInitializing:
-                                    case eDevice_RecordStatus_V0101.ePreRecording:
-                                    case eDevice_RecordStatus_V0101.eRecording:
-                                    case eDevice_RecordStatus_V0101.ePostRecording:
-                                    case eDevice_RecordStatus_V0101.eUploadingData:
+                                    case eDevice_RecordStatus_V0101.Initializing:
+                                    case eDevice_RecordStatus_V0101.RecordCtrl_Waiting:
+                                    case eDevice_RecordStatus_V0101.RecordCtrl_Recording:
+                                    case eDevice_RecordStatus_V0101.RecordCtrl_RecordContinued:
+                                    case eDevice_RecordStatus_V0101.Downloading:
 
-                                        eRecordStatus = eRecordControl_RecordStatus.eRunning;
+                                        eRecordStatus = eRecordControl_RecordStatus.Wait_RecordRecorded;
                                         break;
 
                                     // Operate means the run has finished.
-                                    case eDevice_RecordStatus_V0101.eOperate:
+                                    case eDevice_RecordStatus_V0101.RecordCtrl_Recorded:
 
-                                        eRecordStatus = eRecordControl_RecordStatus.eRunning_Completed;
+                                        eRecordStatus = eRecordControl_RecordStatus.Wait_RecordStopped;
                                         break;
 
                                     default:
-                                        eRecordStatus = eRecordControl_RecordStatus.eOff;
+                                        eRecordStatus = eRecordControl_RecordStatus.Inactive;
                                         break;
                                 }
                             }
@@ -1143,10 +1143,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     else 
                     {
                         // default
-                        eRecordMode = eDevice_RecordMode.ePreRecording;
+                        eRecordMode = eDevice_RecordMode.Inactive;
                         // If any device is offline or not Ok, the shared state falls back to
                         // PreRecording and Off.
-                        eRecordStatus = eRecordControl_RecordStatus.eOff;
+                        eRecordStatus = eRecordControl_RecordStatus.Inactive;
                     }
 
                     // Apply

@@ -51,10 +51,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						if (oActiveMultiSequenz != null)
 							{
 							// mode dependend
-							if (m_eRecordControl_DoMonitoringMode != eDevice_RecordMode.NoMesurement
-								|| (m_eRecordControl_DoRecordMode == eDevice_RecordMode.InitiatorMeasurement
+							if (m_eRecordControl_DoMonitoringMode != eDevice_RecordMode.Inactive
+								|| (m_eRecordControl_DoRecordMode == eDevice_RecordMode.Immediate
 								&& m_eRecordControl_DoRecordStatus >= eRecordControl_RecordStatus.InitializeRecord
-								&& m_eRecordControl_DoRecordStatus <= eRecordControl_RecordStatus.StopRecord
+								&& m_eRecordControl_DoRecordStatus <= eRecordControl_RecordStatus.Wait_RecordStopped
 								))
 								{
 								bMonitorActive = true;
@@ -85,13 +85,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 									switch (m_eRecordControl_DoRecordMode)
 										{
-									case eDevice_RecordMode.NoMesurement:
-										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
+									case eDevice_RecordMode.Inactive:
+										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
 										break;
 
-									case eDevice_RecordMode.InitiatorMeasurement:
-									case eDevice_RecordMode.RemoteMeasurement:
-									case eDevice_RecordMode.RemoteSingleMeasurement:
+									case eDevice_RecordMode.Immediate:
+									case eDevice_RecordMode.Auto:
+									case eDevice_RecordMode.Live:
 
 										try
 											{
@@ -146,13 +146,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 										{
 										switch (m_eRecordControl_DoRecordMode)
 											{
-										case eDevice_RecordMode.NoMesurement:
-											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
+										case eDevice_RecordMode.Inactive:
+											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
 											break;
 
-										case eDevice_RecordMode.InitiatorMeasurement:
-										case eDevice_RecordMode.RemoteMeasurement:
-										case eDevice_RecordMode.RemoteSingleMeasurement:
+										case eDevice_RecordMode.Immediate:
+										case eDevice_RecordMode.Auto:
+										case eDevice_RecordMode.Live:
 											if (oActiveSequenz.Device.IsRecord_Initialized() == false)
 												bDeviceIsInitializeReady = false;
 											break;
@@ -173,20 +173,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							case eRecordControl_RecordStatus.StartRecord:
 								switch (m_eRecordControl_DoRecordMode)
 									{
-								case eDevice_RecordMode.NoMesurement:
-									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
+								case eDevice_RecordMode.Inactive:
+									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
 									break;
 
-								case eDevice_RecordMode.InitiatorMeasurement:
-								case eDevice_RecordMode.RemoteMeasurement:
-								case eDevice_RecordMode.RemoteSingleMeasurement:
+								case eDevice_RecordMode.Immediate:
+								case eDevice_RecordMode.Auto:
+								case eDevice_RecordMode.Live:
 
 									try
 										{
 										if (oActiveMultiSequenz.StartRecord(m_eRecordControl_DoRecordMode) == false)
 											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Error_StartRecord;
 										else
-											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_RecordRecording;
+											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_RecordRecorded;
 										}
 									catch (Exception e)
 										{
@@ -201,7 +201,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 							// wait for measuring
 							case eRecordControl_RecordStatus.Wait_RecordContinued:
-							case eRecordControl_RecordStatus.Wait_RecordRecording:
+							case eRecordControl_RecordStatus.Wait_RecordRecorded:
 								if (bMonitorActive)
 									{
 									nStatusCycle20_ms = 50;
@@ -252,7 +252,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 									}
 								else if (bDeviceRecordRecordered)
 									{
-									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.StopRecord;
+									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_RecordStopped;
 									nRequestStateTimeout_ms = 0;
 									}
 								else
@@ -263,7 +263,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								break;
 
 							// wait for stopped recording
-							case eRecordControl_RecordStatus.StopRecord:
+							case eRecordControl_RecordStatus.Wait_RecordStopped:
 								if (bMonitorActive)
 									{
 									nStatusCycle20_ms = 50;
@@ -303,12 +303,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 									try
 										{
 										oActiveMultiSequenz.StopRecord();
-										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_DataStatusAvailable;
+										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.WaitDataStatus;
 										}
 									catch (Exception e)
 										{
 										Trace.WriteLine("$$$ RecordControl_WorkerThread StopRecord - Exception - " + e.ToString());
-										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_DataStatusAvailable;
+										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.WaitDataStatus;
 										}
 									nRequestStateTimeout_ms = 0;
 									}
@@ -320,7 +320,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								break;
 
 							// wait for available mesurement data
-							case eRecordControl_RecordStatus.Wait_DataStatusAvailable:
+							case eRecordControl_RecordStatus.WaitDataStatus:
 								if (bMonitorActive)
 									{
 									nStatusCycle20_ms = 30;
@@ -356,12 +356,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 									{
 									switch (m_eRecordControl_DoRecordMode)
 										{
-									case eDevice_RecordMode.NoMesurement:
-										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
+									case eDevice_RecordMode.Inactive:
+										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
 										break;
 
-									case eDevice_RecordMode.InitiatorMeasurement:
-									case eDevice_RecordMode.RemoteMeasurement:
+									case eDevice_RecordMode.Immediate:
+									case eDevice_RecordMode.Auto:
 										// Unlike the other checks this one is true if any single
 										// device reports DataReady. A sequence entry without a
 										// device also counts as ready. An empty list leaves it
@@ -378,12 +378,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 												if (oIDevice_V0101 != null)
 													{
-													if (oIDevice_V0101.RecordStatus_V0101 == eDevice_RecordStatus_V0101.DataReady)
+													if (oIDevice_V0101.RecordStatus_V0101 == eDevice_RecordStatus_V0101.Ready_DataAvailable)
 														bDevicesStatusDataReady = true;
 													}
 												else if (oActiveDevice_V0101 != null)
 													{
-													if (oActiveDevice_V0101.RecordStatus == eDevice_RecordStatus.DataReady)
+													if (oActiveDevice_V0101.RecordStatus == eDevice_RecordStatus.Ready_DataAvailable)
 														bDevicesStatusDataReady = true;
 													}
 												else
@@ -396,16 +396,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 											}
 
 										if (bDevicesStatusDataReady)
-											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.RequestDownloadRecordData;
+											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.DownloadRecord;
 										else
-											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
+											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
 
 										break;
 
 									// Single measurements skip the download and go straight to
 									// archiving.
-									case eDevice_RecordMode.RemoteSingleMeasurement:
-										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.ArchivateRecordData;
+									case eDevice_RecordMode.Live:
+										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.ArchivateRecord;
 										break;
 										}
 
@@ -418,7 +418,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								break;
 
 							// request recorded mesurement data
-							case eRecordControl_RecordStatus.RequestDownloadRecordData:
+							case eRecordControl_RecordStatus.DownloadRecord:
 								if (bMonitorActive)
 									{
 									nStatusCycle20_ms = 30;
@@ -432,37 +432,37 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 								switch (m_eRecordControl_DoRecordMode)
 									{
-								case eDevice_RecordMode.NoMesurement:
-									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
+								case eDevice_RecordMode.Inactive:
+									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
 									break;
 
-								case eDevice_RecordMode.InitiatorMeasurement:
-								case eDevice_RecordMode.RemoteMeasurement:
+								case eDevice_RecordMode.Immediate:
+								case eDevice_RecordMode.Auto:
 									try
 										{
 										if (oActiveMultiSequenz.DownloadRecord() == false)
-											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Error_RequestDownloadData;
+											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Error_DownloadRecord;
 										else
-											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_MeasurementDataAvailable;
+											m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_RecordDownloaded;
 										}
 									catch (Exception e)
 										{
 										Trace.WriteLine("$$$ RecordControl_WorkerThread DownloadRecord - Exception - " + e.ToString());
-										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Error_RequestDownloadData;
+										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Error_DownloadRecord;
 										}
 
 									break;
 
-								case eDevice_RecordMode.RemoteSingleMeasurement:
+								case eDevice_RecordMode.Live:
 
-									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.ArchivateRecordData;
+									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.ArchivateRecord;
 									break;
 									}
 
 								break;
 
 							// wait for requested mesurement data
-							case eRecordControl_RecordStatus.Wait_MeasurementDataAvailable:
+							case eRecordControl_RecordStatus.Wait_RecordDownloaded:
 								if (bMonitorActive)
 									{
 									nStatusCycle20_ms = 50;
@@ -496,7 +496,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 								if (bDevicesDataReady)
 									{
-									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.ArchivateRecordData;
+									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.ArchivateRecord;
 									nRequestStateTimeout_ms = 0;
 									}
 								else
@@ -506,7 +506,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								break;
 
 							// archivate downloaded data
-							case eRecordControl_RecordStatus.ArchivateRecordData:
+							case eRecordControl_RecordStatus.ArchivateRecord:
 								if (bMonitorActive)
 									{
 									nStatusCycle20_ms = 30;
@@ -521,7 +521,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								// The state is set to in-progress before the thread starts, so the
 								// next pass waits on the archiving flag instead of starting a
 								// second archiving thread.
-								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.ArchivateRecord_InProgress;
+								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_RecordArchivated;
 
 								Thread	oArchivateThread = new Thread(new ThreadStart(this.RecordControl_ArchivateActiveMultiSequence_Worker));
 								oArchivateThread.Name = "RecordControl_ArchivateActiveMultiSequence_Worker";
@@ -536,7 +536,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								break;
 
 							// waiting to finish archiving
-							case eRecordControl_RecordStatus.ArchivateRecord_InProgress:
+							case eRecordControl_RecordStatus.Wait_RecordArchivated:
 								if (bMonitorActive)
 									{
 									nStatusCycle20_ms = 30;
@@ -557,20 +557,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 										break;
 									}
 
-								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
-								m_eRecordControl_DoRecordMode = eDevice_RecordMode.NoMesurement;
+								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
+								m_eRecordControl_DoRecordMode = eDevice_RecordMode.Inactive;
 								break;
 
 							// do idlic state
-							case eRecordControl_RecordStatus.Idle:
+							case eRecordControl_RecordStatus.Inactive:
 								// Without a monitoring mode the thread idles on the slowest cycle
 								// of 600 ms plus 100 ms for the display update. With one, the
 								// monitoring mode becomes the record mode and a new recording
 								// cycle starts as soon as the network is online.
-								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.NoMesurement)
+								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.Inactive)
 									{
-									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
-									m_eRecordControl_DoRecordMode = eDevice_RecordMode.NoMesurement;
+									m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
+									m_eRecordControl_DoRecordMode = eDevice_RecordMode.Inactive;
 									nStatusCycle20_ms = 600;
 									nStatusCycle10_s = 0;
 									break;
@@ -603,7 +603,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 										}
 									else
 										{
-										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.StopRecord;
+										m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Wait_RecordStopped;
 										}
 									}
 								catch (Exception e)
@@ -627,7 +627,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								// The message appears only when no monitoring runs, so continuous
 								// monitoring is not stopped by dialogs. MessageBox.Show is modal
 								// and blocks this worker loop until the user closes it.
-								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.NoMesurement)
+								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.Inactive)
 									{
 									MessageBox.Show(((ITranslation_Provider)PlugInModule).Translate("Record_ManagerCtrl.Error_InitializeRecord", "Initialisierung der Geräte ist fehlgeschlagen\r\nAufnahme wird abgebrochen"), ((ITranslation_Provider)PlugInModule).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}
@@ -638,7 +638,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							case eRecordControl_RecordStatus.Error_StartRecord:
 								nStatusCycle20_ms = 300;
 								nStatusCycle10_s = 0;
-								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.NoMesurement)
+								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.Inactive)
 									{
 									MessageBox.Show(((ITranslation_Provider)PlugInModule).Translate("Record_ManagerCtrl.Error_StartRecord", "Start der Aufnahme in den Geräten ist fehlgeschlagen\r\nAufnahme wird abgebrochen"), ((ITranslation_Provider)PlugInModule).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}
@@ -649,7 +649,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							case eRecordControl_RecordStatus.Error_AbortRecord:
 								nStatusCycle20_ms = 300;
 								nStatusCycle10_s = 0;
-								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.NoMesurement)
+								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.Inactive)
 									{
 									MessageBox.Show(((ITranslation_Provider)PlugInModule).Translate("Record_ManagerCtrl.Error_AbortRecord", "Abbruch der Aufnahme in den Geräte ist fehlgeschlagen\r\n") + ((ITranslation_Provider)PlugInModule).Translate("DeviceManager.Error_ToDo_Network", "Verbindung prüfen, und gegebenenfalls folgende Schritte ausführen\r\n;- Netzwerk trennen,\r\n- Gerät(e) neu starten\r\n- Netzwerk wieder verbinden"), ((ITranslation_Provider)PlugInModule).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}
@@ -665,18 +665,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 									Trace.WriteLine("$$$ RecordControl_WorkerThread RequestRecordStatus 1 - Exception - " + e.ToString());
 									}
 
-								m_eRecordControl_DoRecordStatus	 = eRecordControl_RecordStatus.Idle;
-								m_eRecordControl_DoRecordMode = eDevice_RecordMode.NoMesurement;
+								m_eRecordControl_DoRecordStatus	 = eRecordControl_RecordStatus.Inactive;
+								m_eRecordControl_DoRecordMode = eDevice_RecordMode.Inactive;
 								lock (m_oRecordControl_ThreadLock)
 									m_bRecordControl_ArchivationInProgress = false;
 								CheckNetworkCommunicationError();
 								break;
 
 							// status to display error during request download of recorded data
-							case eRecordControl_RecordStatus.Error_RequestDownloadData:
+							case eRecordControl_RecordStatus.Error_DownloadRecord:
 								nStatusCycle20_ms = 300;
 								nStatusCycle10_s = 0;
-								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.NoMesurement)
+								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.Inactive)
 									{
 									MessageBox.Show(((ITranslation_Provider)PlugInModule).Translate("Record_ManagerCtrl.Error_DownloadRecord", "Herunterladen der Aufnahme von den Geräten ist fehlgeschlagen"), ((ITranslation_Provider)PlugInModule).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}
@@ -689,8 +689,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 									Trace.WriteLine("$$$ RecordControl_WorkerThread RequestRecordStatus 2 - Exception - " + e.ToString());
 									}
 
-								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
-								m_eRecordControl_DoRecordMode = eDevice_RecordMode.NoMesurement;
+								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
+								m_eRecordControl_DoRecordMode = eDevice_RecordMode.Inactive;
 								lock (m_oRecordControl_ThreadLock)
 									m_bRecordControl_ArchivationInProgress = false;
 								CheckNetworkCommunicationError();
@@ -700,12 +700,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							case eRecordControl_RecordStatus.Error_ArchivateRecord:
 								nStatusCycle20_ms = 300;
 								nStatusCycle10_s = 0;
-								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.NoMesurement)
+								if (m_eRecordControl_DoMonitoringMode == eDevice_RecordMode.Inactive)
 									{
 									MessageBox.Show(((ITranslation_Provider)PlugInModule).Translate("Record_ManagerCtrl.Error_ArchivateRecord", @"Fehler bei 'Aufnahme wird archiviert'"), ((ITranslation_Provider)PlugInModule).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 									}
-								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Idle;
-								m_eRecordControl_DoRecordMode = eDevice_RecordMode.NoMesurement;
+								m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
+								m_eRecordControl_DoRecordMode = eDevice_RecordMode.Inactive;
 								lock (m_oRecordControl_ThreadLock)
 									m_bRecordControl_ArchivationInProgress = false;
 								CheckNetworkCommunicationError();

@@ -93,10 +93,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     // Only TCPIP builds a communicator. Any other network type leaves
                     // oCommunicator null with bError still false, so connect, login and the script
                     // are skipped and the empty assembly name ends in the ConnectErr11 message.
-                    NetworkType eType = (NetworkType)itfDevice_NetworkProperties.NetworkType;
+                    eDevice_NetworkType eType = (eDevice_NetworkType)itfDevice_NetworkProperties.NetworkType;
                     switch (eType)
                     {
-                        case NetworkType.TCPIP:
+                        case eDevice_NetworkType.eTCPIP:
                             try
                             {
                                 // progress

@@ -249,23 +249,51 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             }
         }
 
+        // Application types a device announces (IDevice_NetworkProperties.ApplicationTypeID); the
+        // SBOX-M camera is 1, the type the device plug-ins accept.
+        public enum Firmware_ApplicationType : uint
+        {
+            SBOX_M_CAM_V10 = 1,
+            eFlowBox = 2
+        }
+
         private  bool  m_bNetworkOnline = false;
+        private int m_iReconnectNetwork_AfterCommunicationError_Count = 0;
+        private bool m_bProcessingReconnectNetwork = false;
+        protected DelegateDeviceCommand m_Delegate_DeviceCommand = null;
+        private bool m_bProcessingNetworkCommunicationError = false;
+        private bool m_bProcessingDeviceCommunicationError = false;
+        protected DateTime m_oRecordControl_InitializationStartDateTime = DateTime.Now;
+        private eDevice_RecordMode m_eRecordControl_DoRecordMode = eDevice_RecordMode.Inactive;
+        private eDevice_RecordMode m_eRecordControl_DoMonitoringMode = eDevice_RecordMode.Inactive;
+        private eRecordControl_RecordStatus m_eRecordControl_DoRecordStatus = eRecordControl_RecordStatus.Inactive;
+        private Thread m_oRecordControl_WorkerThread = null;
+        private AutoResetEvent m_oRecordControl_AutoEventThreadFinished = new AutoResetEvent(false);
+        private bool m_bRecordControl_ThreadStop = false;
+        private object m_oRecordControl_ThreadLock = new object();
+        private bool m_bRecordControl_DoRecordMode_ChangeRequest = false;
+        private eDevice_RecordMode m_eRecordControl_DoRecordMode_ChangeRequest = eDevice_RecordMode.Inactive;
+        private bool m_bRecordControl_DoMonitoringMode_ChangeRequest = false;
+        private eDevice_RecordMode m_eRecordControl_DoMonitoringMode_ChangeRequest = eDevice_RecordMode.Inactive;
+        private bool m_bRecordControl_DoRecordStatus_ChangeRequest = false;
+        private eRecordControl_RecordStatus m_eRecordControl_DoRecordStatus_ChangeRequest = eRecordControl_RecordStatus.Inactive;
+        protected bool m_bRecordControl_ArchivationInProgress = false;
 
         public eDeviceManager_NetworkState NetworkState
         {
             get 
             {
-                eDeviceManager_NetworkState eNetworkState = eDeviceManager_NetworkState.eNetwork_Offline;
+                eDeviceManager_NetworkState eNetworkState = eDeviceManager_NetworkState.Offline;
 
                 lock (this)
                 {
                     if (this.Count == 0)
                     {
-                        eNetworkState = eDeviceManager_NetworkState.eNetwork_NoDevice;
+                        eNetworkState = eDeviceManager_NetworkState.Empty;
                     }
                     else if (m_bNetworkOnline == true)
                     {
-                        eNetworkState = eDeviceManager_NetworkState.eNetwork_Online;
+                        eNetworkState = eDeviceManager_NetworkState.Online;
                     }
                 }
 
@@ -364,7 +392,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                         oDevice = this.DeviceFromIndex(iIndex);
                         if (oDevice != null)
                         {
-                            if (oDevice.RecordMode != eDevice_RecordMode.eRecordMode_Invalid)
+                            if (oDevice.RecordMode != eDevice_RecordMode.Inactive)
                             {
                                 // aktuell im Aufnahme-Modus
                                 bDeviceRecording = true;
@@ -373,13 +401,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             oDevice_ext = oDevice as IDevice_V0101;
                             if (oDevice_ext != null)
                             {
-                                if (oDevice_ext.RecordStatus_V0101 == eDevice_RecordStatus_V0101.eRecordStatus_AcqessFinished)
+                                if (oDevice_ext.RecordStatus_V0101 == eDevice_RecordStatus_V0101.Ready_DataAvailable)
                                 {
                                     // Aufnahme-Ergebnes vorhanden
                                     bDeviceHasRecording = true;
                                 }
                             }
-                            else if (oDevice.RecordStatus == eDevice_RecordStatus.eRecordStatus_AcqessFinished)
+                            else if (oDevice.RecordStatus == eDevice_RecordStatus.Ready_DataAvailable)
                             {
                                 // Aufnahme-Ergebnes vorhanden
                                 bDeviceHasRecording = true;
@@ -437,7 +465,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     itfProgressCallback.Begin(0, LinearStep);
                 }
 
-                eSynchronisationType eSyncType         = eSynchronisationType.eAdoptDevice;
+                eSynchronisationType eSyncType         = eSynchronisationType.OverrideInPlugIn;
                 Boolean              bSilent           = false;
 
                 ArrayList            alProcessData_SetNetworkOnline =oProcessData_SetNetworkOnline as ArrayList;

@@ -248,12 +248,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     {
                         bNoDeviceOnline = false;
                     }
-                    if (oDevice.RecordMode != Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Off)
+                    if (oDevice.RecordMode != Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive)
                     {
                         bRecordOrMonitorMode = true;
                         // Any device in live record mode selects the live-record warning, even if
                         // other devices are in a different mode.
-                        if (oDevice.RecordMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.LiveRecord)
+                        if (oDevice.RecordMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Live)
                         {
                             bLiveRecordMode = true;
                         }
@@ -584,7 +584,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     // The online worker receives a two-element list, a synchronisation type and a
                     // flag that asks about a later time sync. The order of the list is what the
                     // worker reads.
-                    Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eSynchronisationType eSynchronisationType_SetNetworkOnline = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eSynchronisationType.RequestScript;
+                    Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eSynchronisationType eSynchronisationType_SetNetworkOnline = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eSynchronisationType.CompareAndRequestUser;
                     bool bAskSuccessiveTimeSync_SetNetworkOnline = true;
                     System.Collections.ArrayList oArrayList = new System.Collections.ArrayList();
                     oArrayList.Add(eSynchronisationType_SetNetworkOnline);

@@ -66,6 +66,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			// Get the ip addresses of the local computer.
 			IPHostEntry oIPHostEntry = Dns.GetHostByName(Dns.GetHostName());
 			m_oaPCIPAddresses = oIPHostEntry.AddressList;
+			// A loopback search address is reached only through the loopback interface.
+			if (IPAddress.IsLoopback(m_IPMulticastGroup))
+				m_oaPCIPAddresses = new IPAddress[] { IPAddress.Loopback };
 			// Multicasting requires a Datagram-oriented socket using UDP.
 			// Create the socket with local send/receive endpoint.
 			try
@@ -107,9 +110,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 								(int) Utils_V0101.IPV4AddressToLong(m_oaPCIPAddresses[i]));
 
 							// Multicast group join request on the ServerSocket.
-							m_oMulticastSockets[i].SetSocketOption(SocketOptionLevel.IP,
-								SocketOptionName.AddMembership,
-								(object) new MulticastOption(m_IPMulticastGroup, m_oaPCIPAddresses[i]));
+							// A unicast search address (a single device) has no group to join.
+							if ((m_IPMulticastGroup.GetAddressBytes()[0] & 0xF0) == 0xE0)
+								m_oMulticastSockets[i].SetSocketOption(SocketOptionLevel.IP,
+									SocketOptionName.AddMembership,
+									(object) new MulticastOption(m_IPMulticastGroup, m_oaPCIPAddresses[i]));
 
 							// Set time to live on multicast packets
 							m_oMulticastSockets[i].SetSocketOption(SocketOptionLevel.IP,

@@ -88,9 +88,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				if (!m_bIsConnected)
 				{
-					return eDevice_CommunicatorStatus.DEVICECOMMUNICATION_DISCONNECTED;
+					return eDevice_CommunicatorStatus.Offline;
 				}
-				return eDevice_CommunicatorStatus.DEVICECOMMUNICATION_OK;
+				return eDevice_CommunicatorStatus.OK_Online;
 			}
 		}
 

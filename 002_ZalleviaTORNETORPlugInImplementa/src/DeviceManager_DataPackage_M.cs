@@ -295,7 +295,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         {
             if (itfDevice_Communicator == null)
                 return false;
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Ready)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false;
 
             //send komplette Telegramm
@@ -405,7 +405,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         {
             if (itfDevice_Communicator == null)
                 return false;
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Ready)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false;
 
             //send Request für gesamtes Paket

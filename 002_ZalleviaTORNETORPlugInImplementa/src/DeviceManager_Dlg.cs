@@ -1399,7 +1399,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 			// An open connection is reused only when it belongs to the same nonzero unique ID. Any
 			// other connection is closed first.
-			if (oFirmwareList.State == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware.EShell.eState.CONNECTED)
+			if (oFirmwareList.State == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware.EShell.eState.stConnected)
 			{
 				if (lUniqueID == oFirmwareList.ConnectedDevice_UniqueID && (lUniqueID != 0))
 				{

@@ -12,7 +12,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 	/// </summary>
 	public class DeviceManager_FileExchangeScript
 	{
-		protected Interfaces.IDevice_Communicator	m_itfCommunicator;
+		protected SBOX_M.Interfaces.IDevice_Communicator	m_itfCommunicator;
 
 		protected XMLOperationScript	m_oOperationScript = null;
 		protected bool	m_bValidated = false;
@@ -22,7 +22,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		protected string m_strScript = "";
 
 
-		public DeviceManager_FileExchangeScript(	Interfaces.IDevice_Communicator itfCommunicator, 
+		public DeviceManager_FileExchangeScript(	SBOX_M.Interfaces.IDevice_Communicator itfCommunicator, 
 											string strScript, 
 											string strFamilyPath, 
 											string strProjectPath)
@@ -72,7 +72,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			return true;
 		}
 
-		public bool ExecuteScript(Interfaces.IProgressCallback itfProgressCallback, long lUseProgressSteps)
+		public bool ExecuteScript(SBOX_M.Interfaces.IProgressCallback itfProgressCallback, long lUseProgressSteps)
 		{
 			long lStartProgressCounter = 0;
 

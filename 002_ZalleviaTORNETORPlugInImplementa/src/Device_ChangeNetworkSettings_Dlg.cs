@@ -9,7 +9,6 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
-using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware.Device_Settings_Resources;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102;
 
@@ -107,7 +106,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				// Renaming is offered only outside EShell mode and for application types other
 				// than eFlowBox. The Load handler can still turn it off.
-				if(Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.NetworkProperties.ApplicationTypeID != Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ApplicationType.eFlowBox)
+				if(itfNetworkProp.ApplicationTypeID != (uint) Base.DeviceManager.Firmware_ApplicationType.eFlowBox)
 				{
 					m_bAllowChangeDeviceName = true;
 				}

@@ -9,6 +9,14 @@ using System.Security.Permissions;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 {
+    // Werte von Device_NetworkProperties.NetworkType: ungueltig=-1; USB=0; Ethernet=1
+    public enum eDevice_NetworkType
+    {
+        eInvalid = -1,
+        eUSB = 0,
+        eTCPIP = 1
+    }
+
     // ------------- DevicePlugIn-V0100 ---------------------------------------------------------------
     [Serializable]
     public class Device_NetworkProperties : Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IDevice_NetworkProperties_V0102, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.IDevice_NetworkProperties_V0101, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties, System.Runtime.Serialization.ISerializable

@@ -213,7 +213,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
         protected void Translate()
         {
-            PlugInModule oPlugInModule = m_oSingleSequenz.PlugInModule;            
+            Interfaces.IDevicePlugInModule_SBOX_M oPlugInModule = m_oSingleSequenz.PlugInModule;            
         }
                 
         #endregion

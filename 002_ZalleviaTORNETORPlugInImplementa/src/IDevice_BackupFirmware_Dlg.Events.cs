@@ -174,7 +174,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         private void m_oBtnOKClose_Click(object sender, EventArgs e)
         {
             bool flag = false;
-            if ((this.m_oFirmwareList != null) && (this.m_oFirmwareList.State == EShell.eState.eOnlineEShell))
+            if ((this.m_oFirmwareList != null) && (this.m_oFirmwareList.State == EShell.eState.stConnected))
             {
                 try
                 {
@@ -243,7 +243,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             {
                 return false;
             }
-            if (this.m_oFirmwareList.State != EShell.eState.eOnlineEShell)
+            if (this.m_oFirmwareList.State != EShell.eState.stConnected)
             {
                 return false;
             }
@@ -275,7 +275,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             {
                 return false;
             }
-            if (this.m_oFirmwareList.State == EShell.eState.eOnlineEShell)
+            if (this.m_oFirmwareList.State == EShell.eState.stConnected)
             {
                 return true;
             }

@@ -276,7 +276,7 @@ public class PlayCtrl : System.Windows.Forms.UserControl, ITabPage_BasicCtrl_V01
    protected void Translate()
       {
       //---------------------------------
-      IPlugInModule itfPlugInModule = m_oSingleSequenz.PlugInModule;
+      Interfaces.IDevicePlugInModule_SBOX_M itfPlugInModule = m_oSingleSequenz.PlugInModule;
       }
    //-------------------------------------------------------------------------
    public event EventHandler SelectedIndexChanged;

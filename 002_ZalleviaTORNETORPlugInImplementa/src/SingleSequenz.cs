@@ -903,6 +903,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				}
 			} // Property HelpHost
 
+		public bool CreateHelpSupport (string strHelpLinkPath, string strHelpFilesPath)
+			{
+			if (m_oDeviceHelpSupport != null)
+				m_oDeviceHelpSupport.Dispose();
+			m_oDeviceHelpSupport = new CHelp (strHelpLinkPath, strHelpFilesPath);
+			return true;
+			} // CreateHelpSupport()
+
 		public void AddHelpSupport (object oObject)
 			{
 			if (m_oDeviceHelpSupport != null)

@@ -371,9 +371,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
         {
             get
             {
-                // Always Ready here, so the package status checks only take effect in subclasses
+                // Always OK_Online here, so the package status checks only take effect in subclasses
                 // that override this.
-                return eDevice_CommunicatorStatus.Ready;
+                return eDevice_CommunicatorStatus.OK_Online;
             }
         }
 

@@ -33,6 +33,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		private TimeSpan m_oCommunicationWatchDogTimeOut = new TimeSpan(0, 0, 12);
         private bool m_bCommunicationWatchDog_InProgress = false;
 
+		public Device_Communicator_TCPIP(Device_Device oDevice)
+			: base(oDevice)
+		{
+		}
+
 		~Device_Communicator_TCPIP()
 		{
 			Dispose();
@@ -515,8 +520,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		{
 			get
 			{
-				if (m_bIsConnected == false) return eDevice_CommunicatorStatus.NOT_CONNECTED;
-				else return eDevice_CommunicatorStatus.CONNECTING;
+				if (m_bIsConnected == false) return eDevice_CommunicatorStatus.Offline;
+				else return eDevice_CommunicatorStatus.OK_Online;
 			}
 		}
 	}

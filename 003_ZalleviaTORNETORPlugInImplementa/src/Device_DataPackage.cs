@@ -364,7 +364,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
             if (itfDevice_Communicator == null)
                 return false;
 
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Ready)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false;
 
             // Versenden
@@ -397,7 +397,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
             if (itfDevice_Communicator == null)
                 return false;
 
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Ready)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false;
 
             // Versenden
@@ -529,7 +529,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
             if (itfDevice_Communicator == null)
                 return false;
 
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Ready)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false;
 
             // Versenden
@@ -569,7 +569,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
             if (itfDevice_Communicator == null)
                 return false;
 
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Ready)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false;
 
             // Versenden

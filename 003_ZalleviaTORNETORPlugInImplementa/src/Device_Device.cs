@@ -47,6 +47,31 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			if ( m_oaLive_SequenzDataList != null ) m_oaLive_SequenzDataList.Dispose();
 		}
 
+		public Device_Device()
+		{
+			// Base accepts only devices of application type 1 (SingleSequenz.InitializeDevicePlugIn).
+			m_uiApplicationTypeID = 1;
+			m_oDevice_ParameterList = new Device_ParameterList(this);
+			m_oaLive_SequenzDataList = new Device_SequenzDataList();
+		}
+
+		/// <summary>
+		/// Used by Clone: takes over the given live list in place of a fresh one.
+		/// </summary>
+		public Device_Device( Device_SequenzDataList oaLive_SequenzDataList ) : this()
+		{
+			m_oaLive_SequenzDataList = oaLive_SequenzDataList;
+			if ( m_oaLive_SequenzDataList != null ) m_oaLive_SequenzDataList.Initialize( SingleSequenz, this );
+		}
+
+		protected Device_Device( SerializationInfo oSerInfo, StreamingContext oStrmContext ) : this()
+		{
+			Deserialize( oSerInfo, oStrmContext );
+			// The restored parameter list has no device yet; the record status is not stored.
+			if ( m_oDevice_ParameterList != null ) m_oDevice_ParameterList.Initialize( this );
+			if ( m_oaLive_SequenzDataList != null ) m_oaLive_SequenzDataList.Initialize( SingleSequenz, this );
+		}
+
 		protected IDeviceManager m_itfDeviceManager;
 		private Device_ParameterList	m_oDevice_ParameterList = null;
 		private ISingleSequenz	m_itfSingleSequenz;
@@ -1228,6 +1253,75 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 		#region IDevice Members
 		public event DeviceRecordStatusEventHandler RecordStatusChanged;
+		/// <summary>
+		/// Applies an AUTOST reply or -MAUTOST message: i32 mode, i32 status, i32 memory used, i32
+		/// memory available, then three i64 durations in ms (max, used, available), 40 bytes.
+		/// RecordStatusChanged is raised when mode or status differ from before.
+		/// </summary>
+		public void RecordStatusReceived_Raise( object sender, MessagePackage_Received_EventArgs e )
+		{
+			eDevice_RecordMode eOldMode = m_eRecordMode;
+			eDevice_RecordStatus eOldStatus = m_eRecordStatus;
+			if (( e != null ) && ( e.MessagePackage != null ) && ( e.MessagePackage.Data != null )) {
+				byte[] baData = e.MessagePackage.Data;
+				if ( baData.Length >= 40 ) {
+					MemoryStream oMemStrm = new MemoryStream( baData, 0, baData.Length );
+					BinaryReader oBinReader = new BinaryReader( oMemStrm );
+					int iMode = oBinReader.ReadInt32();
+					int iStatus = oBinReader.ReadInt32();
+					m_iRecordStatus_RecordMem_Used = oBinReader.ReadInt32();
+					m_iRecordStatus_RecordMem_Available = oBinReader.ReadInt32();
+					// 10000 ticks = 1 ms
+					m_oRecordStatus_RecordDuration_Max = new TimeSpan( oBinReader.ReadInt64() * 10000 );
+					m_oRecordStatus_RecordDuration_Used = new TimeSpan( oBinReader.ReadInt64() * 10000 );
+					m_oRecordStatus_RecordDuration_Available = new TimeSpan( oBinReader.ReadInt64() * 10000 );
+					oBinReader.Close();
+					oMemStrm.Close();
+					m_eRecordMode = (eDevice_RecordMode)iMode;
+					m_eRecordStatus = (eDevice_RecordStatus)iStatus;
+					Trace.WriteLine( "AUTOST empfangen: Mode = " + m_eRecordMode.ToString() + " / Status = " + m_eRecordStatus.ToString() );
+					switch ( m_eRecordStatus ) {
+						case eDevice_RecordStatus.Ready_NoDataAvailable:
+						case eDevice_RecordStatus.Ready_DataAvailable:
+							m_bRecordStatus_Initialized = true;
+							m_bRecordStatus_Recorded = true;
+							m_bRecordStatus_Stopped = true;
+							m_bRecordStatus_DataStatusReceived = true;
+							break;
+						case eDevice_RecordStatus.Initializing:
+							m_bRecordStatus_Initialized = false;
+							m_bRecordStatus_Recorded = false;
+							m_bRecordStatus_Stopped = false;
+							m_bRecordStatus_DataStatusReceived = false;
+							break;
+						case eDevice_RecordStatus.Initialized:
+						case eDevice_RecordStatus.RecordCtrl_Waiting:
+						case eDevice_RecordStatus.RecordCtrl_Waited:
+						case eDevice_RecordStatus.RecordCtrl_Recording:
+							m_bRecordStatus_Initialized = true;
+							m_bRecordStatus_Recorded = false;
+							m_bRecordStatus_Stopped = false;
+							m_bRecordStatus_DataStatusReceived = false;
+							break;
+						case eDevice_RecordStatus.RecordCtrl_Recorded:
+						case eDevice_RecordStatus.Stopping:
+							m_bRecordStatus_Initialized = true;
+							m_bRecordStatus_Recorded = true;
+							m_bRecordStatus_Stopped = false;
+							m_bRecordStatus_DataStatusReceived = false;
+							break;
+						case eDevice_RecordStatus.Stopped:
+							m_bRecordStatus_Initialized = true;
+							m_bRecordStatus_Recorded = true;
+							m_bRecordStatus_Stopped = true;
+							m_bRecordStatus_DataStatusReceived = false;
+							break;
+					}
+				}
+			}
+			if (( RecordStatusChanged != null ) && (( eOldMode != m_eRecordMode ) || ( eOldStatus != m_eRecordStatus )))
+				RecordStatusChanged( sender, new DeviceRecordStatusEventArgs( this, m_eRecordMode, m_eRecordStatus ) );
+		}
 
 		private eDevice_RecordMode m_eRecordMode = eDevice_RecordMode.Inactive;
 		public eDevice_RecordMode RecordMode { get{ return(m_eRecordMode);} }
@@ -1252,7 +1346,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		}
 		
 
-		private eDevice_RecordStatus m_eRecordStatus = eDevice_RecordStatus.Unknown;
+		private eDevice_RecordStatus m_eRecordStatus = eDevice_RecordStatus.NotAvailable;
 		public eDevice_RecordStatus RecordStatus { get{ return(m_eRecordStatus);} }
 		public string RecordStatus_GetString(eDevice_RecordStatus eRecordStatus) 
 		{
@@ -1584,13 +1678,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			// The mode is stored before HandleLiveMode runs, so it stays set even when starting
 			// fails.
 			m_eLiveMode = eLiveMode;
-			return( HandleLiveMode( eDevice_LiveStatus.Running ) );
+			return( HandleLiveMode( eDevice_LiveStatus.On ) );
 		}
 		public bool StopLive()
 		{
 			Trace.Write( "bStopLive: Device\r\n" );
 			if( m_oDevice_Communicator == null ) return( false );
-			return( HandleLiveMode( eDevice_LiveStatus.Stopped ) );
+			return( HandleLiveMode( eDevice_LiveStatus.Off ) );
 		}
 		
 		protected bool HandleLiveMode( eDevice_LiveStatus eSetLiveStatus ) 
@@ -1598,17 +1692,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			// Offline, the state is only set to Stopped and success is reported. No command is
 			// sent.
 			if(this.DeviceOnline == false) {
-				m_eLiveStatus = eDevice_LiveStatus.Stopped;
+				m_eLiveStatus = eDevice_LiveStatus.Off;
 				return( true );
 			}
 
 			// && binds tighter than ||. Direct mode starts on any Running request, while Automatic
 			// mode starts only if at least one viewer is registered. An Automatic request with no
 			// viewers does nothing and returns true.
-			if (	( eSetLiveStatus == eDevice_LiveStatus.Running ) &&	( m_eLiveMode == eDevice_LiveMode.Direct ) ||
-				( eSetLiveStatus == eDevice_LiveStatus.Running ) &&	( m_eLiveMode == eDevice_LiveMode.Automatic) && (LiveModeAutomatic_ViewerCount > 0) ) {
+			if (	( eSetLiveStatus == eDevice_LiveStatus.On ) &&	( m_eLiveMode == eDevice_LiveMode.Permanent ) ||
+				( eSetLiveStatus == eDevice_LiveStatus.On ) &&	( m_eLiveMode == eDevice_LiveMode.Automatic) && (LiveModeAutomatic_ViewerCount > 0) ) {
 				// LIVEON command
-				if( m_eLiveStatus == eDevice_LiveStatus.Stopped && m_eRecordMode == eDevice_RecordMode.Inactive) {
+				if( m_eLiveStatus == eDevice_LiveStatus.Off && m_eRecordMode == eDevice_RecordMode.Inactive) {
 					// Start live stream if not running
 					try {
 						// LIVEON is sent only when the stream is stopped and no record mode is
@@ -1616,42 +1710,42 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 						Device_CommandPackage oPackageCLIVEON = new Device_CommandPackage(  "LIVEON"  );
 						if( oPackageCLIVEON.SendPackage(m_oDevice_Communicator) == false ) {
 							Trace.Write( "bStartLive: Device oCLIVEON.bSendPackage return false !\r\n" );
-							m_eLiveStatus = eDevice_LiveStatus.Stopped;	// immer setzen !
+							m_eLiveStatus = eDevice_LiveStatus.Off;	// immer setzen !
 							return( false );
 						}
 					}
 					catch (System.Exception ex) {
-						m_eLiveStatus = eDevice_LiveStatus.Stopped;
+						m_eLiveStatus = eDevice_LiveStatus.Off;
 						throw(new DeviceException( this, "Could not start Live Mode", ex ));
 					}
 					// The state becomes Running only after the device accepted the command.
-					m_eLiveStatus = eDevice_LiveStatus.Running;	// immer setzen !
+					m_eLiveStatus = eDevice_LiveStatus.On;	// immer setzen !
 				}
-			} else if (	( eSetLiveStatus == eDevice_LiveStatus.Stopped ) &&
-				( m_eLiveStatus == eDevice_LiveStatus.Running ) && ( m_eRecordMode == eDevice_RecordMode.Inactive) ) {
+			} else if (	( eSetLiveStatus == eDevice_LiveStatus.Off ) &&
+				( m_eLiveStatus == eDevice_LiveStatus.On ) && ( m_eRecordMode == eDevice_RecordMode.Inactive) ) {
 				// LIVEOFF command
 				try {
 					Device_CommandPackage oPackageCLIVEOFF = new Device_CommandPackage(  "LIVEOF" );
 					if( oPackageCLIVEOFF.SendPackage(m_oDevice_Communicator) == false ) {
 						// A refused stop leaves the state Running. An exception sets it to Stopped
 						// instead.
-						m_eLiveStatus = eDevice_LiveStatus.Running;
+						m_eLiveStatus = eDevice_LiveStatus.On;
 						return( false );
 					}
 				}
 				catch (System.Exception ex) {
-					m_eLiveStatus = eDevice_LiveStatus.Stopped;
+					m_eLiveStatus = eDevice_LiveStatus.Off;
 					throw(new DeviceException( this, "Could not stop Live Mode", ex ));
 				}
-				m_eLiveStatus = eDevice_LiveStatus.Stopped;	// immer setzen !
+				m_eLiveStatus = eDevice_LiveStatus.Off;	// immer setzen !
 			}
 			return( true );
 		}
 
-		protected eDevice_LiveStatus m_eLiveStatus = eDevice_LiveStatus.Stopped;
+		protected eDevice_LiveStatus m_eLiveStatus = eDevice_LiveStatus.Off;
 		public eDevice_LiveStatus LiveStatus { get{ return(m_eLiveStatus);} }
 
-		protected eDevice_LiveMode m_eLiveMode = eDevice_LiveMode.Unknown;	
+		protected eDevice_LiveMode m_eLiveMode = eDevice_LiveMode.Permanent;	
 		public eDevice_LiveMode LiveMode { 
 			get{ return(m_eLiveMode);} 
 			set
@@ -1693,9 +1787,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 					// Only Automatic mode reacts to the viewer count: no viewers stops the stream,
 					// and any viewer starts it.
 					if( m_oaLiveViewerObjects.Count <= 0 )
-						HandleLiveMode( eDevice_LiveStatus.Stopped );
+						HandleLiveMode( eDevice_LiveStatus.Off );
 					else
-						HandleLiveMode( eDevice_LiveStatus.Running );
+						HandleLiveMode( eDevice_LiveStatus.On );
 				}
 				catch( System.Exception ex ) {
 					Trace.WriteLine( "LiveModeAutomatic_UpdateDevice: HandleLiveMode threw: " + ex.Message );
@@ -1801,10 +1895,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		public bool RequestDeviceStatus() 
 		{
 			if ( m_oDevice_Communicator == null ) {
-				SetDeviceStatus( eDevice_DeviceStatus.Error_Offline, 0 );
+				SetDeviceStatus( eDevice_DeviceStatus.Offline, 0 );
 				return( false );
 			}
-			if ( m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.Running ) {
+			if ( m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online ) {
 				SetDeviceStatus( eDevice_DeviceStatus.Error_Online, 0 );
 				return( false );
 			}
@@ -1827,8 +1921,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			// Reading this property can change the status and raise DeviceStatusChanged.
 			// DeviceOnline reads it too.
 			get { 
-				if ( m_oDevice_Communicator == null ) SetDeviceStatus( eDevice_DeviceStatus.Error_Offline, 0 );
-				else if ( m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.Running ) SetDeviceStatus( eDevice_DeviceStatus.Error_Online, 0 );
+				if ( m_oDevice_Communicator == null ) SetDeviceStatus( eDevice_DeviceStatus.Offline, 0 );
+				else if ( m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online ) SetDeviceStatus( eDevice_DeviceStatus.Error_Online, 0 );
 				return ( m_eDeviceStatus ); 
 			}
 		}
@@ -1847,10 +1941,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				case eDevice_DeviceStatus.Error_Online:
 					strRetVal = Translate("eDevice_DeviceStatus.Error_Online", "Fehlerzustand");
 					break;
-				case eDevice_DeviceStatus.Error_Offline:
+				case eDevice_DeviceStatus.Offline:
 					strRetVal = Translate("eDevice_DeviceStatus.Offline", "Getrennt");
 					break;
-				case eDevice_DeviceStatus.PortError_Offline:
+				case eDevice_DeviceStatus.ConnectionFailed:
 					strRetVal = Translate("eDevice_DeviceStatus.ConnectionFailed", "Verbindung unterbrochen");
 					break;
 			}
@@ -1930,7 +2024,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				}
 			}
 			catch (System.Exception ex) {
-				SetDeviceStatus( eDevice_DeviceStatus.Error_Offline, 0 );
+				SetDeviceStatus( eDevice_DeviceStatus.Offline, 0 );
 				throw(new DeviceException( this, "Could not create new Connection", ex ));
 			}
 			// Prüfen der Verbindung einmalig
@@ -2231,7 +2325,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 
 			if (m_oDevice_Communicator == null) {
-				SetDeviceStatus( eDevice_DeviceStatus.Error_Offline, 0 );
+				SetDeviceStatus( eDevice_DeviceStatus.Offline, 0 );
 				#region Progress Ende
 				if ( itfProgressCallback != null ) {
 					itfProgressCallback.StepTo( lEndPosition );
@@ -2305,7 +2399,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			m_bDeviceConnectable = true;
 
 			Trace.WriteLine( "DisConnect() SetDeviceStatus to eDevice_DeviceStatus.Offline");
-			SetDeviceStatus( eDevice_DeviceStatus.Error_Offline, 0 );
+			SetDeviceStatus( eDevice_DeviceStatus.Offline, 0 );
 			Trace.WriteLine( "DisConnect() SetDeviceStatus was set to eDevice_DeviceStatus.Offline");
 			Trace.WriteLine( "DisConnect() m_oDevice_Communicator.Dispose()" );
 			// Runs on every path once a communicator exists, so the next Connect creates a new
@@ -2347,7 +2441,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			System.Exception exThrowAtEnd = null;
 
 			if (m_oDevice_Communicator == null) {
-				SetDeviceStatus( eDevice_DeviceStatus.Error_Offline, 0 );
+				SetDeviceStatus( eDevice_DeviceStatus.Offline, 0 );
 				#region Progress Ende
 				if ( itfProgressCallback != null ) {
 					itfProgressCallback.StepTo( lEndPosition );
@@ -2376,7 +2470,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			m_bDeviceConnectable = true;
 
 			Trace.WriteLine( "DisConnect_AfterSecurityException() SetDeviceStatus to eDevice_DeviceStatus.Offline");
-			SetDeviceStatus( eDevice_DeviceStatus.Error_Offline, 0 );
+			SetDeviceStatus( eDevice_DeviceStatus.Offline, 0 );
 			Trace.WriteLine( "DisConnect_AfterSecurityException() SetDeviceStatus was set to eDevice_DeviceStatus.Offline");
 			Trace.WriteLine( "DisConnect_AfterSecurityException() m_oDevice_Communicator.Dispose()" );
 			m_oDevice_Communicator.Dispose();
@@ -2498,7 +2592,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			// After connecting there is always a parameter list to sync against.
 			if ( m_oDevice_ParameterList == null ) m_oDevice_ParameterList = new Device_ParameterList();
 
-			if( eSyncType == eSynchronisationType.Send )
+			if( eSyncType == eSynchronisationType.OverrideInDevice )
 			{
 				// Parameter Device Daten senden
 				try {
@@ -2525,7 +2619,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 					throw(new DeviceException( this, "Could not send Data while Set Device Online", ex ));
 				}
 			}
-			else if( eSyncType == eSynchronisationType.Read )
+			else if( eSyncType == eSynchronisationType.OverrideInPlugIn )
 			{
 				// Parameter Device Daten holen
 				try {
@@ -2640,7 +2734,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				// NotAvailable and Error_Online both count as online.
 				if ( m_oDevice_Communicator == null ) return ( false );
 				Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_DeviceStatus stat = this.DeviceStatus;
-				if ( stat == eDevice_DeviceStatus.Error_Offline ) return( false );
+				if ( stat == eDevice_DeviceStatus.Offline ) return( false );
 				return ( true );
 			}
 		}

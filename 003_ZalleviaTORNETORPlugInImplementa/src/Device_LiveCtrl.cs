@@ -64,6 +64,31 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				return m_oDevice;
 			}
 		}
+		public Device_LiveCtrl(Device_Device oDevice)
+		{
+			if(oDevice == null)
+				throw new System.ArgumentNullException("Device oDevice", "Device_LiveCtrl(): Contructor was called with null reference");
+			// Assigned before InitializeComponent and Translate, which both use the device.
+			m_oDevice = oDevice;
+			m_oSequenzDataImageLock = new object();
+			m_oUpdateLiveData_Locked = new object();
+			m_oUpdatingLiveData = new AutoResetEvent(false);
+			m_bForceGetImage = true;
+
+			InitializeComponent();
+
+			if(m_oDevice.Translation_Host != null)
+				m_oDevice.Translation_Host.LanguageChanged += new System.EventHandler(this.OnLanguageChanged);
+			Translate();
+
+			m_oImageCtrl.SizeMode = PictureBoxSizeMode.StretchImage;
+
+			// Removed again in Dispose(bool).
+			m_oDevice.LiveDataReceived += new System.EventHandler(this.OnLive_SequenzDataList_Changed);
+			if(m_oDevice.Live_SequenzDataList != null)
+				m_oDevice.Live_SequenzDataList.DisplayStyleChanged += new System.EventHandler(this.OnDisplayStyleChanged);
+		}
+
 		/// <summary>
 		/// The finalizer calls the public Dispose, which goes through the same cleanup path.
 		/// </summary>

@@ -53,6 +53,23 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		}
 		#endregion
 
+		#region Constructor
+		public Device_PlayerCtrl(Device_Device oDevice)
+		{
+			if (oDevice == null) throw new ArgumentNullException("Device oDevice", "Device_PlayerCtrl(): Contructor was called with null reference");
+			m_oDevice = oDevice;
+
+			InitializeComponent();
+
+			// Both handlers are removed again in the finalizer.
+			if (m_oDevice.Translation_Host != null) m_oDevice.Translation_Host.LanguageChanged += new System.EventHandler(this.OnLanguageChanged);
+			Translate();
+
+			m_oImageCtrl.SizeMode = PictureBoxSizeMode.StretchImage;
+			if (m_oDevice.Record_SequenzDataList != null) m_oDevice.Record_SequenzDataList.DisplayStyleChanged += new System.EventHandler(OnDisplayStyleChanged);
+		}
+		#endregion
+
 		#region Destructor
 		/// <summary>
 		/// The finalizer removes the language and display-style handlers and then runs Dispose.

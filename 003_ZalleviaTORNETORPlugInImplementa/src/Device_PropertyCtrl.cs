@@ -1379,7 +1379,7 @@ public class Device_PropertyCtrl : System.Windows.Forms.UserControl,IDevice_Prop
             {
             // Editing stays possible while no recording mode is active or the record status is
             // still Init.
-            if (((int)e.RecordMode == -1) || (e.RecordStatus == eDevice_RecordStatus.Init))
+            if (((int)e.RecordMode == -1) || (e.RecordStatus == eDevice_RecordStatus.Initialized))
                 this.Enabled = true;
             else
                 this.Enabled = false;

@@ -16,6 +16,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 	[Serializable()]
 	public partial class Device_SequenzData : ISequenzData_Image, ISequenzData_IO, ISequenzData, IDisposable, ICloneable, ISerializable 
 	{
+		public Device_SequenzData() {}
 		protected Device_SequenzData(SerializationInfo oSerInfo, StreamingContext oStrmContext) {Deserialize(oSerInfo, oStrmContext);}
 		~Device_SequenzData() {Dispose();}
 
@@ -81,6 +82,27 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			oSerInfo.AddValue("ImageInDataFile_Length", m_lImageInDataFile_Length);
 
 			oSerInfo.AddValue("ImageRectangle", m_oImageRectangle);
+		}
+
+		/// <summary>
+		/// Reads the keys written by Serialize; a missing key keeps the field's default and makes
+		/// the result false.
+		/// </summary>
+		protected bool Deserialize(SerializationInfo oSerInfo, StreamingContext oStrmContext)
+		{
+			bool bResult = true;
+			try {m_lCounter = oSerInfo.GetInt64("Counter");} catch(SerializationException) {bResult = false;}
+			try {m_oTime = oSerInfo.GetDateTime("Time");} catch(SerializationException) {bResult = false;}
+			try {m_oTimeSpan_Duration = (TimeSpan)oSerInfo.GetValue("TimeSpan_Duration", typeof(TimeSpan));} catch(SerializationException) {bResult = false;}
+			try {m_oTimeSpan_TimeToTrigger = (TimeSpan)oSerInfo.GetValue("TimeSpan_TimeToTrigger", typeof(TimeSpan));} catch(SerializationException) {bResult = false;}
+			try {m_uiImageType = oSerInfo.GetUInt32("ImageType");} catch(SerializationException) {bResult = false;}
+			try {m_uiImageFormat = oSerInfo.GetUInt32("ImageFormat");} catch(SerializationException) {bResult = false;}
+			try {m_iQuality = oSerInfo.GetInt32("ImageQuality");} catch(SerializationException) {bResult = false;}
+			try {m_oImageBitmapByteArray = (byte[])oSerInfo.GetValue("ImageBitmapByteArray", typeof(byte[]));} catch(SerializationException) {bResult = false;}
+			try {m_lImageInDataFile_StartPos = oSerInfo.GetInt64("ImageInDataFile_StartPos");} catch(SerializationException) {bResult = false;}
+			try {m_lImageInDataFile_Length = oSerInfo.GetInt64("ImageInDataFile_Length");} catch(SerializationException) {bResult = false;}
+			try {m_oImageRectangle = (Rectangle)oSerInfo.GetValue("ImageRectangle", typeof(Rectangle));} catch(SerializationException) {bResult = false;}
+			return(bResult);
 		}
 
 		/// <summary>

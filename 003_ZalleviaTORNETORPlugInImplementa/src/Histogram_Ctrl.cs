@@ -441,6 +441,51 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 
 
+		/// <summary>
+		/// Counts the gray values (mean of R, G and B) of the image and repaints. A call made while
+		/// another one is still counting is dropped.
+		/// </summary>
+		public void SetHistogramImage(System.Drawing.Bitmap oImage)
+		{
+			if (oImage == null) return;
+			lock(this)
+			{
+				if (m_bSetHistogramImage_InProgress) return;
+				m_bSetHistogramImage_InProgress = true;
+			}
+			try
+			{
+				int iWidth = oImage.Width;
+				int iHeight = oImage.Height;
+				int[] iaValues = new int[m_iHistoArraySize];
+				// The bitmap is read as 24 bit RGB whatever its own format; rows are padded to the stride.
+				System.Drawing.Imaging.BitmapData oData = oImage.LockBits(new Rectangle(0, 0, iWidth, iHeight), System.Drawing.Imaging.ImageLockMode.ReadOnly, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+				try
+				{
+					byte[] baRow = new byte[Math.Abs(oData.Stride)];
+					for (int y=0; y<iHeight; y++)
+					{
+						System.Runtime.InteropServices.Marshal.Copy(new IntPtr(oData.Scan0.ToInt64() + (long)y * oData.Stride), baRow, 0, baRow.Length);
+						for (int x=0; x<iWidth; x++)
+							iaValues[(baRow[3*x] + baRow[3*x+1] + baRow[3*x+2]) / 3]++;
+					}
+				}
+				finally
+				{
+					oImage.UnlockBits(oData);
+				}
+				m_iaHistogramValues = iaValues;
+				m_iImageWidth = iWidth;
+				m_iImageHeight = iHeight;
+				bHistogramValues_Scaled_Same = false;
+			}
+			finally
+			{
+				lock(this) m_bSetHistogramImage_InProgress = false;
+			}
+			this.Refresh();
+		}
+
 		private void Histogram_Ctrl_StyleChanged(object sender, System.EventArgs e)
 		{
 			bHistogramValues_Scaled_Same = false;

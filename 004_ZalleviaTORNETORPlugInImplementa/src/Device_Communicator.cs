@@ -260,9 +260,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 		{
 			get
 			{
-				// The base class cannot know the link state and always reports Unknown; a subclass
+				// The base class cannot know the link state and always reports NotAvailable; a subclass
 				// should override Status.
-				return eDevice_CommunicatorStatus.eDevice_CommunicatorStatus_Unknown;
+				return eDevice_CommunicatorStatus.NotAvailable;
 
 			} // end of Status
 		} // end of property Status

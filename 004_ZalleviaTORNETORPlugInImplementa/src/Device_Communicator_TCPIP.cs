@@ -42,6 +42,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 		private bool m_bCommunicationWatchDog_InProgress;
 		#endregion Private and Protected Items
 		#region Destructor
+		public Device_Communicator_TCPIP(Device_Device oDevice) : base(oDevice)
+		{
+			m_oMutexDataSocket = new Mutex();
+			m_oCommunicationWatchDogTimeOut = new TimeSpan(0, 0, 10);
+		}
 		~Device_Communicator_TCPIP()
 		{
 			Dispose();
@@ -964,8 +969,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 			get
 			{
 				if (! m_bIsConnected)
-					return eDevice_CommunicatorStatus.DEVIDCOM_STATUS_DISCONNECTED;
-				return eDevice_CommunicatorStatus.DEVIDCOM_STATUS_IDLE;
+					return eDevice_CommunicatorStatus.Offline;
+				return eDevice_CommunicatorStatus.OK_Online;
 			}
 		}
 		#endregion

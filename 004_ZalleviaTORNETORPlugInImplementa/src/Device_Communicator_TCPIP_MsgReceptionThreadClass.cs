@@ -6,7 +6,6 @@ using System.IO;
 using System.IO.Ports;
 using System.Net;
 using System.Net.Sockets;
-using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.Result;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101

@@ -285,6 +285,33 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 
 
 
+        #region      --  Constructors --
+        public Device_Device() : this(new Device_SequenzDataList())
+        {
+        }
+        /// <summary>
+        /// Device with the given live list; it gets its own parameter list. Recording is inactive
+        /// until the device reports otherwise.
+        /// </summary>
+        public Device_Device(Device_SequenzDataList oLive_SequenzDataList)
+        {
+            m_oaLive_SequenzDataList = oLive_SequenzDataList;
+            m_oDevice_ParameterList = new Device_ParameterList(this);
+            m_oaLiveViewerObjects = new ArrayList();
+            m_eRecordMode = eDevice_RecordMode.Inactive;
+            m_eRecordStatus = eDevice_RecordStatus_V0101.NotAvailable;
+            m_eDeviceStatus = eDevice_DeviceStatus.NotAvailable;
+        }
+        protected Device_Device(SerializationInfo oSerInfo, StreamingContext oStrmContext)
+        {
+            m_oaLiveViewerObjects = new ArrayList();
+            m_eRecordMode = eDevice_RecordMode.Inactive;
+            m_eRecordStatus = eDevice_RecordStatus_V0101.NotAvailable;
+            m_eDeviceStatus = eDevice_DeviceStatus.NotAvailable;
+            Deserialize(oSerInfo, oStrmContext);
+        }
+        #endregion   -------------------------------
+
         #region      --  IDevice_NetworkProperties --
         //public Object Clone
         public Object Clone()
@@ -1577,7 +1604,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 						        // see a half-finished state.
 						        lock(this)
 						        {
-		                            m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Ready_NoDataAvailable;
+		                            m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 									m_eRecordMode = eDevice_RecordMode.Inactive;
 									m_bRecordStatus_Recorded = true;
 									m_bRecordStatus_RecordContinued = false;
@@ -1608,7 +1635,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 					AbortRecord();
 			        lock(this)
 			        {
-		                m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Ready_NoDataAvailable;
+		                m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 						m_eRecordMode = eDevice_RecordMode.Inactive;
 						m_bRecordStatus_Recorded = true;
 						m_bRecordStatus_RecordContinued = false;
@@ -1677,6 +1704,102 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             oDevice_DataPackage.Dispose();
             return true;
         }
+        //public void RecordStatusReceived_Raise(Object sender, MessagePackage_Received_EventArgs e)
+        /// <summary>
+        /// Applies an AUTOST reply or -MAUTOST message (i32 mode, i32 status, i32 memory used,
+        /// i32 memory available, 3 x i64 durations in ms = 40 bytes) and raises
+        /// RecordStatusChanged when mode or status changed. Error states of the device become
+        /// Ready_NoDataAvailable / Inactive.
+        /// </summary>
+        public void RecordStatusReceived_Raise(Object sender, MessagePackage_Received_EventArgs e)
+        {
+            eDevice_RecordMode eOldRecordMode, eNewRecordMode;
+            eDevice_RecordStatus_V0101 eOldRecordStatus, eNewRecordStatus;
+            lock(this)
+            {
+                eOldRecordMode = m_eRecordMode;
+                eOldRecordStatus = m_eRecordStatus;
+            }
+
+            if(e != null && e.MessagePackage != null && e.MessagePackage.Data != null && e.MessagePackage.Data.Length >= 40)
+            {
+                System.IO.BinaryReader oBinaryReader = new System.IO.BinaryReader( new System.IO.MemoryStream( e.MessagePackage.Data, 0, e.MessagePackage.Data.Length));
+                int iMode = oBinaryReader.ReadInt32();
+                int iStatus = oBinaryReader.ReadInt32();
+                lock(this)
+                {
+                    m_iRecordStatus_RecordMem_Used = oBinaryReader.ReadInt32();
+                    m_iRecordStatus_RecordMem_Available = oBinaryReader.ReadInt32();
+                    // 10.000 ticks = 1 Millisekunde
+                    m_oRecordStatus_RecordDuration_Max = new TimeSpan(oBinaryReader.ReadInt64() * 10000);
+                    m_oRecordStatus_RecordDuration_Used = new TimeSpan(oBinaryReader.ReadInt64() * 10000);
+                    m_oRecordStatus_RecordDuration_Available = new TimeSpan(oBinaryReader.ReadInt64() * 10000);
+                    m_eRecordMode = (eDevice_RecordMode)iMode;
+                    m_eRecordStatus = (eDevice_RecordStatus_V0101)iStatus;
+
+                    switch(m_eRecordStatus)
+                    {
+                        case eDevice_RecordStatus_V0101.Archivating_Error:
+                        case eDevice_RecordStatus_V0101.Downloading_Error:
+                        case eDevice_RecordStatus_V0101.Stopping_Error:
+                        case eDevice_RecordStatus_V0101.RecordCtrl_Recording_Error:
+                        case eDevice_RecordStatus_V0101.RecordCtrl_Waiting_Error:
+                        case eDevice_RecordStatus_V0101.Initializing_Error:
+                        case eDevice_RecordStatus_V0101.Error:
+                        case eDevice_RecordStatus_V0101.NotAvailable:
+                            m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
+                            m_eRecordMode = eDevice_RecordMode.Inactive;
+                            break;
+                        case eDevice_RecordStatus_V0101.Ready_NoDataAvailable:
+                        case eDevice_RecordStatus_V0101.Ready_DataAvailable:
+                            SetRecordStatusFlags(true, false, true, true, true);
+                            break;
+                        case eDevice_RecordStatus_V0101.Initializing:
+                            SetRecordStatusFlags(false, false, false, false, false);
+                            break;
+                        case eDevice_RecordStatus_V0101.Initialized:
+                            SetRecordStatusFlags(true, false, false, false, false);
+                            break;
+                        // waiting / recording keep RecordContinued, so the text for "waiting to
+                        // continue after a pause" can be shown
+                        case eDevice_RecordStatus_V0101.RecordCtrl_Waiting:
+                        case eDevice_RecordStatus_V0101.RecordCtrl_Waited:
+                        case eDevice_RecordStatus_V0101.RecordCtrl_Recording:
+                            SetRecordStatusFlags(true, m_bRecordStatus_RecordContinued, false, false, false);
+                            break;
+                        case eDevice_RecordStatus_V0101.RecordCtrl_Recorded:
+                        case eDevice_RecordStatus_V0101.Stopping:
+                            SetRecordStatusFlags(true, false, true, false, false);
+                            break;
+                        case eDevice_RecordStatus_V0101.Stopped:
+                            SetRecordStatusFlags(true, false, true, true, false);
+                            break;
+                        case eDevice_RecordStatus_V0101.RecordCtrl_RecordContinued:
+                            SetRecordStatusFlags(true, true, false, false, true);
+                            break;
+                    }
+                }
+                oBinaryReader.Close();
+            }
+
+            lock(this)
+            {
+                eNewRecordMode = m_eRecordMode;
+                eNewRecordStatus = m_eRecordStatus;
+            }
+            DeviceRecordStatusEventHandler oHandler = m_evtRecordStatusChanged;
+            if(oHandler != null && (eOldRecordMode != eNewRecordMode || eOldRecordStatus != eNewRecordStatus))
+                oHandler(sender, new DeviceRecordStatus_V0101_EventArgs(this, eNewRecordMode, eNewRecordStatus));
+        }
+        private void SetRecordStatusFlags(bool bInitialized, bool bRecordContinued, bool bRecorded, bool bStopped, bool bDataStatusReceived)
+        {
+            m_bRecordStatus_Initialized = bInitialized;
+            m_bRecordStatus_RecordContinued = bRecordContinued;
+            m_bRecordStatus_Recorded = bRecorded;
+            m_bRecordStatus_Stopped = bStopped;
+            m_bRecordStatus_DataStatusReceived = bDataStatusReceived;
+        }
+
         //public event DeviceRecordStatusEventHandler RecordStatusChanged
         private DeviceRecordStatusEventHandler m_evtRecordStatusChanged;
         public event DeviceRecordStatusEventHandler RecordStatusChanged
@@ -1743,10 +1866,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 				{
                     eCopyOfRecordStatus = m_eRecordStatus;
 				}
-				if( eCopyOfRecordStatus == eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Ready_DataAvailable)
+				if( eCopyOfRecordStatus == eDevice_RecordStatus_V0101.Ready_DataAvailable)
 				{
                     //Vs5 abstraction...
-                    return eDevice_RecordStatus.eDevice_RecordStatus_Ready_DataAvailable;  
+                    return eDevice_RecordStatus.Ready_DataAvailable;  
 				}
                 return (eDevice_RecordStatus)eCopyOfRecordStatus;
 			}
@@ -1780,55 +1903,43 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 
 			switch( eRecordStatus_V0101)
 			{
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Archivating_Error:
+		        case eDevice_RecordStatus_V0101.Archivating_Error:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Archivating_Error", "Fehler bei 'Aufnahme wird archiviert'");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Archivated_Error:
-		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Downloading_Error:
+		        case eDevice_RecordStatus_V0101.Downloading_Error:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Downloading_Error", "Fehler bei 'Aufnahme wird übertragen'");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Downloaded_Error:
-		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Stopping_Error:
+		        case eDevice_RecordStatus_V0101.Stopping_Error:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Stopping_Error", "Fehler bei 'Aufnahme wird abgeschlossen'");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Stopped_Error:
-		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Recording_Error:
+		        case eDevice_RecordStatus_V0101.RecordCtrl_Recording_Error:
 		            strRecordStatus = Translate("eDevice_RecordStatus.RecordCtrl_Recording_Error", "Fehler bei 'Aufnahme'");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Recorded_Error:
-		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Waiting_Error:
+		        case eDevice_RecordStatus_V0101.RecordCtrl_Waiting_Error:
 		            strRecordStatus = Translate("eDevice_RecordStatus.RecordCtrl_Waiting_Error", "Fehler bei 'Aufnahme wartend'");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Waited_Error:
-		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Initializing_Error:
+		        case eDevice_RecordStatus_V0101.Initializing_Error:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Initializing_Error", "Fehler bei 'Initialisierung'");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Initialized_Error:
-		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Error:
+		        case eDevice_RecordStatus_V0101.Error:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Error", "Fehler");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_NotAvailable:
+		        case eDevice_RecordStatus_V0101.NotAvailable:
 		            strRecordStatus = Translate("eDevice_RecordStatus.NotAvailable", "Status nicht verfügbar");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Ready_NoDataAvailable:
+		        case eDevice_RecordStatus_V0101.Ready_NoDataAvailable:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Ready_NoDataAvailable", "Bereit (keine Aufnahme verfügbar)");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Ready_DataAvailable:
+		        case eDevice_RecordStatus_V0101.Ready_DataAvailable:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Ready_DataAvailable", "Bereit (Aufnahme verfügbar)");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Initializing:
+		        case eDevice_RecordStatus_V0101.Initializing:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Initializing", "Initialisierung...");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Initialized:
+		        case eDevice_RecordStatus_V0101.Initialized:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Initialized", "Initialisiert");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Waiting:
+		        case eDevice_RecordStatus_V0101.RecordCtrl_Waiting:
 		            // The waiting state shows different text when the recording is resuming after
 		            // a pause.
 		            if( this.IsRecord_Continued())
@@ -1840,36 +1951,36 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 		                strRecordStatus = Translate("eDevice_RecordStatus.RecordCtrl_Waiting", "Aufnahme wartend...");
 		            }
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Waited:
+		        case eDevice_RecordStatus_V0101.RecordCtrl_Waited:
 		            strRecordStatus = Translate("eDevice_RecordStatus.RecordCtrl_Waited", "Aufnahme wartend beendet");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Recording:
+		        case eDevice_RecordStatus_V0101.RecordCtrl_Recording:
 		            strRecordStatus = Translate("eDevice_RecordStatus.RecordCtrl_Recording", "Aufnahme...");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Recorded:
+		        case eDevice_RecordStatus_V0101.RecordCtrl_Recorded:
 		            strRecordStatus = Translate("eDevice_RecordStatus.RecordCtrl_Recorded", "Aufnahme beendet");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Stopping:
+		        case eDevice_RecordStatus_V0101.Stopping:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Stopping", "Aufnahme wird abgeschlossen...");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Stopped:
+		        case eDevice_RecordStatus_V0101.Stopped:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Stopped", "Aufnahme abgeschlossen");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Downloading:
+		        case eDevice_RecordStatus_V0101.Downloading:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Downloading", "Aufnahme wird übertragen...");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Downloaded:
+		        case eDevice_RecordStatus_V0101.Downloaded:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Downloaded", "Aufnahme übertragen");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Archivating:
+		        case eDevice_RecordStatus_V0101.Archivating:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Archivating", "Aufnahme wird archiviert...");
 		            break;
-		        case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Archivated:
+		        case eDevice_RecordStatus_V0101.Archivated:
 		            strRecordStatus = Translate("eDevice_RecordStatus.Archivated", "Aufnahme archiviert");
 		            break;
-				case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_NotUsedYet:
+				case eDevice_RecordStatus_V0101.Abort:
 					break;
-				case eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_RecordCtrl_Pausing:
+				case eDevice_RecordStatus_V0101.RecordCtrl_RecordContinued:
 		            strRecordStatus = Translate("eDevice_RecordStatus.RecordCtrl_Pausing", "Aufnahme pausiert...");
 		            break;
             }
@@ -1953,7 +2064,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 {
                     lock(this)
 					{
-		                m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Error;
+		                m_eRecordStatus = eDevice_RecordStatus_V0101.Error;
 					}
                     return false;
                 }
@@ -2041,7 +2152,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                     {
                         lock(this)
 						{
-		                    m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Error;
+		                    m_eRecordStatus = eDevice_RecordStatus_V0101.Error;
 						}
                         return false;
                     }
@@ -2074,7 +2185,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 {
                     lock(this)
 					{
-		                m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Error;
+		                m_eRecordStatus = eDevice_RecordStatus_V0101.Error;
 					}
                     return false;
                 }
@@ -2090,7 +2201,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                     {
                         lock(this)
 						{
-		                    m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Error;
+		                    m_eRecordStatus = eDevice_RecordStatus_V0101.Error;
 						}
                         return false;
                     }
@@ -2184,7 +2295,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             {
                 lock(this)
 				{
-		            m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Stopping_Error;
+		            m_eRecordStatus = eDevice_RecordStatus_V0101.Stopping_Error;
 				}
                 return false;
             }
@@ -2200,7 +2311,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 {
                     lock(this)
 					{
-		                m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Stopping_Error;
+		                m_eRecordStatus = eDevice_RecordStatus_V0101.Stopping_Error;
 						m_bRecordStatus_RecordContinued = false;
 						m_bRecordStatus_Recorded = true;
 					}
@@ -2215,7 +2326,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 // though the device state is unknown.
                 lock(this)
 				{
-		            m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Stopping_Error;
+		            m_eRecordStatus = eDevice_RecordStatus_V0101.Stopping_Error;
 					m_bRecordStatus_RecordContinued = false;
 					m_bRecordStatus_Recorded = true;
 					m_bRecordStatus_Stopped = true;
@@ -2243,7 +2354,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             Device_DataPackage oDevice_DataPackage;
 
             //only download data
-            if(RecordStatus_V0101 != eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Ready_DataAvailable)
+            if(RecordStatus_V0101 != eDevice_RecordStatus_V0101.Ready_DataAvailable)
             {
                 // Nothing to download: the ready flag is set at once and true is returned, so
                 // callers waiting on the flag move on.
@@ -2264,7 +2375,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             {
                 lock(this)
 				{
-		            m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Downloading_Error;
+		            m_eRecordStatus = eDevice_RecordStatus_V0101.Downloading_Error;
 				}
                 return false;
             }
@@ -2284,7 +2395,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                     oDevice_DataPackage.Dispose();
                     lock(this)
 					{
-		                m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Downloading_Error;
+		                m_eRecordStatus = eDevice_RecordStatus_V0101.Downloading_Error;
 					}
                     return false;
                 }
@@ -2296,7 +2407,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 oDevice_DataPackage.Dispose();
                 lock(this)
 				{
-		            m_eRecordStatus = eDevice_RecordStatus_V0101.eDevice_RecordStatus_V0101_Downloading_Error;
+		            m_eRecordStatus = eDevice_RecordStatus_V0101.Downloading_Error;
 
 				}
                 throw new DeviceException( this, "Could not start downloading Record Data", exp);
@@ -2543,9 +2654,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 eCopyOfLiveStatus = m_eLiveStatus;
             }
 
-            // Manual mode turns live on when asked; automatic mode turns it on only while at least
+            // Permanent mode turns live on when asked; automatic mode turns it on only while at least
             // one viewer is registered.
-            if( (eSetLiveStatus == eDevice_LiveStatus.On && eCopyOfLiveMode == eDevice_LiveMode.Manual)
+            if( (eSetLiveStatus == eDevice_LiveStatus.On && eCopyOfLiveMode == eDevice_LiveMode.Permanent)
                     || (eSetLiveStatus == eDevice_LiveStatus.On && eCopyOfLiveMode == eDevice_LiveMode.Automatic && LiveModeAutomatic_ViewerCount > 0) )
             {
                 // LIVEON is sent only from Off and with no recording active; otherwise the call
@@ -2889,7 +3000,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             {
                 if(m_oDevice_Communicator == null)
                     SetDeviceStatus(eDevice_DeviceStatus.Offline, 0 );
-                else if(m_oDevice_Communicator.Status == eDevice_CommunicatorStatus.Error)
+                else if(m_oDevice_Communicator.Status == eDevice_CommunicatorStatus.Error_Online)
                     SetDeviceStatus(eDevice_DeviceStatus.Offline, 0 );
                 else if(m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                     SetDeviceStatus(eDevice_DeviceStatus.Error_Online, 0 );
@@ -3825,7 +3936,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 
                 Trace.WriteLine("SetDeviceOnline(): Daten mit Gerät austauschen. Synchronisationsart: " + eSyncType);
 				//Daten mit Gerät synchronisieren
-                if(eSyncType == eSynchronisationType.SetDeviceToRAM)
+                if(eSyncType == eSynchronisationType.OverrideInDevice)
                 {
                     try
                     {
@@ -3850,7 +3961,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                         throw new DeviceException( this, "Could not send Data while Set Device Online", exp);
                     }
                 }
-                else if(eSyncType == eSynchronisationType.SetRAMToDevice)
+                else if(eSyncType == eSynchronisationType.OverrideInPlugIn)
                 {
                     try
                     {
@@ -3876,7 +3987,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                         throw new DeviceException( this, "Could not get Data while Set Device Online", exp);
                     }
                 }
-                else if(eSyncType == eSynchronisationType.DialogBetween)
+                else if(eSyncType == eSynchronisationType.CompareAndRequestUser)
                 {
                     // DialogBetween keeps a copy of the project parameters, reads the device
                     // values, and asks the user only when at least one parameter differs.

@@ -314,7 +314,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 for(iCount = 0; iCount < m_oaParameterArrayList.Count; iCount++)
                 {
                     Device_Parameter oParam = m_oaParameterArrayList[iCount] as Device_Parameter;
-                    if(oParam != null)
+                    if((object)oParam != null)
                         oParam.Dispose();
                 }
                 // After this, Count is 0 and the object holds no parameters.
@@ -2985,4 +2985,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         #endregion
     }
     #endregion
+
+    // Values of the parameters the property setters clamp to (lowest / highest accepted value).
+    public enum Image_Processing { Normal = 0, Left_Right_Inversion_And_Upside_Down = 5 }
+    public enum Image_Brightness { Manually = 0 }
+    public enum Image_ImageRecording { Manual_Start = 0, End_Trigger = 2 }
+    public enum Image_RecordingDuration { Time = 0, Images = 1 }
+    public enum Image_RecordingRepeat { Single = 0, Restart_EdgeTrigger = 2 }
+    public enum GPIO1_PinUse { HighActive = -1, Optical_Command = 1 }
+    public enum GPIO1_InputType { Low_Trigger = 0, Optical_Command = 3 }
 }

@@ -58,6 +58,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         #endregion
 
         #region [Ctor] / [Dtor]
+        public Device_SequenzData ()
+        {
+        }
+        /// <summary>
+        /// Ctor: Sequenzdaten der Liste (noch nicht in die Liste eingefügt)
+        /// </summary>
+        public Device_SequenzData ( Device_SequenzDataList oDevice_SequenzDataList ) : this ()
+        {
+            Initialize ( oDevice_SequenzDataList );
+        }
         //------------------------------------------------------------------------------------
         /// <summary>
         /// Deserialization - Constructor / "Ctor": Rekonstruktion aus bzw. über Serialisierung
@@ -206,6 +216,36 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             oSerInfo.AddValue ( "ImageRectangle" , m_oImageRectangle );
 
             oSerInfo.AddValue ( "SequenzData_IOList" , m_oSequenzData_IOList );
+        }
+        /// <summary>
+        /// Deserialisierung: liest die von Serialize abgelegten Daten
+        /// </summary>
+        protected bool Deserialize ( SerializationInfo oSerInfo , StreamingContext oStrmContext )
+        {
+            bool bResult = true;
+            try
+            {
+                m_lCounter = oSerInfo.GetInt64 ( "Counter" );
+                m_oTime = oSerInfo.GetDateTime ( "Time" );
+                m_oTimeSpan_Duration = ( TimeSpan ) oSerInfo.GetValue ( "TimeSpan_Duration" , typeof ( TimeSpan ) );
+                m_oTimeSpan_TimeToTrigger = ( TimeSpan ) oSerInfo.GetValue ( "TimeSpan_TimeToTrigger" , typeof ( TimeSpan ) );
+                m_uiImageType = oSerInfo.GetUInt32 ( "ImageType" );
+                m_uiImageFormat = oSerInfo.GetUInt32 ( "ImageFormat" );
+                m_iQuality = oSerInfo.GetInt32 ( "ImageQuality" );
+                m_oImageBitmapByteArray = ( byte[] ) oSerInfo.GetValue ( "ImageBitmapByteArray" , typeof ( byte[] ) );
+                m_lImageInDataFile_StartPos = oSerInfo.GetInt64 ( "ImageInDataFile_StartPos" );
+                m_lImageInDataFile_Length = oSerInfo.GetInt64 ( "ImageInDataFile_Length" );
+                m_oImageRectangle = ( Rectangle ) oSerInfo.GetValue ( "ImageRectangle" , typeof ( Rectangle ) );
+                m_oSequenzData_IOList = ( Device_SequenzData_IOList ) oSerInfo.GetValue ( "SequenzData_IOList" , typeof ( Device_SequenzData_IOList ) );
+            }
+            catch ( SerializationException oException )
+            {
+                System.Diagnostics.Trace.WriteLine ( oException.ToString () );
+                bResult = false;
+            }
+            if ( m_oSequenzData_IOList == null )
+                m_oSequenzData_IOList = new Device_SequenzData_IOList ( this );
+            return ( bResult );
         }
         //////////////////////////////////////////////////////////////////////////////
         /// <summary>

@@ -227,7 +227,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				for (iCount = 0; iCount < m_oaParameterArrayList.Count; iCount++)
 				{
 					oParam = m_oaParameterArrayList[iCount] as Device_Parameter;
-					if (oParam != null)
+					if ((object)oParam != null)
 						oParam.Dispose();
 				}
 				m_oaParameterArrayList.Clear();

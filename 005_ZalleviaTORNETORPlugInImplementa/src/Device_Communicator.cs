@@ -224,7 +224,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
         public virtual eDevice_CommunicatorStatus Status
         {
             // The base class cannot know the connection state, so it always reports unknown.
-            get { return eDevice_CommunicatorStatus.eDevice_UNKNOWN; }
+            get { return eDevice_CommunicatorStatus.NotAvailable; }
         }
 
         public virtual System.DateTime LastCommunicationTime

@@ -989,8 +989,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
         public override eDevice_CommunicatorStatus Status {
             get {
                 // The status reflects only the flag, not whether the socket is still alive.
-                if (m_bIsConnected == false) return eDevice_CommunicatorStatus.CLOSED;
-                return eDevice_CommunicatorStatus.OPEN;
+                if (m_bIsConnected == false) return eDevice_CommunicatorStatus.Offline;
+                return eDevice_CommunicatorStatus.OK_Online;
             }
         }
 

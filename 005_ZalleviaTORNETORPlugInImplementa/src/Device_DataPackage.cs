@@ -387,7 +387,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
             if (itfDevice_Communicator == null)
                 return false; //kann gar nicht.
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Online)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false; //wird nix.
 
             byte[] baSendData = null; //lokale Variable
@@ -419,7 +419,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
             if (itfDevice_Communicator == null)
                 return false; //kann gar nicht.
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Online)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false; //wird nix.
 
 
@@ -539,7 +539,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
             if (itfDevice_Communicator == null)
                 return false; //kann gar nicht.
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Online)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false; //wird nix.
 
             byte[] baReceiveData = null; //lokale Variable
@@ -580,7 +580,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
         {
             if (itfDevice_Communicator == null)
                 return false; //kann gar nicht.
-            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.Online)
+            if (itfDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
                 return false; //wird nix.
 
             try

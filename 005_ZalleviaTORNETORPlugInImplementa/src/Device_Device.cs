@@ -100,8 +100,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		protected 	string							m_strRecordToFile_Path							= "C:\\temp\\";
 		private	eDevice_RecordStatus_V0101		m_eRecordStatus;
 		
-		protected	eDevice_LiveStatus			m_eLiveStatus 								= eDevice_LiveStatus.Inactive;
-		protected	eDevice_LiveMode				m_eLiveMode									= eDevice_LiveMode.Manual;
+		protected	eDevice_LiveStatus			m_eLiveStatus 								= eDevice_LiveStatus.Off;
+		protected	eDevice_LiveMode				m_eLiveMode									= eDevice_LiveMode.Permanent;
 		protected	ArrayList						m_oaLiveViewerObjects							= new ArrayList();
 
 		protected	eDevice_DeviceStatus		    	m_eDeviceStatus 								= eDevice_DeviceStatus.Offline;
@@ -126,7 +126,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			m_itfSingleSequenz = null;
 			m_oaRecord_SequenzDataList = null;
 			m_oaLive_SequenzDataList = new Device_SequenzDataList();
-			m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Ready;
+			m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 			m_eRecordMode = eDevice_RecordMode.Inactive;
 			m_iRecordStatus_RecordMem_Used = 0;
 			m_iRecordStatus_RecordMem_Available = 0;
@@ -181,7 +181,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			m_itfSingleSequenz = null;
 			m_oaRecord_SequenzDataList = null;
 			m_oaLive_SequenzDataList = new Device_SequenzDataList();
-			m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Ready;
+			m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 			m_eRecordMode = eDevice_RecordMode.Inactive;
 			m_iRecordStatus_RecordMem_Used = 0;
 			m_iRecordStatus_RecordMem_Available = 0;
@@ -240,7 +240,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			m_itfSingleSequenz = null;
 			m_oaRecord_SequenzDataList = null;
 			m_oaLive_SequenzDataList = new Device_SequenzDataList();
-			m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Ready;
+			m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 			m_eRecordMode = eDevice_RecordMode.Inactive;
 			m_iRecordStatus_RecordMem_Used = 0;
 			m_iRecordStatus_RecordMem_Available = 0;
@@ -296,7 +296,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			// Aufnahmestatus wird nicht gespeichert
 			lock(this)
 			{
-				m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Ready;
+				m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 				m_eRecordMode = eDevice_RecordMode.Inactive;
 			}
 		}
@@ -1735,7 +1735,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							AbortRecord();
 							lock(this)
 							{
-								m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Ready;
+								m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 								m_eRecordMode = eDevice_RecordMode.Inactive;
 								m_bRecordStatus_Recorded = true;
 								m_bRecordStatus_RecordContinued = false;
@@ -1759,7 +1759,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 					AbortRecord();
 					lock(this)
 					{
-						m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Ready;
+						m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 						m_eRecordMode = eDevice_RecordMode.Inactive;
 						m_bRecordStatus_Recorded = true;
 						m_bRecordStatus_RecordContinued = false;
@@ -1880,19 +1880,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							// before the change check at the end. RecordStatusChanged and
 							// RecordStatus_V0101 never show them; only the trace line above keeps
 							// the device's value.
-							case eDevice_RecordStatus_V0101.Devices_Archivating_Error:
-							case eDevice_RecordStatus_V0101.Devices_Downloading_Error:
-							case eDevice_RecordStatus_V0101.Devices_Stopping_Error:
-							case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recording_Error:
-							case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Waiting_Error:
-							case eDevice_RecordStatus_V0101.Devices_Initializing_Error:
-							case eDevice_RecordStatus_V0101.Devices_Error:
-							case eDevice_RecordStatus_V0101.Devices_NotAvailable:
-								m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Ready;
+							case eDevice_RecordStatus_V0101.Archivating_Error:
+							case eDevice_RecordStatus_V0101.Downloading_Error:
+							case eDevice_RecordStatus_V0101.Stopping_Error:
+							case eDevice_RecordStatus_V0101.RecordCtrl_Recording_Error:
+							case eDevice_RecordStatus_V0101.RecordCtrl_Waiting_Error:
+							case eDevice_RecordStatus_V0101.Initializing_Error:
+							case eDevice_RecordStatus_V0101.Error:
+							case eDevice_RecordStatus_V0101.NotAvailable:
+								m_eRecordStatus = eDevice_RecordStatus_V0101.Ready_NoDataAvailable;
 								m_eRecordMode = eDevice_RecordMode.Inactive;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Ready:
+							case eDevice_RecordStatus_V0101.Ready_NoDataAvailable:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_RecordContinued = false;
 								m_bRecordStatus_Recorded = true;
@@ -1900,7 +1900,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								m_bRecordStatus_DataStatusReceived = true;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Ready_DataAvailable:
+							case eDevice_RecordStatus_V0101.Ready_DataAvailable:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_RecordContinued = false;
 								m_bRecordStatus_Recorded = true;
@@ -1908,7 +1908,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								m_bRecordStatus_DataStatusReceived = true;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Initializing:
+							case eDevice_RecordStatus_V0101.Initializing:
 								m_bRecordStatus_Initialized = false;
 								m_bRecordStatus_RecordContinued = false;
 								m_bRecordStatus_Recorded = false;
@@ -1916,7 +1916,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								m_bRecordStatus_DataStatusReceived = false;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Initialized:
+							case eDevice_RecordStatus_V0101.Initialized:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_RecordContinued = false;
 								m_bRecordStatus_Recorded = false;
@@ -1928,28 +1928,28 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							// m_bRecordStatus_RecordContinued untouched. The true set by the
 							// Pausing state survives, so RecordStatus_GetString can show the text
 							// for waiting to continue after a pause.
-							case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Waiting:
+							case eDevice_RecordStatus_V0101.RecordCtrl_Waiting:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_Recorded = false;
 								m_bRecordStatus_Stopped = false;
 								m_bRecordStatus_DataStatusReceived = false;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Waited:
+							case eDevice_RecordStatus_V0101.RecordCtrl_Waited:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_Recorded = false;
 								m_bRecordStatus_Stopped = false;
 								m_bRecordStatus_DataStatusReceived = false;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recording:
+							case eDevice_RecordStatus_V0101.RecordCtrl_Recording:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_Recorded = false;
 								m_bRecordStatus_Stopped = false;
 								m_bRecordStatus_DataStatusReceived = false;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recorded:
+							case eDevice_RecordStatus_V0101.RecordCtrl_Recorded:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_RecordContinued = false;
 								m_bRecordStatus_Recorded = true;
@@ -1957,7 +1957,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								m_bRecordStatus_DataStatusReceived = false;
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Stopping:
+							case eDevice_RecordStatus_V0101.Stopping:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_RecordContinued = false;
 								m_bRecordStatus_Recorded = true;
@@ -1965,7 +1965,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								m_bRecordStatus_DataStatusReceived = false;
 								break;
 							
-							case eDevice_RecordStatus_V0101.Devices_Stopped:
+							case eDevice_RecordStatus_V0101.Stopped:
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_RecordContinued = false;
 								m_bRecordStatus_Recorded = true;
@@ -1974,22 +1974,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								break;
 
 							// The download and archive states keep every flag as it was.
-							case eDevice_RecordStatus_V0101.Devices_Downloading:
+							case eDevice_RecordStatus_V0101.Downloading:
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Downloaded:
+							case eDevice_RecordStatus_V0101.Downloaded:
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Archivating:
+							case eDevice_RecordStatus_V0101.Archivating:
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_Archivated:
+							case eDevice_RecordStatus_V0101.Archivated:
 								break;
 						
-							case eDevice_RecordStatus_V0101.Devices_UnKnown2:
+							case eDevice_RecordStatus_V0101.Abort:
 								break;
 
-							case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Pausing:    
+							case eDevice_RecordStatus_V0101.RecordCtrl_RecordContinued:    
 								m_bRecordStatus_Initialized = true;
 								m_bRecordStatus_RecordContinued = true;
 								m_bRecordStatus_Recorded = false;
@@ -2059,9 +2059,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				lock(oDevice)	eRecordStatus = m_eRecordStatus;
 
 				eDevice_RecordStatus eRetVal;
-				if(eRecordStatus == eDevice_RecordStatus_V0101.Devices_NotAvailable)
+				if(eRecordStatus == eDevice_RecordStatus_V0101.NotAvailable)
 				{
-					eRetVal = eDevice_RecordStatus.Devices_NotAvailable;
+					eRetVal = eDevice_RecordStatus.NotAvailable;
 				}
 				else 		eRetVal = (eDevice_RecordStatus)eRecordStatus;
 				return eRetVal;
@@ -2089,33 +2089,33 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
 			switch(eRecordStatus_V0101)
 			{
-				case eDevice_RecordStatus_V0101.Devices_Archivating_Error:		strRetVal = Translate("eDevice_RecordStatus.Archivating_Error","Fehler bei 'Aufnahme wird archiviert'");	break;
-				case eDevice_RecordStatus_V0101.Devices_Downloading_Error:		strRetVal = Translate("eDevice_RecordStatus.Downloading_Error","Fehler bei 'Aufnahme wird übertragen'");	break;
-				case eDevice_RecordStatus_V0101.Devices_Stopping_Error:		strRetVal = Translate("eDevice_RecordStatus.Stopping_Error","Fehler bei 'Aufnahme wird abgeschlossen'");	break;
-				case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recording_Error:	strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Recording_Error","Fehler bei 'Aufnahme'");	break;
-				case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Waiting_Error:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Waiting_Error","Fehler bei 'Aufnahme wartend'");	break;
-				case eDevice_RecordStatus_V0101.Devices_Initializing_Error:		strRetVal = Translate("eDevice_RecordStatus.Initializing_Error","Fehler bei 'Initialisierung'");	break;
-				case eDevice_RecordStatus_V0101.Devices_Error:				strRetVal = Translate("eDevice_RecordStatus.Error","Fehler");	break;
-				case eDevice_RecordStatus_V0101.Devices_NotAvailable:			strRetVal = Translate("eDevice_RecordStatus.NotAvailable","Status nicht verfügbar");	break;
-				case eDevice_RecordStatus_V0101.Devices_Ready:				strRetVal = Translate("eDevice_RecordStatus.Ready_NoDataAvailable","Bereit (keine Aufnahme verfügbar)");	break;
-				case eDevice_RecordStatus_V0101.Devices_Ready_DataAvailable:		strRetVal = Translate("eDevice_RecordStatus.Ready_DataAvailable","Bereit (Aufnahme verfügbar)");	break;
-				case eDevice_RecordStatus_V0101.Devices_Initializing:			strRetVal = Translate("eDevice_RecordStatus.Initializing","Initialisierung...");break;
-				case eDevice_RecordStatus_V0101.Devices_Initialized:			strRetVal = Translate("eDevice_RecordStatus.Initialized","Initialisiert");break;
-				case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Waiting:
+				case eDevice_RecordStatus_V0101.Archivating_Error:		strRetVal = Translate("eDevice_RecordStatus.Archivating_Error","Fehler bei 'Aufnahme wird archiviert'");	break;
+				case eDevice_RecordStatus_V0101.Downloading_Error:		strRetVal = Translate("eDevice_RecordStatus.Downloading_Error","Fehler bei 'Aufnahme wird übertragen'");	break;
+				case eDevice_RecordStatus_V0101.Stopping_Error:		strRetVal = Translate("eDevice_RecordStatus.Stopping_Error","Fehler bei 'Aufnahme wird abgeschlossen'");	break;
+				case eDevice_RecordStatus_V0101.RecordCtrl_Recording_Error:	strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Recording_Error","Fehler bei 'Aufnahme'");	break;
+				case eDevice_RecordStatus_V0101.RecordCtrl_Waiting_Error:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Waiting_Error","Fehler bei 'Aufnahme wartend'");	break;
+				case eDevice_RecordStatus_V0101.Initializing_Error:		strRetVal = Translate("eDevice_RecordStatus.Initializing_Error","Fehler bei 'Initialisierung'");	break;
+				case eDevice_RecordStatus_V0101.Error:				strRetVal = Translate("eDevice_RecordStatus.Error","Fehler");	break;
+				case eDevice_RecordStatus_V0101.NotAvailable:			strRetVal = Translate("eDevice_RecordStatus.NotAvailable","Status nicht verfügbar");	break;
+				case eDevice_RecordStatus_V0101.Ready_NoDataAvailable:				strRetVal = Translate("eDevice_RecordStatus.Ready_NoDataAvailable","Bereit (keine Aufnahme verfügbar)");	break;
+				case eDevice_RecordStatus_V0101.Ready_DataAvailable:		strRetVal = Translate("eDevice_RecordStatus.Ready_DataAvailable","Bereit (Aufnahme verfügbar)");	break;
+				case eDevice_RecordStatus_V0101.Initializing:			strRetVal = Translate("eDevice_RecordStatus.Initializing","Initialisierung...");break;
+				case eDevice_RecordStatus_V0101.Initialized:			strRetVal = Translate("eDevice_RecordStatus.Initialized","Initialisiert");break;
+				case eDevice_RecordStatus_V0101.RecordCtrl_Waiting:
 					if(this.IsRecord_Continued())	strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_WaitingContinued","Aufnahme wartend auf Fortsetzung nach Pause...");
 					else 						strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Waiting","Aufnahme wartend...");	
 					break;
-				case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Waited:			strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Waited","Aufnahme wartend beendet");	break;
-				case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recording:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Recording","Aufnahme...");	break;
-				case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recorded:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Recorded","Aufnahme beendet");	break;
-				case eDevice_RecordStatus_V0101.Devices_Stopping:				strRetVal = Translate("eDevice_RecordStatus.Stopping","Aufnahme wird abgeschlossen...");	break;
-				case eDevice_RecordStatus_V0101.Devices_Stopped:				strRetVal = Translate("eDevice_RecordStatus.Stopped","Aufnahme abgeschlossen");	break;
-				case eDevice_RecordStatus_V0101.Devices_Downloading:			strRetVal = Translate("eDevice_RecordStatus.Downloading","Aufnahme wird übertragen...");	break;
-				case eDevice_RecordStatus_V0101.Devices_Downloaded:			strRetVal = Translate("eDevice_RecordStatus.Downloaded","Aufnahme übertragen");	break;
-				case eDevice_RecordStatus_V0101.Devices_Archivating:			strRetVal = Translate("eDevice_RecordStatus.Archivating","Aufnahme wird archiviert...");	break;
-				case eDevice_RecordStatus_V0101.Devices_Archivated:			strRetVal = Translate("eDevice_RecordStatus.Archivated","Aufnahme archiviert");	break;
-				case eDevice_RecordStatus_V0101.Devices_UnKnown2:				break;
-				case eDevice_RecordStatus_V0101.Devices_RecordCtrl_Pausing:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Pausing","Aufnahme pausiert...");	break;
+				case eDevice_RecordStatus_V0101.RecordCtrl_Waited:			strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Waited","Aufnahme wartend beendet");	break;
+				case eDevice_RecordStatus_V0101.RecordCtrl_Recording:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Recording","Aufnahme...");	break;
+				case eDevice_RecordStatus_V0101.RecordCtrl_Recorded:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Recorded","Aufnahme beendet");	break;
+				case eDevice_RecordStatus_V0101.Stopping:				strRetVal = Translate("eDevice_RecordStatus.Stopping","Aufnahme wird abgeschlossen...");	break;
+				case eDevice_RecordStatus_V0101.Stopped:				strRetVal = Translate("eDevice_RecordStatus.Stopped","Aufnahme abgeschlossen");	break;
+				case eDevice_RecordStatus_V0101.Downloading:			strRetVal = Translate("eDevice_RecordStatus.Downloading","Aufnahme wird übertragen...");	break;
+				case eDevice_RecordStatus_V0101.Downloaded:			strRetVal = Translate("eDevice_RecordStatus.Downloaded","Aufnahme übertragen");	break;
+				case eDevice_RecordStatus_V0101.Archivating:			strRetVal = Translate("eDevice_RecordStatus.Archivating","Aufnahme wird archiviert...");	break;
+				case eDevice_RecordStatus_V0101.Archivated:			strRetVal = Translate("eDevice_RecordStatus.Archivated","Aufnahme archiviert");	break;
+				case eDevice_RecordStatus_V0101.Abort:				break;
+				case eDevice_RecordStatus_V0101.RecordCtrl_RecordContinued:		strRetVal = Translate("eDevice_RecordStatus.RecordCtrl_Pausing","Aufnahme pausiert...");	break;
 			}
 			return strRetVal;
 		}
@@ -2158,7 +2158,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			
 				if(m_oDevice_Communicator == null)
 				{
-					lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Initializing_Error;}
+					lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Initializing_Error;}
 					return false;
 				}
 
@@ -2234,7 +2234,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 					oCpAUTOIN = null;
 					if (!bSend)
 					{
-						lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Initializing_Error;}
+						lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Initializing_Error;}
 						return false;
 					}
 				}
@@ -2270,7 +2270,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			{
 				if(m_oDevice_Communicator == null)
 				{
-					lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recording_Error;}
+					lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.RecordCtrl_Recording_Error;}
 					return false;
 				}
                 
@@ -2284,7 +2284,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 					oCpAUTOON = null;
 					if (!bSend)
 					{
-						lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_RecordCtrl_Recording_Error;}
+						lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.RecordCtrl_Recording_Error;}
 						return false;
 					}
 				}
@@ -2360,7 +2360,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			// Befehle erzeugen
 			if(m_oDevice_Communicator == null)
 			{
-				lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Stopping_Error;}
+				lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Stopping_Error;}
 				return false;
 			}
 
@@ -2374,7 +2374,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				{
 					lock(this)
 					{
-						m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Stopping_Error;
+						m_eRecordStatus = eDevice_RecordStatus_V0101.Stopping_Error;
 						m_bRecordStatus_RecordContinued = false;
 						m_bRecordStatus_Recorded = true;
 					}
@@ -2388,7 +2388,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				oCpAUTOOF = null;
 				lock(this)
 				{
-					m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Stopping_Error;
+					m_eRecordStatus = eDevice_RecordStatus_V0101.Stopping_Error;
 					m_bRecordStatus_RecordContinued = false;
 					m_bRecordStatus_Recorded = true;
 
@@ -2406,7 +2406,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
 
 		/// <summary>
-		/// Starts the asynchronous AUTODT download. Without Devices_Ready_DataAvailable there is
+		/// Starts the asynchronous AUTODT download. Without Ready_DataAvailable there is
 		/// nothing to fetch: the download is marked ready at once and true is returned without
 		/// using the connection. Otherwise true only means the request has started; the result
 		/// arrives through AutoDownloadData_Ready_Raise.
@@ -2415,7 +2415,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		{
 			Trace.WriteLine("§§§ -UAUTODT: RecordDownloadData from "+  DeviceName);
 
-			if(RecordStatus_V0101 != eDevice_RecordStatus_V0101.Devices_Ready_DataAvailable)
+			if(RecordStatus_V0101 != eDevice_RecordStatus_V0101.Ready_DataAvailable)
 			{
 				// keine Aufnahmedaten verfügbar --> signal zugestandener Ablauf
 				lock(this){m_bRecordDownloadData_Ready = true;}
@@ -2428,7 +2428,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			// Befehle erzeugen	    
 			if(m_oDevice_Communicator == null)
 			{
-				lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Downloading_Error;}
+				lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Downloading_Error;}
 				return false;
 			}
 
@@ -2444,7 +2444,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				{
 					oCp_AUTODT.RequestPackageAsync_Ready -= new RequestPackageAsync_ReadyEventHandler(AutoDownloadData_Ready_Raise);
 					oCp_AUTODT.Dispose();
-					lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Downloading_Error;}
+					lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Downloading_Error;}
 					return false;
 				}
 			}
@@ -2452,7 +2452,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			{
 				oCp_AUTODT.RequestPackageAsync_Ready -= new RequestPackageAsync_ReadyEventHandler(AutoDownloadData_Ready_Raise);
 				oCp_AUTODT.Dispose();
-				lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Devices_Downloading_Error;}
+				lock(this){m_eRecordStatus = eDevice_RecordStatus_V0101.Downloading_Error;}
 				throw new DeviceException(this,"Could not start downloading Record Data",ex);
 			}
 			
@@ -2602,7 +2602,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			Trace.Write("bStartLive: Device\r\n");
 			if(m_oDevice_Communicator == null) return false;
 			lock(this){m_eLiveMode = eLiveMode;}
-			return HandleLiveMode(eDevice_LiveStatus.Active);
+			return HandleLiveMode(eDevice_LiveStatus.On);
 		}
 
 
@@ -2610,7 +2610,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		{
 			Trace.Write("bStopLive: Device\r\n");
 			if(m_oDevice_Communicator == null) return false;
-			return HandleLiveMode(eDevice_LiveStatus.Inactive);
+			return HandleLiveMode(eDevice_LiveStatus.Off);
 		}
 
 
@@ -2632,7 +2632,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			if(!DeviceOnline)
 			{
 				// An offline device counts as not streaming, and this is not treated as an error.
-				lock(this){m_eLiveStatus = eDevice_LiveStatus.Inactive;}
+				lock(this){m_eLiveStatus = eDevice_LiveStatus.Off;}
 				return true;
 			}
 			
@@ -2646,10 +2646,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				eLiveStatus = m_eLiveStatus;
 			}
 
-			if(((eSetLiveStatus == eDevice_LiveStatus.Active) && (eLiveMode == eDevice_LiveMode.Manual))
-				|| ((eSetLiveStatus == eDevice_LiveStatus.Active) && (eLiveMode == eDevice_LiveMode.Automatic) && ((this.LiveModeAutomatic_ViewerCount) > 0)))		//	Livemodus soll aktiviert werden
+			if(((eSetLiveStatus == eDevice_LiveStatus.On) && (eLiveMode == eDevice_LiveMode.Permanent))
+				|| ((eSetLiveStatus == eDevice_LiveStatus.On) && (eLiveMode == eDevice_LiveMode.Automatic) && ((this.LiveModeAutomatic_ViewerCount) > 0)))		//	Livemodus soll aktiviert werden
 			{
-				if(eLiveStatus == eDevice_LiveStatus.Inactive)		// Noch nicht aktiviert
+				if(eLiveStatus == eDevice_LiveStatus.Off)		// Noch nicht aktiviert
 				{
 					// LIVEON
 					if(eRecordMode == eDevice_RecordMode.Inactive)
@@ -2663,7 +2663,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							if (!bSend)
 							{
 								Trace.Write("bStartLive: Device oCLIVEON.bSendPackage return false !\r\n");
-								lock(this){m_eLiveStatus = eDevice_LiveStatus.Inactive;}
+								lock(this){m_eLiveStatus = eDevice_LiveStatus.Off;}
 								return false;
 							}
 						}
@@ -2672,18 +2672,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 						{
 							oCpLIVEON.Dispose();
 							oCpLIVEON = null;
-							lock(this){m_eLiveStatus = eDevice_LiveStatus.Inactive;}
+							lock(this){m_eLiveStatus = eDevice_LiveStatus.Off;}
 							throw new DeviceException(this,"Could not start Live Mode",ex);
 						}
                         
 						// gestartet...erfolgreich auf aktiv schalten
-						lock(this){m_eLiveStatus = eDevice_LiveStatus.Active;}
+						lock(this){m_eLiveStatus = eDevice_LiveStatus.On;}
 					}
 				}
 			}
-			else if(eSetLiveStatus == eDevice_LiveStatus.Inactive)		//	Livemodus soll deaktiviert werden
+			else if(eSetLiveStatus == eDevice_LiveStatus.Off)		//	Livemodus soll deaktiviert werden
 			{
-				if(eLiveStatus == eDevice_LiveStatus.Active)		// Livemodus ist gestartet
+				if(eLiveStatus == eDevice_LiveStatus.On)		// Livemodus ist gestartet
 				{
 					// LIVEOF
 					if(eRecordMode == eDevice_RecordMode.Inactive)
@@ -2698,7 +2698,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							{
 								// A refused LIVEOF keeps the status Active so a later StopLive
 								// retries. A thrown one marks it Inactive.
-								lock(this){m_eLiveStatus = eDevice_LiveStatus.Active;}
+								lock(this){m_eLiveStatus = eDevice_LiveStatus.On;}
 								return false;
 							}
 						}
@@ -2707,12 +2707,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 						{
 							oCpLIVEOF.Dispose();
 							oCpLIVEOF = null;
-							lock(this){m_eLiveStatus = eDevice_LiveStatus.Inactive;}
+							lock(this){m_eLiveStatus = eDevice_LiveStatus.Off;}
 							throw new DeviceException(this,"Could not stop Live Mode",ex);
 						}
                         
 						// gestoppt...erfolgreich auf inaktiv schalten
-						lock(this){m_eLiveStatus = eDevice_LiveStatus.Inactive;}
+						lock(this){m_eLiveStatus = eDevice_LiveStatus.Off;}
 					}
 				}
 			}
@@ -2780,8 +2780,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			{
 				try
 				{
-					if(m_oaLiveViewerObjects.Count <= 0) 	HandleLiveMode(eDevice_LiveStatus.Inactive);
-					else                        		HandleLiveMode(eDevice_LiveStatus.Active);
+					if(m_oaLiveViewerObjects.Count <= 0) 	HandleLiveMode(eDevice_LiveStatus.Off);
+					else                        		HandleLiveMode(eDevice_LiveStatus.On);
 				}
 				catch(Exception E)
 				{
@@ -2923,7 +2923,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
 		/// <summary>
 		/// Checks the connection locally before asking the device. No communicator sets Offline,
-		/// and a communicator in any state other than OK sets Error_Online; both return false.
+		/// and a communicator in any state other than OK_Online sets Error_Online; both return false.
 		/// </summary>
 		public bool RequestDeviceStatus()
 		{
@@ -2932,7 +2932,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				SetDeviceStatus(eDevice_DeviceStatus.Offline,0);
 				return false;
 			}
-			else if(m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.OK)
+			else if(m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online)
 			{
 				SetDeviceStatus(eDevice_DeviceStatus.Error_Online,0);
 				return false;
@@ -2960,7 +2960,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
 		/// <summary>
 		/// Reading this can change the status and raise DeviceStatusChanged. No communicator, or
-		/// one in Error state, gives Offline; any other non-OK state gives Error_Online. With an OK
+		/// one that is Offline, gives Offline; any other non-OK state gives Error_Online. With an OK
 		/// communicator, the last status reported by the device is returned.
 		/// </summary>
 		public eDevice_DeviceStatus DeviceStatus
@@ -2971,13 +2971,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				{
 					SetDeviceStatus(eDevice_DeviceStatus.Offline,0);
 				}
-				else if(m_oDevice_Communicator.Status == eDevice_CommunicatorStatus.Error)
+				else if(m_oDevice_Communicator.Status == eDevice_CommunicatorStatus.Offline)
 				{
 					SetDeviceStatus(eDevice_DeviceStatus.Offline,0);
 				}
 				else
 				{
-					if(m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.OK) SetDeviceStatus(eDevice_DeviceStatus.Error_Online,0);
+					if(m_oDevice_Communicator.Status != eDevice_CommunicatorStatus.OK_Online) SetDeviceStatus(eDevice_DeviceStatus.Error_Online,0);
 				}
 
 				return m_eDeviceStatus;
@@ -3551,7 +3551,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			{
 				exThrowAtEnd = new DeviceException(this,"Could Set Device Status",ex);
 			}
-			lock(this){m_eLiveStatus = eDevice_LiveStatus.Inactive;}
+			lock(this){m_eLiveStatus = eDevice_LiveStatus.Off;}
 			Trace.WriteLine("DisConnect() SetDeviceStatus was set to eDevice_DeviceStatus.Offline");
 
 			// Communicationobjekt löschen
@@ -3619,7 +3619,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			m_bDeviceConnectable = true;
 			Trace.WriteLine("DisConnect_AfterSecurityException() SetDeviceStatus to eDevice_DeviceStatus.Offline");
 			SetDeviceStatus(eDevice_DeviceStatus.Offline,0);
-			lock(this){m_eLiveStatus = eDevice_LiveStatus.Inactive;}
+			lock(this){m_eLiveStatus = eDevice_LiveStatus.Off;}
 			Trace.WriteLine("DisConnect_AfterSecurityException() SetDeviceStatus was set to eDevice_DeviceStatus.Offline");
 
 			// Communicationobjekt löschen
@@ -3823,14 +3823,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			{
 				// Wenn der Aufnahmemodus aktiv ist, können wir natürlich nichts setzen !
 				bSyncPara_RecordModeInactive = true;
-				if(eSyncType == eSynchronisationType.SendAllData)
+				if(eSyncType == eSynchronisationType.OverrideInDevice)
 				{
 					// ...also nur Daten abholen und vergleichen
-					eSyncType = eSynchronisationType.SendOrRequestData;
+					eSyncType = eSynchronisationType.CompareAndRequestUser;
 				}
 			}
 
-			if(eSyncType == eSynchronisationType.SendAllData)
+			if(eSyncType == eSynchronisationType.OverrideInDevice)
 			{
 				try
 				{
@@ -3855,7 +3855,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 					throw new DeviceException(this,"Could not send Data while Set Device Online",ex);
 				}
 			}
-			else if(eSyncType == eSynchronisationType.RequestAllData)
+			else if(eSyncType == eSynchronisationType.OverrideInPlugIn)
 			{
 				try
 				{
@@ -3880,7 +3880,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 					throw new DeviceException(this,"Could not get Data while Set Device Online",ex);
 				}
 			}
-			else	// (Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eSynchronisationType.SendOrRequestData) 
+			else	// (Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eSynchronisationType.CompareAndRequestUser) 
 			{
 				// Snapshot of the project's values, taken before RequestAllData overwrites the
 				// list with the device's values.

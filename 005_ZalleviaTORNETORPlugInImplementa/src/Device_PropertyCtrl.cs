@@ -518,8 +518,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                 else
                     if (m_oDevice != null)
                     {
-                        if ((m_oDevice.RecordMode != eDevice_OnlineMode.Playback)
-                            && (m_oDevice.RecordStatus != eDevice_RecordStatus.NoRecording) && (m_oDevice.RecordStatus != eDevice_RecordStatus.RecordingStopped)
+                        if ((m_oDevice.RecordMode != eDevice_RecordMode.Inactive)
+                            && (m_oDevice.RecordStatus != eDevice_RecordStatus.Ready_NoDataAvailable) && (m_oDevice.RecordStatus != eDevice_RecordStatus.Stopped)
                             && (m_oDevice.DeviceOnline == true))
                         {
                             bEnable = false;

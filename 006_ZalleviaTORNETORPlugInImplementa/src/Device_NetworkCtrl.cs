@@ -404,7 +404,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				Cursor oDefaultCursor = Cursor.Current;
 				Cursor.Current = Cursors.WaitCursor;
 					
-				// The network is toggled only from Online or Offline. In the Unknown state the
+				// The network is toggled only from Online or Offline. In the Empty state the
 				// click only refreshes the controls.
 				if ( oDeviceManager.NetworkState == eDeviceManager_NetworkState.Online )
 				{
@@ -412,8 +412,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				}
 				else if ( oDeviceManager.NetworkState == eDeviceManager_NetworkState.Offline )
 				{
-					// Going online always uses SkipDevice synchronisation.
-					eSynchronisationType eSynchronisationSetting = eSynchronisationType.SkipDevice;
+					// Going online always uses OverrideInPlugIn synchronisation.
+					eSynchronisationType eSynchronisationSetting = eSynchronisationType.OverrideInPlugIn;
 					oDeviceManager.SetNetworkOnline(eSynchronisationSetting);
 				}
 				m_oPlugInModule.UpdateControls();
@@ -701,7 +701,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					switch (oDeviceManager.NetworkState)
 					{
 						case eDeviceManager_NetworkState.Online:
-							// The parent tab icon follows the network state. Online and Unknown
+							// The parent tab icon follows the network state. Online and Empty
 							// both use image 1, and Offline uses image 2.
 							if (Parent is TabPage)
 								((TabPage)Parent).ImageIndex = 1;
@@ -738,11 +738,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 							m_oBtnRenameDevice.Enabled			= false;
 							break;
 
-						case eDeviceManager_NetworkState.Unknown:
+						case eDeviceManager_NetworkState.Empty:
 							if (Parent is TabPage)
 								((TabPage)Parent).ImageIndex = 1;
 
-							// The state is Unknown, so the connect toggle is disabled and the user
+							// The state is Empty, so the connect toggle is disabled and the user
 							// cannot switch the network state.
 							m_oBtnOnlineOfflineDevice.Enabled	= false;
 							m_oBtnAddDevice.Enabled				= true;
@@ -1040,7 +1040,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 									// appended in parentheses, but only if it is not empty. For
 									// example: "Error (Timeout)".
 									strDeviceStatus = oDevice.DeviceStatus_GetString(oDevice.DeviceStatus);
-									if (oDevice.DeviceStatus != eDevice_DeviceStatus.Ok)
+									if (oDevice.DeviceStatus != eDevice_DeviceStatus.OK_Online)
 									{
 										string strDeviceStatus_ErrorDetail;
 										strDeviceStatus_ErrorDetail = oDevice.DeviceStatus_ErrorCode_GetString(oDevice.DeviceStatus_ErrorCode);

@@ -198,7 +198,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 //
                 // SBOX is online
                 //
-                case eDeviceManager_NetworkState.eNetworkState_Online :
+                case eDeviceManager_NetworkState.Online :
                     // Online shows image 1 and the pushed state, so the button reads as a toggle
                     // that is on.
                     if ( m_ilOnline.Images.Count >= 2 )
@@ -223,7 +223,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 //
                 // SBOX is offline
                 //
-                case eDeviceManager_NetworkState.eNetworkState_Offline :
+                case eDeviceManager_NetworkState.Offline :
                     // Offline shows image 0 and an unpushed button; clicking it starts a connect.
                     if ( m_ilOnline.Images.Count >= 1 )
                         m_bcOnline.Image = m_ilOnline.Images[0];
@@ -247,7 +247,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 //
                 // no SBOX
                 //
-                case eDeviceManager_NetworkState.eNetworkState_None :
+                case eDeviceManager_NetworkState.Empty :
                     // With no device the button shows image 1, the same as online, but both
                     // controls are disabled, so it cannot be clicked.
                     if ( m_ilOnline.Images.Count >= 2 )
@@ -299,7 +299,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 return;
 
             // Connecting always uses online synchronisation.
-            eSynchronisationType eSynchronType = eSynchronisationType.eOnlineSynchron;
+            eSynchronisationType eSynchronType = eSynchronisationType.CompareAndRequestUser;
 
             // check active DeviceManager state
             switch ( m_oPlugInModule.ActiveDeviceManager.NetworkState )
@@ -307,7 +307,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 //
                 // SBOX is offline
                 //
-                case eDeviceManager_NetworkState.eNetworkState_Offline :
+                case eDeviceManager_NetworkState.Offline :
                     // A failed connect is ignored here; the refresh below still redraws the button
                     // from whatever state results.
                     if ( !m_oPlugInModule.ActiveDeviceManager.SetNetworkOnline(eSynchronType) )
@@ -318,7 +318,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 //
                 // SBOX is online
                 //
-                case eDeviceManager_NetworkState.eNetworkState_Online :
+                case eDeviceManager_NetworkState.Online :
                     // if the SBOX is online go offline
                     if ( !m_oPlugInModule.ActiveDeviceManager.SetNetworkOffline(false) )
                     {
@@ -327,7 +327,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 //
                 // no SBOX
                 //
-                case eDeviceManager_NetworkState.eNetworkState_None :
+                case eDeviceManager_NetworkState.Empty :
                     break;
             }
 

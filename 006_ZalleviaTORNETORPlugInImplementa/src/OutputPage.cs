@@ -552,7 +552,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 								Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_LiveCtrl oLiveCtrl = oNewCtrl as Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_LiveCtrl;
 								// Set mode to Panel-Mode
 								if(oLiveCtrl != null)
-									oLiveCtrl.DisplayStyle = enumDisplayStyle.Panel;
+									oLiveCtrl.DisplayStyle = (int)enumDisplayStyle.Panel;
 
 								oNewCtrl.Parent = m_oPnlLiveCtrls_AllDevices;
 								m_oPnlLiveCtrls_AllDevices.Controls.Add( oNewCtrl );
@@ -695,7 +695,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 										oPlayCtrl.OnDisplayRecordData(this, new Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.DisplayDataEventArgs(
 											oSelectedMultiSequenz.Play_CurrentTime, oSelectedMultiSequenz.Play_CurrentTime));
 
-										oPlayCtrl.DisplayStyle = enumDisplayStyle.Panel;
+										oPlayCtrl.DisplayStyle = (int)enumDisplayStyle.Panel;
 									}
 									oCtrl.Parent = m_oPnlRecordCtrls_AllDevices;
 									m_oPnlRecordCtrls_AllDevices.Controls.Add( oCtrl );
@@ -954,4 +954,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
         }
 
     }
+
+	/// <summary>
+	/// Values of IDevice_BasicCtrl.DisplayStyle: 0 shows the device control in full (toolbar, image and
+	/// data panel), any other value only the image with its title, as a panel of the output page.
+	/// </summary>
+	public enum enumDisplayStyle { Full = 0, Panel = 1 }
 }

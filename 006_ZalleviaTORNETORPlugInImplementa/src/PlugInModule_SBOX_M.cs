@@ -1027,7 +1027,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					string strInformationSubject = strInformationOutputPage;
 					string strInformationBody = strInformationOutputPage;
 
-					UserInformationService_Write(eUserInformationServiceType.INFO, strInformationOutputPage, strInformationSubject, strInformationBody, null);
+					UserInformationService_Write(eUserInformationServiceType.ProgramStartStop, strInformationOutputPage, strInformationSubject, strInformationBody, null);
 				}
 				catch (Exception e)
 				{
@@ -1407,7 +1407,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			string strInformationSubject = strInformationOutputPage;
 			string strInformationBody = strInformationOutputPage;
 
-			UserInformationService_Write(eUserInformationServiceType.INFO, strInformationOutputPage, strInformationSubject, strInformationBody, null);
+			UserInformationService_Write(eUserInformationServiceType.ProgramStartStop, strInformationOutputPage, strInformationSubject, strInformationBody, null);
 			
 			SavePreferences(m_strFamilyPath);
 		}
@@ -1581,7 +1581,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				AddDeviceSettingsControls(m_oActiveMultiSequenz.SingleSequenzList[i]);
 			
 			ActiveMultiSequenzChanged_Raise(new EventArgs());
-			eSynchronisationType oSynchronisationType = eSynchronisationType.SetNetworkType;
+			eSynchronisationType oSynchronisationType = eSynchronisationType.OverrideInDevice;
 			if (bDeviceManagerNetworkIsOnline) ActiveDeviceManager.SetNetworkOnline(oSynchronisationType);
 			return true;
 		}
@@ -1990,6 +1990,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			get	{ return(IHelp_Host)this; }
 		}
 
+		public bool CreateHelpSupport(string strHelpLinkPath, string strHelpFilesPath)
+		{
+			if (m_oHelpSupport != null) m_oHelpSupport.Dispose();
+			m_oHelpSupport = new Zallevia.Common.HelpSupport.Help.CHelp(strHelpLinkPath, strHelpFilesPath);
+			m_oHelpSupport.SetNationalLanguage(Language);
+			return true;
+		}
+
 		public void AddHelpSupport(Object oObject)
 		{
 			if (m_oHelpSupport != null && oObject != null)
@@ -2382,7 +2390,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			get 
 			{ 
 				if (ActiveDeviceManager == null)
-					return eDeviceManager_NetworkState.NoDevice;
+					return eDeviceManager_NetworkState.Empty;
 				else
 					return ActiveDeviceManager.NetworkState; 
 			}
@@ -2396,13 +2404,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				COutputWindowMessage oMessage = new COutputWindowMessage();
 				switch(eType)
 				{
-					case eUserInformationServiceType.CRITICAL_ERROR: 
-						oMessage.MessageType = COutputWindowMessage.eMessageType.Error;break;
-					case eUserInformationServiceType.WARNING: 
+					case eUserInformationServiceType.ProgramDiagnosis: 
 						oMessage.MessageType = COutputWindowMessage.eMessageType.Warning;break;
-					case eUserInformationServiceType.ERROR: 
+					case eUserInformationServiceType.Error: 
 						oMessage.MessageType = COutputWindowMessage.eMessageType.Error;break;
-					case eUserInformationServiceType.INFO: 
+					case eUserInformationServiceType.ProgramStartStop: 
 						oMessage.MessageType = COutputWindowMessage.eMessageType.Error;break;
 					default: 
 						oMessage.MessageType = COutputWindowMessage.eMessageType.Error;break;
@@ -2416,7 +2422,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 
 			if (Preferences == null) return false;
-			if (Preferences.UserInformationServiceType == eUserInformationServiceType.DISABLED) return true;
+			if (Preferences.UserInformationServiceType == eUserInformationServiceType.Off) return true;
 			if (Preferences.UserInformationServiceType < eType) return true;
 
 			string strEMail_NotificationSubject = "SBO..-M Network " + NetworkName + ":  " + strInformationSubject + " " + System.DateTime.Now.ToString();

@@ -495,11 +495,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				m_oPlugInModule.Preferences.AutoExport = m_oChbAutoExportAfterRecord.Checked;
 				// If no radio button is checked, the stored service type is left unchanged.
 				if (m_oRdoBInformationService_Off.Checked == true)
-					m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.USERINFORMATIONSERVICE_OFF;
+					m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.Off;
 				else if (m_oRdoBInformationService_Basic.Checked == true)
-					m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.USERINFORMATIONSERVICE_BASIC;
+					m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.Recorded;
 				else if (m_oRdoBInformationService_Extended.Checked == true)
-					m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.USERINFORMATIONSERVICE_EXTENDED;
+					m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.ProgramStartStop;
 				m_oPlugInModule.Preferences.UserInformationService_WriteLogFile = m_oChbBInformationService_WriteLogFile.Checked;
 				m_oPlugInModule.Preferences.UserInformationService_SendNotificationEMail = m_oChbBInformationService_SendEMailNotification.Checked;
 				m_oPlugInModule.Preferences.UserInformationService_NotificationEMailAddress = m_oTbEMailAddress.Text;
@@ -540,11 +540,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				m_oRdoBInformationService_Off.Checked = false;
 				m_oRdoBInformationService_Basic.Checked = false;
 				m_oRdoBInformationService_Extended.Checked = false;
-				if (m_oPlugInModule.Preferences.UserInformationServiceType == eUserInformationServiceType.USERINFORMATIONSERVICE_OFF)
+				if (m_oPlugInModule.Preferences.UserInformationServiceType == eUserInformationServiceType.Off)
 					m_oRdoBInformationService_Off.Checked = true;
-				else if (m_oPlugInModule.Preferences.UserInformationServiceType == eUserInformationServiceType.USERINFORMATIONSERVICE_BASIC)
+				else if (m_oPlugInModule.Preferences.UserInformationServiceType == eUserInformationServiceType.Recorded)
 					m_oRdoBInformationService_Basic.Checked = true;
-				else if (m_oPlugInModule.Preferences.UserInformationServiceType == eUserInformationServiceType.USERINFORMATIONSERVICE_EXTENDED)
+				else if (m_oPlugInModule.Preferences.UserInformationServiceType == eUserInformationServiceType.ProgramStartStop)
 					m_oRdoBInformationService_Extended.Checked = true;
 				m_oChbBInformationService_WriteLogFile.Checked = m_oPlugInModule.Preferences.UserInformationService_WriteLogFile;
 				m_oChbBInformationService_SendEMailNotification.Checked = m_oPlugInModule.Preferences.UserInformationService_SendNotificationEMail;
@@ -631,7 +631,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			// The stored settings are switched to the e-mail test type and to the dialog's
 			// address, server and checkbox, because the send below reads them from the
 			// preferences.
-			m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.USERINFORMATIONSERVICE_EMAIL_TEST;
+			m_oPlugInModule.Preferences.UserInformationServiceType = eUserInformationServiceType.ProgramDiagnosis;
 			m_oPlugInModule.Preferences.UserInformationService_SendNotificationEMail = m_oChbBInformationService_SendEMailNotification.Checked;
 			m_oPlugInModule.Preferences.UserInformationService_NotificationEMailAddress = m_oTbEMailAddress.Text;
 			m_oPlugInModule.Preferences.UserInformationService_NotificationEMailServer = m_oTbEMailServer.Text;
@@ -640,7 +640,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			string strSubject = m_oPlugInModule.Translate("InformationService.TestEMail", "Test-Email");
 			// The test mail uses the subject text as its destination argument as well.
 			string strDesination = strSubject;
-			if (m_oPlugInModule.UserInformationService_Write(eUserInformationServiceType.USERINFORMATIONSERVICE_EMAIL_TEST, strBody, strSubject, strDesination, null) == true)
+			if (m_oPlugInModule.UserInformationService_Write(eUserInformationServiceType.ProgramDiagnosis, strBody, strSubject, strDesination, null) == true)
 				MessageBox.Show(
 					m_oPlugInModule.Translate("PlugInModule_SBOX_M_Options_Dlg.TestMailSuccess", "Die Test eMail wurde erfolgreich gesendet"), 
 					m_oPlugInModule.Translate("DialogTitle.Result", "Ergebnis"),

@@ -580,7 +580,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 			// Only monitoring mode is changed here; the current record mode and status are passed
 			// back unchanged with their change flags false.
-			RecordControl_ChangeRun(false, ActiveDeviceManager.RecordControl_RecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.AutomaticRecord, false, ActiveDeviceManager.RecordControl_RecordStatus);
+			RecordControl_ChangeRun(false, ActiveDeviceManager.RecordControl_RecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Auto, false, ActiveDeviceManager.RecordControl_RecordStatus);
 		}
 
 		private void m_oMnuItmMonitoringMode_Live_Click(object sender, System.EventArgs e)
@@ -588,7 +588,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			if(ActiveDeviceManager == null)
 				return;
 
-			RecordControl_ChangeRun(false, ActiveDeviceManager.RecordControl_RecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.LiveRecord, false, ActiveDeviceManager.RecordControl_RecordStatus);
+			RecordControl_ChangeRun(false, ActiveDeviceManager.RecordControl_RecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Live, false, ActiveDeviceManager.RecordControl_RecordStatus);
 		}
 
 		private void m_oToolBar_ButtonClick(object sender, System.Windows.Forms.ToolBarButtonClickEventArgs e)
@@ -600,20 +600,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
             if (e.Button == m_oBtnStartRecord || e.Button == m_oBtnStartRecordImmediate || e.Button == m_oBtnStartLiveRecord)
             {
-                Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID;
+                Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive;
 
                 if (e.Button == m_oBtnStartRecord)
-                    eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.AutomaticRecord;
+                    eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Auto;
                 else
                     if (e.Button == m_oBtnStartRecordImmediate)
-                        eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.ImmediateRecord;
+                        eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Immediate;
                     else
                         if (e.Button == m_oBtnStartLiveRecord)
-                            eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.LiveRecord;
+                            eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Live;
 
-                // Every start clears monitoring mode and begins at WaitBeforeStart. Monitoring is
+                // Every start clears monitoring mode and begins at InitializeRecord. Monitoring is
                 // switched on only from the drop-down menu items.
-                RecordControl_ChangeRun(true, eRecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID , true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.WaitBeforeStart);
+                RecordControl_ChangeRun(true, eRecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive , true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.InitializeRecord);
             }
             else
                 if (e.Button == m_oBtnStopRecord)
@@ -626,21 +626,21 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                     // From waiting through recording, the current image is allowed to finish
                     // before the stop. From download through archiving, and in every other status,
                     // the controller goes back to waiting with no record mode.
-                    if (eRecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.WaitBeforeStart && eRecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.RecordStarted)
-                        eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.RecordStopWhenNextImageTakenEnds;
+                    if (eRecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.InitializeRecord && eRecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.Wait_RecordRecorded)
+                        eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.Wait_RecordStopped;
                     else
-                        if (eRecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.DeviceImageDataDownloadRequest && eRecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.ArchivateNewMultiSequenz)
+                        if (eRecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.DownloadRecord && eRecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.ArchivateRecord)
                         {
-                            eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.WaitingForDevicesToStart;
-                            eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID;
+                            eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.Inactive;
+                            eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive;
                         }
                         else
                         {
-                            eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.WaitingForDevicesToStart;
-                            eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID;
+                            eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.Inactive;
+                            eRecordMode = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive;
                         }
 
-                    RecordControl_ChangeRun(true,eRecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID, true, eRecordStatus);
+                    RecordControl_ChangeRun(true,eRecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive, true, eRecordStatus);
                 }
                 else
                     if (e.Button == m_oBtnManualDownload)
@@ -649,11 +649,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
                         // A manual download is allowed only from idle, and it runs under the
                         // automatic record mode.
-                        if (eRecordStatus == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.WaitingForDevicesToStart)
+                        if (eRecordStatus == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.Inactive)
                         {
-                            eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.DownloadImagedataManualy;
+                            eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.DownloadRecord;
 
-                            RecordControl_ChangeRun(true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.AutomaticRecord, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID, true, eRecordStatus);
+                            RecordControl_ChangeRun(true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Auto, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive, true, eRecordStatus);
                         }
                     }
 
@@ -727,10 +727,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 							bool bArchivationInProgress = false;
 
 							// The second comparison is implied by the first whenever
-							// ArchivateNewMultiSequenz lies at or above DownloadImagedataManualy
+							// ArchivateRecord lies at or above DownloadRecord
 							// in the enum. Both status enums are compared by range, so reordering
 							// their members changes which buttons are enabled.
-							if((eRecordControl_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.DownloadImagedataManualy) || (eRecordControl_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.ArchivateNewMultiSequenz))
+							if((eRecordControl_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.DownloadRecord) || (eRecordControl_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.ArchivateRecord))
 								bArchivationInProgress = true;
 
 							for(int iDevice = 0; iDevice < oMultiSequenz.SingleSequenzList.Count; iDevice++)
@@ -748,26 +748,26 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 										// These flags collect the state of all online devices: one
 										// device that matches a range sets the flag for the whole
 										// group.
-										if((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.WaitUntilNextImageTakenEnds) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.ImageTakenEnds))
+										if((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.RecordCtrl_Recording) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.RecordCtrl_Recorded))
 											bDevicesOnlineWaitingOrRecordingContainsReadyState = true;
 
-										if((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.WaitForImageTimeToStart) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.NoMemorySpaceForNextImage))
+										if((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.RecordCtrl_Waiting) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.RecordCtrl_Recorded))
 											bDeviceOnlineWaitingOrRecording = true;
 
-										if(eDevice_RecordStatus == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.ReadyToRecordImages)
+										if(eDevice_RecordStatus == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.eDevice_RecordStatus_V0101.Ready_DataAvailable)
 											bDeviceOfflineOrWaitingForRecord = true;
 									}
 									else
                                     {
                                         Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus eDevice_RecordStatus = oDevice.RecordStatus;
 
-                                        if ((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.WaitUntilNextImageTakenEnds) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.ImageTakenEnds))
+                                        if ((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.RecordCtrl_Recording) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.RecordCtrl_Recorded))
                                             bDevicesOnlineWaitingOrRecordingContainsReadyState = true;
 
-                                        if ((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.WaitForImageTimeToStart) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.NoMemorySpaceForNextImage))
+                                        if ((eDevice_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.RecordCtrl_Waiting) && (eDevice_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.RecordCtrl_Recorded))
                                             bDeviceOnlineWaitingOrRecording = true;
 
-                                        if (eDevice_RecordStatus == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.ReadyToRecordImages)
+                                        if (eDevice_RecordStatus == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordStatus.Ready_DataAvailable)
                                             bDeviceOfflineOrWaitingForRecord = true;
 									}
 								}
@@ -775,7 +775,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 							// A start is allowed only while no record mode or monitoring mode is
 							// set and no archiving is running.
-							if((eRecordControl_MonitoringMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID) || (eRecordControl_RecordMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID ))
+							if((eRecordControl_MonitoringMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive) || (eRecordControl_RecordMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive ))
 							{
                                 if (!bArchivationInProgress )
                                     if (bDeviceOnlineWaitingOrRecording || bDevicesOnlineWaitingOrRecordingContainsReadyState)
@@ -840,8 +840,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 							break;
 						}
 						
-						case Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDeviceManager_NetworkState.ConnectionBroken:
-						case Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDeviceManager_NetworkState.NoConnection:
+						case Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDeviceManager_NetworkState.Offline:
+						case Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDeviceManager_NetworkState.Empty:
 						{
 							m_oBtnStartRecord.Enabled			= false;
 							m_oBtnStartRecordImmediate.Enabled	= false;
@@ -1027,7 +1027,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 									// While recording, each device reports its own mode and
 									// status. Otherwise the shared record-control state is
 									// translated with an empty default.
-									if((eRecordControl_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.WaitBeforeStart) && (eRecordControl_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.NoMemorySpaceForNextImage))
+									if((eRecordControl_RecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.InitializeRecord) && (eRecordControl_RecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.WaitDataStatus))
 									{
 										sRecordMode		= oDevice.RecordMode_GetString(oDevice.RecordMode);
 
@@ -1060,7 +1060,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 									sRecordStatus	= PlugInModule.Translate("CommonTitle.Disconneced","Getrennt");
 								}
 
-								if(eRecordControl_MonitoringMode != Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID)
+								if(eRecordControl_MonitoringMode != Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive)
 									sRecordMode = sRecordMode + " (" + PlugInModule.Translate("eRecordCtrl_MonitoredRecordMode","Überwachungsmodus") + ")";
 
 								bool bItemFound	= false;
@@ -1314,7 +1314,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 						// The attachment files are deleted only after this call returns. The
 						// service must therefore have finished reading them before it returns, or
 						// the attachments will be missing.
-						PlugInModule.UserInformationService_Write(Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Interfaces.eUserInformationServiceType.DevicesActionFinished, sUserInformationServiceText, sUserInformationServiceTextSubject, sMessage,oAttachmentArrayList);
+						PlugInModule.UserInformationService_Write(Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Interfaces.eUserInformationServiceType.Recorded, sUserInformationServiceText, sUserInformationServiceTextSubject, sMessage,oAttachmentArrayList);
 
 						// The loop runs backwards so that RemoveAt does not shift the entries
 						// still to be visited.
@@ -1340,7 +1340,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 						// The archive limit is enforced only in monitoring mode; a single manual
 						// recording can push the archive past the maximum.
-						if(eRecordControl_MonitoringMode != Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID)
+						if(eRecordControl_MonitoringMode != Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive)
 						{
 							// The check is strictly greater than, so with a maximum of 10 the
 							// action fires when the 11th archive arrives. Only one entry is
@@ -1351,7 +1351,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 								// drops the oldest archive entry instead.
 								if(PlugInModule.Preferences.RecordArchive_MaxNumArchives_Action == 0)
 								{
-									RecordControl_ChangeRun(false, ActiveDeviceManager.RecordControl_RecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID , false, ActiveDeviceManager.RecordControl_RecordStatus);
+									RecordControl_ChangeRun(false, ActiveDeviceManager.RecordControl_RecordMode, true, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive , false, ActiveDeviceManager.RecordControl_RecordStatus);
 
 									MessageBox.Show(PlugInModule.Translate("Record_ManagerCtrl.Warning_MaxNumArchiveReached_Stop", "Der 'Überwachungsmodus' wurde gestoppt.\r\nDie Anzahl an Aufnahmen im Aufnahmearchiv ist erreicht oder überschritten bei der gestoppt wird.\r\n(Siehe Einstellungen in 'Eigenschaften des SBO..-M Network PlugIns')"), PlugInModule.Translate("DialogTitle.Warning", "Warnung"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 								}
@@ -1368,7 +1368,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 							{
 								// The save flag is true only outside monitoring mode. Its meaning
 								// is defined by SavePlugInFile.
-								if(eRecordControl_MonitoringMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.INVALID)
+								if(eRecordControl_MonitoringMode == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode.Inactive)
 									PlugInModule.SavePlugInFile(true);                                     
                                 else
 								    PlugInModule.SavePlugInFile(false);

@@ -29,5 +29,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
         Record_Manager,
         Record_Archive,
         RecordedArchive_Player,        
+        End, // number of images (TreeCtrl_Manager.LoadImages)
     }
 }

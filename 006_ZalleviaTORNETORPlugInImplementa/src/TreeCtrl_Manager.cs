@@ -726,17 +726,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
       // before the failure stay in the array, and the start index is already set.
       try
       {
-        oaImages[(int)eTreeCtrlImageIndex.PlugIn_Root] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_TORNETORMotion.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.MainRoot] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_TORNETORMotion.bmp"));
 
-        oaImages[(int)eTreeCtrlImageIndex.SubNet_Manager] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_NetworkCtrl.bmp"));
-        oaImages[(int)eTreeCtrlImageIndex.SubNet_Manager_Offline] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_NetworkCtrl_Offline.bmp"));
-        oaImages[(int)eTreeCtrlImageIndex.PropertyCtrl] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_PropertyCtrl.bmp"));
-        oaImages[(int)eTreeCtrlImageIndex.PropertyCtrl_Offline] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_PropertyCtrl_Offline.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.Network_Online] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_NetworkCtrl.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.Network_Offline] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_NetworkCtrl_Offline.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.DeviceSettings_Online] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_PropertyCtrl.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.DeviceSettings_Offline] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Device_PropertyCtrl_Offline.bmp"));
 
-        oaImages[(int)eTreeCtrlImageIndex.RecordCtrl] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Record_ManagerCtrl.bmp"));
-        oaImages[(int)eTreeCtrlImageIndex.RecordArchiveCtrl] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Record_ArchiveCtrl.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.Record_Manager] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Record_ManagerCtrl.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.Record_Archive] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Record_ArchiveCtrl.bmp"));
 
-        oaImages[(int)eTreeCtrlImageIndex.PlayCtrl] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Play_ManagerCtrl.bmp"));
+        oaImages[(int)eTreeCtrlImageIndex.RecordedArchive_Player] = System.Drawing.Image.FromStream(m_oPlugInModule.ExecutingAssembly.GetManifestResourceStream("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.EmbeddedResources.TreeIcon_Play_ManagerCtrl.bmp"));
       }
       catch(Exception ex)
       {
@@ -946,18 +946,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
       if(m_oNetworkTreeNode != null &&
          m_oPlugInModule != null)
       {
-        // Setup shows the same online icon as Online. States not listed leave the icon as it is.
+        // Empty shows the same online icon as Online. States not listed leave the icon as it is.
         switch(m_oPlugInModule.NetworkState)
         {
-          case eDeviceManager_NetworkState.Setup:
+          case eDeviceManager_NetworkState.Empty:
           case eDeviceManager_NetworkState.Online:
             //Aktualisierung wird nur beim Wechsel von Offline nach Online benötigt
-            m_oNetworkTreeNode.ImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.SubNet_Manager;
-            m_oNetworkTreeNode.SelectedImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.SubNet_Manager;
+            m_oNetworkTreeNode.ImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.Network_Online;
+            m_oNetworkTreeNode.SelectedImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.Network_Online;
             break;
           case eDeviceManager_NetworkState.Offline:
-            m_oNetworkTreeNode.ImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.SubNet_Manager_Offline;
-            m_oNetworkTreeNode.SelectedImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.SubNet_Manager_Offline;
+            m_oNetworkTreeNode.ImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.Network_Offline;
+            m_oNetworkTreeNode.SelectedImageIndex = m_iImageStartIndex + (int)eTreeCtrlImageIndex.Network_Offline;
             break;
           default:
             break;

@@ -369,7 +369,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			this.m_oPlayerRangePos.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.m_oPlayerRangePos.DisplayMarker = true;
 			this.m_oPlayerRangePos.DisplayRangeText = true;
-			this.m_oPlayerRangePos.DisplayType_Time = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Time_RangePosition_Ctrl.eDisplayType_Time.eAbs_NoDate;
+			this.m_oPlayerRangePos.DisplayType_Time = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithoutDate;
 			this.m_oPlayerRangePos.DisplayValueText = true;
 			this.m_oPlayerRangePos.DivisionNum = 10;
 			this.m_oPlayerRangePos.Dock = System.Windows.Forms.DockStyle.Bottom;
@@ -383,10 +383,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			this.m_oPlayerRangePos.Marker = new System.DateTime(2005, 4, 18, 0, 0, 0, 0);
 			this.m_oPlayerRangePos.MarkerColor = System.Drawing.Color.Blue;
 			this.m_oPlayerRangePos.Name = "m_oPlayerRangePos";
-			this.m_oPlayerRangePos.Orientation = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Time_RangePosition_Ctrl.eRangeBarOrientation.eHorizontal;
+			this.m_oPlayerRangePos.Orientation = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Time_RangePosition_Ctrl.eRangeBarOrientation.horizontal;
 			this.m_oPlayerRangePos.RangeMaximum = new System.DateTime(2005, 4, 18, 0, 0, 0, 0);
 			this.m_oPlayerRangePos.RangeMinimum = new System.DateTime(2005, 4, 18, 0, 0, 0, 0);
-			this.m_oPlayerRangePos.ScaleOrientation = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Time_RangePosition_Ctrl.eTopBottomOrientation.eBottom;
+			this.m_oPlayerRangePos.ScaleOrientation = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Time_RangePosition_Ctrl.eTopBottomOrientation.bottom;
 			this.m_oPlayerRangePos.Size = new System.Drawing.Size(845, 64);
 			this.m_oPlayerRangePos.TabIndex = 10;
 			this.m_oPlayerRangePos.TimeSpan_ScrollStep = System.TimeSpan.Parse("00:00:00.0010000");
@@ -1484,7 +1484,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		public Time_RangePosition_Ctrl.eDisplayType_Time DisplayType_Time
 		{
 			// Without a timeline control, the default is absolute time with date.
-			get { if ( m_oPlayerRangePos == null ) return Time_RangePosition_Ctrl.eDisplayType_Time.eAbs_WithDate; else return m_oPlayerRangePos.DisplayType_Time; }
+			get { if ( m_oPlayerRangePos == null ) return Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithDate; else return m_oPlayerRangePos.DisplayType_Time; }
 		}
 
 		private void m_oCoBDisplayType_Time_SelectedIndexChanged(object sender, System.EventArgs e)
@@ -1498,35 +1498,35 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				{
 					m_iDisplayType_Time = 0;
 					m_oPlayerRangePos.DisplayMarker		= false;
-					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.eAbs_WithDate;
+					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithDate;
 				}
 					break;
 				default:
 				{
 					m_iDisplayType_Time = 1;
 					m_oPlayerRangePos.DisplayMarker		= false;
-					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.eAbs_NoDate;
+					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithoutDate;
 				}
 					break;
 				case 2:
 				{
 					m_iDisplayType_Time = 2;
 					m_oPlayerRangePos.DisplayMarker		= false;
-					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.eAbs_Seconds;
+					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.Abs_Seconds;
 				}
 					break;
 				case 3:
 				{
 					m_iDisplayType_Time = 3;
 					m_oPlayerRangePos.DisplayMarker		= false;
-					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.eRel_Seconds;
+					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.Rel_Start;
 				}
 					break;
 				case 4:
 				{
 					m_iDisplayType_Time = 4;
 					m_oPlayerRangePos.DisplayMarker		= true;
-					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.eRelMarker_Seconds;
+					m_oPlayerRangePos.DisplayType_Time	= Time_RangePosition_Ctrl.eDisplayType_Time.Rel_Marker;
 				}
 					break;
 			}

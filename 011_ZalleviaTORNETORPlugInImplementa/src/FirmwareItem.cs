@@ -314,7 +314,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
 
         /// <summary>
         /// Fills FirmwareStepList with one step per backed-up flash or FRAM block and imports each
-        /// block from the connected device. Needs a firmware list, a shell in READY state and a
+        /// block from the connected device. Needs a firmware list, a connected shell and a
         /// non-empty flash table. Steps are appended to the existing list, so each call adds to
         /// whatever the list already holds.
         /// </summary>
@@ -326,7 +326,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
             }
             // The firmware list itself serves as the shell connection to the device.
             IEShell oEShell = this.FirmwareList;
-            if (oEShell == null || oEShell.State != EShell.eState.READY)
+            if (oEShell == null || oEShell.State != EShell.eState.stConnected)
             {
                 return false;
             }
@@ -495,7 +495,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
                     return bReturnState;
                 }
                 IEShell oEShell = this.FirmwareList;
-                if (oEShell == null || oEShell.State != EShell.eState.READY)
+                if (oEShell == null || oEShell.State != EShell.eState.stConnected)
                 {
                     this.m_iErrorDownloadFirmwareErrorCode = 3;
                     this.m_iErrorDownloadFirmwareErrorInfo = 0;

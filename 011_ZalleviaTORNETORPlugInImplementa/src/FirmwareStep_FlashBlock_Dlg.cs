@@ -3,8 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
-using V0109 = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0109;
-using EShell = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.IItfEShell;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
 {
@@ -600,7 +598,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
 			{
 				bool b_ConnectionAvailable = true;
 
-				if (EShell.eState.READY != m_itfEShell.State)
+				if (EShell.eState.stConnected != m_itfEShell.State)
 				{
                     string s_Msg = "Presse OK, then please switch the device off and on for identification";
 
@@ -618,7 +616,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
 						return;
 					}
 					// Clearing the flag records that this handler opened the connection itself, so
-					// it is closed again further down. A connection that was already READY is left
+					// it is closed again further down. A connection that was already connected is left
 					// open.
 					b_ConnectionAvailable = false;
 				}
@@ -631,7 +629,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
 
                 FirmwareStep_FlashBlock_ImportFromDevice_Dlg oDlg = new FirmwareStep_FlashBlock_ImportFromDevice_Dlg();
                 oDlg.m_oCmbBImportBlock.Items.Clear();
-                foreach (V0109.FlashTableList_Entry oTableEntry in m_itfEShell.FlashTableList)
+                foreach (FlashTableList_Entry oTableEntry in m_itfEShell.FlashTableList)
                 {
                     oDlg.m_oCmbBImportBlock.Items.Add(oTableEntry.Name);
                 }
@@ -647,7 +645,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
                     // "256" gives 256, and text that is not a number throws FormatException.
                     uint u_Length = System.Convert.ToUInt32(oDlg.m_oTbLenght.Text);
                     // The lookup needs both the name and the length to match an entry.
-                    V0109.FlashTableList_Entry m_oEntry = m_itfEShell.FlashTableList.GetEntry(s_Name, u_Length);
+                    FlashTableList_Entry m_oEntry = m_itfEShell.FlashTableList.GetEntry(s_Name, u_Length);
 
                     if (m_oEntry == null)
                     {
@@ -659,13 +657,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
                     // An FRAM read uses the block's current RAM start address, which is taken
                     // before the optional update below replaces it.
                     uint u_StartAddressRAM = m_oFlashBlock.RAMStartAddress;
-                    Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0109.eFlashTableList_EntryStorageType m_eStorageType = m_oEntry.StorageType;
+                    eFlashTableList_EntryStorageType m_eStorageType = m_oEntry.StorageType;
 
-                    if (m_eStorageType == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0109.eFlashTableList_EntryStorageType.FLASH)
+                    if (m_eStorageType == eFlashTableList_EntryStorageType.FLASH)
                     {
                         m_oFlashBlock.Data = m_itfEShell.MemoryRead(u_StartAddress, u_Length, null);
                     }
-                    else if (m_eStorageType == Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0109.eFlashTableList_EntryStorageType.FRAM)
+                    else if (m_eStorageType == eFlashTableList_EntryStorageType.FRAM)
                     {
                         m_oFlashBlock.Data = m_itfEShell.FRAMRead(s_Name, 0, u_Length, u_StartAddressRAM, null);
                     }

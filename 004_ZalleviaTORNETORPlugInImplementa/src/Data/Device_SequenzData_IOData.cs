@@ -295,6 +295,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101.Data
     }
 
     #endregion ISequenzData
+
+    /// <summary>
+    /// Orders by ID, then sub-index, in the reversed direction of Device_Parameter_ID.CompareTo.
+    /// </summary>
+    public int CompareTo(object obj)
+    {
+      IDevice_Parameter_ID itfParaID = obj as IDevice_Parameter_ID;
+      if (itfParaID == null)
+        throw new System.ArgumentException("Object has no IDevice_Parameter_ID");
+      if (m_ID != itfParaID.ID)
+        return (itfParaID.ID - m_ID);
+      return (itfParaID.SubIndex - m_bSubIndex);
+    }
   }
   #endregion Device_IOData
 } // namespace 

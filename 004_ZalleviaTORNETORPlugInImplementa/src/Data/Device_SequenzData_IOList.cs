@@ -228,6 +228,57 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101.Data
             return (m_oaArrayList.IndexOf(value));
         }
 
+        public int IndexOf(IDevice_Parameter_ID itfParaID)
+        {
+            if (itfParaID == null)
+                return (-1);
+
+            int iCount = m_oaArrayList.Count;
+            for (int iRun = 0; iRun < iCount; iRun++)
+            {
+                IDevice_Parameter_ID itfParaIDCompared = m_oaArrayList[iRun] as IDevice_Parameter_ID;
+                if (itfParaIDCompared != null && itfParaIDCompared.ID == itfParaID.ID && itfParaIDCompared.SubIndex == itfParaID.SubIndex)
+                    return (iRun);
+            }
+            return (-1);
+        }
+
+        public bool Contains(IDevice_Parameter_ID itfParaID)
+        {
+            return (IndexOf(itfParaID) >= 0);
+        }
+
+        public ISequenzData_IOData GetIOData(IDevice_Parameter_ID itfParaID)
+        {
+            int iIndex = IndexOf(itfParaID);
+            if (iIndex < 0)
+                return (null);
+            return (m_oaArrayList[iIndex] as ISequenzData_IOData);
+        }
+
+        public bool GetIODataValue(IDevice_Parameter_ID itfParaID, ref ValueType oValue)
+        {
+            ISequenzData_IOData itfSequenzData_IOData = GetIOData(itfParaID);
+            if (itfSequenzData_IOData == null)
+                return (false);
+            oValue = itfSequenzData_IOData.Value;
+            return (true);
+        }
+
+        public bool SetIODataValue(IDevice_Parameter_ID itfParaID, ValueType oValue)
+        {
+            ISequenzData_IOData itfSequenzData_IOData = GetIOData(itfParaID);
+            if (itfSequenzData_IOData == null)
+                return (false);
+            itfSequenzData_IOData.Value = oValue;
+            return (true);
+        }
+
+        public void CopyTo(Array oArray, int iIndex)
+        {
+            m_oaArrayList.CopyTo(oArray, iIndex);
+        }
+
         public void Insert(int index, Object value)
         {
             ISequenzData_IOData itfSequenzData_IOData = value as ISequenzData_IOData;

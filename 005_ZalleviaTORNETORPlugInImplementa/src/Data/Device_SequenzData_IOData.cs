@@ -220,6 +220,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102.Data
         public Type UsedType { get { return m_iValue.GetType(); } }
         #endregion
 
+		#region Realisierung IComparable
+		/// <summary>
+		/// Ordered like Device_Parameter_ID: by ID, then SubIndex.
+		/// </summary>
+		public int CompareTo(object obj)
+		{
+			IDevice_Parameter_ID oPara = obj as IDevice_Parameter_ID;
+			if (oPara == null)
+				throw new System.ArgumentException("Object has no IDevice_Parameter_ID");
+			if (m_ID != oPara.ID) return (oPara.ID - m_ID);
+			return (oPara.SubIndex - m_bSubIndex);
+		}
+		#endregion
+
 		#region Realisierung ICloneable
 		/// <summary>
 		/// The copy has no list link, no ValueChanged subscribers and ModifiedFlag false. Adding it

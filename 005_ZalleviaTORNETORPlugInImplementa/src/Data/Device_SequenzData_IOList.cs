@@ -161,6 +161,49 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102.Data
                 }
             }
         }
+
+        /// <summary>
+        /// Index of the entry with the parameter's ID and SubIndex, -1 if there is none.
+        /// </summary>
+        public Int32 IndexOf(IDevice_Parameter_ID itfParaID)
+        {
+            for (int iInd = 0; iInd < m_oaArrayList.Count; iInd++)
+            {
+                ISequenzData_IOData itfIOData = m_oaArrayList[iInd] as ISequenzData_IOData;
+                if (itfIOData != null && itfIOData.ID == itfParaID.ID && itfIOData.SubIndex == itfParaID.SubIndex)
+                    return iInd;
+            }
+            return -1;
+        }
+
+        public bool Contains(IDevice_Parameter_ID itfParaID)
+        {
+            return this.IndexOf(itfParaID) >= 0;
+        }
+
+        public ISequenzData_IOData GetIOData(IDevice_Parameter_ID itfParaID)
+        {
+            int iInd = this.IndexOf(itfParaID);
+            return (iInd < 0) ? null : (ISequenzData_IOData)m_oaArrayList[iInd];
+        }
+
+        public bool GetIODataValue(IDevice_Parameter_ID itfParaID, ref ValueType oValue)
+        {
+            ISequenzData_IOData itfIOData = this.GetIOData(itfParaID);
+            if (itfIOData == null)
+                return false;
+            oValue = itfIOData.Value;
+            return true;
+        }
+
+        public bool SetIODataValue(IDevice_Parameter_ID itfParaID, ValueType oValue)
+        {
+            ISequenzData_IOData itfIOData = this.GetIOData(itfParaID);
+            if (itfIOData == null)
+                return false;
+            itfIOData.Value = oValue;
+            return true;
+        }
         #endregion
 
         #region Realisierung IList

@@ -12,6 +12,7 @@ using System.Windows.Forms;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101;
+using AviFile = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.AviFile;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
 {
@@ -167,7 +168,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
             }
             // The video overlay shows absolute times unless a caller sets DisplayType_Time after
             // construction.
-            m_eDisplayType_Time = Time_RangePosition_Ctrl.eDisplayType_Time.Time;
+            m_eDisplayType_Time = Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithoutDate;
 
             m_strExportImagesPath = m_oPlugInModule.Preferences.ExportImagesPath;
             m_strExportImagesName = m_oPlugInModule.Preferences.ExportImagesName;
@@ -857,9 +858,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
             {
                 AddExportInfoItem(PlugInModule.Translate("Record_ArchiveCtrl.m_oColRecordName", "Name"), MultiSequenz.MultiSequenzName);
                 AddExportInfoItem(PlugInModule.Translate("Record_ArchiveCtrl.m_oColRemarks", "Bemerkungen"), MultiSequenz.MultiSequenzRemark);
-                AddExportInfoItem(PlugInModule.Translate("Record_ArchiveCtrl.m_oColStart", "Start"), FormatDateTime(m_oTime_ExportBeginn, Time_RangePosition_Ctrl.eDisplayType_Time.DateTime));
-                AddExportInfoItem(PlugInModule.Translate("Record_ArchiveCtrl.m_oColStop", "Stop"), FormatDateTime(m_oTime_ExportEnd, Time_RangePosition_Ctrl.eDisplayType_Time.DateTime));
-                AddExportInfoItem(PlugInModule.Translate("ExportProperties_Dlg.ExportInfo_CurrentFrame", "Aktuelles Bild"), FormatDateTime(m_oTime_ExportCurrent, Time_RangePosition_Ctrl.eDisplayType_Time.DateTime));
+                AddExportInfoItem(PlugInModule.Translate("Record_ArchiveCtrl.m_oColStart", "Start"), FormatDateTime(m_oTime_ExportBeginn, Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithDate));
+                AddExportInfoItem(PlugInModule.Translate("Record_ArchiveCtrl.m_oColStop", "Stop"), FormatDateTime(m_oTime_ExportEnd, Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithDate));
+                AddExportInfoItem(PlugInModule.Translate("ExportProperties_Dlg.ExportInfo_CurrentFrame", "Aktuelles Bild"), FormatDateTime(m_oTime_ExportCurrent, Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithDate));
             }
 
             // Null entries are skipped. Combo and list indices match only while the codec list has
@@ -1413,19 +1414,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
                     uint uiTimeFormat = 0u;
                     switch (m_eDisplayType_Time)
                     {
-                        case Time_RangePosition_Ctrl.eDisplayType_Time.DateTime:
+                        case Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithDate:
                             uiTimeFormat = 0u;
                             break;
-                        case Time_RangePosition_Ctrl.eDisplayType_Time.Time:
+                        case Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithoutDate:
                             uiTimeFormat = 1u;
                             break;
-                        case Time_RangePosition_Ctrl.eDisplayType_Time.Seconds:
+                        case Time_RangePosition_Ctrl.eDisplayType_Time.Abs_Seconds:
                             uiTimeFormat = 2u;
                             break;
-                        case Time_RangePosition_Ctrl.eDisplayType_Time.Relative_Start:
+                        case Time_RangePosition_Ctrl.eDisplayType_Time.Rel_Start:
                             uiTimeFormat = 3u;
                             break;
-                        case Time_RangePosition_Ctrl.eDisplayType_Time.Relative_Marker:
+                        case Time_RangePosition_Ctrl.eDisplayType_Time.Rel_Marker:
                             uiTimeFormat = 4u;
                             break;
                     }
@@ -2457,16 +2458,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
         {
             switch (eFormat)
             {
-                case Time_RangePosition_Ctrl.eDisplayType_Time.DateTime:
+                case Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithDate:
                     return oTime.ToString() + "." + oTime.ToString("ffffff");
-                case Time_RangePosition_Ctrl.eDisplayType_Time.Time:
+                case Time_RangePosition_Ctrl.eDisplayType_Time.Abs_WithoutDate:
                     return oTime.ToString("T") + "." + oTime.ToString("ffffff");
-                case Time_RangePosition_Ctrl.eDisplayType_Time.Seconds:
+                case Time_RangePosition_Ctrl.eDisplayType_Time.Abs_Seconds:
                     // Only the seconds of the minute are shown, for example "..:05.250000".
                     return string.Format("..:{0:d2}.{1}", oTime.Second, oTime.ToString("ffffff"));
-                case Time_RangePosition_Ctrl.eDisplayType_Time.Relative_Start:
+                case Time_RangePosition_Ctrl.eDisplayType_Time.Rel_Start:
                     return string.Format("..:{0:f6}", (oTime - m_oTime_ExportBeginn).TotalSeconds);
-                case Time_RangePosition_Ctrl.eDisplayType_Time.Relative_Marker:
+                case Time_RangePosition_Ctrl.eDisplayType_Time.Rel_Marker:
                     return string.Format("..:{0:f6}", (oTime - m_oTime_Marker).TotalSeconds);
                 default:
                     return oTime.ToString() + "." + oTime.ToString("ffffff");

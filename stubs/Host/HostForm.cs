@@ -1,0 +1,258 @@
+// Stand-in for the host application: its main window. It loads the SBOX-M plug-in module and drives
+// it through IDevicePlugInModule: a device tree, a frame tab control, an output tab control, a menu
+// and a toolbar; Save / Language / Rename go to the module through SendPlugInCommand.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using Zallevia.Common.HelpSupport.Help;
+using Zallevia.TORNETOR.Interfaces.PlugInInterface;
+using Zallevia.TORNETOR.PlugInImplementation.SBOX_M;
+
+namespace SBOX_M.Host
+{
+	public class HostForm : Form
+	{
+		public readonly string ProjectPath;
+		public readonly string FamilyPath;
+		public string InstanceName { get; private set; }
+
+		public readonly TreeView TreeView = new TreeView();
+		public readonly HostTabControl FrameTabs = new HostTabControl();
+		public readonly HostTabControl OutputTabs = new HostTabControl();
+		public readonly HostMenuCommand OnlineMenu = new HostMenuCommand("SBOX-M", null);
+		public readonly HostToolControl ToolBar = new HostToolControl(new ToolStrip());
+		public readonly CTreeNode DeviceNode;
+		public readonly List<COutputWindowMessage> OutputMessages = new List<COutputWindowMessage>();
+
+		public PlugInModule_SBOX_M Module { get; private set; }
+		public Exception OpenError { get; private set; }
+
+		private readonly ListBox m_oOutputList = new ListBox();
+		private bool m_bInitialized = false;
+		private readonly SplitContainer m_oMainSplit = new SplitContainer(), m_oRightSplit = new SplitContainer();
+
+		/// <summary>strProjectPath: the device instance's project folder; strFamilyPath: the folder of the
+		/// plug-in's assemblies and translation tables. Both get a trailing separator.</summary>
+		public HostForm(string strProjectPath, string strFamilyPath, string strInstanceName)
+		{
+			ProjectPath = WithSeparator(strProjectPath);
+			FamilyPath = WithSeparator(strFamilyPath);
+			InstanceName = strInstanceName;
+			Directory.CreateDirectory(ProjectPath);
+
+			Text = "SBOX-M host - " + InstanceName;
+			Size = new Size(1100, 800);
+
+			MenuStrip oMenu = new MenuStrip();
+			ToolStripMenuItem oFile = new ToolStripMenuItem("&File");
+			oFile.DropDownItems.Add("&Save", null, delegate { Save(); });
+			oFile.DropDownItems.Add("&Rename...", null, delegate { AskRename(); });
+			oFile.DropDownItems.Add("E&xit", null, delegate { Close(); });
+			ToolStripMenuItem oLanguage = new ToolStripMenuItem("&Language");
+			oLanguage.DropDownItems.Add("&English", null, delegate { SetLanguage("EN"); });
+			oLanguage.DropDownItems.Add("&Deutsch", null, delegate { SetLanguage("DE"); });
+			oMenu.Items.Add(oFile);
+			oMenu.Items.Add(oLanguage);
+			oMenu.Items.Add(OnlineMenu.Item);
+			ToolBar.ToolStrip.Items.Add("Save", null, delegate { Save(); });
+
+			TreeView.Dock = DockStyle.Fill;
+			TreeView.ImageList = new ImageList();
+			TreeView.HideSelection = false;
+			DeviceNode = new CTreeNode(InstanceName, 0, 0);
+			DeviceNode.Tag = this;	// the host's own tag: the node stands for this device instance
+			TreeView.Nodes.Add(DeviceNode);
+
+			HostTabPage oOutputPage = (HostTabPage)OutputTabs.CreateTabPage();
+			oOutputPage.Title = "Output";
+			m_oOutputList.Dock = DockStyle.Fill;
+			m_oOutputList.HorizontalScrollbar = true;
+			oOutputPage.Controls.Add(m_oOutputList);
+			OutputTabs.TabPages.Add(oOutputPage);
+
+			m_oRightSplit.Dock = DockStyle.Fill;
+			m_oRightSplit.Orientation = Orientation.Horizontal;
+			m_oRightSplit.Panel1.Controls.Add(FrameTabs.Control);
+			m_oRightSplit.Panel2.Controls.Add(OutputTabs.Control);
+			m_oMainSplit.Dock = DockStyle.Fill;
+			m_oMainSplit.Panel1.Controls.Add(TreeView);
+			m_oMainSplit.Panel2.Controls.Add(m_oRightSplit);
+
+			Controls.Add(m_oMainSplit);
+			Controls.Add(ToolBar.ToolStrip);
+			Controls.Add(oMenu);
+			MainMenuStrip = oMenu;
+		}
+
+		private static string WithSeparator(string strPath)
+		{
+			strPath = Path.GetFullPath(strPath);
+			return strPath.EndsWith(Path.DirectorySeparatorChar.ToString()) ? strPath : strPath + Path.DirectorySeparatorChar;
+		}
+
+		/// <summary>Creates the module, InitializePlugIn, OpenPlugIn and selects its frame tab. False (OpenError
+		/// set when it threw) when the module did not open.</summary>
+		public bool OpenPlugIn()
+		{
+			try
+			{
+				Module = new PlugInModule_SBOX_M();
+				Image[] aoImages = null;
+				int iImageStartIndex = TreeView.ImageList.Images.Count;
+				if (!Module.InitializePlugIn(ProjectPath, FamilyPath, InstanceName, ref aoImages, iImageStartIndex))
+				{
+					Output("InitializePlugIn failed");
+					return false;
+				}
+				m_bInitialized = true;
+				if (aoImages != null)
+					foreach (Image oImage in aoImages)
+						TreeView.ImageList.Images.Add(oImage ?? new Bitmap(16, 16));
+
+				int iFramePages = FrameTabs.TabPages.Count;
+				Module.OpenPlugIn(FrameTabs, InstanceName, OutputTabs, DeviceNode, OnlineMenu, ToolBar, SendFrameWorkCommand, null);
+				if (FrameTabs.TabPages.Count > iFramePages)
+					FrameTabs.SelectedTab = FrameTabs.TabPages[iFramePages];
+				FrameTabs.UpdateSelection();
+				OutputTabs.UpdateSelection();
+				DeviceNode.Expand();
+				return !Module.OpenPlugIn_ErrorFlag;
+			}
+			catch (Exception ex)
+			{
+				OpenError = ex;
+				Output("OpenPlugIn failed: " + ex);
+				Console.Error.WriteLine("OpenPlugIn failed: " + ex);
+				return false;
+			}
+		}
+
+		/// <summary>The module's commands to the host.</summary>
+		public int SendFrameWorkCommand(object oSender, eFrameWorkCommand eCommand, object oData)
+		{
+			switch (eCommand)
+			{
+				case eFrameWorkCommand.OutputWindowSend:
+					COutputWindowMessage oMessage = oData as COutputWindowMessage;
+					if (oMessage != null)
+					{
+						OutputMessages.Add(oMessage);
+						AddOutputLine(oMessage.MessageType + ":" + oMessage.sMessage);
+					}
+					return 0;
+				case eFrameWorkCommand.InstanceChangeName:
+					return Rename((string)oData) ? 0 : 1;
+				case eFrameWorkCommand.InstanceChangeDeviceNameFailed:
+					Output("Renaming failed: " + oData);
+					return 0;
+			}
+			return 1;
+		}
+
+		private void Output(string strText)
+		{
+			Trace.WriteLine(strText);
+			AddOutputLine("Host: " + strText);
+		}
+
+		private void AddOutputLine(string strLine)
+		{
+			m_oOutputList.Items.Add(strLine);
+			m_oOutputList.TopIndex = m_oOutputList.Items.Count - 1;
+		}
+
+		public int SendPlugInCommand(ePlugInCommando eCommand, object oInOut)
+		{
+			if (Module == null) return 0;
+			return Module.SendPlugInCommand(eCommand, ref oInOut);
+		}
+
+		public int Save()
+		{
+			int iResult = SendPlugInCommand(ePlugInCommando.SavePlugInFile, null);
+			Output(iResult == 0 ? "Saved" : "Save failed (" + iResult + ")");
+			return iResult;
+		}
+
+		public void SetLanguage(string strLanguage)
+		{
+			SendPlugInCommand(ePlugInCommando.Language_Set, strLanguage);
+		}
+
+		/// <summary>Renames the device instance: the module is told before and after, the host renames its node.</summary>
+		public bool Rename(string strNewName)
+		{
+			if (strNewName == null || strNewName.Trim().Length == 0 || Module == null) return false;
+			SendPlugInCommand(ePlugInCommando.PimDevice_BeforeNameChanged, strNewName);
+			InstanceName = strNewName;
+			DeviceNode.Text = strNewName;
+			Text = "SBOX-M host - " + InstanceName;
+			SendPlugInCommand(ePlugInCommando.PimDevice_AfterNameChanged, strNewName);
+			return true;
+		}
+
+		private void AskRename()
+		{
+			using (Form oDlg = new Form())
+			{
+				TextBox oName = new TextBox { Text = InstanceName, Dock = DockStyle.Top };
+				Button oOk = new Button { Text = "OK", DialogResult = DialogResult.OK, Dock = DockStyle.Bottom };
+				oDlg.Text = "Rename";
+				oDlg.ClientSize = new Size(300, 60);
+				oDlg.Controls.Add(oName);
+				oDlg.Controls.Add(oOk);
+				oDlg.AcceptButton = oOk;
+				if (oDlg.ShowDialog(this) == DialogResult.OK)
+					Rename(oName.Text);
+			}
+		}
+
+		/// <summary>ClosePlugIn(true) and Dispose; false when the module says it cannot close now (a module
+		/// that failed to open answers nothing and is closed).</summary>
+		public bool ClosePlugIn()
+		{
+			if (Module == null) return true;
+			if (m_bInitialized && !Module.OpenPlugIn_ErrorFlag && SendPlugInCommand(ePlugInCommando.FrameworkState_CanClose, null) == 0) return false;
+			if (m_bInitialized) Module.ClosePlugIn(true);
+			Module.Dispose();
+			Module = null;
+			return true;
+		}
+
+		protected override void OnLoad(EventArgs e)
+		{
+			base.OnLoad(e);
+			m_oMainSplit.SplitterDistance = 240;
+			m_oRightSplit.SplitterDistance = m_oRightSplit.Height * 2 / 3;
+			OpenPlugIn();
+		}
+
+		protected override void OnFormClosing(FormClosingEventArgs e)
+		{
+			if (!ClosePlugIn()) e.Cancel = true;
+			base.OnFormClosing(e);
+		}
+	}
+
+	public static class Program
+	{
+		/// <summary>SBOX_M.Host.exe projectFolder [familyFolder [instanceName]]; the family folder defaults to the program's own folder.</summary>
+		[STAThread]
+		public static int Main(string[] astrArgs)
+		{
+			if (astrArgs.Length < 1)
+			{
+				Console.Error.WriteLine("usage: SBOX_M.Host.exe <project folder> [<family folder> [<instance name>]]");
+				return 2;
+			}
+			string strFamilyPath = astrArgs.Length > 1 ? astrArgs[1] : AppDomain.CurrentDomain.BaseDirectory;
+			string strInstanceName = astrArgs.Length > 2 ? astrArgs[2] : "SBOX-M Network";
+			Application.EnableVisualStyles();
+			Application.Run(new HostForm(astrArgs[0], strFamilyPath, strInstanceName));
+			return 0;
+		}
+	}
+}

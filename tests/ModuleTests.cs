@@ -1,0 +1,276 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using SBOX_M.Host;
+using Xunit;
+using Zallevia.TORNETOR.Interfaces.PlugInInterface;
+using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
+using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Interfaces;
+
+namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
+{
+	/// <summary>The plug-in module (PlugInModule_SBOX_M) driven by the host stand-in's main window.</summary>
+	public class ModuleTests
+	{
+		private const string PreferencesFile = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Preferences.sbos";
+
+		private static string NewFolder(string strName)
+		{
+			string strFolder = Path.Combine(Path.GetTempPath(), "sboxm_" + strName + "_" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(strFolder);
+			return strFolder + Path.DirectorySeparatorChar;
+		}
+
+		// a family folder holding the plug-in's translation table (the preferences file is written there)
+		private static string NewFamilyFolder()
+		{
+			string strFamily = NewFolder("family");
+			const string strTable = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.TranslationTable.xml";
+			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ModuleTests).Assembly.Location), strTable), strFamily + strTable);
+			return strFamily;
+		}
+
+		private static int IsDirty(HostForm oHost)
+		{
+			return oHost.SendPlugInCommand(ePlugInCommando.FrameworkState_IsDirty, null);
+		}
+
+		[Fact]
+		public void Project_OpenSaveReopenClose_WritesProjectFilesAndRestoresTheArchive()
+		{
+			string strProject = NewFolder("project"), strFamily = NewFamilyFolder();
+			try
+			{
+				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz A"))
+				{
+					Assert.True(oHost.OpenPlugIn(), "open failed: " + oHost.OpenError);
+					Assert.Equal(3, oHost.DeviceNode.Nodes.Count);	// network, recording control, archive
+					Assert.Contains(oHost.OutputMessages, m => m.sMessage.Contains("PlugIn wurde geöffnet"));
+					Assert.Equal(0, IsDirty(oHost));
+
+					Assert.True(oHost.Rename("Netz B"));
+					oHost.Module.MultiSequence_ArchivateActive();
+					Assert.Single(oHost.Module.MultiSequenzArchive);
+					oHost.Module.SetArchiveName(oHost.Module.MultiSequenzArchive[0], "Aufnahme 1");
+					Assert.Equal(1, IsDirty(oHost));
+
+					Assert.Equal(0, oHost.Save());
+					Assert.True(File.Exists(strProject + "SBOx-M Network.sbop"));
+					Assert.True(File.Exists(strProject + "SBOx-M Network.sboi"));
+					Assert.Equal(0, IsDirty(oHost));
+
+					Assert.True(oHost.ClosePlugIn());
+					Assert.True(File.Exists(strFamily + PreferencesFile));
+				}
+
+				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz B"))
+				{
+					Assert.True(oHost.OpenPlugIn(), "reopen failed: " + oHost.OpenError);
+					Assert.Equal("Netz B", oHost.Module.NetworkName);
+					Assert.Single(oHost.Module.MultiSequenzArchive);
+					Assert.Equal("Aufnahme 1", oHost.Module.MultiSequenzArchive[0].MultiSequenzName);
+					Assert.NotNull(oHost.Module.TreeCtrl_Manager.GetTreeNode_RecordArchive(oHost.Module.MultiSequenzArchive[0]));
+					Assert.Equal(0, IsDirty(oHost));
+					Assert.True(oHost.ClosePlugIn());
+				}
+			}
+			finally { DeleteFolders(strProject, strFamily); }
+		}
+
+		[Fact]
+		public void Open_WithoutTheTranslationTable_OpensNothing()
+		{
+			string strProject = NewFolder("project"), strFamily = NewFolder("family");
+			try
+			{
+				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz C"))
+				{
+					bool bOpened = true;
+					Assert.Equal(new[] { "Error" }, ClosingMessageBoxes(() => bOpened = oHost.OpenPlugIn()));
+					Assert.False(bOpened);
+					Assert.Empty(oHost.DeviceNode.Nodes);
+					Assert.Empty(oHost.FrameTabs.TabPages);
+				}
+			}
+			finally { DeleteFolders(strProject, strFamily); }
+		}
+
+		[Fact]
+		public void Options_SetInTheDialog_SurviveARestart_AndTheTestMailReachesTheServer()
+		{
+			string strProject = NewFolder("project"), strFamily = NewFamilyFolder();
+			try
+			{
+				using (SmtpSink oSmtp = new SmtpSink())
+				{
+					string strServer = "127.0.0.1:" + oSmtp.Port;
+					using (HostForm oHost = new HostForm(strProject, strFamily, "Netz O"))
+					{
+						Assert.True(oHost.OpenPlugIn(), "open failed: " + oHost.OpenError);
+						Preferences oPreferences = oHost.Module.Preferences;
+						using (PlugInModule_SBOX_M_Options_Dlg oDlg = new PlugInModule_SBOX_M_Options_Dlg(oHost.Module))
+						{
+							Field<CheckBox>(oDlg, "m_oChBRecordArchive_MaxNumArchives_ActionDelete").Checked = true;
+							Field<CheckBox>(oDlg, "m_oChbAutoSaveAfterRecord").Checked = true;
+							Field<CheckBox>(oDlg, "m_oChbAutoExportAfterRecord").Checked = true;
+							Field<RadioButton>(oDlg, "m_oRdoBInformationService_Extended").Checked = true;
+							Field<CheckBox>(oDlg, "m_oChbBInformationService_WriteLogFile").Checked = true;
+							Field<CheckBox>(oDlg, "m_oChbBInformationService_SendEMailNotification").Checked = true;
+							Field<TextBox>(oDlg, "m_oTbEMailAddress").Text = "operator@example.org";
+							Field<TextBox>(oDlg, "m_oTbEMailServer").Text = strServer;
+
+							// a maximum of 0 archives is refused: an error box, the dialog stays open
+							Field<TextBox>(oDlg, "m_oTbRecordArchive_MaxNumArchives").Text = "0";
+							Assert.Equal(new[] { "Fehler" }, ClosingMessageBoxes(() => Click(oDlg, "m_oBtnOKClose_Click")));
+							Assert.NotEqual(DialogResult.OK, oDlg.DialogResult);
+
+							// the test e-mail goes to the server typed into the dialog
+							Assert.Equal(new[] { "Ergebnis" }, ClosingMessageBoxes(() => Click(oDlg, "m_oBtnTestEMail_Click")));
+							string strMail = oSmtp.Mails.Single();
+							Assert.Contains("operator@example.org", strMail);
+							Assert.Contains("Test-Email", strMail);
+
+							// reset known devices (answered with Yes) empties the known-device list
+						oPreferences.KnownDeviceList.Add(new Device_NetworkProperties());
+						ClosingMessageBoxes(() => Click(oDlg, "m_oBtnResetKnownDevices_Click"), DialogResult.Yes);
+						Assert.Empty(oPreferences.KnownDeviceList);
+
+						Field<TextBox>(oDlg, "m_oTbRecordArchive_MaxNumArchives").Text = "7";
+							Assert.Empty(ClosingMessageBoxes(() => Click(oDlg, "m_oBtnOKClose_Click")));
+							Assert.Equal(DialogResult.OK, oDlg.DialogResult);
+						}
+						Assert.Equal(7, oPreferences.RecordArchive_MaxNumArchives);
+						Assert.True(oHost.ClosePlugIn());
+					}
+
+					int iMailsBefore = oSmtp.Mails.Count;
+					using (HostForm oHost = new HostForm(strProject, strFamily, "Netz O"))
+					{
+						Assert.True(oHost.OpenPlugIn(), "reopen failed: " + oHost.OpenError);
+						Preferences oPreferences = oHost.Module.Preferences;
+						Assert.Equal(7, oPreferences.RecordArchive_MaxNumArchives);
+						Assert.Equal(1, oPreferences.RecordArchive_MaxNumArchives_Action);
+						Assert.True(oPreferences.AutoSave);
+						Assert.True(oPreferences.AutoExport);
+						Assert.Equal(eUserInformationServiceType.ProgramStartStop, oPreferences.UserInformationServiceType);
+						Assert.True(oPreferences.UserInformationService_WriteLogFile);
+						Assert.True(oPreferences.UserInformationService_SendNotificationEMail);
+						Assert.Equal("operator@example.org", oPreferences.UserInformationService_NotificationEMailAddress);
+						Assert.Equal(strServer, oPreferences.UserInformationService_NotificationEMailServer);
+						// in force: the extended service mails the start of the plug-in and logs it
+						Assert.True(oSmtp.Mails.Count > iMailsBefore);
+						Assert.True(File.Exists(strProject + "Information Service log.txt"));
+						Assert.True(oHost.ClosePlugIn());
+					}
+				}
+			}
+			finally { DeleteFolders(strProject, strFamily); }
+		}
+
+		private static void DeleteFolders(params string[] astrFolders)
+		{
+			foreach (string strFolder in astrFolders)
+				try { Directory.Delete(strFolder, true); } catch (IOException) { }
+		}
+
+		private static T Field<T>(object oObject, string strName)
+		{
+			return (T)oObject.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(oObject);
+		}
+
+		private static void Click(object oObject, string strHandler)
+		{
+			oObject.GetType().GetMethod(strHandler, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oObject, new object[] { oObject, EventArgs.Empty });
+		}
+
+		/// <summary>Runs the action and answers every modal box it shows with eAnswer; returns their captions.</summary>
+		private static List<string> ClosingMessageBoxes(Action oAction, DialogResult eAnswer = DialogResult.OK)
+		{
+			List<string> oCaptions = new List<string>();
+			using (System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 50 })
+			{
+				oTimer.Tick += delegate
+				{
+					foreach (Form oForm in Application.OpenForms.Cast<Form>().ToList())
+						if (oForm.Modal) { oCaptions.Add(oForm.Text); oForm.DialogResult = eAnswer; }
+				};
+				oTimer.Start();
+				oAction();
+				oTimer.Stop();
+			}
+			return oCaptions;
+		}
+
+		/// <summary>A minimal SMTP server on 127.0.0.1 that keeps each message it is sent.</summary>
+		private sealed class SmtpSink : IDisposable
+		{
+			private readonly TcpListener m_oListener = new TcpListener(IPAddress.Loopback, 0);
+			private readonly List<string> m_oMails = new List<string>();
+
+			public SmtpSink()
+			{
+				m_oListener.Start();
+				new Thread(Serve) { IsBackground = true }.Start();
+			}
+
+			public int Port { get { return ((IPEndPoint)m_oListener.LocalEndpoint).Port; } }
+			public List<string> Mails { get { lock (m_oMails) return m_oMails.ToList(); } }
+
+			private void Serve()
+			{
+				try
+				{
+					while (true)
+						using (TcpClient oClient = m_oListener.AcceptTcpClient())
+						{
+							oClient.ReceiveTimeout = 10000;
+							NetworkStream oStream = oClient.GetStream();
+							StreamReader oReader = new StreamReader(oStream, Encoding.ASCII);
+							StreamWriter oWriter = new StreamWriter(oStream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
+							oWriter.WriteLine("220 localhost");
+							StringBuilder oData = null;
+							string strLine;
+							while ((strLine = oReader.ReadLine()) != null)
+							{
+								if (oData != null)
+								{
+									if (strLine != ".") { oData.AppendLine(strLine); continue; }
+									lock (m_oMails) m_oMails.Add(oData.ToString());
+									oData = null;
+									oWriter.WriteLine("250 OK");
+								}
+								else if (strLine.StartsWith("DATA", StringComparison.OrdinalIgnoreCase))
+								{
+									oData = new StringBuilder();
+									oWriter.WriteLine("354 end with .");
+								}
+								else if (strLine.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase))
+								{
+									oWriter.WriteLine("221 bye");
+									break;
+								}
+								else
+									oWriter.WriteLine("250 OK");
+							}
+						}
+				}
+				catch (Exception)
+				{
+					// listener stopped
+				}
+			}
+
+			public void Dispose()
+			{
+				m_oListener.Stop();
+			}
+		}
+	}
+}
