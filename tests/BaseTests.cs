@@ -277,16 +277,23 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             Directory.Delete(strDir, true);
         }
 
-        // Acts on a modal dialog of type T as soon as it shows (the test thread runs its message loop).
-        internal static void WhenShown<T>(Action<T> act) where T : Form
+        // Acts on a modal dialog of type T as soon as it shows (the test thread runs its message loop);
+        // message boxes shown afterwards are answered with OK (Mono shows them as forms).
+        internal static Timer WhenShown<T>(Action<T> act) where T : Form
         {
             var oTimer = new Timer { Interval = 50 };
+            bool bDone = false;
             oTimer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms)
-                    if (f is T && f.Visible) { oTimer.Stop(); act((T)f); return; }
+                {
+                    if (!f.Visible) continue;
+                    if (!bDone && f is T) { bDone = true; act((T)f); return; }
+                    if (bDone && f.GetType().Name == "MessageBoxForm") { f.DialogResult = DialogResult.OK; f.Close(); return; }
+                }
             };
             oTimer.Start();
+            return oTimer;
         }
 
         internal static TC Field<TC>(object o, string strName)
@@ -304,7 +311,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
                 DeviceManager oDeviceManager = oModule.Active.DeviceManager;
                 Device_NetworkProperties oProps = ByHand(oDevice);
                 oDeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
-                WhenShown<Device_ChangePassword_Dlg>(d =>
+                Timer oTimer = WhenShown<Device_ChangePassword_Dlg>(d =>
                 {
                     Field<TextBox>(d, "m_oTbOldPassword").Text = "geheim";
                     Field<TextBox>(d, "m_oTbNewPassword").Text = "anders1";
@@ -312,6 +319,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
                     Field<Button>(d, "m_oBtnOKClose").PerformClick();
                 });
                 Assert.True(oDeviceManager.DeviceService_ChangePassword(oProps));
+                oTimer.Dispose();
                 Assert.True(oDevice.CheckPassword("anders1"));
                 Assert.Equal(oDeviceManager.EncodePassword("anders1"), oDeviceManager.GetDevicePassword(oProps));
             }
@@ -332,13 +340,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
                 var oFound = new Device_NetworkPropertyList();
                 Assert.Equal(1, oDeviceManager.DeviceFind(oFound));
                 oDeviceManager.EnterEncodeDevicePassword("geheim", oFound[0], true);
-                WhenShown<Device_ChangeNetworkSettings_Dlg>(d =>
+                Timer oTimer = WhenShown<Device_ChangeNetworkSettings_Dlg>(d =>
                 {
                     Field<TextBox>(d, "m_oTbDeviceName").Text = "Cam B";
                     Field<TextBox>(d, "m_oTbDeviceNetwork_DataPort").Text = "41500";
                     Field<Button>(d, "m_oBtnOKClose").PerformClick();
                 });
                 Assert.True(oDeviceManager.DeviceService_ChangeNetworkSettings(oFound[0]));
+                oTimer.Dispose();
                 Assert.Equal(1, oDevice.RebootCount);
                 Assert.Equal("Cam B", oDevice.DeviceName);
                 Assert.Equal(41500, oDevice.DataPort);

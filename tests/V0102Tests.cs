@@ -48,6 +48,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             using (MemoryStream oStream = new MemoryStream())
             {
                 oGraphics.Clear(oColor);
+                oGraphics.FillRectangle(Brushes.White, 0, 0, iWidth / 4, iHeight);   // marker on the left
                 oBitmap.Save(oStream, ImageFormat.Jpeg);
                 return oStream.ToArray();
             }
@@ -119,6 +120,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             Assert.Equal(5, (int)((ISequenzData_IOData)oLast.IOList[1]).Value);
             using (Bitmap oImage = oLast.Image)
                 Assert.True(oImage.GetPixel(16, 12).B > 200 && oImage.GetPixel(16, 12).R < 60);
+            // the display setting mirrors the image and tells the views
+            bool bStyleChanged = false;
+            itfList.DisplayStyleChanged += (s, e) => bStyleChanged = true;
+            itfList.DisplayImage_Process = eImageProcess.RotateNoneFlipX;
+            Assert.True(bStyleChanged);
+            using (Bitmap oImage = oLast.Image)
+                Assert.True(oImage.GetPixel(30, 12).R > 200 && oImage.GetPixel(1, 12).R < 60);
             Assert.Equal(oTrigger.AddMilliseconds(-40), itfList.GetMinTime());
             Assert.Equal(new ArrayList { oTrigger }, itfList.GetSequenzData_TriggerTimes());
             Assert.Equal(1L, ((ISequenzData)itfList.GetSequenzData(oTrigger.AddMilliseconds(-15))).Counter);

@@ -205,6 +205,34 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		private bool m_bMarkerChanged = false;
 		#endregion
 
+		/// <summary>
+		/// Hooks the paint, mouse and key handlers (InitializeComponent) and makes the pens,
+		/// brushes, font and string format the drawing uses from the default colours.
+		/// </summary>
+		public Time_RangePosition_Ctrl()
+		{
+			InitializeComponent();
+			m_oColorPosition = SystemColors.Control;
+			m_oColorInner = Color.Black;
+			m_oColorRange = Color.DarkGray;
+			m_oColorShadowLight = SystemColors.ControlLightLight;
+			m_oColorShadowDark = SystemColors.ControlDarkDark;
+			m_oColorMarker = Color.Blue;
+			m_oColorTrigger = Color.Red;
+			m_strformatNearCenter = new StringFormat();
+			m_strformatNearCenter.Alignment = StringAlignment.Near;
+			m_strformatNearCenter.LineAlignment = StringAlignment.Center;
+			m_fontText = Font;
+			m_penShadowLight = new Pen(m_oColorShadowLight);
+			m_penShadowDark = new Pen(m_oColorShadowDark);
+			m_brushShadowLight = new SolidBrush(m_oColorShadowLight);
+			m_brushShadowDark = new SolidBrush(m_oColorShadowDark);
+			m_brushRange = new SolidBrush(m_oColorRange);
+			m_brushPosition = new SolidBrush(m_oColorPosition);
+			m_brushMarker = new SolidBrush(m_oColorMarker);
+			m_brushTrigger = new SolidBrush(m_oColorTrigger);
+		}
+
 		#region Dispose
 		//Das Dispose wird zum Freigeben des Controlls benötigt
 		//DO NOT TOUCH

@@ -250,7 +250,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         }
 
         // Application types a device announces (IDevice_NetworkProperties.ApplicationTypeID); the
-        // SBOX-M camera is 1, the type the device plug-ins accept.
+        // SBOX-M camera is 1, the type the device plug-ins accept. The number of the other device
+        // family (eFlowBox) is not given anywhere; 2 only keeps it apart from the camera.
         public enum Firmware_ApplicationType : uint
         {
             SBOX_M_CAM_V10 = 1,

@@ -901,13 +901,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		#region Image process and display / export settings
 
 		/// <summary>
-		/// Rotates / flips the image as eProcess names it (names as in RotateFlipType).
+		/// Rotates / flips the image as eProcess names it (names as in RotateFlipType). The result is
+		/// a processed clone that replaces oImage (libgdiplus leaves a flip undone on a bitmap made
+		/// with new Bitmap(Image), as the frames hand it over).
 		/// </summary>
 		public void ImageProcess( ref Bitmap oImage, eImageProcess eProcess )
 		{
 			if ( oImage == null || eProcess == eImageProcess.RotateNoneFlipNone )
 				return;
-			oImage.RotateFlip( (RotateFlipType)Enum.Parse( typeof( RotateFlipType ), eProcess.ToString() ) );
+			Bitmap oProcessed = (Bitmap)oImage.Clone();
+			oProcessed.RotateFlip( (RotateFlipType)Enum.Parse( typeof( RotateFlipType ), eProcess.ToString() ) );
+			oImage.Dispose();
+			oImage = oProcessed;
 		}
 
 		public eImageProcess DisplayImage_Process

@@ -1762,6 +1762,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			{
 				TreeNode oTmpTreeNode = m_oTreeCtrl_Manager.GetTreeNode_RecordArchive(oMultiSequenz_Old);
 				if (oTmpTreeNode != null) m_oTreeCtrl_Manager.SetTreeNodeInformationTag(oTmpTreeNode, new TreeNodeTag_ArchiveRecord(oMultiSequenz_Old, null));
+				m_oTreeCtrl_Manager.SetTreeNodeInformationTag(oTreeNode, new TreeNodeTag_ArchiveRecord(oMultiSequenz_New, oTabPage_ArchiveRecord));
 			}
 
 			if (bIsNewTabPage) 
@@ -2516,7 +2517,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		{
 			get 
 			{ 
-				return System.IO.Path.GetTempPath() + @"Zallevia\TORNETOR\ProjectTemp\"+this.m_strNetworkName+@"\";
+				string strTempFileFolderPath = System.IO.Path.GetTempPath() + @"Zallevia\TORNETOR\ProjectTemp\"+this.m_strNetworkName+@"\";
+				if (m_bUseTempFileFolder) Directory.CreateDirectory(strTempFileFolderPath);
+				return strTempFileFolderPath;
 			}
 		}
 

@@ -1440,11 +1440,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			}
 			
 			// Frame-Versatz einrechnen
-			if ( !bTimeShift )
+			if ( bTimeShift )
 			{
-				// Without a time shift, the position is advanced by one shift step and wraps at
-				// the range ends, as in the timer loop. With a time shift, the position was
-				// already moved, so it is only wrapped back into the range.
+				// With a time shift, the position is advanced by one shift step and wraps at the
+				// range ends, as in the timer loop. Without, the position was already moved, so
+				// it is only wrapped back into the range.
 				if (m_oPlayerRangePos.Value + m_oTimeSpan_Shift > m_oPlayerRangePos.RangeMaximum)
 				{
 					m_oPlayerRangePos.Value = m_oPlayerRangePos.RangeMinimum;

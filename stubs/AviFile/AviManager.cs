@@ -27,7 +27,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.AviFile
 			m_oWriter = new BinaryWriter(m_oFile);
 		}
 
-		/// <summary>Adds the video stream, sized and formatted after oFirstFrame, which becomes its first frame.
+		/// <summary>Adds the video stream, sized after oFirstFrame. The plug-in hands in its still blank output
+		/// bitmap here and adds every drawn frame with AddFrame, so oFirstFrame is not written as a frame.
 		/// bCompress would ask for a codec: none is installed, so the stream is uncompressed.</summary>
 		public VideoStream AddVideoStream(bool bCompress, double dFrameRate, Bitmap oFirstFrame)
 		{
@@ -37,7 +38,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.AviFile
 				throw new AviWriter.AviException("Frame rate must be positive");
 			m_oVideoStream = new VideoStream(this, dFrameRate, oFirstFrame.Width, oFirstFrame.Height);
 			WriteHeaders(dFrameRate, oFirstFrame.Width, oFirstFrame.Height);
-			m_oVideoStream.AddFrame(oFirstFrame);
 			return m_oVideoStream;
 		}
 

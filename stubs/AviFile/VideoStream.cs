@@ -69,8 +69,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.AviFile
 					oFrame.UnlockBits(oData);
 					if (oTargetStream == null)
 						oTargetStream = oTarget.AddVideoStream(false, m_dFrameRate, oFrame);
-					else
-						oTargetStream.AddFrame(oFrame);
+					oTargetStream.AddFrame(oFrame);
 				}
 			}
 		}

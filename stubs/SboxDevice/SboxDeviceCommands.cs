@@ -85,12 +85,8 @@ namespace SboxDevice
 					case "-UAUTODT": return Telegram.Build(name, RecordData());
 					case "-CLEDTST": lock (m_lock) m_ledTests++; return Ok;
 					case "-CCALIBR":
-					{
-						bool start = r.ReadInt32() != 0;
-						lock (m_lock) m_calibrating = start;
-						if (!start) Calibrate();
+						if (r.ReadInt32() == 0) Calibrate();		// 1 starts, 0 ends the calibration
 						return Ok;
-					}
 					case "-UFILE__": return FileRequest(name, r);
 					case "-DFILE__": return FileReceived(t);
 				}

@@ -79,7 +79,7 @@ namespace SboxDevice
 		private readonly Dictionary<string, byte[]> m_files = new Dictionary<string, byte[]>();
 		private readonly List<string> m_commands = new List<string>();
 		private readonly StringBuilder m_log = new StringBuilder();
-		private bool m_liveOn, m_loggedIn, m_calibrating;
+		private bool m_liveOn, m_loggedIn;
 		private int m_ledTests, m_reboots, m_liveFramesSent;
 		private long m_frameCounter, m_lastLiveCounter = -1, m_frameBytes;
 		private TimeSpan m_clockOffset;
@@ -301,7 +301,7 @@ namespace SboxDevice
 				StopListeners();
 				lock (m_lock)
 				{
-					m_reboots++; m_liveOn = false; m_loggedIn = false; m_calibrating = false;
+					m_reboots++; m_liveOn = false; m_loggedIn = false;
 					m_runAddress = m_address; m_runDataPort = m_dataPort; m_runMessagePort = m_messagePort;
 				}
 				if (!m_stop.WaitOne(0) && m_reachable) StartListeners();

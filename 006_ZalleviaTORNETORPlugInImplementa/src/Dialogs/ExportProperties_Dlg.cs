@@ -2311,7 +2311,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
                                             oFileName.Replace('/', '_');
                                             oFileName.Replace('*', '_');
                                             oFileName.Replace('?', '_');
-                                            string strFilePath = m_strExportImagesPath + "\\" + oFileName.ToString();
+                                            string strFilePath = m_strExportImagesPath + Path.DirectorySeparatorChar + oFileName.ToString();
 
                                             if (itfProgressCallback != null)
                                             {
@@ -2402,7 +2402,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
                                         oFileName.Replace('/', '_');
                                         oFileName.Replace('*', '_');
                                         oFileName.Replace('?', '_');
-                                        string strFilePath = m_strExportImagesPath + "\\" + oFileName.ToString();
+                                        string strFilePath = m_strExportImagesPath + Path.DirectorySeparatorChar + oFileName.ToString();
 
                                         if (itfProgressCallback != null)
                                         {
