@@ -106,8 +106,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 		/// <summary>
 		/// The archive's export (ExportProperties_Dlg with the settings from the preferences) of the
-		/// marked range 0.2 s .. 0.6 s at speed 1 and 25 frames/s: an uncompressed AVI of 320x240
-		/// with 11 frames; and the 5 recorded images in the range as PNG files of their own size.
+		/// record open in the player, marked range 0.2 s .. 0.6 s at speed 1 and 25 frames/s: an
+		/// uncompressed AVI of 320x240 with 11 frames; and the 5 recorded images in the range as PNG
+		/// files of their own size.
 		/// </summary>
 		[Fact]
 		public void Export_AviHasAFramePerStepBetweenTheMarkers_AndThePngsAreTheRecordedImages()
@@ -129,13 +130,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				oPreferences.ExportImagesName = "%N %C";
 				oPreferences.ExportImages_Format = 3;
 
+				// the record is open in the player: its device views draw from the lists the export reads
 				oHost.TreeView.SelectedNode = oModule.TreeCtrl_Manager.GetTreeNode_RecordArchive(oRecord);
 				Application.DoEvents();
-				oModule.AutoExportVideo_SelectedMultiSequenz();
-				string strAuto = Path.Combine(strOut, "Zwei Kameras.avi");
-				for (int i = 0; i < 200 && !(File.Exists(strAuto) && new FileInfo(strAuto).Length > 100000); i++) { Thread.Sleep(50); Application.DoEvents(); }
-				Thread.Sleep(500); Application.DoEvents();
-				File.Copy(strAuto, "/tmp/spike/auto.avi", true);
 				using (ExportProperties_Dlg oDlg = new ExportProperties_Dlg(oModule, oRecord, false, false, 0))
 				{
 					Assert.Equal(0, oDlg.Export_Video());

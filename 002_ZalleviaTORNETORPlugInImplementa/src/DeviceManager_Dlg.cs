@@ -26,6 +26,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		private ToolBarButton_Named m_oBtnChangePassword;
 		private ToolBarButton_Named m_oBtnChangeNetwork;
 		private ToolBarButton_Named m_oBtnChangeFirmware;
+		private System.Windows.Forms.ContextMenu m_oMnuFirmware;
+		private System.Windows.Forms.MenuItem m_oMnuItemChangeFirmware;
+		private System.Windows.Forms.MenuItem m_oMnuItemBackupFirmware;
+		private System.Windows.Forms.MenuItem m_oMnuItemDownloadAddIn;
+		private System.Windows.Forms.MenuItem m_oMnuItemFirmwareService = null;	// item of the firmware button's menu being run (null: the button)
 		private ToolBarButton_Named m_oBtnFindAddDevice;
 		private ToolBarButton_Named m_oBtnAddDeviceManually;
 		private ToolBarButton_Named m_oBtnFindAddDeviceProperties;
@@ -255,6 +260,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			this.m_oBtnChangeFirmware.ImageIndex = 5;
 			this.m_oBtnChangeFirmware.Name = "";
 			this.m_oBtnChangeFirmware.Text = "Firmware";
+			this.m_oBtnChangeFirmware.Style = System.Windows.Forms.ToolBarButtonStyle.DropDownButton;
+			this.m_oMnuItemChangeFirmware = new System.Windows.Forms.MenuItem("Firmware des Geräts ändern", new System.EventHandler(this.m_oMnuItemFirmware_Click));
+			this.m_oMnuItemBackupFirmware = new System.Windows.Forms.MenuItem("Sicherungsdatei des Gerätes anlegen.", new System.EventHandler(this.m_oMnuItemFirmware_Click));
+			this.m_oMnuItemDownloadAddIn = new System.Windows.Forms.MenuItem("Firmware Add-In übertragen", new System.EventHandler(this.m_oMnuItemFirmware_Click));
+			this.m_oMnuFirmware = new System.Windows.Forms.ContextMenu(new System.Windows.Forms.MenuItem[] { this.m_oMnuItemChangeFirmware, this.m_oMnuItemBackupFirmware, this.m_oMnuItemDownloadAddIn });
+			this.m_oBtnChangeFirmware.DropDownMenu = this.m_oMnuFirmware;
 			// 
 			// m_oImgListToolbar
 			// 
@@ -427,6 +438,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				m_oBtnChangePassword.Text = PlugInModule.Translate("DeviceManager_Dlg.m_oBtnChangePassword", "Passwort");				
 				m_oBtnChangeNetwork.Text = PlugInModule.Translate("DeviceManager_Dlg.m_oBtnChangeNetwork", "Netzwerk");				
 				m_oBtnChangeFirmware.Text = PlugInModule.Translate("DeviceManager_Dlg.m_oBtnChangeFirmware", "Firmware");
+				m_oMnuItemChangeFirmware.Text = PlugInModule.Translate("Device_ChangeFirmware_Dlg.Title", "Firmware des Geräts ändern");
+				m_oMnuItemBackupFirmware.Text = PlugInModule.Translate("Device_BackupFirmware_Dlg.Title", "Sicherungsdatei des Gerätes anlegen.");
+				m_oMnuItemDownloadAddIn.Text = PlugInModule.Translate("Device_ChangeFirmware_Dlg.Title_AddInDownload", "Firmware Add-In übertragen");
 
 				m_oCBDisplayAll.Text = PlugInModule.Translate("DeviceManager_Dlg.m_oCBDisplayAll", "Alle Geräte anzeigen (auch die, die bereits im Kamera-Netzwerk sind oder zu denen eine Verbindung besteht)");
 
@@ -684,7 +698,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 				try 
 				{
-					this.DeviceManager.DeviceService_ChangeFirmware(oDevInfo);
+					if (m_oMnuItemFirmwareService == m_oMnuItemBackupFirmware)
+						this.DeviceManager.DeviceService_BackupFirmware(oDevInfo);
+					else if (m_oMnuItemFirmwareService == m_oMnuItemDownloadAddIn)
+						this.DeviceManager.DeviceService_DownloadAddIn(oDevInfo);
+					else
+						this.DeviceManager.DeviceService_ChangeFirmware(oDevInfo);
 				}
 				catch (Exception ex)
 				{
@@ -698,6 +717,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				return;
 			}
 		} // toolbar_ButtonClick
+
+		/// <summary>
+		/// The firmware button's drop-down menu: change firmware, back up the device, download an
+		/// add-in, each for the selected device or one found by its boot, as the button does.
+		/// </summary>
+		private void m_oMnuItemFirmware_Click(object sender, EventArgs e)
+		{
+			m_oMnuItemFirmwareService = sender as System.Windows.Forms.MenuItem;
+			m_oToolBar_ButtonClick(m_oToolBar, new ToolBarButtonClickEventArgs(m_oBtnChangeFirmware));
+			m_oMnuItemFirmwareService = null;
+		}
 
 		#endregion // GUI Event Handler
 

@@ -965,12 +965,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 											{
 												m_oLstVIOList.Items.Add(new ListViewItem(strName));
 												// The state icon is chosen from the numeric value: 0
-												// gives index 1 and anything else index 2. The cast
-												// requires Value to be a boxed double, and any other
-												// type throws. That exception is caught and traced
-												// below, leaving the rest of this frame's list
-												// update undone.
-												if(((double)((IDevice_Parameter)oIO).Value) == 0)
+												// gives index 1 and anything else index 2.
+												if(Convert.ToDouble(((IDevice_Parameter)oIO).Value) == 0)
 													m_oLstVIOList.Items[i].StateImageIndex = 1;
 												else
 													m_oLstVIOList.Items[i].StateImageIndex = 2;
@@ -981,7 +977,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 											}
 											else
 											{
-												if(((double)((IDevice_Parameter)oIO).Value) == 0)
+												if(Convert.ToDouble(((IDevice_Parameter)oIO).Value) == 0)
 													m_oLstVIOList.Items[i].StateImageIndex = 1;
 												else
 													m_oLstVIOList.Items[i].StateImageIndex = 2;

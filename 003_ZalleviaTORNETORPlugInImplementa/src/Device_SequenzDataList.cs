@@ -570,8 +570,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		public void ImageProcess(ref Bitmap oImage, eImageProcess eProcess)
 		{
 			if (oImage == null || eProcess == eImageProcess.RotateNoneFlipNone) return;
-			// gleiche Namen wie RotateFlipType (dessen Werte abweichen)
-			oImage.RotateFlip((RotateFlipType)Enum.Parse(typeof(RotateFlipType), eProcess.ToString()));
+			// gleiche Namen wie RotateFlipType (dessen Werte abweichen); gedreht wird eine Kopie (libgdiplus lässt die Kopie new Bitmap(Image) sonst ungedreht)
+			Bitmap oProcessed = (Bitmap)oImage.Clone();
+			oProcessed.RotateFlip((RotateFlipType)Enum.Parse(typeof(RotateFlipType), eProcess.ToString()));
+			oImage.Dispose();
+			oImage = oProcessed;
 		}
 
 		public eImageProcess DisplayImage_Process

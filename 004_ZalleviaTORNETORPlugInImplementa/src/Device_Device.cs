@@ -261,7 +261,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         private bool                                    m_bDeviceConnectable                    = false;    //bool 
         private string                                  m_strCompanyDefinedName                 = "";       //string 
         private string                                  m_strHardwareVersion                    = "";       //string 
-        private uint                                    m_uiApplicationTypeID                   = 0;        //uint         //Device_Application
+        private uint                                    m_uiApplicationTypeID                   = 1;        //uint         //Device_Application
         private string                                  m_strApplicationTypeName                = "";       //string 
         /// <summary>
         /// Packed as four bytes, most significant first; GetApplicationVersion turns it into text.

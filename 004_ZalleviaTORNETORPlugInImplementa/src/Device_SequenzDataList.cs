@@ -779,8 +779,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         {
             if (oImage == null || eProcess == eImageProcess.RotateNoneFlipNone)
                 return;
-            // same names as RotateFlipType (whose values differ)
-            oImage.RotateFlip((RotateFlipType)Enum.Parse(typeof(RotateFlipType), eProcess.ToString()));
+            // same names as RotateFlipType (whose values differ); a clone is turned (libgdiplus leaves a new Bitmap(Image) copy unturned)
+            Bitmap oProcessed = (Bitmap)oImage.Clone();
+            oProcessed.RotateFlip((RotateFlipType)Enum.Parse(typeof(RotateFlipType), eProcess.ToString()));
+            oImage.Dispose();
+            oImage = oProcessed;
         }
 
         public eImageProcess DisplayImage_Process

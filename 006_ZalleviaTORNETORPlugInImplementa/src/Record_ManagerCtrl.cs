@@ -623,11 +623,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                     Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus eRecordStatus = ActiveDeviceManager.RecordControl_RecordStatus;
                     Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eDevice_RecordMode eRecordMode = ActiveDeviceManager.RecordControl_RecordMode;
 
-                    // From waiting through recording, the current image is allowed to finish
-                    // before the stop. From download through archiving, and in every other status,
-                    // the controller goes back to waiting with no record mode.
+                    // From waiting through recording, the devices are told to end the recording
+                    // (AbortRecord: AUTOOF, then on to the download). From download through
+                    // archiving, and in every other status, the controller goes back to waiting
+                    // with no record mode.
                     if (eRecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.InitializeRecord && eRecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.Wait_RecordRecorded)
-                        eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.Wait_RecordStopped;
+                        eRecordStatus = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.AbortRecord;
                     else
                         if (eRecordStatus >= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.DownloadRecord && eRecordStatus <= Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.eRecordControl_RecordStatus.ArchivateRecord)
                         {
@@ -787,14 +788,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
                                         if (bDevicesOnlineWaitingOrRecordingContainsReadyState)
                                         {
-                                            // This is initialization time minus now, so it is
-                                            // negative once initialization lies in the past.
-                                            // TimeSpan.Seconds is only the seconds part (0 to 59,
-                                            // or -59 to 0), not the total duration. For example,
-                                            // -75 s gives Seconds == -15.
-                                            System.TimeSpan oTimeSpan = ActiveDeviceManager.RecordControl_InitializationDateTime - System.DateTime.Now;
+                                            // The stop stays disabled for the first 5 seconds
+                                            // after the initialization.
+                                            System.TimeSpan oTimeSpan = System.DateTime.Now - ActiveDeviceManager.RecordControl_InitializationDateTime;
 
-                                            if (oTimeSpan.Seconds < 5)
+                                            if (oTimeSpan.TotalSeconds < 5)
                                                 m_oBtnStopRecord.Enabled = false;
                                             else
                                                 m_oBtnStopRecord.Enabled = true;

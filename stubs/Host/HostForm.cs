@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.IO;
+using System.Net;
 using System.Windows.Forms;
 using Zallevia.Common.HelpSupport.Help;
 using Zallevia.TORNETOR.Interfaces.PlugInInterface;
@@ -29,6 +30,8 @@ namespace SBOX_M.Host
 
 		public PlugInModule_SBOX_M Module { get; private set; }
 		public Exception OpenError { get; private set; }
+		/// <summary>--discovery address:port: where the plug-in's device search goes (set into its own discovery settings after the open).</summary>
+		public IPEndPoint Discovery;
 
 		private readonly ListBox m_oOutputList = new ListBox();
 		private bool m_bInitialized = false;
@@ -114,6 +117,13 @@ namespace SBOX_M.Host
 
 				int iFramePages = FrameTabs.TabPages.Count;
 				Module.OpenPlugIn(FrameTabs, InstanceName, OutputTabs, DeviceNode, OnlineMenu, ToolBar, SendFrameWorkCommand, null);
+				if (Discovery != null && Module.ActiveMultiSequenz != null)
+				{
+					Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Device_NetworkDiscoveryProperties oSearch = Module.ActiveMultiSequenz.DeviceManager.NetworkDiscoveryProperties;
+					oSearch.DeviceNetwork_Search_Address = Discovery.Address.ToString();
+					oSearch.DeviceNetwork_Search_Port = Discovery.Port;
+					oSearch.DeviceNetwork_Search_TTL = 1;
+				}
 				if (FrameTabs.TabPages.Count > iFramePages)
 					FrameTabs.SelectedTab = FrameTabs.TabPages[iFramePages];
 				FrameTabs.UpdateSelection();
@@ -245,13 +255,36 @@ namespace SBOX_M.Host
 		{
 			if (astrArgs.Length < 1)
 			{
-				Console.Error.WriteLine("usage: SBOX_M.Host.exe <project folder> [<family folder> [<instance name>]]");
+				Console.Error.WriteLine("usage: SBOX_M.Host.exe <project folder> [<family folder> [<instance name>]] [--discovery 127.0.0.x:port] [--shell 127.0.0.x:port]");
 				return 2;
+			}
+			IPEndPoint oDiscovery = null;
+			int iDiscovery = Array.IndexOf(astrArgs, "--discovery");
+			if (iDiscovery >= 0 && iDiscovery + 1 < astrArgs.Length)
+			{
+				string[] astrEndPoint = astrArgs[iDiscovery + 1].Split(':');
+				oDiscovery = new IPEndPoint(IPAddress.Parse(astrEndPoint[0]), int.Parse(astrEndPoint[1]));
+				List<string> oArgs = new List<string>(astrArgs);
+				oArgs.RemoveRange(iDiscovery, 2);
+				astrArgs = oArgs.ToArray();
+			}
+			// the Firmware layer's setting: where the boot-loader shell requests go; never its broadcast
+			// default, so without --shell the device stand-in's default address (127.0.0.2, port 10003)
+			Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware.EShell.ShellAddress = IPAddress.Parse("127.0.0.2");
+			int iShell = Array.IndexOf(astrArgs, "--shell");
+			if (iShell >= 0 && iShell + 1 < astrArgs.Length)
+			{
+				string[] astrEndPoint = astrArgs[iShell + 1].Split(':');
+				Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware.EShell.ShellAddress = IPAddress.Parse(astrEndPoint[0]);
+				Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware.EShell.ShellPort = int.Parse(astrEndPoint[1]);
+				List<string> oArgs = new List<string>(astrArgs);
+				oArgs.RemoveRange(iShell, 2);
+				astrArgs = oArgs.ToArray();
 			}
 			string strFamilyPath = astrArgs.Length > 1 ? astrArgs[1] : AppDomain.CurrentDomain.BaseDirectory;
 			string strInstanceName = astrArgs.Length > 2 ? astrArgs[2] : "SBOX-M Network";
 			Application.EnableVisualStyles();
-			Application.Run(new HostForm(astrArgs[0], strFamilyPath, strInstanceName));
+			Application.Run(new HostForm(astrArgs[0], strFamilyPath, strInstanceName) { Discovery = oDiscovery });
 			return 0;
 		}
 	}

@@ -1,0 +1,3 @@
+namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
+{
+}
