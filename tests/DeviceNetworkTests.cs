@@ -156,6 +156,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 						return true;
 					}),
 					"Device_EnterPassword_Dlg", EnterPassword("geheim")));
+				Assert.Equal(2, oSeen.Count(t => t == "Device_EnterPassword_Dlg"));	// no stored password yet: asked for each
 				Assert.Equal(2, oDeviceManager.Count);
 				Assert.Equal(new[] { "Cam A", "Cam B" }, oList.Items.Cast<ListViewItem>().Select(i => i.Text).OrderBy(s => s));
 				Assert.Equal(2, oNetworkNode.Nodes.Count);
@@ -175,9 +176,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Equal(2, oFound.Count);
 				Assert.Contains(oFound, t => t.StartsWith("Cam B 127.0.0.72") && t.EndsWith("Netz N"));
 
+				int iOfflineImage = oNetworkNode.ImageIndex;
 				Answering(() => Click(oCtrl, "m_oBtnOnlineOfflineDevice"), Handlers());
 				Assert.Equal(eDeviceManager_NetworkState.Online, oDeviceManager.NetworkState);
 				Assert.True(oDevA.LoggedIn && oDevB.LoggedIn);
+				Assert.True(Field<ToolBarButton>(oCtrl, "m_oBtnOnlineOfflineDevice").Pushed);
+				Assert.Equal(iOfflineImage - (eTreeCtrlImageIndex.Network_Offline - eTreeCtrlImageIndex.Network_Online), oNetworkNode.ImageIndex);
 
 				ListViewItem oItemA = oList.Items.Cast<ListViewItem>().Single(i => i.Text == "Cam A");
 				oItemA.Selected = true;
@@ -274,6 +278,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			Directory.Delete(strFamily, true);
 		}
 
+		// AddDevice as the dialogs call it; a message box it shows (a failed add) is answered, so the test fails instead of waiting
+		private static bool Add(DeviceManager oDeviceManager, Device_NetworkProperties oProps)
+		{
+			bool bAdded = false;
+			Answering(() => bAdded = oDeviceManager.AddDevice(oProps, true), Handlers());
+			return bAdded;
+		}
+
 		private static HostForm OpenHost(string strProject, string strFamily)
 		{
 			var oHost = new HostForm(strProject, strFamily, "Netz P");
@@ -311,7 +323,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				DeviceManager oDeviceManager = oHost.Module.ActiveMultiSequenz.DeviceManager;
 				Device_NetworkProperties oProps = ByHand(oDevice);
 				oDeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
-				Assert.True(oDeviceManager.AddDevice(oProps, true));
+				Assert.True(Add(oDeviceManager, oProps));
 				oDeviceManager.EnterEncodeDevicePassword("veraltet", oProps, true);	// the stored password went stale
 
 				bool bOnline = true;
@@ -353,9 +365,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				{
 					Device_NetworkProperties oProps = ByHand(oDevice);
 					oDeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
-					Assert.True(oDeviceManager.AddDevice(oProps, true), oDevice.PlugInAssemblyName);
+					Assert.True(Add(oDeviceManager, oProps), oDevice.PlugInAssemblyName);
 				}
-				Assert.True(oDeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, true));
+				bool bOnline = false;
+				Assert.Empty(Answering(() => bOnline = oDeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, true), Handlers()));
+				Assert.True(bOnline);
 				Assert.Equal(eDeviceManager_NetworkState.Online, oDeviceManager.NetworkState);
 				for (int i = 0; i < aoDevices.Length; i++)
 				{
@@ -391,7 +405,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				DeviceManager oDeviceManager = oHost.Module.ActiveMultiSequenz.DeviceManager;
 				Device_NetworkProperties oProps = ByHand(oDevice);
 				oDeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
-				Assert.True(oDeviceManager.AddDevice(oProps, true));
+				Assert.True(Add(oDeviceManager, oProps));
 				// the host's toolbar button (MenuToolbarCtrl_Manager: online with CompareAndRequestUser)
 				ToolStripButton oOnline = oHost.ToolBar.Commands.OfType<HostButtonCommand>().Single().Item;
 				Answering(() => oOnline.PerformClick(), Handlers());

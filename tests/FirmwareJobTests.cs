@@ -28,7 +28,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		/// <summary>A host with the plug-in open, and a device stand-in (shell on a free port) it finds.</summary>
 		private sealed class Rig : IDisposable
 		{
-			public readonly string Project, Family;
+			public readonly string Project, Family, Files;	// Files: firmware files and backups
 			public readonly SboxDeviceStandIn Device;
 			public readonly HostForm Host;
 
@@ -36,6 +36,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			{
 				Project = NewFolder("project");
 				Family = NewFolder("family");
+				Files = NewFolder("files");
 				const string strTable = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.TranslationTable.xml";
 				File.Copy(Path.Combine(Path.GetDirectoryName(typeof(FirmwareJobTests).Assembly.Location), strTable), Family + strTable);
 				IPAddress oAddress = IPAddress.Parse(strAddress);
@@ -67,7 +68,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Host.ClosePlugIn();
 				Host.Dispose();
 				Device.Dispose();
-				foreach (string strFolder in new[] { Project, Family })
+				foreach (string strFolder in new[] { Project, Family, Files })
 					try { Directory.Delete(strFolder, true); } catch (IOException) { }
 			}
 		}
@@ -107,29 +108,33 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				.Invoke(oOwner, new object[] { oOwner, new ToolBarButtonClickEventArgs(oButton) });
 		}
 
+		/// <summary>Runs the button's click handler (as ModuleTests do).</summary>
 		private static void Click(Form oForm, string strButton)
 		{
-			Field<Button>(oForm, strButton).PerformClick();
+			oForm.GetType().GetMethod(strButton + "_Click", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oForm, new object[] { oForm, EventArgs.Empty });
 		}
 
 		/// <summary>
-		/// Answers what the job shows, on the test thread's message loop: a registered action per form type
-		/// (run once per form, after the form shows), message boxes (recorded, answered by Answer or OK),
-		/// file dialogs (the next name of FileNames typed in and confirmed). Progress windows run on.
+		/// Answers what the job shows, from the test thread's message loop (Mono runs a timer's ticks one at
+		/// a time, so an answer that may open a form runs as a posted call): a registered action per form
+		/// type, once per form, after it has shown; message boxes (recorded, answered by Answer); file
+		/// dialogs (the next path of FileNames chosen, as their OK button leaves them); the password
+		/// dialog. Progress windows run on by themselves.
 		/// </summary>
 		private sealed class ModalDriver : IDisposable
 		{
 			private readonly Timer m_oTimer = new Timer { Interval = 50 };
+			private readonly Control m_oInvoker = new Control();
 			private readonly Dictionary<string, Action<Form>> m_oActions = new Dictionary<string, Action<Form>>();
 			private readonly HashSet<Form> m_oDone = new HashSet<Form>();
 			public readonly List<string> Boxes = new List<string>();
 			/// <summary>Per file dialog shown: the path to type in, from the name the dialog proposes.</summary>
 			public readonly Queue<Func<string, string>> FileNames = new Queue<Func<string, string>>();
-			private int m_iTicks;
 			public Func<string, DialogResult> Answer = s => DialogResult.OK;
 
 			public ModalDriver()
 			{
+				m_oInvoker.CreateControl();
 				m_oTimer.Tick += delegate { Tick(); };
 				m_oTimer.Start();
 			}
@@ -142,7 +147,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			private void Tick()
 			{
 				Form oForm = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible);
-				if (Environment.GetEnvironmentVariable("FWDEBUG") != null && (m_iTicks++ % 40) == 0) Console.WriteLine("forms: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name + (f.Visible ? "+" : "-") + (m_oDone.Contains(f) ? "d" : ""))));
 				// a form is answered once, when it has shown (its Load, which may open forms itself, has run)
 				if (oForm == null || m_oDone.Contains(oForm) || !Field<bool>(oForm, "shown_raised")) return;
 				string strType = oForm.GetType().Name;
@@ -155,13 +159,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				}
 				else if (strType == "DialogForm")
 				{
-					// a file dialog is answered at once (it opens nothing more): the next path is typed in and confirmed
-					m_oDone.Add(oForm);
+					// a file dialog: the next path is chosen, as its OK button leaves it
 					FileDialog oDialog = Field<FileDialog>(oForm, "owner");
 					Boxes.Add("File: " + oDialog.FileName);
-					Field<ListView>(oDialog, "mwfFileView").SelectedItems.Clear();	// a selected folder would be opened instead
-					Field<ComboBox>(oDialog, "fileNameComboBox").Text = FileNames.Dequeue()(oDialog.FileName);
-					Field<Button>(oDialog, "openSaveButton").PerformClick();
+					string strPath = FileNames.Dequeue()(oDialog.FileName);
+					oAction = () =>
+					{
+						typeof(FileDialog).GetField("fileNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(oDialog, new string[] { strPath });
+						typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(oDialog, true);	// else closing counts as cancel
+						oForm.DialogResult = DialogResult.OK;
+					};
 				}
 				else if (strType == "Device_EnterPassword_Dlg")
 				{
@@ -178,12 +185,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				if (oAction == null) return;
 				// run from the message loop, not from this tick: what the action opens is answered by later ticks
 				m_oDone.Add(oForm);
-				oForm.BeginInvoke(oAction);
+				m_oInvoker.BeginInvoke(oAction);
 			}
 
 			public void Dispose()
 			{
 				m_oTimer.Dispose();
+				m_oInvoker.Dispose();
 			}
 		}
 
@@ -223,7 +231,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			using (ModalDriver oDriver = new ModalDriver())
 			using (Rig oRig = new Rig("127.0.0.223"))
 			{
-				string strFirmware = FirmwareFile(oRig.Project, "1.0", new Version(2, 0, 1, 0));
+				string strFirmware = FirmwareFile(oRig.Files, "1.0", new Version(2, 0, 1, 0));
 				oDriver.On<DeviceManager_Dlg>(d =>
 				{
 					Field<ListView>(d, "m_oLstVNetworkList").Items[0].Selected = true;
@@ -237,17 +245,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					Click(d, "m_oBtnOKClose");
 				});
 				oDriver.FileNames.Enqueue(s => strFirmware);
-				oDriver.FileNames.Enqueue(s => oRig.Project + s);
+				oDriver.FileNames.Enqueue(s => oRig.Files + s);
 				oRig.ClickDeviceManager();
-				Console.WriteLine(string.Join("\n", oDriver.Boxes));
 
 				Assert.Equal(new Version(2, 0, 1, 0), oRig.Shell.ApplicationVersion);
-				Assert.Single(Directory.GetFiles(oRig.Project, "Backup of *.sbof"));
+				Assert.Single(Directory.GetFiles(oRig.Files, "Backup of Cam F *.sbof"));
 			}
 		}
 
+		/// <summary>The firmware button's menu (DeviceManager_Dlg): back up the device, then download an add-in.</summary>
 		[Fact]
-		public void Backup_FromTheFirmwareMenu()
+		public void FirmwareMenu_BacksUpTheDeviceAndDownloadsAnAddIn()
 		{
 			using (ModalDriver oDriver = new ModalDriver())
 			using (Rig oRig = new Rig("127.0.0.224"))
@@ -259,19 +267,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					d.DialogResult = DialogResult.OK;
 				});
 				oDriver.On<Device_BackupFirmware_Dlg>(d => Click(d, "m_oBtnOKClose"));
-				oDriver.FileNames.Enqueue(s => oRig.Project + s);
+				oDriver.FileNames.Enqueue(s => oRig.Files + s);
 				oRig.ClickDeviceManager();
-				Console.WriteLine(string.Join("\n", oDriver.Boxes));
-				Assert.Single(Directory.GetFiles(oRig.Project, "Backup of *.sbof"));
-			}
-		}
+				string strBackup = Directory.GetFiles(oRig.Files, "Backup of Cam F *.sbof").Single();
+				FirmwareList oBackup = new FirmwareList(0, null);
+				Assert.True(oBackup.LoadFirmwareFile(strBackup, null));
+				Assert.Equal(0, oBackup.GetMostSuitableFirmwareIndex("1.0", 1, UniqueID));
+				Assert.Contains(oBackup[0].FirmwareStepList.Cast<FirmwareStep_FlashBlock>(), b => b.Name == "APPLICATION" && b.Data.SequenceEqual(oRig.Shell.ReadFlash("APPLICATION")));
 
-		[Fact]
-		public void AddIn_FromTheFirmwareMenu()
-		{
-			using (ModalDriver oDriver = new ModalDriver())
-			using (Rig oRig = new Rig("127.0.0.225"))
-			{
+				// an add-in for this device only: one FRAM block
 				FirmwareList oList = new FirmwareList(0, null);
 				FirmwareItem oItem = new FirmwareItem(oList);
 				oItem.SupportedHardwareVersions.Add("1.0");
@@ -283,7 +287,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				oStep.Data = new byte[] { 1, 2, 3, 4, 5 };
 				oItem.FirmwareStepList.Add(oStep);
 				oList.Add(oItem);
-				string strAddIn = oRig.Project + "addin.sboa";
+				string strAddIn = oRig.Files + "addin.sboa";
 				Assert.True(oList.SaveFirmwareFile(strAddIn));
 				oDriver.On<DeviceManager_Dlg>(d =>
 				{
@@ -298,8 +302,39 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				});
 				oDriver.FileNames.Enqueue(s => strAddIn);
 				oRig.ClickDeviceManager();
-				Console.WriteLine(string.Join("\n", oDriver.Boxes));
 				Assert.Equal(new byte[] { 1, 2, 3, 4, 5 }, oRig.Shell.ReadFlash("ZALLEVIA FRAM").Take(5).ToArray());
+				Assert.Contains(oDriver.Boxes, b => b.Contains("Add-Ins war erfolgreich"));
+			}
+		}
+
+		[Fact]
+		public void ChangeFirmware_WithAFileNoneOfWhoseItemsSuits_DownloadsNothing()
+		{
+			using (ModalDriver oDriver = new ModalDriver())
+			using (Rig oRig = new Rig("127.0.0.226"))
+			{
+				string strFirmware = FirmwareFile(oRig.Files, "2.0", new Version(2, 0, 1, 0));	// for other hardware
+				byte[] abApplication = oRig.Shell.ReadFlash("APPLICATION");
+				bool bStartEnabled = true;
+				oDriver.On<DeviceManager_Dlg>(d =>
+				{
+					Field<ListView>(d, "m_oLstVNetworkList").Items[0].Selected = true;
+					ClickToolBar(d, "m_oBtnChangeFirmware");
+					d.DialogResult = DialogResult.OK;
+				});
+				oDriver.On<Device_ChangeFirmware_Dlg>(d =>
+				{
+					Click(d, "m_oBtnBrowseFirmwareFile");
+					bStartEnabled = Field<Button>(d, "m_oBtnOKClose").Enabled;
+					Click(d, "m_oBtnOKClose");	// the handler checks again
+				});
+				oDriver.FileNames.Enqueue(s => strFirmware);
+				oRig.ClickDeviceManager();
+
+				Assert.Contains(oDriver.Boxes, b => b.Contains("keine zum Gerät kompatible Firmware"));
+				Assert.False(bStartEnabled);
+				Assert.Equal(abApplication, oRig.Shell.ReadFlash("APPLICATION"));
+				Assert.Equal(new Version(1, 2, 0, 0), oRig.Device.ApplicationVersion);
 			}
 		}
 
@@ -317,7 +352,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					Click(d, "m_oBtnOKClose");
 				});
 				oRig.ClickDeviceManager();
-				Console.WriteLine(string.Join("\n", oDriver.Boxes));
 
 				byte[] abConfig0 = oRig.Shell.ReadFlash("ZALLEVIA CONFIG 0");
 				Assert.Equal(new byte[] { 127, 0, 0, 222 }, abConfig0.Skip(20).Take(4).ToArray());

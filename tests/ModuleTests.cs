@@ -174,6 +174,67 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			finally { DeleteFolders(strProject, strFamily); }
 		}
 
+		[Fact]
+		public void Language_SetENThenDE_RetranslatesFromTheTable()
+		{
+			string strProject = NewFolder("project"), strFamily = NewFolder("family");
+			try
+			{
+				// one entry; it wins over the built-in default ("Kamera-Netzwerk") in both languages
+				File.WriteAllText(strFamily + "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.TranslationTable.xml",
+					"<?xml version=\"1.0\" encoding=\"utf-8\"?>" +
+					"<TranslationTable xmlns=\"http://Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Translation\" Version=\"1.0\">" +
+					"<Language ID=\"DE\" Description=\"Deutsch\"/><Language ID=\"EN\" Description=\"English\"/>" +
+					"<Item ID=\"CommonTitle.Network\"><Translation Language=\"DE\" Content=\"Kameranetz\"/><Translation Language=\"EN\" Content=\"Camera network\"/></Item>" +
+					"</TranslationTable>");
+				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz L"))
+				{
+					Assert.True(oHost.OpenPlugIn(), "open failed: " + oHost.OpenError);
+					Control oNetworkTab = FindControl(oHost.FrameTabs.Control, c => c.GetType().Name == "Device_NetworkCtrl").Parent;
+					oHost.SetLanguage("EN");
+					Assert.Equal("Camera network", oNetworkTab.Text);
+					Assert.Contains(oHost.DeviceNode.Nodes.Cast<TreeNode>(), n => n.Text == "Camera network");
+					oHost.SetLanguage("DE");
+					Assert.Equal("Kameranetz", oNetworkTab.Text);
+					Assert.Contains(oHost.DeviceNode.Nodes.Cast<TreeNode>(), n => n.Text == "Kameranetz");
+					Assert.True(oHost.ClosePlugIn());
+				}
+			}
+			finally { DeleteFolders(strProject, strFamily); }
+		}
+
+		[Fact]
+		public void RepositoryChange_MovesWhereTheProjectIsSaved()
+		{
+			string strProject = NewFolder("project"), strMoved = NewFolder("moved"), strFamily = NewFamilyFolder();
+			try
+			{
+				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz R"))
+				{
+					Assert.True(oHost.OpenPlugIn(), "open failed: " + oHost.OpenError);
+					oHost.SendPlugInCommand(ePlugInCommando.PimDevice_BeforeRepositoryChanged, strMoved);
+					oHost.SendPlugInCommand(ePlugInCommando.PimDevice_AfterRepositoryChanged, strMoved);
+					Assert.Equal(0, oHost.Save());
+					Assert.True(File.Exists(strMoved + "SBOx-M Network.sbop"));
+					Assert.True(File.Exists(strMoved + "SBOx-M Network.sboi"));
+					Assert.False(File.Exists(strProject + "SBOx-M Network.sbop"));
+					Assert.True(oHost.ClosePlugIn());
+				}
+			}
+			finally { DeleteFolders(strProject, strMoved, strFamily); }
+		}
+
+		private static Control FindControl(Control oRoot, Func<Control, bool> oMatch)
+		{
+			if (oMatch(oRoot)) return oRoot;
+			foreach (Control oChild in oRoot.Controls)
+			{
+				Control oFound = FindControl(oChild, oMatch);
+				if (oFound != null) return oFound;
+			}
+			return null;
+		}
+
 		private static void DeleteFolders(params string[] astrFolders)
 		{
 			foreach (string strFolder in astrFolders)

@@ -235,12 +235,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			{
 				try
 				{
-					m_oDataFileStream = new FileStream(strPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.Read);
+					m_oDataFileStream = new FileStream(strPath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite);
 				}
 				catch (UnauthorizedAccessException)
 				{
 					// schreibgeschützte Datei: nur lesen
-					m_oDataFileStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.Read);
+					m_oDataFileStream = new FileStream(strPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
 				}
 				return true;
 			}
@@ -586,31 +586,31 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		public Point ExportData_Pos
 		{
 			get { return m_oExportData_Pos; }
-			set { if (m_oExportData_Pos != value) { m_oExportData_Pos = value; DisplayStyleChanged_Raise(); } }
+			set { m_oExportData_Pos = value; }
 		}
 
 		public int ExportData_Style
 		{
 			get { return m_iExportData_Style; }
-			set { if (m_iExportData_Style != value) { m_iExportData_Style = value; DisplayStyleChanged_Raise(); } }
+			set { m_iExportData_Style = value; }
 		}
 
 		public Point ExportImage_Pos
 		{
 			get { return m_oExportImage_Pos; }
-			set { if (m_oExportImage_Pos != value) { m_oExportImage_Pos = value; DisplayStyleChanged_Raise(); } }
+			set { m_oExportImage_Pos = value; }
 		}
 
 		public Size ExportImage_Size
 		{
 			get { return m_oExportImage_Size; }
-			set { if (m_oExportImage_Size != value) { m_oExportImage_Size = value; DisplayStyleChanged_Raise(); } }
+			set { m_oExportImage_Size = value; }
 		}
 
 		public int ExportImage_Style
 		{
 			get { return m_iExportImage_Style; }
-			set { if (m_iExportImage_Style != value) { m_iExportImage_Style = value; DisplayStyleChanged_Raise(); } }
+			set { m_iExportImage_Style = value; }
 		}
 		#endregion
 
