@@ -258,7 +258,9 @@ namespace SBOX_M.Host
 				Console.Error.WriteLine("usage: SBOX_M.Host.exe <project folder> [<family folder> [<instance name>]] [--discovery 127.0.0.x:port] [--shell 127.0.0.x:port]");
 				return 2;
 			}
-			IPEndPoint oDiscovery = null;
+			// the plug-in's discovery settings: never the group written in the code, so without --discovery
+			// the device stand-in's default discovery end point (127.0.0.2, port 10002)
+			IPEndPoint oDiscovery = new IPEndPoint(IPAddress.Parse("127.0.0.2"), 10002);
 			int iDiscovery = Array.IndexOf(astrArgs, "--discovery");
 			if (iDiscovery >= 0 && iDiscovery + 1 < astrArgs.Length)
 			{
