@@ -12,6 +12,7 @@ using SboxDevice;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
@@ -51,16 +52,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			string strPath = m_strFolder + strName + Path.DirectorySeparatorChar;
 			Directory.CreateDirectory(strPath);
 			return strPath;
-		}
-
-		/// <summary>The host program started on a project folder: its window shown, the module opened.</summary>
-		private HostForm StartHost(string strProject)
-		{
-			HostForm oHost = new HostForm(strProject, m_strFamily, "Netz");
-			oHost.Show();
-			Application.DoEvents();
-			Assert.True(oHost.Module != null && oHost.OpenError == null, "open failed: " + oHost.OpenError);
-			return oHost;
 		}
 
 		/// <summary>What ImportProject does once its file dialog gave a file: the worker of the file's
@@ -118,34 +109,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			return oCaptions;
 		}
 
-		/// <summary>Runs the action; every modal box but a progress window is answered with eAnswer
-		/// (or by dgtAnswer); returns their captions.</summary>
-		private static List<string> Answering(Action oAction, DialogResult eAnswer = DialogResult.OK, Action<Form> dgtAnswer = null)
-		{
-			List<string> oCaptions = new List<string>();
-			using (System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 50 })
-			{
-				oTimer.Tick += delegate
-				{
-					foreach (Form oForm in Application.OpenForms.Cast<Form>().ToList())
-						if (oForm.Modal && !(oForm is ProgressWindow) && oForm.DialogResult == DialogResult.None)
-						{
-							oCaptions.Add(oForm.Text);
-							if (dgtAnswer != null) dgtAnswer(oForm); else oForm.DialogResult = eAnswer;
-						}
-				};
-				oTimer.Start();
-				oAction();
-				oTimer.Stop();
-			}
-			return oCaptions;
-		}
-
-		private static T Field<T>(object oObject, string strName)
-		{
-			return (T)oObject.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(oObject);
-		}
-
 		/// <summary>
 		/// Issue 18's test: a .sbov (concatenated JPEGs) becomes a new archive entry through the V0101
 		/// classes: the file is copied into the project, one frame per JPEG reads its own image.
@@ -154,7 +117,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		public void ImportVideo_MakesAnArchiveEntryWithOneFramePerJpeg()
 		{
 			string strProject = NewFolder("project");
-			using (HostForm oHost = StartHost(strProject))
+			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				Assert.Equal(0, Import(oModule, m_strSource + "Video.sbov", oModule.ImportVideo_Worker));
@@ -177,7 +140,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		public void OpenAndProperties_ShowTheRecord_AndTheNameIsKept()
 		{
 			string strProject = NewFolder("project");
-			using (HostForm oHost = StartHost(strProject))
+			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				Import(oModule, m_strSource + "Video.sbov", oModule.ImportVideo_Worker);
@@ -208,7 +171,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Equal(0, oHost.Save());
 				Assert.True(oHost.ClosePlugIn());
 			}
-			using (HostForm oHost = StartHost(strProject))
+			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))
 			{
 				MultiSequenz oClip = oHost.Module.MultiSequenzArchive[1];
 				Assert.Equal("Anfahrt", oClip.MultiSequenzName);
@@ -226,7 +189,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		public void CopyAndDelete_KeepTheFramesOfTheCopy_AndRemoveDeletedDataFiles()
 		{
 			string strProject = NewFolder("project");
-			using (HostForm oHost = StartHost(strProject))
+			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				Import(oModule, m_strSource + "Video.sbov", oModule.ImportVideo_Worker);
@@ -271,14 +234,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			// the family folder also holds the device plug-in the device's login script names
 			string strPlugIn = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102.dll";
 			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ArchiveImportTests).Assembly.Location), strPlugIn), m_strFamily + strPlugIn);
-			using (SboxDeviceStandIn oDevice = BaseTests.StartDevice("127.0.0.81"))
-			using (HostForm oHost = StartHost(NewFolder("project")))
+			using (SboxDeviceStandIn oDevice = StartDevice("127.0.0.81"))
+			using (HostForm oHost = StartHost(NewFolder("project"), m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				DeviceManager oNetwork = oModule.ActiveDeviceManager;
-				Device_NetworkProperties oProps = BaseTests.ByHand(oDevice);
-				oNetwork.EnterEncodeDevicePassword("geheim", oProps, true);
-				Assert.Empty(Answering(() => Assert.True(oNetwork.AddDevice(oProps, true))));
+				Assert.Empty(Answering(() => Assert.True(AddByHand(oNetwork, oDevice))));
 				oModule.MultiSequence_ArchivateActive();
 				oModule.SetArchiveName(oModule.MultiSequenzArchive[0], "Mit Kamera");
 				oNetwork.DeleteDevice(oNetwork.DeviceFromIndex(0));
@@ -308,10 +269,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			using (FileStream oFile = File.Create(m_strSource + "Record.sbor"))
 				for (int i = 0; i < 4; i++)
 				{
-					byte[] baFrame = FrameRecord(10 + i, oStart.AddMilliseconds(40 * i), 60 + 8 * i);
+					byte[] baFrame = Frame(10 + i, oStart.AddMilliseconds(40 * i), TimeSpan.FromMilliseconds(40), TimeSpan.FromMilliseconds(-200), 60 + 8 * i, 32, 80, V0101Tests.Jpeg(60 + 8 * i, 32), 1);
 					oFile.Write(baFrame, 0, baFrame.Length);
 				}
-			using (HostForm oHost = StartHost(NewFolder("project")))
+			using (HostForm oHost = StartHost(NewFolder("project"), m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				Assert.Equal(0, Import(oModule, m_strSource + "Record.sbor", oModule.ImportRaw_Worker));
@@ -331,14 +292,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		public void ImportProject_BringsTheArchivesOfAnotherProject()
 		{
 			string strOther = NewFolder("other"), strProject = NewFolder("project");
-			using (HostForm oHost = StartHost(strOther))
+			using (HostForm oHost = StartHost(strOther, m_strFamily, "Netz"))
 			{
 				Import(oHost.Module, m_strSource + "Video.sbov", oHost.Module.ImportVideo_Worker);
 				oHost.Module.SetArchiveName(oHost.Module.MultiSequenzArchive[0], "Fremd");
 				Assert.Equal(0, oHost.Save());
 				Assert.True(oHost.ClosePlugIn());
 			}
-			using (HostForm oHost = StartHost(strProject))
+			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				Assert.Equal(0, Import(oModule, strOther + "SBOx-M Network.sbop", oModule.ImportProject_Worker));
@@ -359,7 +320,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		{
 			File.WriteAllBytes(m_strSource + "Empty.sbor", new byte[0]);
 			File.WriteAllText(m_strSource + "Text.sbov", "no images here");
-			using (HostForm oHost = StartHost(NewFolder("project")))
+			using (HostForm oHost = StartHost(NewFolder("project"), m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				Assert.Equal(1, Import(oModule, m_strSource + "Empty.sbor", oModule.ImportRaw_Worker));
@@ -367,30 +328,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Equal(0, oModule.MultiSequenzArchive.Count);
 				Assert.True(oHost.ClosePlugIn());
 			}
-		}
-
-		/// <summary>One frame record in the brief's frame layout, with one digital IO entry.</summary>
-		private static byte[] FrameRecord(long lCounter, DateTime oTime, int iWidth)
-		{
-			byte[] baJpeg = V0101Tests.Jpeg(iWidth, 32);
-			MemoryStream oStream = new MemoryStream();
-			BinaryWriter oWriter = new BinaryWriter(oStream);
-			oWriter.Write((uint)(56 + 12 + baJpeg.Length));
-			oWriter.Write(lCounter);
-			oWriter.Write(oTime.Ticks);
-			oWriter.Write(TimeSpan.FromMilliseconds(40).Ticks);
-			oWriter.Write(TimeSpan.FromMilliseconds(-200).Ticks);
-			oWriter.Write((uint)0);
-			oWriter.Write((uint)(iWidth | (32 << 16)));
-			oWriter.Write(80);
-			oWriter.Write((uint)1);
-			oWriter.Write((ushort)0x2601);
-			oWriter.Write((byte)0);
-			oWriter.Write((byte)0);
-			oWriter.Write(1L);
-			oWriter.Write((uint)baJpeg.Length);
-			oWriter.Write(baJpeg);
-			return oStream.ToArray();
 		}
 	}
 }

@@ -13,6 +13,7 @@ using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Interfaces;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Translation;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
@@ -184,23 +185,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             return oModule;
         }
 
-        internal static SboxDeviceStandIn StartDevice(string strAddress)
-        {
-            var oDevice = new SboxDeviceStandIn(new SboxDeviceOptions { Address = IPAddress.Parse(strAddress), DataPort = 0, MessagePort = 0, DiscoveryPort = 0, ShellPort = 0, DeviceName = "Cam A", Password = "geheim", AutoTriggerMs = -1 });
-            oDevice.Start();
-            return oDevice;
-        }
-
-        internal static Device_NetworkProperties ByHand(SboxDeviceStandIn oDevice)
-        {
-            // as Device_NetworkProperty_Dlg fills it
-            var oProps = new Device_NetworkProperties();
-            oProps.DeviceNetwork_Address = oDevice.Options.Address.ToString();
-            oProps.DeviceNetwork_DataPort = oDevice.DataPort;
-            oProps.DeviceNetwork_MessagePort = oDevice.MessagePort;
-            return oProps;
-        }
-
         [Fact]
         public void LoginScript_IsFetchedAndItsFilesAreTransferred()
         {
@@ -256,9 +240,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             using (SboxDeviceStandIn oDevice = StartDevice("127.0.0.63"))
             {
                 DeviceManager oDeviceManager = oModule.Active.DeviceManager;
-                Device_NetworkProperties oProps = ByHand(oDevice);
-                oDeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
-                Assert.True(oDeviceManager.AddDevice(oProps, true));
+                Assert.True(AddByHand(oDeviceManager, oDevice));
                 Assert.Equal(eDeviceManager_NetworkState.Offline, oDeviceManager.NetworkState);
                 Assert.False(oDevice.LoggedIn);
 
@@ -294,11 +276,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             };
             oTimer.Start();
             return oTimer;
-        }
-
-        internal static TC Field<TC>(object o, string strName)
-        {
-            return (TC)o.GetType().GetField(strName, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
         }
 
         [Fact]

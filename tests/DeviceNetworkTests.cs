@@ -10,6 +10,7 @@ using SboxDevice;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
@@ -102,16 +103,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			if (f.InvokeRequired) f.BeginInvoke(act); else act();
 		}
 
-		private static T Field<T>(object o, string strName)
-		{
-			for (Type t = o.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo oField = t.GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (oField != null) return (T)oField.GetValue(o);
-			}
-			throw new MissingFieldException(o.GetType().Name, strName);
-		}
-
 		private static IEnumerable<Control> All(Control oRoot)
 		{
 			foreach (Control c in oRoot.Controls)
@@ -119,13 +110,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				yield return c;
 				foreach (Control d in All(c)) yield return d;
 			}
-		}
-
-		private static void Click(Device_NetworkCtrl oCtrl, string strButton)
-		{
-			var oButton = Field<ToolBarButton>(oCtrl, strButton);
-			typeof(Device_NetworkCtrl).GetMethod("m_oToolBar_ButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
-				.Invoke(oCtrl, new object[] { oCtrl, new ToolBarButtonClickEventArgs(oButton) });
 		}
 
 		// Issue 12: the network tab's Add (search dialog, both found devices ticked), online, rename, delete one, delete all.
@@ -147,7 +131,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				ListView oList = Field<ListView>(oCtrl, "m_oLstVDeviceList");
 				TreeNode oNetworkNode = oHost.DeviceNode.Nodes[0];
 
-				List<string> oSeen = Answering(() => Click(oCtrl, "m_oBtnAddDevice"), Handlers(
+				List<string> oSeen = Answering(() => ClickToolBar(oCtrl, "m_oBtnAddDevice"), Handlers(
 					"Device_NetworkAdd_Dlg", (Func<Form, bool>)(f =>
 					{
 						// once the search has listed both devices, ticked
@@ -165,7 +149,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 				// the device manager dialog (issue 15) lists what its own search finds
 				var oFound = new List<string>();
-				Answering(() => Click(oCtrl, "m_oBtnDeviceManager"), Handlers("DeviceManager_Dlg", (Func<Form, bool>)(f =>
+				Answering(() => ClickToolBar(oCtrl, "m_oBtnDeviceManager"), Handlers("DeviceManager_Dlg", (Func<Form, bool>)(f =>
 					{
 						ListView oDlgList = Field<ListView>(f, "m_oLstVNetworkList");
 						if (oDlgList.Items.Count < 2) return false;
@@ -177,7 +161,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Contains(oFound, t => t.StartsWith("Cam B 127.0.0.72") && t.EndsWith("Netz N"));
 
 				int iOfflineImage = oNetworkNode.ImageIndex;
-				Answering(() => Click(oCtrl, "m_oBtnOnlineOfflineDevice"), Handlers());
+				Answering(() => ClickToolBar(oCtrl, "m_oBtnOnlineOfflineDevice"), Handlers());
 				Assert.Equal(eDeviceManager_NetworkState.Online, oDeviceManager.NetworkState);
 				Assert.True(oDevA.LoggedIn && oDevB.LoggedIn);
 				Assert.True(Field<ToolBarButton>(oCtrl, "m_oBtnOnlineOfflineDevice").Pushed);
@@ -185,7 +169,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 				ListViewItem oItemA = oList.Items.Cast<ListViewItem>().Single(i => i.Text == "Cam A");
 				oItemA.Selected = true;
-				Answering(() => Click(oCtrl, "m_oBtnRenameDevice"), Handlers("Device_ChangeName_Dlg", (Func<Form, bool>)(f =>
+				Answering(() => ClickToolBar(oCtrl, "m_oBtnRenameDevice"), Handlers("Device_ChangeName_Dlg", (Func<Form, bool>)(f =>
 					{ Field<TextBox>(f, "m_oTbDeviceName").Text = "Cam Links"; Field<Button>(f, "m_oBtnOKClose").PerformClick(); return true; })));
 				Assert.Equal("Cam Links", oDevA.DeviceName);
 				Assert.Contains(oNetworkNode.Nodes.Cast<TreeNode>(), n => n.Text == "Cam Links");
@@ -194,13 +178,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 				oList.SelectedItems.Clear();
 				oList.Items.Cast<ListViewItem>().Single(i => i.Text == "Cam B").Selected = true;
-				Answering(() => Click(oCtrl, "m_oBtnDeleteDevice"), Handlers(), DialogResult.Yes);
+				Answering(() => ClickToolBar(oCtrl, "m_oBtnDeleteDevice"), Handlers(), DialogResult.Yes);
 				Assert.Equal(1, oDeviceManager.Count);
 				Assert.Single(oList.Items);
 				Assert.Single(oNetworkNode.Nodes);
 				Assert.False(oDevB.LoggedIn);
 
-				Answering(() => Click(oCtrl, "m_oBtnDeleteAllDevices"), Handlers(), DialogResult.Yes);
+				Answering(() => ClickToolBar(oCtrl, "m_oBtnDeleteAllDevices"), Handlers(), DialogResult.Yes);
 				Assert.Equal(0, oDeviceManager.Count);
 				Assert.Empty(oList.Items);
 				Assert.Empty(oNetworkNode.Nodes);
@@ -267,7 +251,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					}));
 					return true;
 				};
-				List<string> oSeen = Answering(() => Click(oCtrl, "m_oBtnAddDevice"), Handlers("Device_NetworkAdd_Dlg", oAddDlg,
+				List<string> oSeen = Answering(() => ClickToolBar(oCtrl, "m_oBtnAddDevice"), Handlers("Device_NetworkAdd_Dlg", oAddDlg,
 					"Device_NetworkProperty_Dlg", oPropertyDlg, "Device_EnterPassword_Dlg", EnterPassword("geheim")));
 				Assert.Equal(new[] { "Device_NetworkAdd_Dlg", "Device_NetworkProperty_Dlg", "MessageBoxForm:Fehler", "MessageBoxForm:Fehler", "Device_EnterPassword_Dlg" }, oSeen);
 				Assert.Equal(1, oHost.Module.ActiveMultiSequenz.DeviceManager.Count);
@@ -299,16 +283,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			Answering(() => bClosed = oHost.ClosePlugIn(), Handlers(), DialogResult.No);	// "save changes?" no
 			Assert.True(bClosed);
 			oHost.Dispose();
-		}
-
-		private static Device_NetworkProperties ByHand(SboxDeviceStandIn oDevice)
-		{
-			// as Device_NetworkProperty_Dlg fills it
-			var oProps = new Device_NetworkProperties();
-			oProps.DeviceNetwork_Address = oDevice.Options.Address.ToString();
-			oProps.DeviceNetwork_DataPort = oDevice.DataPort;
-			oProps.DeviceNetwork_MessagePort = oDevice.MessagePort;
-			return oProps;
 		}
 
 		// Issue 13: a stored password the device refuses (11 11) is dropped, the next online asks for it

@@ -13,6 +13,7 @@ using SboxDevice;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 using V0102 = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
@@ -46,11 +47,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Pump(200);
 				Assert.True(Host.Module != null && !Host.Module.OpenPlugIn_ErrorFlag, "open failed: " + Host.OpenError);
 				foreach (SboxDeviceStandIn oDevice in Devices)
-				{
-					Device_NetworkProperties oProps = BaseTests.ByHand(oDevice);
-					DeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
-					Assert.True(DeviceManager.AddDevice(oProps, true));
-				}
+					Assert.True(AddByHand(DeviceManager, oDevice));
 				Assert.True(DeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, true));
 				Pump(200);
 			}
@@ -105,17 +102,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				if (oFound != null) return oFound;
 			}
 			return null;
-		}
-
-		// members of the plug-ins' controls (V0101's property control derives from V0100's: search the base types)
-		private static T Field<T>(object oObject, string strName)
-		{
-			for (Type t = oObject.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo oField = t.GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.DeclaredOnly);
-				if (oField != null) return (T)oField.GetValue(oObject);
-			}
-			throw new MissingFieldException(oObject.GetType().Name, strName);
 		}
 
 		private static object Call(object oObject, string strMethod, params object[] aoArgs)

@@ -11,6 +11,7 @@ using SboxDevice;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
@@ -34,9 +35,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 			public Rig(string strAddress)
 			{
-				Project = NewFolder("project");
-				Family = NewFolder("family");
-				Files = NewFolder("files");
+				Project = NewFolder("fw_project");
+				Family = NewFolder("fw_family");
+				Files = NewFolder("fw_files");
 				const string strTable = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.TranslationTable.xml";
 				File.Copy(Path.Combine(Path.GetDirectoryName(typeof(FirmwareJobTests).Assembly.Location), strTable), Family + strTable);
 				IPAddress oAddress = IPAddress.Parse(strAddress);
@@ -59,7 +60,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			/// <summary>The network tab's "Gerätemanager" button.</summary>
 			public void ClickDeviceManager()
 			{
-				Control oNetworkCtrl = Find(Host.FrameTabs.Control, c => c.GetType().Name == "Device_NetworkCtrl");
+				Control oNetworkCtrl = FindControl(Host.FrameTabs.Control, c => c.GetType().Name == "Device_NetworkCtrl");
 				ClickToolBar(oNetworkCtrl, "m_oBtnDeviceManager");
 			}
 
@@ -71,41 +72,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				foreach (string strFolder in new[] { Project, Family, Files })
 					try { Directory.Delete(strFolder, true); } catch (IOException) { }
 			}
-		}
-
-		private static string NewFolder(string strName)
-		{
-			string strFolder = Path.Combine(Path.GetTempPath(), "sboxm_fw_" + strName + "_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(strFolder);
-			return strFolder + Path.DirectorySeparatorChar;
-		}
-
-		private static Control Find(Control oRoot, Func<Control, bool> oMatch)
-		{
-			if (oMatch(oRoot)) return oRoot;
-			foreach (Control oChild in oRoot.Controls)
-			{
-				Control oFound = Find(oChild, oMatch);
-				if (oFound != null) return oFound;
-			}
-			return null;
-		}
-
-		private static T Field<T>(object oObject, string strName)
-		{
-			for (Type oType = oObject.GetType(); oType != null; oType = oType.BaseType)
-			{
-				FieldInfo oField = oType.GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (oField != null) return (T)oField.GetValue(oObject);
-			}
-			throw new MissingFieldException(oObject.GetType().Name, strName);
-		}
-
-		private static void ClickToolBar(Control oOwner, string strButton)
-		{
-			ToolBarButton oButton = Field<ToolBarButton>(oOwner, strButton);
-			oOwner.GetType().GetMethod("m_oToolBar_ButtonClick", BindingFlags.Instance | BindingFlags.NonPublic)
-				.Invoke(oOwner, new object[] { oOwner, new ToolBarButtonClickEventArgs(oButton) });
 		}
 
 		/// <summary>Runs the button's click handler (as ModuleTests do).</summary>

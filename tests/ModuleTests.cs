@@ -2,17 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Threading;
 using System.Windows.Forms;
 using SBOX_M.Host;
 using Xunit;
 using Zallevia.TORNETOR.Interfaces.PlugInInterface;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
@@ -20,13 +17,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 	public class ModuleTests
 	{
 		private const string PreferencesFile = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Preferences.sbos";
-
-		private static string NewFolder(string strName)
-		{
-			string strFolder = Path.Combine(Path.GetTempPath(), "sboxm_" + strName + "_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(strFolder);
-			return strFolder + Path.DirectorySeparatorChar;
-		}
 
 		// a family folder holding the plug-in's translation table (the preferences file is written there)
 		private static string NewFamilyFolder()
@@ -224,26 +214,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			finally { DeleteFolders(strProject, strMoved, strFamily); }
 		}
 
-		private static Control FindControl(Control oRoot, Func<Control, bool> oMatch)
-		{
-			if (oMatch(oRoot)) return oRoot;
-			foreach (Control oChild in oRoot.Controls)
-			{
-				Control oFound = FindControl(oChild, oMatch);
-				if (oFound != null) return oFound;
-			}
-			return null;
-		}
-
 		private static void DeleteFolders(params string[] astrFolders)
 		{
 			foreach (string strFolder in astrFolders)
 				try { Directory.Delete(strFolder, true); } catch (IOException) { }
-		}
-
-		private static T Field<T>(object oObject, string strName)
-		{
-			return (T)oObject.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(oObject);
 		}
 
 		private static void Click(object oObject, string strHandler)
@@ -267,71 +241,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				oTimer.Stop();
 			}
 			return oCaptions;
-		}
-
-		/// <summary>A minimal SMTP server on 127.0.0.1 that keeps each message it is sent.</summary>
-		private sealed class SmtpSink : IDisposable
-		{
-			private readonly TcpListener m_oListener = new TcpListener(IPAddress.Loopback, 0);
-			private readonly List<string> m_oMails = new List<string>();
-
-			public SmtpSink()
-			{
-				m_oListener.Start();
-				new Thread(Serve) { IsBackground = true }.Start();
-			}
-
-			public int Port { get { return ((IPEndPoint)m_oListener.LocalEndpoint).Port; } }
-			public List<string> Mails { get { lock (m_oMails) return m_oMails.ToList(); } }
-
-			private void Serve()
-			{
-				try
-				{
-					while (true)
-						using (TcpClient oClient = m_oListener.AcceptTcpClient())
-						{
-							oClient.ReceiveTimeout = 10000;
-							NetworkStream oStream = oClient.GetStream();
-							StreamReader oReader = new StreamReader(oStream, Encoding.ASCII);
-							StreamWriter oWriter = new StreamWriter(oStream, Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
-							oWriter.WriteLine("220 localhost");
-							StringBuilder oData = null;
-							string strLine;
-							while ((strLine = oReader.ReadLine()) != null)
-							{
-								if (oData != null)
-								{
-									if (strLine != ".") { oData.AppendLine(strLine); continue; }
-									lock (m_oMails) m_oMails.Add(oData.ToString());
-									oData = null;
-									oWriter.WriteLine("250 OK");
-								}
-								else if (strLine.StartsWith("DATA", StringComparison.OrdinalIgnoreCase))
-								{
-									oData = new StringBuilder();
-									oWriter.WriteLine("354 end with .");
-								}
-								else if (strLine.StartsWith("QUIT", StringComparison.OrdinalIgnoreCase))
-								{
-									oWriter.WriteLine("221 bye");
-									break;
-								}
-								else
-									oWriter.WriteLine("250 OK");
-							}
-						}
-				}
-				catch (Exception)
-				{
-					// listener stopped
-				}
-			}
-
-			public void Dispose()
-			{
-				m_oListener.Stop();
-			}
 		}
 	}
 }

@@ -17,6 +17,7 @@ using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 using V0101 = V0101asm::Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
@@ -28,7 +29,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 	public class PlaybackExportTests : IDisposable
 	{
 		private static readonly DateTime Start = new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Local);
-		private readonly string m_strProject = NewFolder("project"), m_strFamily = NewFolder("family");
+		private readonly string m_strProject = NewFolder("play_project"), m_strFamily = NewFolder("play_family");
 		private readonly CultureInfo m_oCulture = Thread.CurrentThread.CurrentCulture;
 
 		public PlaybackExportTests()
@@ -204,7 +205,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					TextBox oSpeed = Field<TextBox>(oDlg, "m_oTbExportVideo_Speed");
 					oSpeed.Text = "schnell";
 					CancelEventArgs oArgs = new CancelEventArgs();
-					Assert.Equal(new[] { "Fehler" }, ClosingMessageBoxes(() => Invoke(oDlg, "m_oTbExportVideo_Speed_Validating", oSpeed, oArgs)));
+					Assert.Equal(new[] { "Fehler" }, Answering(() => Invoke(oDlg, "m_oTbExportVideo_Speed_Validating", oSpeed, oArgs)));
 					Assert.True(oArgs.Cancel);
 					Assert.Equal("100", oSpeed.Text);
 					Assert.Equal(100d, oDlg.ExportVideo_Speed);
@@ -253,7 +254,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				MemoryStream oFrames = new MemoryStream();
 				for (int i = 0; i < 5; i++)
 				{
-					byte[] baFrame = FrameRecord(100 * (iDevice + 1) + i, Start.AddMilliseconds(200 * i + 50 * iDevice), 64 + 8 * iDevice);
+					byte[] baFrame = Frame(100 * (iDevice + 1) + i, Start.AddMilliseconds(200 * i + 50 * iDevice), TimeSpan.FromMilliseconds(200), TimeSpan.FromMilliseconds(-100), 64 + 8 * iDevice, 48, 80, V0101Tests.Jpeg(64 + 8 * iDevice, 48));
 					oFrames.Write(baFrame, 0, baFrame.Length);
 				}
 				Assert.True(oList.AppendData(oFrames.ToArray()));
@@ -261,26 +262,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			oModule.MultiSequenzArchive.Add(oRecord);
 			oModule.AddArchiveRecordControls(oRecord, false);
 			return oRecord;
-		}
-
-		/// <summary>One frame record (layout: V0102's Device_SequenzDataList), no IO entries.</summary>
-		private static byte[] FrameRecord(long lCounter, DateTime oTime, int iWidth)
-		{
-			byte[] baJpeg = V0101Tests.Jpeg(iWidth, 48);
-			MemoryStream oStream = new MemoryStream();
-			BinaryWriter oWriter = new BinaryWriter(oStream);
-			oWriter.Write((uint)(56 + baJpeg.Length));
-			oWriter.Write(lCounter);
-			oWriter.Write(oTime.Ticks);
-			oWriter.Write(TimeSpan.FromMilliseconds(200).Ticks);
-			oWriter.Write(TimeSpan.FromMilliseconds(-100).Ticks);
-			oWriter.Write(0u);
-			oWriter.Write((uint)(iWidth | (48 << 16)));
-			oWriter.Write(80);
-			oWriter.Write(0u);
-			oWriter.Write((uint)baJpeg.Length);
-			oWriter.Write(baJpeg);
-			return oStream.ToArray();
 		}
 
 		/// <summary>The frame counter each device's player view shows (its status list's first row), by device name.</summary>
@@ -313,45 +294,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				.Invoke(oControl, new object[] { new MouseEventArgs(MouseButtons.Left, 1, iX, iY, 0) });
 		}
 
-		private static T Field<T>(object oObject, string strName)
-		{
-			for (Type oType = oObject.GetType(); oType != null; oType = oType.BaseType)
-			{
-				FieldInfo oField = oType.GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-				if (oField != null)
-					return (T)oField.GetValue(oObject);
-			}
-			throw new MissingFieldException(oObject.GetType().Name, strName);
-		}
-
 		private static void Invoke(object oObject, string strMethod, params object[] aoArgs)
 		{
 			oObject.GetType().GetMethod(strMethod, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oObject, aoArgs);
-		}
-
-		/// <summary>Runs the action and answers every modal box but the progress window with OK; returns their captions.</summary>
-		private static List<string> ClosingMessageBoxes(Action oAction)
-		{
-			List<string> oCaptions = new List<string>();
-			using (System.Windows.Forms.Timer oTimer = new System.Windows.Forms.Timer { Interval = 50 })
-			{
-				oTimer.Tick += delegate
-				{
-					foreach (Form oForm in Application.OpenForms.Cast<Form>().ToList())
-						if (oForm.Modal && !(oForm is ProgressWindow)) { oCaptions.Add(oForm.Text); oForm.DialogResult = DialogResult.OK; }
-				};
-				oTimer.Start();
-				oAction();
-				oTimer.Stop();
-			}
-			return oCaptions;
-		}
-
-		private static string NewFolder(string strName)
-		{
-			string strFolder = Path.Combine(Path.GetTempPath(), "sboxm_play_" + strName + "_" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(strFolder);
-			return strFolder + Path.DirectorySeparatorChar;
 		}
 	}
 }

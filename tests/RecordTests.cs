@@ -11,6 +11,7 @@ using SboxDevice;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
@@ -51,17 +52,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		/// <summary>The host window shown (the module opens), the devices added by hand and the network online.</summary>
 		private HostForm StartOnline(params SboxDeviceStandIn[] aoDevices)
 		{
-			HostForm oHost = new HostForm(m_strProject, m_strFamily, "Netz R");
-			oHost.Show();
-			Application.DoEvents();
-			Assert.True(oHost.Module != null && oHost.OpenError == null, "open failed: " + oHost.OpenError);
+			HostForm oHost = StartHost(m_strProject, m_strFamily, "Netz R");
 			DeviceManager oNetwork = oHost.Module.ActiveDeviceManager;
 			foreach (SboxDeviceStandIn oDevice in aoDevices)
-			{
-				Device_NetworkProperties oProps = BaseTests.ByHand(oDevice);
-				oNetwork.EnterEncodeDevicePassword("geheim", oProps, true);
-				Assert.True(oNetwork.AddDevice(oProps, true));
-			}
+				Assert.True(AddByHand(oNetwork, oDevice));
 			Assert.True(oNetwork.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, true));
 			Application.DoEvents();
 			return oHost;
@@ -72,18 +66,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			oModule.TabCtrl_Manager.SelectTabPage_RecordManager();
 			Application.DoEvents();
 			return (Record_ManagerCtrl)oModule.TabCtrl_Manager.TabPage_RecordManager.Controls[0];
-		}
-
-		/// <summary>A click on a button of the recording tab's toolbar.</summary>
-		private static void Click(Record_ManagerCtrl oCtrl, string strButton)
-		{
-			ToolBarButtonClickEventArgs oArgs = new ToolBarButtonClickEventArgs(Field<ToolBarButton>(oCtrl, strButton));
-			typeof(Record_ManagerCtrl).GetMethod("m_oToolBar_ButtonClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oCtrl, new object[] { oCtrl, oArgs });
-		}
-
-		private static T Field<T>(object oObject, string strName)
-		{
-			return (T)oObject.GetType().GetField(strName, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(oObject);
 		}
 
 		/// <summary>Runs the window's message loop until the condition holds (at most iMs).</summary>
@@ -102,13 +84,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		private static IList Frames(MultiSequenz oMultiSequenz, int iDevice)
 		{
 			return (IList)oMultiSequenz.SingleSequenzList[iDevice].SequenzDataList;
-		}
-
-		private static SboxDeviceStandIn StartDevice(string strAddress, string strName, int iAutoTriggerMs)
-		{
-			SboxDeviceStandIn oDevice = new SboxDeviceStandIn(new SboxDeviceOptions { Address = System.Net.IPAddress.Parse(strAddress), DataPort = 0, MessagePort = 0, DiscoveryPort = 0, ShellPort = 0, DeviceName = strName, Password = "geheim", AutoTriggerMs = iAutoTriggerMs });
-			oDevice.Start();
-			return oDevice;
 		}
 
 		/// <summary>The texts of the recording tab's device status list: name, mode, status.</summary>
@@ -133,7 +108,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				DeviceManager oNetwork = oModule.ActiveDeviceManager;
 				Assert.False(File.Exists(m_strProject + "SBOx-M Network.sbop"));
-				Click(RecordCtrl(oModule), "m_oBtnStartRecordImmediate");
+				ClickToolBar(RecordCtrl(oModule), "m_oBtnStartRecordImmediate");
 				Assert.True(WaitFor(() => oModule.MultiSequenzArchive.Count == 1, 10000), "not archived: " + oNetwork.RecordControl_RecordStatus);
 
 				MultiSequenz oArchived = oModule.MultiSequenzArchive[0];
@@ -175,7 +150,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 				Record_ManagerCtrl oCtrl = RecordCtrl(oModule);
 				ToolBarButton oStop = Field<ToolBarButton>(oCtrl, "m_oBtnStopRecord");
-				Click(oCtrl, "m_oBtnStartRecord");
+				ClickToolBar(oCtrl, "m_oBtnStartRecord");
 				Assert.True(WaitFor(() => StatusRow(oCtrl, 0).LastOrDefault() == "Aufnahme wartend...", 5000));
 				Assert.True(oStop.Enabled);
 				WaitFor(() => DateTime.Now - oNetwork.RecordControl_InitializationDateTime > TimeSpan.FromSeconds(5.2), 6000);
@@ -183,7 +158,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.True(WaitFor(() => StatusRow(oCtrl, 0).LastOrDefault() == "Aufnahme...", 3000));
 				Assert.True(oStop.Enabled);
 
-				Click(oCtrl, "m_oBtnStopRecord");
+				ClickToolBar(oCtrl, "m_oBtnStopRecord");
 				Assert.True(WaitFor(() => oModule.MultiSequenzArchive.Count == 1, 8000), "not archived: " + oNetwork.RecordControl_RecordStatus);
 				Assert.Contains("-CAUTOOF", oDevice.CommandsSeen);
 				Assert.InRange(oDevice.RecordedFrameCount, 1, 49);	// 5 s at 10 frames/s would be 50
@@ -207,10 +182,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				DeviceManager oNetwork = oModule.ActiveDeviceManager;
 				Record_ManagerCtrl oCtrl = RecordCtrl(oModule);
-				Click(oCtrl, "m_oBtnStartLiveRecord");
+				ClickToolBar(oCtrl, "m_oBtnStartLiveRecord");
 				Assert.True(WaitFor(() => oDevice.RecordStatus == SboxDeviceStandIn.StatusRecording, 5000));
 				// asked while recording: nothing changes
-				Click(oCtrl, "m_oBtnManualDownload");
+				ClickToolBar(oCtrl, "m_oBtnManualDownload");
 				Assert.Equal(eDevice_RecordMode.Live, oNetwork.RecordControl_RecordMode);
 
 				Assert.True(WaitFor(() => oModule.MultiSequenzArchive.Count == 1, 8000), "not archived: " + oNetwork.RecordControl_RecordStatus);
@@ -219,7 +194,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.DoesNotContain("-UAUTODT", oDevice.CommandsSeen);
 
 				Assert.True(WaitFor(() => oNetwork.RecordControl_RecordStatus == eRecordControl_RecordStatus.Inactive, 3000));
-				Click(oCtrl, "m_oBtnManualDownload");
+				ClickToolBar(oCtrl, "m_oBtnManualDownload");
 				Assert.True(WaitFor(() => oModule.MultiSequenzArchive.Count == 2, 5000), "not archived: " + oNetwork.RecordControl_RecordStatus);
 				Assert.Contains("-UAUTODT", oDevice.CommandsSeen);
 				Assert.True(oNetwork.SetNetworkOffline(true));
@@ -287,49 +262,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.True(oNetwork.SetNetworkOffline(true));
 				Assert.True(oHost.ClosePlugIn());
 			}
-		}
-
-		/// <summary>A minimal SMTP server on 127.0.0.1 keeping the DATA of each message it is sent.</summary>
-		private sealed class SmtpSink : IDisposable
-		{
-			private readonly System.Net.Sockets.TcpListener m_oListener = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-			private readonly List<string> m_oMails = new List<string>();
-
-			public SmtpSink()
-			{
-				m_oListener.Start();
-				new System.Threading.Thread(Serve) { IsBackground = true }.Start();
-			}
-
-			public int Port { get { return ((System.Net.IPEndPoint)m_oListener.LocalEndpoint).Port; } }
-			public List<string> Mails { get { lock (m_oMails) return m_oMails.ToList(); } }
-
-			private void Serve()
-			{
-				try
-				{
-					while (true)
-						using (System.Net.Sockets.TcpClient oClient = m_oListener.AcceptTcpClient())
-						{
-							StreamReader oReader = new StreamReader(oClient.GetStream(), System.Text.Encoding.ASCII);
-							StreamWriter oWriter = new StreamWriter(oClient.GetStream(), System.Text.Encoding.ASCII) { NewLine = "\r\n", AutoFlush = true };
-							oWriter.WriteLine("220 localhost");
-							System.Text.StringBuilder oData = null;
-							string strLine;
-							while ((strLine = oReader.ReadLine()) != null)
-							{
-								if (oData != null && strLine != ".") { oData.AppendLine(strLine); continue; }
-								if (oData != null) { lock (m_oMails) m_oMails.Add(oData.ToString()); oData = null; oWriter.WriteLine("250 OK"); }
-								else if (strLine.StartsWith("DATA")) { oData = new System.Text.StringBuilder(); oWriter.WriteLine("354 go on"); }
-								else if (strLine.StartsWith("QUIT")) { oWriter.WriteLine("221 bye"); break; }
-								else oWriter.WriteLine("250 OK");
-							}
-						}
-				}
-				catch (Exception) { }	// listener stopped
-			}
-
-			public void Dispose() { m_oListener.Stop(); }
 		}
 	}
 }

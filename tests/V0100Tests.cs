@@ -12,13 +12,14 @@ using System.Windows.Forms;
 using SboxDevice;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 using V0100 = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
     /// <summary>
     /// The V0100 device plug-in as Base uses it: loaded by assembly name, device and data list made by
-    /// its IDevice_PlugInManager. Frames are built per the shared frame layout (V0102Tests.Frame).
+    /// its IDevice_PlugInManager. Frames are built per the shared frame layout (TestSupport.Frame).
     /// </summary>
     public class V0100Tests : IDisposable
     {
@@ -34,14 +35,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             try { Directory.Delete(m_strFolder, true); } catch { }
         }
 
-        /// <summary>As SingleSequenz.InitializeDevicePlugIn: Assembly.Load and the type implementing IDevice_PlugInManager.</summary>
-        private static IDevice_PlugInManager LoadPlugInManager()
-        {
-            Assembly oAssembly = Assembly.Load("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100");
-            Type oType = oAssembly.GetTypes().First(t => typeof(IDevice_PlugInManager).IsAssignableFrom(t) && !t.IsAbstract);
-            return (IDevice_PlugInManager)Activator.CreateInstance(oType);
-        }
-
         [Fact]
         public void Connect_ReadsParameters_AndOpenedLiveViewShowsLiveFrame()
         {
@@ -53,7 +46,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             using (SboxDeviceStandIn oStandIn = new SboxDeviceStandIn(oOptions))
             {
                 oStandIn.Start();
-                IDevice_PlugInManager itfManager = LoadPlugInManager();
+                IDevice_PlugInManager itfManager = LoadPlugInManager("V0100");
                 V0100.Device_Device oDevice = (V0100.Device_Device)itfManager.CreateDevice();
                 Assert.True(oDevice.InitializeDevice(new TestSequenz(m_strFolder), itfManager.CreateSequenceDataList(), null, null, null));
                 // the device's own network properties, as the caller sets them
@@ -119,7 +112,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             using (SboxDeviceStandIn oStandIn = new SboxDeviceStandIn(oOptions))
             {
                 oStandIn.Start();
-                IDevice_PlugInManager itfManager = LoadPlugInManager();
+                IDevice_PlugInManager itfManager = LoadPlugInManager("V0100");
                 IDevice itfDevice = itfManager.CreateDevice();
                 ISequenzDataList itfList = itfManager.CreateSequenceDataList();
                 Assert.True(itfDevice.InitializeDevice(new TestSequenz(m_strFolder), itfList, null, null, null));
@@ -168,7 +161,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
         [Fact]
         public void RecordData_FromAutodtReplyAndMessage_GoesIntoSbovFile_AndProjectSaveLoadKeepsIt()
         {
-            IDevice_PlugInManager itfManager = LoadPlugInManager();
+            IDevice_PlugInManager itfManager = LoadPlugInManager("V0100");
             V0100.Device_Device oDevice = (V0100.Device_Device)itfManager.CreateDevice();
             // Base refuses any other application type before it initializes the device
             Assert.Equal(1u, oDevice.ApplicationTypeID);
@@ -179,19 +172,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             DateTime oTrigger = new DateTime(2026, 12, 13, 22, 0, 0, DateTimeKind.Local);
             byte[][] baaImages = { V0102Tests.Jpeg(32, 24, Color.Red), V0102Tests.Jpeg(32, 24, Color.Lime), V0102Tests.Jpeg(32, 24, Color.Blue) };
             byte[] baAll = Enumerable.Range(0, 3)
-                .SelectMany(i => V0102Tests.Frame(i, oTrigger.AddMilliseconds(-40 + 20 * i), TimeSpan.FromMilliseconds(-40 + 20 * i), baaImages[i], i & 1)).ToArray();
+                .SelectMany(i => Frame(i, oTrigger.AddMilliseconds(-40 + 20 * i), TimeSpan.FromMilliseconds(20), TimeSpan.FromMilliseconds(-40 + 20 * i), 32, 24, 2, baaImages[i], i & 1)).ToArray();
             int iSplit = baAll.Length - 30;
 
             // a record whose IO count disagrees with its length is refused
-            byte[] baBad = V0102Tests.Frame(9, oTrigger, TimeSpan.Zero, baaImages[0]);
+            byte[] baBad = Frame(9, oTrigger, TimeSpan.FromMilliseconds(20), TimeSpan.Zero, 32, 24, 2, baaImages[0]);
             baBad[48] = 1;
             Assert.False(itfList.AppendData(baBad));
 
             // the AUTODT reply ends inside the third frame; a -MAUTODT message brings the rest
-            oDevice.AutoDownloadData_Ready_Raise(this, new RequestPackageAsync_Ready_EventArgs(true, V0102Tests.Telegram("-UAUTODT", baAll.Take(iSplit).ToArray())));
+            oDevice.AutoDownloadData_Ready_Raise(this, new RequestPackageAsync_Ready_EventArgs(true, Telegram("-UAUTODT", baAll.Take(iSplit).ToArray())));
             Assert.True(oDevice.IsRecordDownloadData_Ready());
             Assert.Equal(2, itfList.Count);
-            oDevice.RecordDataReceived_Raise(this, V0102Tests.Telegram("-MAUTODT", baAll.Skip(iSplit).ToArray()));
+            oDevice.RecordDataReceived_Raise(this, Telegram("-MAUTODT", baAll.Skip(iSplit).ToArray()));
             Assert.Equal(3, itfList.Count);
 
             Assert.Equal(m_strFolder + itfList.SequenzDataListFile_Name, itfList.GetProjectFiles()[0]);

@@ -5,9 +5,9 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Text;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 using V0101 = V0101asm::Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
@@ -92,16 +92,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
         {
             V0101.Device_SequenzDataList oList = new V0101.Device_SequenzDataList();
             DateTime oTime = new DateTime(2026, 12, 13, 10, 0, 0, DateTimeKind.Local);
-            byte[] baFrame1 = FrameRecord(7, oTime, 64, 3);
-            byte[] baFrame2 = FrameRecord(8, oTime.AddMilliseconds(40), 72, 0);
+            byte[] baFrame1 = Frame(7, oTime, TimeSpan.FromMilliseconds(40), TimeSpan.FromMilliseconds(-200), 64, 32, 80, Jpeg(64, 32), 0, 1, 0);
+            byte[] baFrame2 = Frame(8, oTime.AddMilliseconds(40), TimeSpan.FromMilliseconds(40), TimeSpan.FromMilliseconds(-200), 72, 32, 80, Jpeg(72, 32));
             byte[] baBoth = new byte[baFrame1.Length + baFrame2.Length];
             baFrame1.CopyTo(baBoth, 0);
             baFrame2.CopyTo(baBoth, baFrame1.Length);
             int iCut = baFrame1.Length + 20;
 
-            Assert.True(oList.AppendData(Telegram("-MAUTODT", baBoth, 0, iCut)));
+            Assert.True(oList.AppendData(Telegram("-MAUTODT", baBoth.Take(iCut).ToArray())));
             Assert.Equal(1, oList.Count);
-            Assert.True(oList.AppendData(Telegram("-MAUTODT", baBoth, iCut, baBoth.Length - iCut)));
+            Assert.True(oList.AppendData(Telegram("-MAUTODT", baBoth.Skip(iCut).ToArray())));
             Assert.Equal(2, oList.Count);
             Assert.False(oList.AppendData(new byte[0]));
 
@@ -128,50 +128,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
                 oBitmap.Save(oStream, ImageFormat.Jpeg);
                 return oStream.ToArray();
             }
-        }
-
-        /// <summary>One frame record as the device sends it (layout: V0102's Device_SequenzDataList).</summary>
-        private static byte[] FrameRecord(long lCounter, DateTime oTime, int iWidth, int iIOCount)
-        {
-            byte[] baJpeg = Jpeg(iWidth, 32);
-            MemoryStream oStream = new MemoryStream();
-            BinaryWriter oWriter = new BinaryWriter(oStream);
-            oWriter.Write((uint)(56 + 12 * iIOCount + baJpeg.Length));
-            oWriter.Write(lCounter);
-            oWriter.Write(oTime.Ticks);
-            oWriter.Write(TimeSpan.FromMilliseconds(40).Ticks);
-            oWriter.Write(TimeSpan.FromMilliseconds(-200).Ticks);
-            oWriter.Write((uint)0);
-            oWriter.Write((uint)(iWidth | (32 << 16)));
-            oWriter.Write(80);
-            oWriter.Write((uint)iIOCount);
-            for (int i = 0; i < iIOCount; i++)
-            {
-                oWriter.Write((ushort)(0x2601 + i));
-                oWriter.Write((byte)0);
-                oWriter.Write((byte)0);
-                oWriter.Write((long)(i % 2));
-            }
-            oWriter.Write((uint)baJpeg.Length);
-            oWriter.Write(baJpeg);
-            return oStream.ToArray();
-        }
-
-        /// <summary>A message telegram: 8-char name, u16 0, format 1, version 0, header 0, 6 zero bytes, u32 data length + 4, data, u32 checksum 0.</summary>
-        private static byte[] Telegram(string strName, byte[] baData, int iOffset, int iLength)
-        {
-            MemoryStream oStream = new MemoryStream();
-            BinaryWriter oWriter = new BinaryWriter(oStream);
-            oWriter.Write(Encoding.ASCII.GetBytes(strName));
-            oWriter.Write((ushort)0);
-            oWriter.Write((ushort)1);
-            oWriter.Write((ushort)0);
-            oWriter.Write((ushort)0);
-            oWriter.Write(new byte[6]);
-            oWriter.Write((uint)(iLength + 4));
-            oWriter.Write(baData, iOffset, iLength);
-            oWriter.Write((uint)0);
-            return oStream.ToArray();
         }
     }
 

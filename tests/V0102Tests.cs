@@ -5,12 +5,12 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
 using System.Threading;
 using Xunit;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
+using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 using V0102 = Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
@@ -33,14 +33,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             try { Directory.Delete(m_strFolder, true); } catch { }
         }
 
-        /// <summary>As SingleSequenz.InitializeDevicePlugIn: Assembly.Load and the type implementing IDevice_PlugInManager.</summary>
-        internal static IDevice_PlugInManager LoadPlugInManager()
-        {
-            Assembly oAssembly = Assembly.Load("Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102");
-            Type oType = oAssembly.GetTypes().First(t => typeof(IDevice_PlugInManager).IsAssignableFrom(t) && !t.IsAbstract);
-            return (IDevice_PlugInManager)Activator.CreateInstance(oType);
-        }
-
         internal static byte[] Jpeg(int iWidth, int iHeight, Color oColor)
         {
             using (Bitmap oBitmap = new Bitmap(iWidth, iHeight))
@@ -54,50 +46,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             }
         }
 
-        /// <summary>One frame record of the layout at the top of Device_SequenzDataList.</summary>
-        internal static byte[] Frame(long lCounter, DateTime oTime, TimeSpan oToTrigger, byte[] baImage, params long[] laIOValues)
-        {
-            MemoryStream oStream = new MemoryStream();
-            BinaryWriter oWriter = new BinaryWriter(oStream);
-            oWriter.Write((uint)(56 + 12 * laIOValues.Length + baImage.Length));
-            oWriter.Write(lCounter);
-            oWriter.Write(oTime.Ticks);
-            oWriter.Write(TimeSpan.FromMilliseconds(20).Ticks);
-            oWriter.Write(oToTrigger.Ticks);
-            oWriter.Write(0u);
-            oWriter.Write((uint)(32 | (24 << 16)));
-            oWriter.Write(2);
-            oWriter.Write((uint)laIOValues.Length);
-            for (int i = 0; i < laIOValues.Length; i++)
-            {
-                oWriter.Write((ushort)(0x2601 + i));
-                oWriter.Write((byte)0);
-                oWriter.Write((byte)0);
-                oWriter.Write(laIOValues[i]);
-            }
-            oWriter.Write((uint)baImage.Length);
-            oWriter.Write(baImage);
-            return oStream.ToArray();
-        }
-
-        /// <summary>A whole telegram: 26-byte header, payload, 4-byte checksum.</summary>
-        internal static byte[] Telegram(string strName, byte[] baPayload)
-        {
-            MemoryStream oStream = new MemoryStream();
-            BinaryWriter oWriter = new BinaryWriter(oStream);
-            oWriter.Write(System.Text.Encoding.ASCII.GetBytes(strName.PadRight(8, '_')));
-            oWriter.Write((ushort)0); oWriter.Write((ushort)1); oWriter.Write((ushort)0); oWriter.Write((ushort)0);
-            oWriter.Write(new byte[6]);
-            oWriter.Write((uint)(baPayload.Length + 4));
-            oWriter.Write(baPayload);
-            oWriter.Write(0u);
-            return oStream.ToArray();
-        }
-
         [Fact]
         public void DecodeData_FrameSplitOverTwoTelegramsIsKeptUntilComplete_TimesAndTriggersFollowFrames()
         {
-            IDevice_PlugInManager itfManager = LoadPlugInManager();
+            IDevice_PlugInManager itfManager = LoadPlugInManager("V0102");
             IDevice itfDevice = itfManager.CreateDevice();
             ISequenzDataList itfList = itfManager.CreateSequenceDataList();
             Assert.True(itfDevice.InitializeDevice(new TestSequenz(m_strFolder), itfList, null, null, null));
@@ -105,7 +57,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             DateTime oTrigger = new DateTime(2026, 12, 13, 22, 0, 0, DateTimeKind.Local);
             byte[][] baaFrames = new byte[3][];
             for (int i = 0; i < 3; i++)
-                baaFrames[i] = Frame(i, oTrigger.AddMilliseconds(-40 + 20 * i), TimeSpan.FromMilliseconds(-40 + 20 * i), Jpeg(32, 24, Color.Blue), i & 1, 5);
+                baaFrames[i] = Frame(i, oTrigger.AddMilliseconds(-40 + 20 * i), TimeSpan.FromMilliseconds(20), TimeSpan.FromMilliseconds(-40 + 20 * i), 32, 24, 2, Jpeg(32, 24, Color.Blue), i & 1, 5);
             byte[] baAll = baaFrames.SelectMany(b => b).ToArray();
             int iSplit = baaFrames[0].Length + baaFrames[1].Length + 10;
 
@@ -136,9 +88,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
         [Fact]
         public void DecodeData_MalformedRecordIsRefused_WholeFileAndRawPayloadDecode()
         {
-            ISequenzDataList itfList = LoadPlugInManager().CreateSequenceDataList();
+            ISequenzDataList itfList = LoadPlugInManager("V0102").CreateSequenceDataList();
             V0102.Device_SequenzDataList oList = (V0102.Device_SequenzDataList)itfList;
-            byte[] baFrame = Frame(1, DateTime.Now, TimeSpan.Zero, Jpeg(8, 8, Color.White));
+            byte[] baFrame = Frame(1, DateTime.Now, TimeSpan.FromMilliseconds(20), TimeSpan.Zero, 32, 24, 2, Jpeg(8, 8, Color.White));
 
             // R too small for a record
             Assert.False(oList.DecodeData(new byte[] { 8, 0, 0, 0, 1, 2, 3, 4 }, false));
@@ -155,7 +107,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             // SetData replaces the content, and so does live decoding
             Assert.True(itfList.SetData(baFrame));
             Assert.Single(itfList);
-            Assert.True(oList.DecodeData(Telegram("-MLIVEDT", Frame(9, DateTime.Now, TimeSpan.Zero, Jpeg(8, 8, Color.White))), true));
+            Assert.True(oList.DecodeData(Telegram("-MLIVEDT", Frame(9, DateTime.Now, TimeSpan.FromMilliseconds(20), TimeSpan.Zero, 32, 24, 2, Jpeg(8, 8, Color.White))), true));
             Assert.Equal(9L, ((ISequenzData)itfList[0]).Counter);
             Assert.Single(itfList);
         }
@@ -169,7 +121,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
                 DeviceName = "Cam A", Password = "sbox", ApplicationVersion = new Version(1, 2, 0, 0), ScriptFiles = false
             });
             oStandIn.Start();
-            IDevice_PlugInManager itfManager = LoadPlugInManager();
+            IDevice_PlugInManager itfManager = LoadPlugInManager("V0102");
             V0102.Device_Device oDevice = (V0102.Device_Device)itfManager.CreateDevice();
             oDevice.DeviceNetwork_Address = oStandIn.Address.ToString();
             oDevice.DeviceNetwork_DataPort = oStandIn.DataPort;
@@ -228,7 +180,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
         [Fact]
         public void Record_StandInRecordingDownloadsIntoSbovFile_AndReloadsAfterSave()
         {
-            IDevice_PlugInManager itfManager = LoadPlugInManager();
+            IDevice_PlugInManager itfManager = LoadPlugInManager("V0102");
             ISequenzDataList itfList = itfManager.CreateSequenceDataList();
             SboxDevice.SboxDeviceStandIn oStandIn;
             V0102.Device_Device oDevice = Online(out oStandIn, itfList);
