@@ -15,9 +15,9 @@ namespace SboxDevice
   --address A          listen address, 127.0.0.x (default 127.0.0.2)
   --data-port P        data port (default 10000; 0 = free port)
   --message-port P     message port (default 10001; 0 = free port)
-  --discovery-address A  UDP discovery/targeted address (default: the listen address)
+  --discovery-address A  UDP discovery/targeted and shell address (default: the listen address)
   --discovery-port P   UDP discovery port (default 10002)
-  --shell-port P       boot-loader shell UDP port (default 10003; 0 = none)
+  --shell-port P       boot-loader shell UDP port on the discovery address (default 10003; 0 = none)
   --unique-id HEX      6-byte unique ID (default 000EF0010001)
   --name N             device name (default SBOX-M)
   --version V          application version: V0100, V0101, V0102 or 1.2.0.0 (default V0102)
@@ -25,7 +25,7 @@ namespace SboxDevice
   --hardware H         hardware version (default 1.0)
   --no-script-files    login/logout scripts transfer no files
   --auto-trigger-ms T  auto record trigger delay (default 500; -1 = none)
-  --count N            N devices: addresses, unique IDs and names counted up, one shared discovery endpoint
+  --count N            N devices: addresses, unique IDs and names counted up, one shared discovery and shell endpoint
   --quiet              no console echo of the commands";
 
 		public static int Main(string[] args)

@@ -3,7 +3,7 @@
 // and targeted commands, and, when ShellServer.cs is built in, the boot-loader shell. Every answer is
 // computed from its state and from what it was sent. Several instances (different 127.0.0.x
 // addresses) give several devices; instances in one process that name the same discovery endpoint
-// share one UDP socket, so one search finds them all.
+// share one UDP socket, so one search finds them all, and one shell endpoint (discovery address, shell port).
 
 using System;
 using System.Collections.Generic;
@@ -25,7 +25,7 @@ namespace SboxDevice
 		/// <summary>Where discovery and targeted UDP arrive; null = Address. The plug-in's discovery settings point here.</summary>
 		public IPAddress DiscoveryAddress;
 		public int DiscoveryPort = 10002;
-		/// <summary>UDP port of the boot-loader shell; 0 = no shell.</summary>
+		/// <summary>UDP port of the boot-loader shell on the discovery address; 0 = no shell.</summary>
 		public int ShellPort = 10003;
 		public long UniqueID = 0x000EF0010001;
 		public string DeviceName = "SBOX-M";
@@ -112,7 +112,7 @@ namespace SboxDevice
 #if SHELL_SERVER
 			if (m_options.ShellPort > 0)
 			{
-				m_shell = new ShellServer(m_options.Address, m_options.ShellPort, m_options.UniqueID, m_options.DeviceName, m_options.HardwareVersion, ApplicationTypeID, m_options.ApplicationVersion);
+				m_shell = new ShellServer(m_options.Address, m_options.ShellPort, m_options.UniqueID, m_options.DeviceName, m_options.HardwareVersion, ApplicationTypeID, m_options.ApplicationVersion, m_options.DiscoveryAddress);
 				m_shell.Start();
 			}
 #endif
@@ -299,6 +299,9 @@ namespace SboxDevice
 				if (m_stop.WaitOne(Math.Max(200, delayMs))) return;
 				AbortRecording();
 				StopListeners();
+#if SHELL_SERVER
+				if (m_shell != null) m_shell.Reset();
+#endif
 				lock (m_lock)
 				{
 					m_reboots++; m_liveOn = false; m_loggedIn = false;

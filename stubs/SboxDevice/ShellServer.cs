@@ -14,6 +14,8 @@
 // 580 i16 host-name length + text, 838 i16 domain length + text, 1612 4 x i32 boot-loader version.
 // ZALLEVIA CONFIG 1: 0 i32 data port, 4 i32 message port, 292 i32 search TTL.
 // FIS DIRECTORY holds the flash table in the layout of the "FT" reply.
+// Shells of one process on the same endpoint share one socket, as a broadcast reaches every booting
+// device: each answers the requests for its unique ID, "ID" with 0 the device last reset (Reset).
 
 using System;
 using System.Collections.Generic;
@@ -69,12 +71,24 @@ namespace SboxDevice
 		private readonly string m_deviceName;
 		private readonly string m_hardwareVersion;
 		private readonly uint m_applicationTypeID;
-		private readonly UdpClient m_udp;
-		private Thread m_thread;
+		private readonly Shared m_shared;
 
-		public ShellServer(IPAddress address, int port, long uniqueID, string deviceName, string hardwareVersion, uint applicationTypeID, Version applicationVersion)
+		/// <summary>One endpoint's socket, the shells on it and the one last reset into its boot loader.</summary>
+		private sealed class Shared
 		{
-			if (!IPAddress.IsLoopback(address) || address.AddressFamily != AddressFamily.InterNetwork)
+			public string Key;
+			public UdpClient Udp;
+			public Thread Thread;
+			public readonly List<ShellServer> Servers = new List<ShellServer>();
+			public ShellServer Booting;
+		}
+		private static readonly Dictionary<string, Shared> s_shared = new Dictionary<string, Shared>();
+
+		/// <summary>address: the device's; shellAddress: the endpoint's (null = address).</summary>
+		public ShellServer(IPAddress address, int port, long uniqueID, string deviceName, string hardwareVersion, uint applicationTypeID, Version applicationVersion, IPAddress shellAddress = null)
+		{
+			shellAddress = shellAddress ?? address;
+			if (!IPAddress.IsLoopback(shellAddress) || shellAddress.AddressFamily != AddressFamily.InterNetwork)
 				throw new ArgumentException("The shell stand-in listens on 127.0.0.x only.", "address");
 			m_uniqueID = uniqueID & 0xFFFFFFFFFFFFL;
 			m_deviceName = deviceName;
@@ -108,21 +122,44 @@ namespace SboxDevice
 			byte[] table = FlashTable();
 			Array.Copy(table, 0, m_flash, Find("FIS DIRECTORY").Start, table.Length);
 
-			m_udp = new UdpClient(new IPEndPoint(address, port));
+			IPEndPoint endPoint = new IPEndPoint(shellAddress, port);
+			lock (s_shared)
+			{
+				if (!s_shared.TryGetValue(endPoint.ToString(), out m_shared))
+					s_shared[endPoint.ToString()] = m_shared = new Shared { Key = endPoint.ToString(), Udp = new UdpClient(endPoint) };
+				m_shared.Servers.Add(this);
+			}
 		}
 
 		public void Start()
 		{
-			m_thread = new Thread(Run);
-			m_thread.IsBackground = true;
-			m_thread.Name = "ShellServer";
-			m_thread.Start();
+			lock (s_shared)
+			{
+				if (m_shared.Thread != null) return;
+				m_shared.Thread = new Thread(Run);
+				m_shared.Thread.IsBackground = true;
+				m_shared.Thread.Name = "ShellServer";
+				m_shared.Thread.Start();
+			}
 		}
 
 		public void Dispose()
 		{
-			m_udp.Close();
-			if (m_thread != null) m_thread.Join(2000);
+			lock (s_shared)
+			{
+				m_shared.Servers.Remove(this);
+				if (m_shared.Booting == this) m_shared.Booting = null;
+				if (m_shared.Servers.Count > 0) return;
+				s_shared.Remove(m_shared.Key);
+				m_shared.Udp.Close();
+			}
+			if (m_shared.Thread != null) m_shared.Thread.Join(2000);
+		}
+
+		/// <summary>The device was reset into its boot loader: it answers "ID" with 0 (until then the first shell on the endpoint does).</summary>
+		public void Reset()
+		{
+			lock (s_shared) m_shared.Booting = this;
 		}
 
 		/// <summary>The version in the APPLICATION block's header, i.e. of the last application flashed.</summary>
@@ -272,7 +309,7 @@ namespace SboxDevice
 				byte[] request;
 				try
 				{
-					request = m_udp.Receive(ref from);
+					request = m_shared.Udp.Receive(ref from);
 				}
 				catch (SocketException)
 				{
@@ -288,15 +325,17 @@ namespace SboxDevice
 				for (int i = 0; i < 6; i++) uid += (long)request[2 + i] << (8 * i);
 				int length = (request[8] << 8) + request[9];
 				if (request.Length < 10 + length) continue;
-				if (uid != m_uniqueID && !(uid == 0 && name == "ID")) continue;
+				ShellServer server;
+				lock (s_shared) server = m_shared.Servers.Find(s => s.m_uniqueID == uid || (uid == 0 && name == "ID" && s == (m_shared.Booting ?? m_shared.Servers[0])));
+				if (server == null) continue;
 				byte[] data = new byte[length];
 				Array.Copy(request, 10, data, 0, length);
 
 				byte[] reply;
 				try
 				{
-					lock (m_lock)
-						reply = Packet(name, Execute(name, data));
+					lock (server.m_lock)
+						reply = server.Packet(name, server.Execute(name, data));
 				}
 				catch (Exception e)
 				{
@@ -304,7 +343,7 @@ namespace SboxDevice
 				}
 				try
 				{
-					m_udp.Send(reply, reply.Length, from);
+					m_shared.Udp.Send(reply, reply.Length, from);
 				}
 				catch (ObjectDisposedException)
 				{
