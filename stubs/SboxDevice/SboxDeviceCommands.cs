@@ -280,7 +280,8 @@ namespace SboxDevice
 			if (t != null && t != Thread.CurrentThread) t.Join(5000);
 		}
 
-		/// <summary>Records RecordDuration ms of frames (at least one), starting at the trigger shifted by the trigger
+		/// <summary>Records RecordDuration ms of frames (at least one), with RecordDurationType 0 ("Maximale Länge")
+		/// until AUTOOF or until the record memory is full, starting at the trigger shifted by the trigger
 		/// delay (before it for PreStart, after it for PostEnd). Slow frame rates are taken faster than real time
 		/// (at most 100 ms apart); the frames keep their computed times. Then Recorded, Stopping, Stopped, Ready.</summary>
 		private void RecordLoop()
@@ -311,10 +312,10 @@ namespace SboxDevice
 				}
 				TimeSpan interval = FrameInterval();
 				DateTime trigger = DeviceNow();
-				long duration, delay, prePost;
-				lock (m_lock) { duration = m_params[0x2407]; delay = m_params[0x2402]; prePost = m_params[0x2401]; }
+				long durationType, duration, delay, prePost;
+				lock (m_lock) { durationType = m_params[0x2406]; duration = m_params[0x2407]; delay = m_params[0x2402]; prePost = m_params[0x2401]; }
 				DateTime first = trigger.AddMilliseconds(prePost == 1 ? -delay : delay);
-				long count = Math.Max(1, Math.Min(1000, (long)(duration / Math.Max(1, interval.TotalMilliseconds))));
+				long count = durationType == 0 ? long.MaxValue : Math.Max(1, (long)(duration / Math.Max(1, interval.TotalMilliseconds)));
 				long bytes = 0;
 				for (long i = 0; i < count; i++)
 				{

@@ -55,6 +55,7 @@ namespace SboxDevice
 			StatusWaited = 6, StatusRecording = 7, StatusRecorded = 8, StatusStopping = 9, StatusStopped = 10;
 		public const int ModeInactive = -1;
 		public const uint ApplicationTypeID = 1;
+		/// <summary>Record memory; the code knows no size, so a stand-in figure: the 64 MB RAM of ShellServer.cs.</summary>
 		private const long RecordMemory = 64L * 1024 * 1024;
 		private static readonly byte[] Ok = { 0x00, 0x00 }, WrongPassword = { 0x11, 0x11 };
 		/// <summary>The stand-in's answer to what it cannot take (malformed, unknown, not initialized); the code only needs it to be non-zero.</summary>

@@ -196,6 +196,7 @@ namespace SboxDevice
 	/// InitParameterArray: 46 entries; V0101 the first 38, V0100 the first 35). PARAM_ records are
 	/// [u8 size][u16 ID][u8 sub-index][value], size 4 (i32) or 8 (i64); size 255 is followed by a u32 size.
 	/// Limits (_Min/_Max) and the sensor version are the device's own and are not overwritten by a write.
+	/// RecordDurationType (the device tab's "Aufnahmedauer"): 0 "Maximale Länge", 1 "Festgelegte Länge" of RecordDuration ms.
 	/// </summary>
 	public sealed class CameraParameter
 	{
@@ -217,7 +218,7 @@ namespace SboxDevice
 			new CameraParameter(0x2401, "RecordTriggerPrePost", 1), new CameraParameter(0x2402, "RecordTriggerDelay", 0, true),
 			new CameraParameter(0x2403, "RecordTriggerDelay_Min", 0, true, true), new CameraParameter(0x2404, "RecordTriggerDelay_Max", 10000, true, true),
 			new CameraParameter(0x2405, "RecordType", 0),
-			new CameraParameter(0x2406, "RecordDurationType", 0), new CameraParameter(0x2407, "RecordDuration", 1000, true),
+			new CameraParameter(0x2406, "RecordDurationType", 1), new CameraParameter(0x2407, "RecordDuration", 1000, true),
 			new CameraParameter(0x2408, "RecordDuration_Min", 0, true, true), new CameraParameter(0x2409, "RecordDuration_Max", 5000, true, true),
 			new CameraParameter(0x240A, "RecordRepeat", 0),
 			new CameraParameter(0x230D, "LightCtrl", -1),
