@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -9,6 +11,7 @@ using Xunit;
 using Zallevia.TORNETOR.Interfaces.PlugInInterface;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base;
 using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Interfaces;
+using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces;
 using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
@@ -18,13 +21,23 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 	{
 		private const string PreferencesFile = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Preferences.sbos";
 
-		// a family folder holding the plug-in's translation table (the preferences file is written there)
+		// a family folder holding the plug-in's and the device plug-ins' translation tables (the preferences file is written there)
 		private static string NewFamilyFolder()
 		{
 			string strFamily = NewFolder("family");
-			const string strTable = "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.TranslationTable.xml";
-			File.Copy(Path.Combine(Path.GetDirectoryName(typeof(ModuleTests).Assembly.Location), strTable), strFamily + strTable);
+			foreach (string strTable in Directory.GetFiles(Path.GetDirectoryName(typeof(ModuleTests).Assembly.Location), "*.TranslationTable.xml"))
+				File.Copy(strTable, strFamily + Path.GetFileName(strTable));
 			return strFamily;
+		}
+
+		/// <summary>The host window as the host program has it: the module reads the program's file name and
+		/// version (here the test runner is the entry assembly), which tell it to keep its data files in the project.</summary>
+		private static HostForm HostProgram(string strProject, string strFamily, string strName)
+		{
+			HostForm oHost = new HostForm(strProject, strFamily, strName);
+			typeof(PlugInModule_SBOX_M).GetField("m_oFrameworkVersion", BindingFlags.Instance | BindingFlags.NonPublic)
+				.SetValue(oHost.Module, FileVersionInfo.GetVersionInfo(typeof(HostForm).Assembly.Location));
+			return oHost;
 		}
 
 		private static int IsDirty(HostForm oHost)
@@ -38,7 +51,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			string strProject = NewFolder("project"), strFamily = NewFamilyFolder();
 			try
 			{
-				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz A"))
+				using (HostForm oHost = HostProgram(strProject, strFamily, "Netz A"))
 				{
 					Assert.True(oHost.OpenPlugIn(), "open failed: " + oHost.OpenError);
 					Assert.Equal(3, oHost.DeviceNode.Nodes.Count);	// network, recording control, archive
@@ -48,6 +61,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					Assert.True(oHost.Rename("Netz B"));
 					oHost.Module.MultiSequence_ArchivateActive();
 					Assert.Single(oHost.Module.MultiSequenzArchive);
+					PlaybackExportTests.ArchiveRecording(oHost.Module);
 					oHost.Module.SetArchiveName(oHost.Module.MultiSequenzArchive[0], "Aufnahme 1");
 					Assert.Equal(1, IsDirty(oHost));
 
@@ -60,11 +74,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					Assert.True(File.Exists(strFamily + PreferencesFile));
 				}
 
-				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz B"))
+				using (HostForm oHost = HostProgram(strProject, strFamily, "Netz B"))
 				{
 					Assert.True(oHost.OpenPlugIn(), "reopen failed: " + oHost.OpenError);
 					Assert.Equal("Netz B", oHost.Module.NetworkName);
-					Assert.Single(oHost.Module.MultiSequenzArchive);
+					Assert.Equal(2, oHost.Module.MultiSequenzArchive.Count);
+					// the recording's frames read their images from its data file in the project folder
+					MultiSequenz oRecord = oHost.Module.MultiSequenzArchive.Cast<MultiSequenz>().Single(m => m.MultiSequenzName == "Zwei Kameras");
+					using (Bitmap oImage = ((ISequenzData_Image)((System.Collections.IList)oRecord.SingleSequenzList[0].SequenzDataList)[0]).Image)
+						Assert.Equal(64, oImage.Width);
 					Assert.Equal("Aufnahme 1", oHost.Module.MultiSequenzArchive[0].MultiSequenzName);
 					Assert.NotNull(oHost.Module.TreeCtrl_Manager.GetTreeNode_RecordArchive(oHost.Module.MultiSequenzArchive[0]));
 					Assert.Equal(0, IsDirty(oHost));
@@ -202,8 +220,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz R"))
 				{
 					Assert.True(oHost.OpenPlugIn(), "open failed: " + oHost.OpenError);
-					oHost.SendPlugInCommand(ePlugInCommando.PimDevice_BeforeRepositoryChanged, strMoved);
-					oHost.SendPlugInCommand(ePlugInCommando.PimDevice_AfterRepositoryChanged, strMoved);
+					oHost.MoveProject(strMoved);
 					Assert.Equal(0, oHost.Save());
 					Assert.True(File.Exists(strMoved + "SBOx-M Network.sbop"));
 					Assert.True(File.Exists(strMoved + "SBOx-M Network.sboi"));

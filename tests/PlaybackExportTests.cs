@@ -234,7 +234,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		/// does, archived with its tree node like an import: 5 frames each, 200 ms apart, taken
 		/// 100 ms before their trigger; A's counters 100.., from 0 ms, 64x48; B's 200.., from 50 ms, 72x48.
 		/// </summary>
-		private static MultiSequenz ArchiveRecording(PlugInModule_SBOX_M oModule)
+		internal static MultiSequenz ArchiveRecording(PlugInModule_SBOX_M oModule)
 		{
 			MultiSequenz oRecord = new MultiSequenz(oModule);
 			oRecord.MultiSequenzName = "Zwei Kameras";

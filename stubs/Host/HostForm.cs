@@ -1,6 +1,7 @@
 // Stand-in for the host application: its main window. It loads the SBOX-M plug-in module and drives
 // it through IDevicePlugInModule: a device tree, a frame tab control, an output tab control, a menu
-// and a toolbar; Save / Language / Rename go to the module through SendPlugInCommand.
+// and a toolbar; Save / Language / Rename / Move go to the module through SendPlugInCommand. The instance
+// name is kept in the project folder (InstanceNameFile).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -16,7 +17,8 @@ namespace SBOX_M.Host
 {
 	public class HostForm : Form
 	{
-		public readonly string ProjectPath;
+		public const string InstanceNameFile = "Host instance name.txt";
+		public string ProjectPath { get; private set; }
 		public readonly string FamilyPath;
 		public string InstanceName { get; private set; }
 
@@ -28,7 +30,7 @@ namespace SBOX_M.Host
 		public readonly CTreeNode DeviceNode;
 		public readonly List<COutputWindowMessage> OutputMessages = new List<COutputWindowMessage>();
 
-		public PlugInModule_SBOX_M Module { get; private set; }
+		public PlugInModule_SBOX_M Module { get; private set; } = new PlugInModule_SBOX_M();
 		public Exception OpenError { get; private set; }
 		/// <summary>--discovery address:port: where the plug-in's device search goes (set into its own discovery settings after the open).</summary>
 		public IPEndPoint Discovery;
@@ -43,8 +45,8 @@ namespace SBOX_M.Host
 		{
 			ProjectPath = WithSeparator(strProjectPath);
 			FamilyPath = WithSeparator(strFamilyPath);
-			InstanceName = strInstanceName;
 			Directory.CreateDirectory(ProjectPath);
+			File.WriteAllText(ProjectPath + InstanceNameFile, InstanceName = strInstanceName);
 
 			Text = "SBOX-M host - " + InstanceName;
 			Size = new Size(1100, 800);
@@ -53,6 +55,7 @@ namespace SBOX_M.Host
 			ToolStripMenuItem oFile = new ToolStripMenuItem("&File");
 			oFile.DropDownItems.Add("&Save", null, delegate { Save(); });
 			oFile.DropDownItems.Add("&Rename...", null, delegate { AskRename(); });
+			oFile.DropDownItems.Add("&Move project...", null, delegate { AskMove(); });
 			oFile.DropDownItems.Add("E&xit", null, delegate { Close(); });
 			ToolStripMenuItem oLanguage = new ToolStripMenuItem("&Language");
 			oLanguage.DropDownItems.Add("&English", null, delegate { SetLanguage("EN"); });
@@ -96,19 +99,18 @@ namespace SBOX_M.Host
 			return strPath.EndsWith(Path.DirectorySeparatorChar.ToString()) ? strPath : strPath + Path.DirectorySeparatorChar;
 		}
 
-		/// <summary>Creates the module, InitializePlugIn, OpenPlugIn and selects its frame tab. False (OpenError
-		/// set when it threw) when the module did not open.</summary>
+		/// <summary>InitializePlugIn, OpenPlugIn and selects the module's frame tab. False (OpenError set when it
+		/// threw) when the module did not open.</summary>
 		public bool OpenPlugIn()
 		{
 			try
 			{
-				Module = new PlugInModule_SBOX_M();
 				Image[] aoImages = null;
 				int iImageStartIndex = TreeView.ImageList.Images.Count;
 				if (!Module.InitializePlugIn(ProjectPath, FamilyPath, InstanceName, ref aoImages, iImageStartIndex))
 				{
 					Output("InitializePlugIn failed");
-					return false;
+					return DropModule();
 				}
 				m_bInitialized = true;
 				if (aoImages != null)
@@ -136,8 +138,16 @@ namespace SBOX_M.Host
 				OpenError = ex;
 				Output("OpenPlugIn failed: " + ex);
 				Console.Error.WriteLine("OpenPlugIn failed: " + ex);
-				return false;
+				return DropModule();
 			}
+		}
+
+		/// <summary>A host keeps no module that failed to open: Save, Language and Rename then do nothing.</summary>
+		private bool DropModule()
+		{
+			if (Module != null) Module.Dispose();
+			Module = null;
+			return false;
 		}
 
 		/// <summary>The module's commands to the host.</summary>
@@ -182,6 +192,7 @@ namespace SBOX_M.Host
 
 		public int Save()
 		{
+			if (Module == null) return 0;
 			int iResult = SendPlugInCommand(ePlugInCommando.SavePlugInFile, null);
 			Output(iResult == 0 ? "Saved" : "Save failed (" + iResult + ")");
 			return iResult;
@@ -197,7 +208,7 @@ namespace SBOX_M.Host
 		{
 			if (strNewName == null || strNewName.Trim().Length == 0 || Module == null) return false;
 			SendPlugInCommand(ePlugInCommando.PimDevice_BeforeNameChanged, strNewName);
-			InstanceName = strNewName;
+			File.WriteAllText(ProjectPath + InstanceNameFile, InstanceName = strNewName);
 			DeviceNode.Text = strNewName;
 			Text = "SBOX-M host - " + InstanceName;
 			SendPlugInCommand(ePlugInCommando.PimDevice_AfterNameChanged, strNewName);
@@ -220,13 +231,33 @@ namespace SBOX_M.Host
 			}
 		}
 
-		/// <summary>ClosePlugIn(true) and Dispose; false when the module says it cannot close now (a module
+		/// <summary>Moves the project to strNewPath: the module is told before, the project folder's files are
+		/// moved there, the module is told the new path after.</summary>
+		public void MoveProject(string strNewPath)
+		{
+			strNewPath = WithSeparator(strNewPath);
+			SendPlugInCommand(ePlugInCommando.PimDevice_BeforeRepositoryChanged, null);
+			Directory.CreateDirectory(strNewPath);
+			foreach (string strFile in Directory.GetFiles(ProjectPath))
+				File.Move(strFile, strNewPath + Path.GetFileName(strFile));
+			ProjectPath = strNewPath;
+			SendPlugInCommand(ePlugInCommando.PimDevice_AfterRepositoryChanged, strNewPath);
+		}
+
+		private void AskMove()
+		{
+			using (FolderBrowserDialog oDlg = new FolderBrowserDialog { Description = "Move the project to" })
+				if (oDlg.ShowDialog(this) == DialogResult.OK)
+					MoveProject(oDlg.SelectedPath);
+		}
+
+		/// <summary>ClosePlugIn(bSaveChanges) and Dispose; false when the module says it cannot close now (a module
 		/// that failed to open answers nothing and is closed).</summary>
-		public bool ClosePlugIn()
+		public bool ClosePlugIn(bool bSaveChanges = true)
 		{
 			if (Module == null) return true;
 			if (m_bInitialized && !Module.OpenPlugIn_ErrorFlag && SendPlugInCommand(ePlugInCommando.FrameworkState_CanClose, null) == 0) return false;
-			if (m_bInitialized) Module.ClosePlugIn(true);
+			if (m_bInitialized) Module.ClosePlugIn(bSaveChanges);
 			Module.Dispose();
 			Module = null;
 			return true;
@@ -242,20 +273,24 @@ namespace SBOX_M.Host
 
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
-			if (!ClosePlugIn()) e.Cancel = true;
+			// unsaved changes (IsDirty 1): Yes saves, No closes without saving, Cancel stays open
+			DialogResult eAnswer = SendPlugInCommand(ePlugInCommando.FrameworkState_IsDirty, null) != 1 ? DialogResult.Yes
+				: MessageBox.Show(this, "Save the changes of " + InstanceName + "?", Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+			if (eAnswer == DialogResult.Cancel || !ClosePlugIn(eAnswer == DialogResult.Yes)) e.Cancel = true;
 			base.OnFormClosing(e);
 		}
 	}
 
 	public static class Program
 	{
-		/// <summary>SBOX_M.Host.exe projectFolder [familyFolder [instanceName]]; the family folder defaults to the program's own folder.</summary>
+		/// <summary>ZalleviaConfigurationTool.exe projectFolder [familyFolder [instanceName]]; the family folder defaults to the program's own
+		/// folder, the instance name to the one kept in the project folder.</summary>
 		[STAThread]
 		public static int Main(string[] astrArgs)
 		{
 			if (astrArgs.Length < 1)
 			{
-				Console.Error.WriteLine("usage: SBOX_M.Host.exe <project folder> [<family folder> [<instance name>]] [--discovery 127.0.0.x:port] [--shell 127.0.0.x:port]");
+				Console.Error.WriteLine("usage: ZalleviaConfigurationTool.exe <project folder> [<family folder> [<instance name>]] [--discovery 127.0.0.x:port] [--shell 127.0.0.x:port]");
 				return 2;
 			}
 			// the plug-in's discovery settings: never the group written in the code, so without --discovery
@@ -284,7 +319,8 @@ namespace SBOX_M.Host
 				astrArgs = oArgs.ToArray();
 			}
 			string strFamilyPath = astrArgs.Length > 1 ? astrArgs[1] : AppDomain.CurrentDomain.BaseDirectory;
-			string strInstanceName = astrArgs.Length > 2 ? astrArgs[2] : "SBOX-M Network";
+			string strNameFile = Path.Combine(astrArgs[0], HostForm.InstanceNameFile);
+			string strInstanceName = astrArgs.Length > 2 ? astrArgs[2] : File.Exists(strNameFile) ? File.ReadAllText(strNameFile) : "SBOX-M Network";
 			Application.EnableVisualStyles();
 			Application.Run(new HostForm(astrArgs[0], strFamilyPath, strInstanceName) { Discovery = oDiscovery });
 			return 0;
