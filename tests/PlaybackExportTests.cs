@@ -50,7 +50,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		/// <summary>
 		/// Steps forward and back through the recording with the player's buttons: each device's
 		/// view shows the frame counter at the cursor; the five time formats; start and stop marker
-		/// set on the time bar, cut to them; resync on the trigger lines both devices up.
+		/// set on the time bar, cut to them; resync on the trigger lines both devices up; the export at a backward
+		/// player speed is a backward one.
 		/// </summary>
 		[Fact]
 		public void Playback_StepsShowEachDevicesFrame_AndTheCutKeepsTheMarkedRange()
@@ -101,6 +102,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Press(oPlay, "m_oBtnForward");
 				Assert.Equal(new[] { "102", "202" }, Counters(oPlay));
 				Assert.Equal(Start.AddMilliseconds(400), oRecord.Play_CurrentTime);
+
+				// the player's export at a backward speed: the dialog takes the player's speed as backwards
+				TrackBar oSpeed = Field<TrackBar>(oPlay, "m_oTrbSpeed");
+				oSpeed.Value = -50;
+				Invoke(oPlay, "m_oTrbSpeed_Scroll", oSpeed, EventArgs.Empty);
+				bool bBackwards = false;
+				Answering(() => Press(oPlay, "m_oBtnExportRecord"), DialogResult.Cancel, f => { bBackwards = Field<CheckBox>(f, "m_oChbExportVideo_Backwards").Checked; f.DialogResult = DialogResult.Cancel; });
+				Assert.True(bBackwards);
 				CloseHost(oHost);
 			}
 		}

@@ -938,14 +938,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				StopDisplayRefreshTimer();
 
 				// The export uses the same speed factor as the player, which is shift / frame
-				// period. It stays 0 if the period is zero.
+				// period, with the shift's sign (negative is backwards). It stays 0 if the period is zero.
 				double dShiftFactor = 0;				// Der Export verwendet die PlayerGeschwindigkeitseinstellung (Shift Faktor)
 				if ( m_oPlayFramePeriod.TotalMilliseconds != 0 )
 				{
 					dShiftFactor = (double) m_oTimeSpan_Shift.TotalMilliseconds / (double) m_oPlayFramePeriod.TotalMilliseconds;
 				}
-				// The sign follows the stored shift in MultiSequenz, not the local field.
-				if ( MultiSequenz.Play_SpeedShift_TimeSpan.Ticks < 0 ) dShiftFactor *= -1;
 
 				ExportProperties_Dlg oExportProperties_Dlg = new ExportProperties_Dlg(this.PlugInModule,this.MultiSequenz,false,true,dShiftFactor);
 				oExportProperties_Dlg.DisplayType_Device = m_iDisplayType_Device;
