@@ -1378,6 +1378,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
         public object Export_Worker_AVI(IProgressCallback itfProgressCallback, object oProcessData)
         {
             object oResult = 0;
+            // The loops below walk m_oTime_ExportCurrent; the finally puts the cursor position back.
+            DateTime oTime_ExportCurrent = m_oTime_ExportCurrent;
             if (itfProgressCallback != null)
                 itfProgressCallback.ProcessResult = oResult;
             int iSleepCounter = 0;
@@ -2043,6 +2045,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
             }
             finally
             {
+                m_oTime_ExportCurrent = oTime_ExportCurrent;
                 // End is always called, on success, abort, early return and exception alike.
                 if (itfProgressCallback != null)
                     itfProgressCallback.End();
@@ -2353,8 +2356,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
                                 SingleSequenz oSingleSequenz = MultiSequenz.SingleSequenzList[iSequenz];
                                 if (oSingleSequenz != null)
                                 {
-                                    // The current-time export uses m_oTime_ExportCurrent, which
-                                    // Export_Worker_AVI may have moved.
                                     ISequenzData_Image oImageData = oSingleSequenz.SequenzDataList.GetSequenzData(m_oTime_ExportCurrent) as ISequenzData_Image;
                                     if (oImageData != null)
                                         iImageCount++;
