@@ -96,7 +96,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		/// <summary>
 		/// Immediate record with two devices: AUTOIN, AUTOON, the status pushed by -MAUTOST, AUTODT into each
 		/// device's list; the record becomes an archive entry (list and tree) with the frames of both devices,
-		/// and the project is saved after it.
+		/// and the project is saved after it. Idle, the mode and status columns read Inaktiv/Bereit (in English
+		/// Inactive/Ready).
 		/// </summary>
 		[Fact]
 		public void ImmediateRecord_IsDownloadedFromBothDevicesArchivedAndSaved()
@@ -125,6 +126,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.NotNull(oModule.TreeCtrl_Manager.GetTreeNode_RecordArchive(oArchived));
 				Assert.True(WaitFor(() => oNetwork.RecordControl_RecordStatus == eRecordControl_RecordStatus.Inactive, 3000));
 				Assert.True(File.Exists(m_strProject + "SBOx-M Network.sbop"));
+
+				// idle: the mode and status columns come from the translation table
+				Record_ManagerCtrl oCtrl = RecordCtrl(oModule);
+				Assert.True(WaitFor(() => StatusRow(oCtrl, 1).Skip(1).SequenceEqual(new[] { "Inaktiv", "Bereit" }), 3000), string.Join("|", StatusRow(oCtrl, 1)));
+				oHost.SetLanguage("EN");
+				Assert.True(WaitFor(() => StatusRow(oCtrl, 1).Skip(1).SequenceEqual(new[] { "Inactive", "Ready" }), 3000), string.Join("|", StatusRow(oCtrl, 1)));
 				Assert.True(oNetwork.SetNetworkOffline(true));
 				Assert.True(oHost.ClosePlugIn());
 			}
