@@ -97,7 +97,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		/// Immediate record with two devices: AUTOIN, AUTOON, the status pushed by -MAUTOST, AUTODT into each
 		/// device's list; the record becomes an archive entry (list and tree) with the frames of both devices,
 		/// and the project is saved after it. Idle, the mode and status columns read Inaktiv/Bereit (in English
-		/// Inactive/Ready).
+		/// Inactive/Ready); with export after record, the next record is written as AVI.
 		/// </summary>
 		[Fact]
 		public void ImmediateRecord_IsDownloadedFromBothDevicesArchivedAndSaved()
@@ -130,6 +130,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				// idle: the mode and status columns come from the translation table
 				Record_ManagerCtrl oCtrl = RecordCtrl(oModule);
 				Assert.True(WaitFor(() => StatusRow(oCtrl, 1).Skip(1).SequenceEqual(new[] { "Inaktiv", "Bereit" }), 3000), string.Join("|", StatusRow(oCtrl, 1)));
+				// export after record: the next record is exported, not the entry selected before it
+				string strOut = NewFolder("export");
+				oModule.Preferences.ExportVideoPath = strOut.TrimEnd(Path.DirectorySeparatorChar);
+				oModule.Preferences.ExportVideoName = "%R";
+				oModule.Preferences.AutoExport = true;
+				oModule.MultiSequenzArchive.SelectedMultiSequenz = oArchived;
+				ClickToolBar(oCtrl, "m_oBtnStartRecordImmediate");
+				Assert.True(WaitFor(() => oModule.MultiSequenzArchive.Count == 2 && Directory.GetFiles(strOut).Length > 0, 10000), "not archived: " + oNetwork.RecordControl_RecordStatus);
+				Assert.Equal(new[] { oModule.MultiSequenzArchive[1].MultiSequenzName.Replace(':', '_').Replace('/', '_') + ".avi" }, Directory.GetFiles(strOut).Select(Path.GetFileName));
+				Assert.True(WaitFor(() => oNetwork.RecordControl_RecordStatus == eRecordControl_RecordStatus.Inactive, 3000));
 				oHost.SetLanguage("EN");
 				Assert.True(WaitFor(() => StatusRow(oCtrl, 1).Skip(1).SequenceEqual(new[] { "Inactive", "Ready" }), 3000), string.Join("|", StatusRow(oCtrl, 1)));
 				Assert.True(oNetwork.SetNetworkOffline(true));

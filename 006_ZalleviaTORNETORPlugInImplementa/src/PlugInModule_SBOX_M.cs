@@ -1613,6 +1613,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					{
 						m_oMultiSequenzArchive.Add(oMultiSequenz);
 						AddArchiveRecordControls(oMultiSequenz, false);
+						m_oMultiSequenzArchive.SelectedMultiSequenz = oMultiSequenz;
 					}
 				}
 			}
@@ -2533,11 +2534,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 		public void AutoExportVideo_SelectedMultiSequenz()
 		{
-			Thread oThreadWorker = new Thread(new ThreadStart(AutoExportVideo_SelectedMultiSequenz_Worker));
-			oThreadWorker.Priority = ThreadPriority.Normal;
-			oThreadWorker.Name = "Auto Export_Worker_AVI";
-			oThreadWorker.Start();
-			Thread.Sleep(5);
+			// On the calling UI thread: under Mono a second thread's dialog and progress window miss their wake-ups.
+			AutoExportVideo_SelectedMultiSequenz_Worker();
 		}
 
 
