@@ -477,7 +477,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					Cursor oDefaultCursor = Cursor.Current;
 					Cursor.Current = Cursors.WaitCursor;
 						
-					foreach (ListViewItem oItem in m_oLstVDeviceList.SelectedItems)
+					foreach (ListViewItem oItem in new System.Collections.ArrayList(m_oLstVDeviceList.SelectedItems))
 					{
 						SingleSequenz	oSingleSequenz = oItem.Tag as SingleSequenz;
 						if (oSingleSequenz != null)
@@ -519,7 +519,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					Cursor.Current = Cursors.WaitCursor;
 
 					// This loop runs over all list items, not only the selected ones.
-					foreach (ListViewItem oItem in m_oLstVDeviceList.Items)
+					foreach (ListViewItem oItem in new System.Collections.ArrayList(m_oLstVDeviceList.Items))
 					{
 						SingleSequenz	oSingleSequenz = oItem.Tag as SingleSequenz;
 						if (oSingleSequenz != null)
@@ -577,7 +577,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					Cursor oDefaultCursor = Cursor.Current;
 					Cursor.Current = Cursors.WaitCursor;
 
-					foreach (ListViewItem oItem in m_oLstVDeviceList.SelectedItems)
+					foreach (ListViewItem oItem in new System.Collections.ArrayList(m_oLstVDeviceList.SelectedItems))
 					{
 						SingleSequenz	oSingleSequenz = oItem.Tag as SingleSequenz;
 						if (oSingleSequenz != null)
