@@ -120,6 +120,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			var oDiscovery = new IPEndPoint(IPAddress.Parse("127.0.0.71"), FreeUdpPort());
 			using (SboxDeviceStandIn oDevA = StartDevice("127.0.0.71", "Cam A", "V0102", oDiscovery))
 			using (SboxDeviceStandIn oDevB = StartDevice("127.0.0.72", "Cam B", "V0101", oDiscovery))
+			using (SboxDeviceStandIn oDevC = StartDevice("127.0.0.79", "Cam C", "V0102", null))
 			{
 			using (var oHost = new HostForm(strProject, strFamily, "Netz N") { Discovery = oDiscovery })
 			{
@@ -184,6 +185,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Single(oNetworkNode.Nodes);
 				Assert.False(oDevB.LoggedIn);
 
+				// delete all with three devices (issue 26): B back and C, both added by hand
+				Assert.True(AddByHand(oDeviceManager, oDevB) && AddByHand(oDeviceManager, oDevC));
+				Assert.Equal(3, oList.Items.Count);
 				Answering(() => ClickToolBar(oCtrl, "m_oBtnDeleteAllDevices"), Handlers(), DialogResult.Yes);
 				Assert.Equal(0, oDeviceManager.Count);
 				Assert.Empty(oList.Items);
@@ -197,11 +201,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Application.DoEvents();
 				Device_NetworkCtrl oCtrl = All(oHost.FrameTabs.Control).OfType<Device_NetworkCtrl>().Single();
 				ContextMenu oKnown = Field<ContextMenu>(oCtrl, "m_oMnuKnownDeviceList");
-				Assert.Equal(2, oKnown.MenuItems.Count);
+				Assert.Equal(3, oKnown.MenuItems.Count);
 				MenuItem oItem = oKnown.MenuItems.Cast<MenuItem>().Single(m => m.Text.StartsWith("Cam Links (127.0.0.71"));
 				Assert.Empty(Answering(() => oItem.PerformClick(), Handlers()));
 				Assert.Equal(1, oHost.Module.ActiveMultiSequenz.DeviceManager.Count);
-				Assert.Single(oKnown.MenuItems);
+				Assert.Equal(2, oKnown.MenuItems.Count);
 				CloseHost(oHost);
 			}
 			}
@@ -285,7 +289,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			oHost.Dispose();
 		}
 
-		// Issue 13: a stored password the device refuses (11 11) is dropped, the next online asks for it
+		// Issue 13: a stored password the device refuses (11 11) is dropped (since issue 26 by the online's login
+		// script check, which asks for it at once: cancelled here), the next online asks for it
 		// (Device_EnterPassword_Dlg), stores it md5-crypted, and the login after that needs no prompt.
 		[Fact]
 		public void WrongStoredPassword_IsAskedFor_StoredAndUsedNextTime()
@@ -301,8 +306,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				oDeviceManager.EnterEncodeDevicePassword("veraltet", oProps, true);	// the stored password went stale
 
 				bool bOnline = true;
-				List<string> oSeen = Answering(() => bOnline = oDeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn), Handlers());
+				List<string> oSeen = Answering(() => bOnline = oDeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn), Handlers(), DialogResult.Cancel);
 				Assert.False(bOnline);
+				Assert.Contains(oSeen, t => t.StartsWith("Device_EnterPassword_Dlg"));
 				Assert.Contains(oSeen, t => t.StartsWith("MessageBoxForm"));
 				Assert.Null(oDeviceManager.KnownDevices_GetCreate(oProps, false).DevicePassword);
 				Assert.False(oDevice.LoggedIn);
@@ -341,9 +347,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					oDeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
 					Assert.True(Add(oDeviceManager, oProps), oDevice.PlugInAssemblyName);
 				}
+				// going online runs each login script (issue 26): it brings back the device plug-ins' removed translation tables
+				foreach (string strTable in Directory.GetFiles(strFamily, "*.Device.IC.*.TranslationTable.xml")) File.Delete(strTable);
 				bool bOnline = false;
 				Assert.Empty(Answering(() => bOnline = oDeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, true), Handlers()));
 				Assert.True(bOnline);
+				Assert.All(aoDevices, d => Assert.True(File.Exists(strFamily + d.PlugInAssemblyName + ".TranslationTable.xml")));
 				Assert.Equal(eDeviceManager_NetworkState.Online, oDeviceManager.NetworkState);
 				for (int i = 0; i < aoDevices.Length; i++)
 				{

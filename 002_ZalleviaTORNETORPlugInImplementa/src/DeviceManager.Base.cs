@@ -483,6 +483,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     }
                 }
 
+                // Login-Skripte der noch nicht verbundenen Geräte ausführen, bevor sie verbunden werden
+                SetNetworkOnline_CheckAssemblyVersion();
+
                 string strWarningDevice = ((ITranslation_Provider)PlugInModule).Translate("DeviceManager.ConnectErr1", "Beim Verbinden des Netzwerkes traten folgende Fehler auf:\r\n");
               
                 Boolean bReturn = true;
