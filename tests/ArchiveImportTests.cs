@@ -302,6 +302,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
+				Answering(() => oModule.ImportProject(), DialogResult.Cancel);	// its file dialog opens though the project folder has < 5 parents (issue 26)
 				Assert.Equal(0, Import(oModule, strOther + "SBOx-M Network.sbop", oModule.ImportProject_Worker));
 				MultiSequenz oEntry = oModule.MultiSequenzArchive.Cast<MultiSequenz>().Single();
 				Assert.Equal("Fremd", oEntry.MultiSequenzName);

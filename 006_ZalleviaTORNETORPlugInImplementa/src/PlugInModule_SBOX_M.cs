@@ -2567,11 +2567,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			if (strImportProject_Path.Length <= 2)
 			{
 				DirectoryInfo oTmpDir = new DirectoryInfo(ProjectPath);
-				oTmpDir = oTmpDir.Parent;
-				oTmpDir = oTmpDir.Parent;
-				oTmpDir = oTmpDir.Parent;
-				oTmpDir = oTmpDir.Parent;
-				oTmpDir = oTmpDir.Parent;
+				for (int i = 0; i < 5 && oTmpDir.Parent != null; i++)
+					oTmpDir = oTmpDir.Parent;
 				strImportProject_Path = oTmpDir.FullName;
 			}
             string strImportProject_FileExtension = Preferences.ImportProject_FileExtension;
