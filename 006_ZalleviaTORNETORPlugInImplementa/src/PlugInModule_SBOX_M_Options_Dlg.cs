@@ -480,8 +480,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					bSuccessOverall = false;
 				}
 
-				// bSuccessOverall only decides whether the dialog closes. Every assignment in this
-				// block runs whether or not validation failed, and the dialog then stays open.
+				// A refused value stores nothing: the dialog stays open, and Cancel leaves the
+				// preferences as they were.
+				if (bSuccessOverall == false)
+					return;
 				m_oPlugInModule.Preferences.RecordArchive_MaxNumArchives = iRecordArchive_MaxNumArchives;
 
 				// Checked stores action 1 (delete the oldest recording), unchecked stores 0. On
