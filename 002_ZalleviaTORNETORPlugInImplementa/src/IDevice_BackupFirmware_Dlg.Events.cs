@@ -13,8 +13,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
     public partial class Device_BackupFirmware_Dlg : Form
     {
         /// <summary>
-        /// Start is disabled until UpdateData finds the device online. Close is called on failure,
-        /// but the handler keeps running afterwards.
+        /// Start is disabled until UpdateData finds the device online. Close is called on failure.
         /// </summary>
         private void Device_BackupFirmware_Dlg_Load(object sender, EventArgs e)
         {
@@ -65,8 +64,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 this.m_bEShellMode = true;
             }
             // The device is connected only if the firmware list is not already online. When that
-            // fails, the device and the service connection are dropped, but the code below still
-            // runs before the form closes.
+            // fails, the device and the service connection are dropped and the form closes.
             if (!this.m_oFirmwareList.DeviceOnline && !this.DoConnectDevice(lUniqueID))
             {
                 this.m_oFirmwareList.DisconnectDevice();
@@ -76,6 +74,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 }
                 MessageBox.Show(this.DeviceManager.Translate("Device_ChangeFirmware_Dlg.ConnectionFailed", "Die Verbindung konnte nicht hergestellt werden.\r\nZ.B. weil die maximale Verbindungswartezeit von 20 Sekunden überschritten wurde.\r\nVersuchen Sie es gegebenenfalls erneut."), this.DeviceManager.Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 base.Close();
+                return;
             }
             // The service connection is needed only to trigger the reset, so it is closed once the
             // connect attempt is over.
