@@ -94,7 +94,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 		private static Func<Form, bool> EnterPassword(string strPassword)
 		{
-			// the dialog is shown by the connecting worker thread: answered on that thread
+			// asked by the connecting worker thread, the dialog is shown on the window's thread: answered on its thread
 			return f => { OnItsThread(f, () => { Field<TextBox>(f, "m_oTbPassword").Text = strPassword; Field<Button>(f, "m_oBtnOKClose").PerformClick(); }); return true; };
 		}
 

@@ -140,6 +140,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		{
 			while (strPassword == null || strPassword.Length == 0)
 			{
+				// Asked from a worker thread (connecting, going online), the dialog is shown on the thread of the open window (a second UI thread crashes under Mono).
+				Form oUIForm = Application.OpenForms.Count > 0 ? Application.OpenForms[Application.OpenForms.Count - 1] : null;
+				if (oUIForm != null && oUIForm.InvokeRequired)
+					return (byte[])oUIForm.Invoke(new Func<string, IDevice_NetworkProperties, bool, byte[]>(EnterEncodeDevicePassword), strPassword, itfNetProp, bStorePassword);
 				Device_EnterPassword_Dlg dlg = new Device_EnterPassword_Dlg(this);
 
 				if (itfNetProp != null)
