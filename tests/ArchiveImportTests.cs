@@ -297,6 +297,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Import(oHost.Module, m_strSource + "Video.sbov", oHost.Module.ImportVideo_Worker);
 				oHost.Module.SetArchiveName(oHost.Module.MultiSequenzArchive[0], "Fremd");
 				Assert.Equal(0, oHost.Save());
+				// the open project's own file is refused with the code's message, nothing is added
+				List<string> oMessages = new List<string>();
+				Answering(() => oHost.Module.ImportProject(), DialogResult.OK, f =>
+				{
+					if (!Field<bool>(f, "shown_raised")) return;
+					if (f.GetType().Name == "DialogForm") ChooseFile(f, strOther + "SBOx-M Network.sbop");
+					else { oMessages.Add(Field<string>(f, "msgbox_text")); f.DialogResult = DialogResult.OK; }
+				});
+				Assert.Contains(oMessages, m => m.Contains("Importieren des aktuellen Projektes ist nicht möglich"));
+				Assert.Single(oHost.Module.MultiSequenzArchive);
 				Assert.True(oHost.ClosePlugIn());
 			}
 			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))

@@ -364,6 +364,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				}
 				Assert.True(oDeviceManager.SetNetworkOffline(true));
 				Assert.All(aoDevices, d => Assert.False(d.LoggedIn));
+				// saved and opened again, the restored devices go online too (V0101's restored parameter list is bound)
+				Assert.Equal(0, oHost.Save());
+				CloseHost(oHost);
+				oHost = OpenHost(strProject, strFamily);
+				oDeviceManager = oHost.Module.ActiveMultiSequenz.DeviceManager;
+				Assert.Empty(Answering(() => bOnline = oDeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, true), Handlers()));
+				Assert.True(bOnline);
+				Assert.All(aoDevices, d => Assert.True(d.LoggedIn));
+				Assert.True(oDeviceManager.SetNetworkOffline(true));
 				CloseHost(oHost);
 			}
 			finally

@@ -129,12 +129,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					FileDialog oDialog = Field<FileDialog>(oForm, "owner");
 					Boxes.Add("File: " + oDialog.FileName);
 					string strPath = FileNames.Dequeue()(oDialog.FileName);
-					oAction = () =>
-					{
-						typeof(FileDialog).GetField("fileNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(oDialog, new string[] { strPath });
-						typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(oDialog, true);	// else closing counts as cancel
-						oForm.DialogResult = DialogResult.OK;
-					};
+					oAction = () => ChooseFile(oForm, strPath);
 				}
 				else if (strType == "Device_EnterPassword_Dlg")
 				{

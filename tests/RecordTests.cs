@@ -187,11 +187,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 
 		/// <summary>
 		/// Live record: the frames come with -MAUTODT while the device records and are archived without a
-		/// download; a manual download is taken only while the record control is idle, then it fetches the
-		/// device's record data (AUTODT) into a new archive entry.
+		/// download; a manual download is not taken while recording, and once idle it stays disabled, since
+		/// the streamed record has no data left on the device.
 		/// </summary>
 		[Fact]
-		public void LiveRecord_IsArchivedWithoutDownload_AndManualDownloadOnlyWhenIdle()
+		public void LiveRecord_IsArchivedWithoutDownload_AndLeavesNothingToDownload()
 		{
 			using (SboxDeviceStandIn oDevice = StartDevice("127.0.0.94", "Cam A", -1))
 			using (HostForm oHost = StartOnline(oDevice))
@@ -211,9 +211,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.DoesNotContain("-UAUTODT", oDevice.CommandsSeen);
 
 				Assert.True(WaitFor(() => oNetwork.RecordControl_RecordStatus == eRecordControl_RecordStatus.Inactive, 3000));
-				ClickToolBar(oCtrl, "m_oBtnManualDownload");
-				Assert.True(WaitFor(() => oModule.MultiSequenzArchive.Count == 2, 5000), "not archived: " + oNetwork.RecordControl_RecordStatus);
-				Assert.Contains("-UAUTODT", oDevice.CommandsSeen);
+				// the streamed record is not offered again: no download, no empty archive entry
+				Assert.False(WaitFor(() => Field<ToolBarButton>(oCtrl, "m_oBtnManualDownload").Enabled, 3000));
+				Assert.Equal(1, oModule.MultiSequenzArchive.Count);
 				Assert.True(oNetwork.SetNetworkOffline(true));
 				Assert.True(oHost.ClosePlugIn());
 			}

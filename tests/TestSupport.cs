@@ -132,6 +132,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			return oCaptions;
 		}
 
+		/// <summary>Answers a file dialog's form with the path, as its OK button leaves it.</summary>
+		internal static void ChooseFile(Form oForm, string strPath)
+		{
+			FileDialog oDialog = Field<FileDialog>(oForm, "owner");
+			typeof(FileDialog).GetField("fileNames", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(oDialog, new string[] { strPath });
+			typeof(FileDialog).GetField("disable_form_closed_event", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(oDialog, true);	// else closing counts as cancel
+			oForm.DialogResult = DialogResult.OK;
+		}
+
 		// a field of the object, searched up its base types (a private one of a base type too)
 		internal static T Field<T>(object oObject, string strName)
 		{

@@ -309,6 +309,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             m_eRecordStatus = eDevice_RecordStatus_V0101.NotAvailable;
             m_eDeviceStatus = eDevice_DeviceStatus.NotAvailable;
             Deserialize(oSerInfo, oStrmContext);
+            if (m_oDevice_ParameterList != null) m_oDevice_ParameterList.Initialize(this);
         }
         #endregion   -------------------------------
 

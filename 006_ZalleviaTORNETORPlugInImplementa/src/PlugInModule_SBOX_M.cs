@@ -2599,7 +2599,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 				FileInfo fiImportFile = new FileInfo(strFullFilePath);
 				string strTmpProjectPath = ProjectPath;
-				if (strTmpProjectPath.LastIndexOf(@"\") == strTmpProjectPath.Length - 1 && strTmpProjectPath.Length > 3) 
+				if (strTmpProjectPath.LastIndexOf(Path.DirectorySeparatorChar) == strTmpProjectPath.Length - 1 && strTmpProjectPath.Length > 3) 
 					strTmpProjectPath = strTmpProjectPath.Remove(strTmpProjectPath.Length - 1,1);
 				if(fiImportFile.DirectoryName == strTmpProjectPath)
 				{

@@ -671,6 +671,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					return;
 			}
 
+			// Before its handle exists, InvokeRequired is false on every thread; the update then
+			// waits for Load, so no other thread builds the record controls.
+			if(!IsHandleCreated)
+				return;
+
 			try
 			{
 				// Device manager events can arrive on other threads, so the update is marshalled

@@ -235,7 +235,7 @@ namespace SboxDevice
 			lock (m_lock)
 			{
 				m_clockOffset = time - DateTime.Now;
-				if (mode == ModeInactive) { m_recordMode = ModeInactive; m_recordStatus = m_recorded.Count > 0 ? StatusReadyData : StatusReadyNoData; }
+				if (mode == ModeInactive) { m_recordMode = ModeInactive; m_recordStatus = m_recorded.Count > 0 && !m_recordStreamed ? StatusReadyData : StatusReadyNoData; }
 				else { m_recorded.Clear(); m_recordStreamed = false; m_recordMode = mode; m_recordStatus = StatusInitializing; }
 			}
 			PushRecordStatus();
@@ -268,7 +268,7 @@ namespace SboxDevice
 			{
 				changed = m_recordMode != ModeInactive;
 				m_recordMode = ModeInactive;
-				m_recordStatus = m_recorded.Count > 0 ? StatusReadyData : StatusReadyNoData;
+				m_recordStatus = m_recorded.Count > 0 && !m_recordStreamed ? StatusReadyData : StatusReadyNoData;
 			}
 			if (changed) PushRecordStatus();
 		}
@@ -333,7 +333,7 @@ namespace SboxDevice
 					lock (m_lock) m_recordStatus = status;
 					PushRecordStatus();
 				}
-				lock (m_lock) { m_recordMode = ModeInactive; m_recordStatus = m_recorded.Count > 0 ? StatusReadyData : StatusReadyNoData; }
+				lock (m_lock) { m_recordMode = ModeInactive; m_recordStatus = m_recorded.Count > 0 && !m_recordStreamed ? StatusReadyData : StatusReadyNoData; }
 				PushRecordStatus();
 			}
 			finally
