@@ -37,7 +37,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				string strFamily = Folder + "family" + Path.DirectorySeparatorChar;
 				Directory.CreateDirectory(strFamily);
 				string strOut = Path.GetDirectoryName(typeof(DeviceSettingsLiveTests).Assembly.Location) + Path.DirectorySeparatorChar;
-				foreach (string strFile in new[] { "TranslationTable.xml", "Device.IC.V0100.dll", "Device.IC.V0101.dll", "Device.IC.V0102.dll" })
+				foreach (string strFile in new[] { "TranslationTable.xml", "Device.IC.V0100.dll", "Device.IC.V0101.dll", "Device.IC.V0102.dll",
+					"Device.IC.V0100.TranslationTable.xml", "Device.IC.V0101.TranslationTable.xml", "Device.IC.V0102.TranslationTable.xml" })
 					File.Copy(strOut + Prefix + strFile, strFamily + Prefix + strFile);
 				Devices = astrAddresses.Select(a => new SboxDeviceStandIn(new SboxDeviceOptions { Address = IPAddress.Parse(a), DataPort = 0, MessagePort = 0, DiscoveryPort = 0, ShellPort = 0,
 					DeviceName = "Cam " + a.Substring(a.Length - 1), Password = "geheim", AutoTriggerMs = -1, ApplicationVersion = SboxDeviceOptions.ParseVersion(strVersion) })).ToArray();
@@ -349,6 +350,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 							lDiff += Math.Abs(oSaved.GetPixel(x, y).R - oFrame.GetPixel(x, y).R);
 					Assert.True(lDiff / lCount < 8, "mean difference " + lDiff / lCount);
 				}
+
+				// Language → English: the live view from its device plug-in's shipped table, the network tab from the module's
+				oSession.Host.SetLanguage("EN");
+				Assert.Equal("Display:", Field<Label>(oLiveCtrl, "m_oLblVideoDisplay").Text);
+				Assert.Equal("Camera network", oSession.Host.Module.TabCtrl_Manager.PlugInTabCtrl.TabPages[0].Text);
+				Pump(200);	// the network list's device status, once the device's table has changed language too
+				Assert.Equal("Ready", Field<ListView>(FindControl(oSession.Host.Module.TabCtrl_Manager.PlugInTabCtrl, c => c is Device_NetworkCtrl), "m_oLstVDeviceList").Items[0].SubItems[2].Text);
 			}
 		}
 	}

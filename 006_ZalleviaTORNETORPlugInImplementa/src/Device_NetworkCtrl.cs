@@ -1305,6 +1305,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		public virtual void OnLanguageChanged(Object sender, EventArgs e )
 		{
 			Translate();
+			// the devices' tables change language after this handler: their status texts follow then
+			if (IsHandleCreated) BeginInvoke(new MethodInvoker(DisplayUpdateControls));
 		}
 
 		protected void Translate()
