@@ -235,13 +235,16 @@ namespace SboxDevice
 			lock (m_lock)
 			{
 				m_clockOffset = time - DateTime.Now;
-				if (mode == ModeInactive) { m_recordMode = ModeInactive; m_recordStatus = m_recorded.Count > 0 && !m_recordStreamed ? StatusReadyData : StatusReadyNoData; }
+				if (mode == ModeInactive) { m_recordMode = ModeInactive; m_recordStatus = ReadyStatus; }
 				else { m_recorded.Clear(); m_recordStreamed = false; m_recordMode = mode; m_recordStatus = StatusInitializing; }
 			}
 			PushRecordStatus();
 			if (mode != ModeInactive) { lock (m_lock) m_recordStatus = StatusInitialized; PushRecordStatus(); }
 			return true;
 		}
+
+		/// <summary>Idle status: data available while the last recording has frames not yet streamed (call under m_lock).</summary>
+		private int ReadyStatus { get { return m_recorded.Count > 0 && !m_recordStreamed ? StatusReadyData : StatusReadyNoData; } }
 
 		private bool StartRecord()
 		{
@@ -268,7 +271,7 @@ namespace SboxDevice
 			{
 				changed = m_recordMode != ModeInactive;
 				m_recordMode = ModeInactive;
-				m_recordStatus = m_recorded.Count > 0 && !m_recordStreamed ? StatusReadyData : StatusReadyNoData;
+				m_recordStatus = ReadyStatus;
 			}
 			if (changed) PushRecordStatus();
 		}
@@ -333,7 +336,7 @@ namespace SboxDevice
 					lock (m_lock) m_recordStatus = status;
 					PushRecordStatus();
 				}
-				lock (m_lock) { m_recordMode = ModeInactive; m_recordStatus = m_recorded.Count > 0 && !m_recordStreamed ? StatusReadyData : StatusReadyNoData; }
+				lock (m_lock) { m_recordMode = ModeInactive; m_recordStatus = ReadyStatus; }
 				PushRecordStatus();
 			}
 			finally
