@@ -183,6 +183,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			finally { DeleteFolders(strProject, strFamily); }
 		}
 
+		/// <summary>Text pixels (dark) of the list's header row as the screen shows it.</summary>
+		private static int HeaderTextPixels(ListView oList)
+		{
+			for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(10); }
+			Rectangle oHeader = oList.RectangleToScreen(new Rectangle(0, 0, oList.ClientSize.Width, 16));
+			using (Bitmap oShot = new Bitmap(oHeader.Width, oHeader.Height))
+			{
+				using (Graphics oGraphics = Graphics.FromImage(oShot)) oGraphics.CopyFromScreen(oHeader.Location, Point.Empty, oHeader.Size);
+				int iDark = 0;
+				for (int x = 0; x < oShot.Width; x++)
+					for (int y = 0; y < oShot.Height; y++)
+						if (oShot.GetPixel(x, y).GetBrightness() < 0.3f) iDark++;
+				return iDark;
+			}
+		}
+
 		[Fact]
 		public void Language_SetENThenDE_RetranslatesFromTheTable()
 		{
@@ -195,15 +211,30 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					"<TranslationTable xmlns=\"http://Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Translation\" Version=\"1.0\">" +
 					"<Language ID=\"DE\" Description=\"Deutsch\"/><Language ID=\"EN\" Description=\"English\"/>" +
 					"<Item ID=\"CommonTitle.Network\"><Translation Language=\"DE\" Content=\"Kameranetz\"/><Translation Language=\"EN\" Content=\"Camera network\"/></Item>" +
+					"<Item ID=\"CommonTitle.DeviceName\"><Translation Language=\"DE\" Content=\"Gerätename\"/><Translation Language=\"EN\" Content=\"Device name\"/></Item>" +
+					"<Item ID=\"Record_ArchiveCtrl.m_oColRecordName\"><Translation Language=\"DE\" Content=\"Name\"/><Translation Language=\"EN\" Content=\"Record\"/></Item>" +
 					"</TranslationTable>");
-				using (HostForm oHost = new HostForm(strProject, strFamily, "Netz L"))
+				using (HostForm oHost = StartHost(strProject, strFamily, "Netz L"))
 				{
-					Assert.True(oHost.OpenPlugIn(), "open failed: " + oHost.OpenError);
+					oHost.Location = Point.Empty;	// the whole window on screen (each new window is placed further off)
+					TabCtrl_Manager oTabs = oHost.Module.TabCtrl_Manager;
 					Control oNetworkTab = FindControl(oHost.FrameTabs.Control, c => c.GetType().Name == "Device_NetworkCtrl").Parent;
+					// the network, record and archive lists shown once; each list hidden at a language change has its
+					// header row drawn when shown again (network and record at EN, archive at DE)
+					ListView[] aoLists = { Field<ListView>(oNetworkTab.Controls[0], "m_oLstVDeviceList"),
+						Field<ListView>(oTabs.TabPage_RecordManager.Controls[0], "m_oLstViewDeviceStatusList"), Field<ListView>(oTabs.TabPage_ArchiveManager.Controls[0], "m_oLstVArchiveList") };
+					Action[] adgtShow = { oTabs.SelectTabPage_NetworkManager, oTabs.SelectTabPage_RecordManager, oTabs.SelectTabPage_ArchiveManager };
+					foreach (Action dgtShow in adgtShow) { dgtShow(); Application.DoEvents(); }
 					oHost.SetLanguage("EN");
 					Assert.Equal("Camera network", oNetworkTab.Text);
 					Assert.Contains(oHost.DeviceNode.Nodes.Cast<TreeNode>(), n => n.Text == "Camera network");
-					oHost.SetLanguage("DE");
+					Assert.Equal(new[] { "Device name", "Device name", "Record" }, aoLists.Select(l => l.Columns[0].Text));
+					for (int i = 0; i < 3; i++)
+					{
+						if (i == 2) oHost.SetLanguage("DE");
+						adgtShow[i]();
+						Assert.True(HeaderTextPixels(aoLists[i]) > 10, aoLists[i].Name + ": no header drawn");
+					}
 					Assert.Equal("Kameranetz", oNetworkTab.Text);
 					Assert.Contains(oHost.DeviceNode.Nodes.Cast<TreeNode>(), n => n.Text == "Kameranetz");
 					Assert.True(oHost.ClosePlugIn());

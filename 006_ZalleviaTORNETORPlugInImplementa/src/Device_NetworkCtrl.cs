@@ -1189,7 +1189,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		private void Device_NetworkCtrl_VisibleChanged(object sender, System.EventArgs e)
 		{
 			if (Visible == true)
+			{
+				// Column texts set while hidden (language change) are drawn only after the list's header is redrawn
+				m_oLstVDeviceList.BeginUpdate(); m_oLstVDeviceList.EndUpdate();
 				DisplayUpdateControls();
+			}
 		}
 
 		private void Device_NetworkCtrl_Load(object sender, System.EventArgs e)

@@ -752,8 +752,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		private void Record_ArchiveCtrl_VisibleChanged(object sender, System.EventArgs e)
 		{
 			// The list is refreshed each time the page becomes visible, so changes made while it
-			// was hidden appear.
-			if (this.Visible) DisplayUpdateControls();
+			// was hidden appear; column texts set while hidden (language change) are drawn only after the
+			// list's header is redrawn.
+			if (this.Visible) { m_oLstVArchiveList.BeginUpdate(); m_oLstVArchiveList.EndUpdate(); DisplayUpdateControls(); }
 		}
 
 		private void Record_ArchiveCtrl_Load(object sender, System.EventArgs e)

@@ -523,7 +523,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
         private void Record_ManagerCtrl_VisibleChanged(object sender, EventArgs e)
         {
             if (Visible == true)
+            {
+                // Column texts set while hidden (language change) are drawn only after the list's header is redrawn
+                m_oLstViewDeviceStatusList.BeginUpdate(); m_oLstViewDeviceStatusList.EndUpdate();
                 DisplayUpdateControls();
+            }
         }
 
 
