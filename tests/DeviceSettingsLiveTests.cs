@@ -354,6 +354,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				// Language → English: the live view from its device plug-in's shipped table, the network tab from the module's
 				oSession.Host.SetLanguage("EN");
 				Assert.Equal("Display:", Field<Label>(oLiveCtrl, "m_oLblVideoDisplay").Text);
+				// the refilled display choices still show the current one ("Original", logarithmic)
+				Assert.Equal(0, Field<ComboBox>(oLiveCtrl, "m_oCmBImageProcess").SelectedIndex);
+				Assert.Equal(4, Field<ComboBox>(oLiveCtrl, "m_oCmbBHistogramScale").SelectedIndex);
 				Assert.Equal("Camera network", oSession.Host.Module.TabCtrl_Manager.PlugInTabCtrl.TabPages[0].Text);
 				Pump(200);	// the network list's device status, once the device's table has changed language too
 				Assert.Equal("Ready", Field<ListView>(FindControl(oSession.Host.Module.TabCtrl_Manager.PlugInTabCtrl, c => c is Device_NetworkCtrl), "m_oLstVDeviceList").Items[0].SubItems[2].Text);

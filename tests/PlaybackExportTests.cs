@@ -66,6 +66,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Time_RangePosition_Ctrl oBar = Field<Time_RangePosition_Ctrl>(oPlay, "m_oPlayerRangePos");
 
 				Assert.Equal(new[] { "100", "200" }, Counters(oPlay));
+				// "Spiegeln X" for A, then Language → English: A's recording stays mirrored, and each refilled display
+				// choice (the player's and the output page's views) shows its recording's
+				IDevice_PlayerCtrl itfPlayerA = Descendants(oPlay).OfType<IDevice_PlayerCtrl>().Single(c => c.Device.DeviceName == "Cam A");
+				Field<ComboBox>(itfPlayerA, "m_oCmBImageProcess").SelectedIndex = (int)eImageProcess.RotateNoneFlipX;
+				oHost.SetLanguage("EN");
+				Assert.Equal(eImageProcess.RotateNoneFlipX, itfPlayerA.Device.Record_SequenzDataList.DisplayImage_Process);
+				Assert.All(Descendants(oHost).OfType<IDevice_PlayerCtrl>(), c => Assert.Equal((int)c.Device.Record_SequenzDataList.DisplayImage_Process, Field<ComboBox>(c, "m_oCmBImageProcess").SelectedIndex));
+				Field<ComboBox>(itfPlayerA, "m_oCmBImageProcess").SelectedIndex = 0;
 				string[][] aastrSteps = { new[] { "100", "200" }, new[] { "101", "200" }, new[] { "101", "201" }, new[] { "102", "201" } };
 				foreach (string[] astrExpected in aastrSteps)
 				{

@@ -496,15 +496,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				m_oCmBImageProcess.Items.Add(Device.Translate("CommonTitle.ImageProcess.Rotate90FlipXY", "Drehen 90° & spiegeln X&Y"));
 				m_oCmBImageProcess.Items.Add(Device.Translate("CommonTitle.ImageProcess.Rotate180FlipXY", "Drehen 180° & spiegeln X&Y"));
 				m_oCmBImageProcess.Items.Add(Device.Translate("CommonTitle.ImageProcess.Rotate270FlipXY", "Drehen 270° & spiegeln X&Y"));
+				if(Device.Live_SequenzDataList != null) m_oCmBImageProcess.SelectedIndex = (int)Device.Live_SequenzDataList.DisplayImage_Process;	// the list's choice, which the image shows
 
 				m_oChBDisplayHistogram.Text = Device.Translate("Device_LiveCtrl.m_oChBDisplayHistogram", "Histogramm");
 
+				int iHistogramScale = m_oCmbBHistogramScale.SelectedIndex;	// the choice shown before the items are refilled
 				m_oCmbBHistogramScale.Items.Clear();
 				m_oCmbBHistogramScale.Items.Add(Device.Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item0", "Linear bis 100%"));
 				m_oCmbBHistogramScale.Items.Add(Device.Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item1", "Linear bis 50%"));
 				m_oCmbBHistogramScale.Items.Add(Device.Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item2", "Linear bis 10%"));
 				m_oCmbBHistogramScale.Items.Add(Device.Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item3", "Linear dynamisch"));
 				m_oCmbBHistogramScale.Items.Add(Device.Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item4", "Logarithmisch bis 100%"));
+				m_oCmbBHistogramScale.SelectedIndex = iHistogramScale;
 
 				m_oLstVStatus.Items.Clear();
 				m_strImageNumber = Device.Translate("CommonTitle.ImageNumber", "Bildnummer");

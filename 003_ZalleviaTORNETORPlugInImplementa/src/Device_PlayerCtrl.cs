@@ -355,8 +355,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 				m_oLblVideoDisplay.Text			= this.Device.Translate("CommonTitle.Display", "Anzeige");
 
-				// Translate rebuilds the items, which clears the current selection. The items must
-				// be added in the same order as the eImageProcess values.
+				// Translate rebuilds the items, which clears the current selection; the list's choice,
+				// which the image shows, is selected again after them. The items must be added in the
+				// same order as the eImageProcess values.
 				m_oCmBImageProcess.Items.Clear();
 				m_oCmBImageProcess.Items.Add(		this.Device.Translate("CommonTitle.ImageProcess.RotateNoneFlipNone", "Original"));
 				m_oCmBImageProcess.Items.Add(		this.Device.Translate("CommonTitle.ImageProcess.Rotate90FlipNone", "Drehen 90° "));
@@ -374,6 +375,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				m_oCmBImageProcess.Items.Add(		this.Device.Translate("CommonTitle.ImageProcess.Rotate90FlipXY", "Drehen 90° & spiegeln X&Y"));
 				m_oCmBImageProcess.Items.Add(		this.Device.Translate("CommonTitle.ImageProcess.Rotate180FlipXY", "Drehen 180° & spiegeln X&Y"));
 				m_oCmBImageProcess.Items.Add(		this.Device.Translate("CommonTitle.ImageProcess.Rotate270FlipXY", "Drehen 270° & spiegeln X&Y"));
+				if (this.Device.Record_SequenzDataList != null) m_oCmBImageProcess.SelectedIndex = (int)this.Device.Record_SequenzDataList.DisplayImage_Process;
 
 				m_oColHTitle.Text				= this.Device.Translate("CommonTitle.Variables", "Variablen");
 				m_oColHValue.Text				= this.Device.Translate("CommonTitle.Value", "Wert");

@@ -543,11 +543,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				m_oCmBImageProcess.Items.Add(((ITranslation_Provider)Device).Translate("CommonTitle.ImageProcess.Rotate90FlipXY", "Drehen 90° & spiegeln X&Y"));
 				m_oCmBImageProcess.Items.Add(((ITranslation_Provider)Device).Translate("CommonTitle.ImageProcess.Rotate180FlipXY", "Drehen 180° & spiegeln X&Y"));
 				m_oCmBImageProcess.Items.Add(((ITranslation_Provider)Device).Translate("CommonTitle.ImageProcess.Rotate270FlipXY", "Drehen 270° & spiegeln X&Y"));
+				if(Device.Live_SequenzDataList != null) m_oCmBImageProcess.SelectedIndex = (int)Device.Live_SequenzDataList.DisplayImage_Process;	// the list's choice, which the image shows
 
 				// Translate Histogram check box
 				m_oChBDisplayHistogram.Text		= ((ITranslation_Provider)Device).Translate("Device_LiveCtrl.m_oChBDisplayHistogram", "Histogramm");
 	
 				// Translate Histogram combo box
+				int iHistogramScale = m_oCmbBHistogramScale.SelectedIndex;	// the choice shown before the items are refilled
 				m_oCmbBHistogramScale.Items.Clear();
 				// The order must match Histogram_Ctrl.eDisplayType_VerticalScale, because
 				// SelectedIndex is cast to that enum. Index 4 is taken as Rel_Log in Load.
@@ -556,6 +558,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				m_oCmbBHistogramScale.Items.Add(((ITranslation_Provider)Device).Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item2", "Linear bis 10%"));
 				m_oCmbBHistogramScale.Items.Add(((ITranslation_Provider)Device).Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item3", "Linear dynamisch"));
 				m_oCmbBHistogramScale.Items.Add(((ITranslation_Provider)Device).Translate("Device_LiveCtrl.m_oCmbBHistogramScale.Item4", "Logarithmisch bis 100%"));
+				m_oCmbBHistogramScale.SelectedIndex = iHistogramScale;
 		
 				// Translate Image List
 				m_oLstVStatus.Items.Clear();

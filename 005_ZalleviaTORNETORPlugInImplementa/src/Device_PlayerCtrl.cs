@@ -419,6 +419,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                 m_oCmBImageProcess.Items.Add(((ITranslation_Provider)Device).Translate("CommonTitle.ImageProcess.Rotate90FlipXY", "Drehen 90° & spiegeln X&Y"));
                 m_oCmBImageProcess.Items.Add(((ITranslation_Provider)Device).Translate("CommonTitle.ImageProcess.Rotate180FlipXY", "Drehen 180° & spiegeln X&Y"));
                 m_oCmBImageProcess.Items.Add(((ITranslation_Provider)Device).Translate("CommonTitle.ImageProcess.Rotate270FlipXY", "Drehen 270° & spiegeln X&Y"));
+                if (Device.Record_SequenzDataList != null) m_oCmBImageProcess.SelectedIndex = (int)Device.Record_SequenzDataList.DisplayImage_Process; // the list's choice, which the image shows
                 m_oBtnShowDeviceProperties.Text = ((ITranslation_Provider)Device).Translate("Device_RecordCtrl.m_oBtnShowDeviceProperties", "Einstellungen");
                 m_oColHTitle.Text = ((ITranslation_Provider)Device).Translate("CommonTitle.Variables", "Variablen");
                 m_oColHValue.Text = ((ITranslation_Provider)Device).Translate("CommonTitle.Value", "Wert");
