@@ -188,7 +188,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		/// <summary>
 		/// Live record: the frames come with -MAUTODT while the device records and are archived without a
 		/// download; a manual download is not taken while recording, and once idle it stays disabled, since
-		/// the streamed record has no data left on the device.
+		/// the streamed record has no data left on the device. The live view opened while recording shows live
+		/// frames again once the record has ended.
 		/// </summary>
 		[Fact]
 		public void LiveRecord_IsArchivedWithoutDownload_AndLeavesNothingToDownload()
@@ -199,11 +200,21 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				DeviceManager oNetwork = oModule.ActiveDeviceManager;
 				Record_ManagerCtrl oCtrl = RecordCtrl(oModule);
+				// the output page "Video-Ausgabe" shown and put away: no live view left, LIVEOF
+				Zallevia.TORNETOR.Interfaces.Gui.ITabPage itfVideo = oHost.OutputTabs.TabPages.Single(p => p.Title == "Video-Ausgabe");
+				oHost.OutputTabs.SelectedTab = itfVideo;
+				oHost.OutputTabs.SelectedTab = oHost.OutputTabs.TabPages[0];
+				Assert.True(WaitFor(() => !oDevice.LiveOn, 3000));
 				ClickToolBar(oCtrl, "m_oBtnStartLiveRecord");
 				Assert.True(WaitFor(() => oDevice.RecordStatus == SboxDeviceStandIn.StatusRecording, 5000));
 				// asked while recording: nothing changes
 				ClickToolBar(oCtrl, "m_oBtnManualDownload");
 				Assert.Equal(eDevice_RecordMode.Live, oNetwork.RecordControl_RecordMode);
+				// shown again while recording: no LIVEON yet
+				oHost.OutputTabs.SelectedTab = itfVideo;
+				Application.DoEvents();
+				Assert.False(oDevice.LiveOn);
+				int iLiveFrames = oDevice.LiveFramesSent;
 
 				Assert.True(WaitFor(() => oModule.MultiSequenzArchive.Count == 1, 8000), "not archived: " + oNetwork.RecordControl_RecordStatus);
 				Assert.True(oDevice.RecordedFrameCount > 0);
@@ -211,6 +222,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.DoesNotContain("-UAUTODT", oDevice.CommandsSeen);
 
 				Assert.True(WaitFor(() => oNetwork.RecordControl_RecordStatus == eRecordControl_RecordStatus.Inactive, 3000));
+				// the record has ended: LIVEON, and the live view shows the device's last frame
+				IDevice_LiveCtrl itfLive = FindControl(itfVideo.Control, c => c is IDevice_LiveCtrl) as IDevice_LiveCtrl;
+				Assert.True(WaitFor(() => oDevice.LiveFramesSent > iLiveFrames + 1 && Field<long>(itfLive, "m_lSequenzDataCounter") == oDevice.LastLiveFrameCounter, 3000), "no live frames after the record");
 				// the streamed record is not offered again: no download, no empty archive entry
 				Assert.False(WaitFor(() => Field<ToolBarButton>(oCtrl, "m_oBtnManualDownload").Enabled, 3000));
 				Assert.Equal(1, oModule.MultiSequenzArchive.Count);

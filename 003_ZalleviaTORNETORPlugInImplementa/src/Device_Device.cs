@@ -1319,6 +1319,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 					}
 				}
 			}
+			// Record ended: open views get live frames again. Queued: this may be the message reception
+			// thread, which goes on reading while LIVEON waits for the data connection.
+			if (( eOldMode != eDevice_RecordMode.Inactive ) && ( m_eRecordMode == eDevice_RecordMode.Inactive ))
+				ThreadPool.QueueUserWorkItem( delegate { LiveModeAutomatic_UpdateDevice(); } );
 			if (( RecordStatusChanged != null ) && (( eOldMode != m_eRecordMode ) || ( eOldStatus != m_eRecordStatus )))
 				RecordStatusChanged( sender, new DeviceRecordStatusEventArgs( this, m_eRecordMode, m_eRecordStatus ) );
 		}

@@ -1788,6 +1788,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 eNewRecordMode = m_eRecordMode;
                 eNewRecordStatus = m_eRecordStatus;
             }
+            // Record ended: open views get live frames again. Queued: this may be the message reception
+            // thread, which goes on reading while LIVEON waits for the data connection.
+            if(eOldRecordMode != eDevice_RecordMode.Inactive && eNewRecordMode == eDevice_RecordMode.Inactive)
+                ThreadPool.QueueUserWorkItem(delegate { LiveModeAutomatic_UpdateDevice(); });
             DeviceRecordStatusEventHandler oHandler = m_evtRecordStatusChanged;
             if(oHandler != null && (eOldRecordMode != eNewRecordMode || eOldRecordStatus != eNewRecordStatus))
                 oHandler(sender, new DeviceRecordStatus_V0101_EventArgs(this, eNewRecordMode, eNewRecordStatus));

@@ -2008,6 +2008,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				eNeu_RecordMode = m_eRecordMode;
 				eNeu_RecordStatus = m_eRecordStatus;
 			}
+			// Record ended: open views get live frames again. Queued: this may be the message reception
+			// thread, which goes on reading while LIVEON waits for the data connection.
+			if(eAlt_RecordMode != eDevice_RecordMode.Inactive && eNeu_RecordMode == eDevice_RecordMode.Inactive)
+				System.Threading.ThreadPool.QueueUserWorkItem(delegate { LiveModeAutomatic_UpdateDevice(); });
 
 			if(RecordStatusChanged != null)
 			{
