@@ -94,7 +94,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
               }
               catch ( Exception e )
               {
-                cp.DisConnect();
+                try{cp.DisConnect();}catch{}
                 System.Diagnostics.Trace.WriteLine( "AddDevice_Worker konnte kein Connect ausführen" + e.Message );
                 bConnectError = true;
                 sConnectErrorMessage = sConnectErrorMessage + "  - " + ((ITranslation_Provider)this.PlugInModule).Translate( "DeviceManager.ConnectErr8", " konnte nicht ververbunden werden, da für IP-Adresse oder Datenport des Gerätes ungültige Werte verwendet wurden.\r\n" );
