@@ -479,6 +479,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 
 
+                // Erzeugtes PlugIn bei Fehler wieder rauswerfen
+                if (bError && (oSingleSequenz != null))
+                {
+                    m_oMultiSequenz.SingleSequenzList.Remove(oSingleSequenz);
+                    if (oSingleSequenz.Device != null)
+                    {
+                        oSingleSequenz.Device.DeviceNameChanged -= new DeviceEventHandler(OnDeviceNameChanged);
+                        oSingleSequenz.Device.DeviceStatusChanged -= new DeviceStatusEventHandler(OnDeviceStatusChanged);
+                        oSingleSequenz.Device.DeviceCommunicationError -= new DeviceEventHandler(OnDeviceCommunicationError);
+                    }
+                }
+
                 // Fehlerausgabe
                 if (bError)
                     MessageBox.Show(sMsgBox, PlugInModule.Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
