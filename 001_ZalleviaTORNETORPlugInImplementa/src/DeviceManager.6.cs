@@ -73,7 +73,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 							bConnectionError = true;				// letzter Versuch true
 							strErrors = strErrors + "  - " + PlugInModule.Translate("DeviceManager.ConnectErr8"," konnte nicht ververbunden werden, da für IP-Adresse oder Datenport des Gerätes ungültige Werte verwendet wurden.\r\n");
 							oCompNetwork.DisConnect();				// Verbindung trennen
-						}
+						} else oCompNetwork.DisConnect();			// Verbindung trennen
 						if (itfProgressCallback!=null) itfProgressCallback.Increment(2);	// Fortschritt anzeigen
 					} catch(Exception e3) {							// Fehler aufgetreten
 						oCompNetwork.DisConnect();					// Verbindung trennen
@@ -326,14 +326,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 
 					bool bRecordModeConsistent = true;
 					eDevice_RecordMode ctrlNewDeviceRecordMode = (eDevice_RecordMode)(-1);
+					bool bRefModeSet = false;
 					if (bAllAvailableAndOnline) {
 						for (int i = 0; i < iSequCnt; i++) {				// Aufzeichnungs-Mode prüfen ob konsistent
 							IDevice oDevice = oMultiSequenz.SingleSequenzList[i].Device;
 							if (oDevice != null) {
-								// The reference value is taken only at index 0. If the first entry
-								// has no device, the reference stays -1 and every later device
-								// counts as inconsistent.
-								if (i == 0) ctrlNewDeviceRecordMode = oDevice.RecordMode;
+								// The reference value is taken from the first entry that has a
+								// device; every later device is compared with it.
+								if (!bRefModeSet) { ctrlNewDeviceRecordMode = oDevice.RecordMode; bRefModeSet = true; }
 								else {
 									if (ctrlNewDeviceRecordMode != oDevice.RecordMode) bRecordModeConsistent = false;
 								}
@@ -343,6 +343,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 
 					bool bRecordStatusConsistent = true;
 					eDevice_RecordStatus_V0101 ctrlNewDeviceRecordStatus = (eDevice_RecordStatus_V0101.V0101_Unknown);
+					bool bRefStatusSet = false;
 
 					// Aufzeichnungsstatus prüfen ob konsistent
 					bool bUnreachable = false;
@@ -352,7 +353,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 								IDevice oDevice = oMultiSequenz.SingleSequenzList[i].Device;
 								IDevice_V0101 oViboDevice = oDevice as IDevice_V0101;
 								if (oViboDevice != null) {
-									if (i == 0) ctrlNewDeviceRecordStatus = oViboDevice.RecordStatus_V0101;
+									if (!bRefStatusSet) { ctrlNewDeviceRecordStatus = oViboDevice.RecordStatus_V0101; bRefStatusSet = true; }
 									else {
 										if (ctrlNewDeviceRecordStatus != oViboDevice.RecordStatus_V0101) bRecordStatusConsistent = false;
 									}
@@ -363,7 +364,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 									// Devices without the V0101 interface are compared by the
 									// integer value of their plain record status, so both enums
 									// must keep matching numbers.
-									if (i == 0) ctrlNewDeviceRecordStatus = (eDevice_RecordStatus_V0101)oDevice.RecordStatus;
+									if (!bRefStatusSet) { ctrlNewDeviceRecordStatus = (eDevice_RecordStatus_V0101)oDevice.RecordStatus; bRefStatusSet = true; }
 									else {
 										if ((int)ctrlNewDeviceRecordStatus != (int)oDevice.RecordStatus) bRecordStatusConsistent = false;
 									}
@@ -460,9 +461,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 
 		public void	RecordControl_Run() {
 			try {
-				if (m_oRecordControl_WorkerThread == null)			{	// noch kein Workerthread vorhanden ?
-					// A fresh finished-event and a cleared stop flag are created only when there
-					// is no thread object yet. Restarts of an existing thread reuse both.
+				if (m_oRecordControl_WorkerThread == null || !m_oRecordControl_WorkerThread.IsAlive)			{	// noch kein Workerthread vorhanden ?
+					// A fresh finished-event and a cleared stop flag are created whenever there
+					// is no running thread; a new thread object is then created as well.
 					m_oRecordControl_AutoEventThreadFinished		= new AutoResetEvent(false);	// Threadstopsignal löschen
 					lock(m_oRecordControl_ThreadLock) {
 						m_bRecordControl_ThreadStop					= false;	// Threadstoppanforderung is aus
