@@ -49,8 +49,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				// Checked again on this thread because subscriptions can change between raising
 				// and the moment this thread runs.
-				if (m_oDeviceManager != null && m_oDeviceManager.aj != null)
-					m_oDeviceManager.aj(m_oSender, m_eEventArgs);
+				RecordControlDisplayUpdateEventHandler oHandler = (m_oDeviceManager != null) ? m_oDeviceManager.aj : null;
+				if (oHandler != null)
+					oHandler(m_oSender, m_eEventArgs);
 			
 			}//RecordControlDisplayUpdateThreadClass_Thread()
 
