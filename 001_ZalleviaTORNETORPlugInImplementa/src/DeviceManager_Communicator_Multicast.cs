@@ -93,6 +93,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						}
 					}
 
+					m_bMulticastReceivThread_Stop = false;
 					m_oMulticastSockets_ReceiveThreads = new System.Threading.Thread[ m_oMulticastSockets.Length ];
 
 					for( int x=0; x<m_oMulticastSockets.Length; x++ )
