@@ -252,10 +252,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 if ((this.m_strCommandName_Request == null) || (this.m_strCommandName_Request.Length == 0))
                     this.m_strCommandName_Request = strPackageName;
 
-                // The 8 received name bytes must equal the request name exactly; a reply for
-                // another name leaves version, header, reserved bytes and data untouched and
-                // returns false.
-                if (strPackageName == this.m_strCommandName_Request)
+                // The 8 received name bytes must equal the request name as sent, padded with '_'
+                // to 8 characters; a reply for another name leaves version, header, reserved
+                // bytes and data untouched and returns false.
+                if (strPackageName == (this.m_strCommandName_Request + "________").Substring(0, 8))
                 {
                     // The two ushort words written as 0 and 1 on sending are skipped here.
                     oBinaryReader.ReadInt16();
@@ -396,10 +396,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 }
                 catch (System.Exception oException)
                 {
-                    // The event in the finally block carries (false, null) before the wrapped
-                    // exception leaves the thread.
+                    // The error is traced, and the event in the finally block carries (false, null).
+                    System.Diagnostics.Trace.WriteLine(oException.ToString());
                     this.m_oSendPackageAsync_Ready_EventArgs = new Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.SendPackageAsync_Ready_EventArgs(false, null);
-                    throw new Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.DeviceCommunicationException(null, "Fehler in SendPackageAsync_Ready_Raise", oException);
                 }
             }
             finally
@@ -495,7 +494,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 }
                 catch (System.Exception oException)
                 {
-                    // Unlike the send path, errors here are traced and not rethrown, so
+                    // As in the send path, errors here are traced and not rethrown, so
                     // subscribers only see (false, null).
                     System.Diagnostics.Trace.WriteLine(oException.ToString());
                     this.m_oRequestPackageAsync_Ready_EventArgs = new Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.RequestPackageAsync_Ready_EventArgs(false, null);
