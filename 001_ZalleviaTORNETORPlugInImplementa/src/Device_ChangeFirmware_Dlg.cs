@@ -838,9 +838,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						// backup start in its folder.
 						MostRecentFirmwareFile = strBackupPathName;
 						// Cancelling after a successful backup returns before the transfer and
-						// leaves the dialog open. A failed backup gives no message and the
-						// transfer still follows.
+						// leaves the dialog open. A failed backup shows a message and returns
+						// before the transfer.
 						if(System.Windows.Forms.DialogResult.OK != MessageBox.Show(DeviceManager.Translate("Device_ChangeFirmware_Dlg.FirmwareBackup_Succ1","Das Erstellen der Geräte-Sicherungsdatei war erfolgreich.\r\nAls nächster Schritt wird die neue Firmware zum Gerät übertragen."),DeviceManager.Translate("DialogTitle.Info","Hinweis"),MessageBoxButtons.OKCancel,MessageBoxIcon.Information)) return;
+					}
+					else
+					{
+						MessageBox.Show(DeviceManager.Translate("Device_ChangeFirmware_Dlg.FirmwareBackup_Err1","Beim Erstellen der Geräte-Sicherungsdatei trat ein Problem auf.\r\nDie Übertragung der neue Firmware wird deshalb nicht gestartet.\r\nBitte führen Sie den Vorgang erneut durch."),DeviceManager.Translate("DialogTitle.Error","Fehler"),MessageBoxButtons.OK,MessageBoxIcon.Error);
+						return;
 					}
 				}
 				else return;
