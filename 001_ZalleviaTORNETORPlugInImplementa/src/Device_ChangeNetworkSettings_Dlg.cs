@@ -902,10 +902,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             }
 
 			//Prüfung den IP-Adressen ohne Fehler möglich
-			if (b_OK)
+			if (b_OK && !m_oRaBNetworkAddress_Dynamic.Checked)
 			{
-				// This final check uses the stored address and mask, so it runs only when no
-				// earlier check cleared the flag.
+				// This final check uses the stored address and mask, so it runs only for a fixed
+				// address and when no earlier check cleared the flag.
 				IPAddress oIPAddress = IPAddress.Parse(m_itfNetworkProp.DeviceNetwork_Address); 
 				IPAddress oIPSubnetMask = IPAddress.Parse(m_itfNetworkProp.DeviceNetwork_Mask);
 				if (!(NetworkUtils.ValidateNetworkAddress(oIPAddress, oIPSubnetMask)))
@@ -1259,7 +1259,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                         i32ProposedIPLong += 1;
                                         i32ProposedIPLong = IPAddress.NetworkToHostOrder(i32ProposedIPLong);
                                         oProposedIPAddress = new IPAddress(i32ProposedIPLong);
-                                        b_FoundFreeAddr = ((Utils_V0101.IPV4AddressToLong(oAdapterSubnet) & Utils_V0101.IPV4AddressToLong(oProposedIPAddress)) == 0);
+                                        b_FoundFreeAddr = ((Utils_V0101.IPV4AddressToLong(oAdapterSubnet) & Utils_V0101.IPV4AddressToLong(oProposedIPAddress)) != (Utils_V0101.IPV4AddressToLong(oAdapterSubnet) & Utils_V0101.IPV4AddressToLong(oAdapterIPAddress)))
+                                            || (Utils_V0101.IPV4AddressToLong(oAdapterSubnet) == 0);
                                     } else {
                                         // The first accepted candidate fills all three fields,
                                         // taking mask and gateway from the adapter, and ends the
