@@ -234,6 +234,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		}
 		#endregion Properties
 
+		private string TranslateText(string sKey, string sDefault)
+		{
+			if (PlugInModule == null)
+				return sDefault;
+			return PlugInModule.Translate(sKey, sDefault);
+		}
+
 
 		protected void Translate()
 		{
@@ -255,13 +262,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		}
 
 		/// <summary>
-		/// Every check runs even after an earlier one fails, and each value is written to the
-		/// properties object as soon as its own check passes. A rejected entry can therefore leave
-		/// the address stored while the ports are not.
+		/// Every check runs even after an earlier one fails, and the values are written to the
+		/// properties object only after every check has passed.
 		/// </summary>
 		private void m_oBtnOKClose_Click(object sender, System.EventArgs e)
 		{
 			bool isOk = true;
+			string sAddress = null;
+			string sDeviceName = null;
+			int iNewMessagePort = 0;
+			int iNewDataPort = 0;
+			bool bUseProxy = false;
 
 			if(m_oTbDeviceNetwork_IPAddress.Text.Length > 0) 
 			{
@@ -294,7 +305,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					}
 					else
 					{
-						m_oDevice_NetworkProperties.DeviceNetwork_Address = m_oTbDeviceNetwork_IPAddress.Text;
+						sAddress = m_oTbDeviceNetwork_IPAddress.Text;
 					}
 				}
 				catch (Exception ex)
@@ -305,7 +316,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					System.Diagnostics.Trace.WriteLine(ex.ToString());
 
 					// Reached only when the text is not an IP literal. The name is resolved, the
-					// first address is stored, and the typed name is kept as the device name.
+					// first address is taken, and the typed name is kept as the device name.
 					try
 					{
                         System.Net.IPHostEntry hostEntry = System.Net.Dns.Resolve(m_oTbDeviceNetwork_IPAddress.Text);
@@ -313,8 +324,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 						if (addresses.Length > 0) 
 						{
-							this.m_oDevice_NetworkProperties.DeviceNetwork_Address = addresses[0].ToString();
-							this.m_oDevice_NetworkProperties.SetDeviceName(m_oTbDeviceNetwork_IPAddress.Text);
+							sAddress = addresses[0].ToString();
+							sDeviceName = m_oTbDeviceNetwork_IPAddress.Text;
 						}
 						else
 						{
@@ -326,7 +337,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					{
 						System.Diagnostics.Trace.WriteLine(ex2.ToString());
 
-						MessageBox.Show(PlugInModule.Translate("Device_NetworkProperty_Dlg.ConnectErr1", 
+						MessageBox.Show(TranslateText("Device_NetworkProperty_Dlg.ConnectErr1", 
 							"Das Geräte konnte nicht mit den angegebene Netzwerkadresse bzw. -Ports verbunden werden.\n"+
 							"Bitte prüfen Sie die folgenden Punkte:\n"+
 							"     - Das Gerät ist betriebsbereit (siehe LED 'A' an der Geräterückseite).\n"+
@@ -337,7 +348,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							"     - Die IP-Adresse und Netzwerkmaske des Gerätes und des PCs decken sich.\n"+
 							"\n"+
 							"Mehr Information dazu finden Sie in der Bedienungsanleitung."),
-                            PlugInModule.Translate("DialogTitle.Error", "Fehler"));
+                            TranslateText("DialogTitle.Error", "Fehler"));
 						isOk = false;				
 					}
 					catch (ArgumentNullException ex3)
@@ -374,10 +385,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				}
 				else
 				{
-					this.m_oDevice_NetworkProperties.DeviceNetwork_MessagePort = iMessagePort;
-					this.m_oDevice_NetworkProperties.DeviceNetwork_DataPort = iDataPort;
+					iNewMessagePort = iMessagePort;
+					iNewDataPort = iDataPort;
 					// UseProxy is stored only when the ports are accepted.
-					this.m_oDevice_NetworkProperties.UseProxy=m_ChbUseProxy.Checked;
+					bUseProxy = m_ChbUseProxy.Checked;
 				}
 			} 
 			catch(Exception ex) 
@@ -390,6 +401,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			// check passed.
 			if (isOk==true)
 			{
+				this.m_oDevice_NetworkProperties.DeviceNetwork_Address = sAddress;
+				if (sDeviceName != null)
+					this.m_oDevice_NetworkProperties.SetDeviceName(sDeviceName);
+				this.m_oDevice_NetworkProperties.DeviceNetwork_MessagePort = iNewMessagePort;
+				this.m_oDevice_NetworkProperties.DeviceNetwork_DataPort = iNewDataPort;
+				this.m_oDevice_NetworkProperties.UseProxy = bUseProxy;
 				this.DialogResult = DialogResult.OK;
 				this.Close();
 			}
