@@ -214,8 +214,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             {
                 if (oSingleSequenz.Device != null)
                 {
-                    // Devices after a failed download are skipped. The method still returns true
-                    // whatever the outcome, so callers cannot detect a failure here.
+                    // Devices after a failed download are skipped. The method returns false
+                    // if any download failed or threw.
                     if (bIsDownloadOk)
                     {
                         try
@@ -238,7 +238,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             SetRecordingFlag(false);
 
 
-            return true;
+            return bIsDownloadOk;
         }
 
         // Stop ohne Datentransfer
