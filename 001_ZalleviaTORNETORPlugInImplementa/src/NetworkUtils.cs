@@ -3,6 +3,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
     using System;
     using System.Management;
     using System.Net;
+    using System.Net.Sockets;
 
     using Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101;
 
@@ -51,6 +52,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     if (IPString[iAddress] != null && IPString[iAddress].Length > 0)
                     {
                         IPAddress oLocal_IPAddress = IPAddress.Parse(IPString[iAddress]);
+                        if (oLocal_IPAddress.AddressFamily != AddressFamily.InterNetwork) continue;
 
 
                         string[] SubnetString;
@@ -60,7 +62,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                         if (SubnetString == null) SubnetString = new string[] { "0.0.0.0" };
                         for (int iSubnet = 0; iSubnet < SubnetString.Length; iSubnet++)
                         {
+                            if (SubnetString[iSubnet] == null || SubnetString[iSubnet].IndexOf('.') < 0) continue;
                             IPAddress oLocal_NetworkMask = IPAddress.Parse(SubnetString[iSubnet]);
+                            if (oLocal_NetworkMask.AddressFamily != AddressFamily.InterNetwork) continue;
 
                             string[] DefaultGatewayString;
                             DefaultGatewayString = (string[])currentAdapter["DefaultIPGateway"];
@@ -68,6 +72,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             for (int iGateway = 0; iGateway < DefaultGatewayString.Length; iGateway++)
                             {
                                 IPAddress oLocal_GatewayAddress = IPAddress.Parse(DefaultGatewayString[iGateway]);
+                                // An IPv6 gateway converts to 0, so it selects the no-gateway check like a missing one.
 
 
                                 if (IsHostReachable(oLocal_IPAddress, oLocal_NetworkMask, oLocal_GatewayAddress, oRemote_IPAddress, oRemote_NetworkMask, oRemote_GatewayAddress)) return true;
