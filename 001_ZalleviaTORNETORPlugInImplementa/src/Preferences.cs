@@ -1120,7 +1120,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 		/// <summary>
 		/// Collapses each doubled backslash to one, e.g. "C:\\temp\\" becomes "C:\temp\". A leading
-		/// "\\server" prefix is collapsed as well.
+		/// "\\server" prefix is kept as two backslashes.
 		/// </summary>
 		public string RecordToFile_Path
 		{
@@ -1128,12 +1128,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			set
 			{
 				m_strRecordToFile_Path = value;
+				bool bShare = m_strRecordToFile_Path.StartsWith(@"\\");
 				m_strRecordToFile_Path = m_strRecordToFile_Path.Replace(@"\\", @"\");
+				if (bShare && !m_strRecordToFile_Path.StartsWith(@"\\"))
+				{
+					m_strRecordToFile_Path = @"\" + m_strRecordToFile_Path;
+				}
 			}
 		}
 
 		/// <summary>
-		/// Applies the same backslash collapsing as RecordToFile_Path.
+		/// Collapses each doubled backslash to one, including a leading one.
 		/// </summary>
 		public string ImportProject_Path
 		{
