@@ -168,13 +168,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 
          long MinDivisor = 1;
          // Values outside the Int32 range are scaled down by a divisor so the bar can show them;
-         // of the two candidate divisors the smaller one is kept, and 1 means no scaling.
+         // of the two candidate divisors the larger one is kept, and 1 means no scaling.
          if(minimum < Int32.MinValue) MinDivisor = minimum / Int32.MinValue + 1;
 
          long MaxDivisor = 1;
          if(maximum > Int32.MaxValue) MaxDivisor = maximum / Int32.MaxValue + 1;
 
-         if(MinDivisor < MaxDivisor) Divisor = MinDivisor;
+         if(MinDivisor > MaxDivisor) Divisor = MinDivisor;
          else Divisor = MaxDivisor;
 
          Minimum = Convert(minimum);
@@ -269,8 +269,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 
       public void UpdateControls() {
          lock(this) {
-            // Only a shortcut; the flag is set in UpdateControls_Worker, so several threads can
-            // start and the worker checks again under the lock.
+            // Only a shortcut; the flag is set in UpdateControls_WorkerThread, so several threads can
+            // start and each checks again under the lock.
             if(m_bUpdateControls_InProgress) return;
          }
 
@@ -282,19 +282,29 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
       }
 
       private void UpdateControls_WorkerThread() {
-         // Runs the refresh on the UI thread, which owns the controls; the background thread only
-         // waits for Invoke.
-         if(InvokeRequired) Invoke(new MethodInvoker(UpdateControls_Worker));
-         else UpdateControls_Worker();
-      }
-
-      private void UpdateControls_Worker() {
          lock(this) {
             if(m_bUpdateControls_InProgress) return;
 
             m_bUpdateControls_InProgress = true;
          }
 
+         try {
+            // Waits for OnLoad on this background thread, so the handle exists; then runs the
+            // refresh on the UI thread, which owns the controls.
+            if(false == WaitLoaded()) return;
+            if(InvokeRequired) Invoke(new MethodInvoker(UpdateControls_Worker));
+         } finally {
+            // The flag stays set 300 ms after each refresh, so updates asked for in that time
+            // start no refresh; this caps refreshes at about three a second.
+            Thread.Sleep(300);
+
+            lock(this) {
+               m_bUpdateControls_InProgress = false;
+            }
+         }
+      }
+
+      private void UpdateControls_Worker() {
          try {
             // Waits up to 3 s for OnLoad; before that the controls cannot be refreshed.
             if(false == WaitLoaded()) return;
@@ -365,14 +375,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
                m_oLblInfo.Text = strInfoText;
          } catch(Exception exc) {
             Trace.WriteLine("UpdateKnownDeviceMenu_Worker Exception: " + exc.ToString());
-         } finally {
-            // The flag stays set 300 ms after each refresh, so updates asked for in that time
-            // start no refresh; this caps refreshes at about three a second.
-            Thread.Sleep(300);
-
-            lock(this) {
-               m_bUpdateControls_InProgress = false;
-            }
          }
       }
 
