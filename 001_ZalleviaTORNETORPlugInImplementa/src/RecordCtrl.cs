@@ -95,12 +95,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 		~RecordCtrl()
 		{
-			this.Dispose(true);
+			this.Dispose(false);
 		}
 
 		protected override void Dispose(bool disposing)
 		{
-			if (!m_bIsDisposed)
+			if (disposing && !m_bIsDisposed)
 			{
 				// The flag is set first so the cleanup below runs at most once; later calls only
 				// reach the components and base disposal.
