@@ -40,7 +40,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             }
             // Pull the current language once now, after subscribing, so the tables match the host
             // before the first change event arrives.
-            OnLanguageChanged(null, null);
+            if (m_oMultiSequenz.PlugInModule != null) { OnLanguageChanged(null, null); }
 
             m_itfDevice_PlugInManager = null;
 			m_itfDevice               = null ;
@@ -61,8 +61,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 		~SingleSequenz()
 		{
-			// run dispose
-			this.Dispose ( );
+			// managed members are released only through an explicit Dispose call,
+			// never on the finalizer thread
 
 			// clear ctrl
 			m_oRecordCtrl = null;
