@@ -63,9 +63,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
     /// </summary>
     ~SingleSequenzList()
     {
-      // Runs Dispose from the finalizer, so the held sequences are disposed and subscribers
-      // detached here as well; the guard in Dispose keeps a second call from doing this again.
-      Dispose();
+      // Other managed objects may already be finalized here, so held sequences and subscribers
+      // are not touched; only this instance is marked as disposed.
+      m_bIsDisposed = true;
       m_oaArrayList = null;
       m_oMultiSequenz = null;
     }
