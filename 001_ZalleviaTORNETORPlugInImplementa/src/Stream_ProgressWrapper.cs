@@ -162,7 +162,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 				this.OnIOBeginning(new ProgressIOEventArgs(eProgressIOOperationType.READ, refpos, currsize));
 				// readsum adds the bytes actually returned, which can be fewer than currsize.
-				readsum += m_oBaseStream.Read(buffer, unchecked((int)(offset + cpos)), unchecked((int)currsize));
+				long lread = m_oBaseStream.Read(buffer, unchecked((int)(offset + cpos)), unchecked((int)currsize));
+				readsum += lread;
 				this.OnIOFinished(new ProgressIOEventArgs(eProgressIOOperationType.READ, refpos, currsize));
 
 				// The +1 also ends a block when a chunk stops one byte short of the boundary. With
@@ -171,6 +172,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				long newblockId = (refpos + currsize + 1) / m_lBlockSize;
 				if (newblockId != m_lCurrentBlock)
 					this.OnIOBlockFinished(new ProgressIOEventArgs(eProgressIOOperationType.READ, refpos, currsize));
+
+				// A short read ends the loop, so the data read stays contiguous in buffer.
+				if (lread < currsize)
+					break;
 
 				// Both counters move by a whole block rather than by currsize. The last chunk
 				// leaves cpos at or beyond count, which ends the loop.
