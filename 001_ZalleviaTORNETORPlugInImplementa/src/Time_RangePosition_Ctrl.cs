@@ -695,11 +695,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						this.Draw_NonValue(e.Graphics);
 
 						//Create a bitmap and a graphicsobject with the size of the control
+						if (m_oFastRedrawBufferBitmap != null) { m_oFastRedrawBufferBitmap.Dispose(); m_oFastRedrawBufferBitmap = null; }
 						m_oFastRedrawBufferBitmap = new System.Drawing.Bitmap(this.Width, this.Height);
 						System.Drawing.Graphics oFastRedrawBufferGraphicsObjekt = System.Drawing.Graphics.FromImage(m_oFastRedrawBufferBitmap);
 
 						//Draw all again but only in buffer
 						this.Draw_NonValue(oFastRedrawBufferGraphicsObjekt);
+						oFastRedrawBufferGraphicsObjekt.Dispose();
 					}
 					else //Ggf. schneller Redraw
 					{
@@ -1182,7 +1184,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						}
 						//Innenfarbe zeichnen: 
 						int iCtrlHeight = m_iBarHeight - sizeShadow - 2;
-						int iDataLength = m_oaSequenzData_StartTimes_StopTimes[iIndex].Count - 1;
+						int iDataLength = (m_oaSequenzData_StartTimes_StopTimes[iIndex] != null) ? m_oaSequenzData_StartTimes_StopTimes[iIndex].Count - 1 : -1;
 						int iPixelStart = -1;
 						int iPixelLength = -1;
 						int iLast_iPixelStart = -1;
@@ -1258,7 +1260,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						oGraphics.FillRectangle(this.m_brushShadowLight,Width-1-sizeShadow,iAttachY, sizeShadow, iCtrlHeight+sizeShadow+1);
 
 						// zeichne TriggerSignale
-						iDataLength = m_oaTriggerSignals[iIndex].Count;
+						iDataLength = (m_oaTriggerSignals[iIndex] != null) ? m_oaTriggerSignals[iIndex].Count : 0;
 						int iPositionStart = -1;
 						int iAttachYTop = iAttachY - m_iMarkHeight/2; //Oberkante der Trigger-Markierung
 						Point[] oaTriggerShape = new Point[3];
@@ -1415,12 +1417,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				//Markerzeichnung
 				if (DisplayMarker)
 				{
-					m_oaMarkerShape[0].X = m_iMarkerPixelPos - HalfLang;//links
-					m_oaMarkerShape[0].Y = MinFullSize;
-					m_oaMarkerShape[1].X = m_iMarkerPixelPos + HalfLang;//rechts
-					m_oaMarkerShape[1].Y = MinFullSize;
-					m_oaMarkerShape[2].X = m_iMarkerPixelPos;
-					m_oaMarkerShape[2].Y = MinFullSize + m_iMarkHeight/2;
+					m_oaMarkerShape[0].Y = m_iMarkerPixelPos - HalfLang;//links
+					m_oaMarkerShape[0].X = MinFullSize;
+					m_oaMarkerShape[1].Y = m_iMarkerPixelPos + HalfLang;//rechts
+					m_oaMarkerShape[1].X = MinFullSize;
+					m_oaMarkerShape[2].Y = m_iMarkerPixelPos;
+					m_oaMarkerShape[2].X = MinFullSize + m_iMarkHeight/2;
 					oGraphics.FillPolygon(m_brushPosition,m_oaMarkerShape);
 					oGraphics.DrawLine(m_penShadowLight, m_oaMarkerShape[0].X, m_oaMarkerShape[0].Y, m_oaMarkerShape[1].X, m_oaMarkerShape[1].Y);
 					oGraphics.DrawLine(m_penShadowDark,  m_oaMarkerShape[1].X, m_oaMarkerShape[1].Y, m_oaMarkerShape[2].X, m_oaMarkerShape[2].Y);
@@ -1488,11 +1490,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				//Rechtecksausschnitt holen
 				Rectangle valueRect = new Rectangle(Math.Min(m_oaValueShape[0].X,m_oaValueShape[2].X), Math.Min(m_oaValueShape[1].Y,m_oaValueShape[4].Y), Math.Abs(m_oaValueShape[2].X - m_oaValueShape[0].X), Math.Abs(m_oaValueShape[1].Y - m_oaValueShape[4].Y));
+				if (orientationBar == eRangeBarOrientation.vertical) valueRect = new Rectangle(Math.Min(m_oaValueShape[1].X,m_oaValueShape[4].X), Math.Min(m_oaValueShape[0].Y,m_oaValueShape[2].Y), Math.Abs(m_oaValueShape[4].X - m_oaValueShape[1].X), Math.Abs(m_oaValueShape[2].Y - m_oaValueShape[0].Y));
 				// Each box is the bounding rectangle of its handle polygon. For the range handles
 				// it runs from the outer tip to the handle edge.
 				Rectangle rangeLeftRect = new Rectangle(Math.Min(m_oaLeftRangeShape[0].X,m_oaLeftRangeShape[1].X), Math.Min(m_oaLeftRangeShape[0].Y,m_oaLeftRangeShape[3].Y), Math.Abs(m_oaLeftRangeShape[2].X - m_oaLeftRangeShape[0].X), Math.Max(Math.Abs(m_oaLeftRangeShape[0].Y - m_oaLeftRangeShape[3].Y),Math.Abs(m_oaLeftRangeShape[0].Y - m_oaLeftRangeShape[1].Y)));
 				Rectangle rangeRightRect = new Rectangle(Math.Min(m_oaRightRangeShape[0].X, m_oaRightRangeShape[2].X), Math.Min(m_oaRightRangeShape[0].Y, m_oaRightRangeShape[1].Y), Math.Abs(m_oaRightRangeShape[0].X - m_oaRightRangeShape[2].X), Math.Max(Math.Abs(m_oaRightRangeShape[2].Y - m_oaRightRangeShape[0].Y),Math.Abs(m_oaRightRangeShape[1].Y - m_oaRightRangeShape[0].Y)));
 				Rectangle markerRect = new Rectangle(Math.Min(m_oaMarkerShape[0].X,m_oaMarkerShape[1].X), Math.Min(m_oaMarkerShape[0].Y, m_oaMarkerShape[2].Y), Math.Abs(m_oaMarkerShape[1].X - m_oaMarkerShape[0].X), Math.Abs(m_oaMarkerShape[0].Y - m_oaMarkerShape[2].Y));
+				if (orientationBar == eRangeBarOrientation.vertical) markerRect = new Rectangle(Math.Min(m_oaMarkerShape[0].X,m_oaMarkerShape[2].X), Math.Min(m_oaMarkerShape[0].Y,m_oaMarkerShape[1].Y), Math.Abs(m_oaMarkerShape[2].X - m_oaMarkerShape[0].X), Math.Abs(m_oaMarkerShape[1].Y - m_oaMarkerShape[0].Y));
 
 				// When handles overlap, the order decides which one is picked: left range end
 				// first, then right end, then the marker, then the position.
@@ -1624,7 +1628,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					if (m_iMinRangePixelPos > m_iPixelPos_Max) m_iMinRangePixelPos = m_iPixelPos_Max;
 					// Dragging the minimum past the maximum pushes the maximum along, and the
 					// position is pushed up below. This keeps min <= value <= max.
-					if (m_iMaxRangePixelPos < m_iMinRangePixelPos) m_iMaxRangePixelPos = m_iMinRangePixelPos;
+					bool FireMaxRange = false;
+					if (m_iMaxRangePixelPos < m_iMinRangePixelPos)
+					{
+						m_iMaxRangePixelPos = m_iMinRangePixelPos;
+						m_bMaxRangeChanged = true;
+						FireMaxRange = true;
+					}
 
 					// Schiebt ggf. mit
 					bool FireValue = false;
@@ -1643,6 +1653,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 					if (FireValue) OnValueChanging(System.EventArgs.Empty);
 					OnMinRangeChanging(System.EventArgs.Empty);
+					if (FireMaxRange) OnMaxRangeChanging(System.EventArgs.Empty);
 				}
 				else if (m_bMaxRange_Move)
 				{
@@ -1658,7 +1669,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					if (m_iMaxRangePixelPos < m_iPixelPos_Min) m_iMaxRangePixelPos = m_iPixelPos_Min;
 					// This mirrors the minimum drag: the minimum and the position are pushed down
 					// so the order holds.
-					if (m_iMinRangePixelPos > m_iMaxRangePixelPos) m_iMinRangePixelPos = m_iMaxRangePixelPos;
+					bool FireMinRange = false;
+					if (m_iMinRangePixelPos > m_iMaxRangePixelPos)
+					{
+						m_iMinRangePixelPos = m_iMaxRangePixelPos;
+						m_bMinRangeChanged = true;
+						FireMinRange = true;
+					}
 
 					// Schiebt ggf. mit
 					bool FireValue = false;
@@ -1677,6 +1694,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 					if (FireValue) OnValueChanging(System.EventArgs.Empty);
 					OnMaxRangeChanging(EventArgs.Empty);
+					if (FireMinRange) OnMinRangeChanging(EventArgs.Empty);
 				}
 				else if (m_bMarker_Move)
 				{
@@ -1752,6 +1770,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							if (m_oRangeMin > m_oTotalMaximum) m_oRangeMin = m_oTotalMaximum;
 							if (!DisplayMarker) m_oMarker = m_oRangeMin; // neu setze
 							if (m_oRangeMax < m_oRangeMin) m_oRangeMax = m_oRangeMin;
+							if (m_oValue < m_oRangeMin)
+							{
+								m_oValue = m_oRangeMin;
+								m_bPosChanged = true;
+								OnValueChanging(EventArgs.Empty);
+							}
 							m_bMinRangeChanged = true;
 							OnMinRangeChanging(EventArgs.Empty);
 						}
@@ -1840,7 +1864,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					{
 						// The position cannot exceed RangeMaximum before a subtraction, so only
 						// the lower clamp is needed here.
-						m_oValue -= oTimeSpanValue;
+						if (m_oValue - m_oRangeMin > oTimeSpanValue) m_oValue -= oTimeSpanValue;
+						else m_oValue = m_oRangeMin;
 						if (m_oValue < m_oRangeMin) m_oValue = m_oRangeMin;
 						m_bPosChanged = true;
 						OnValueChanging(EventArgs.Empty);
@@ -1853,7 +1878,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						m_oRangeMin += oTimeSpanValue;
 						if (m_oRangeMin > m_oTotalMaximum) m_oRangeMin = m_oTotalMaximum;
 						if (!DisplayMarker) m_oMarker = m_oRangeMin;
-						if (m_oRangeMax < m_oRangeMin) m_oRangeMax = m_oRangeMin;
+						if (m_oRangeMax < m_oRangeMin)
+						{
+							m_oRangeMax = m_oRangeMin;
+							m_bMaxRangeChanged = true;
+							OnMaxRangeChanging(EventArgs.Empty);
+						}
+						if (m_oValue < m_oRangeMin)
+						{
+							m_oValue = m_oRangeMin;
+							m_bPosChanged = true;
+							OnValueChanging(EventArgs.Empty);
+						}
 						m_bMinRangeChanged = true;
 						OnMinRangeChanging(EventArgs.Empty);
 					}
@@ -1881,7 +1917,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					{
 						m_oRangeMax -= oTimeSpanValue;
 						if (m_oRangeMax < m_oTotalMinimum) m_oRangeMax = m_oTotalMinimum;
-						if (m_oRangeMax < m_oRangeMin) m_oRangeMin = m_oRangeMax;
+						if (m_oRangeMax < m_oRangeMin)
+						{
+							m_oRangeMin = m_oRangeMax;
+							m_bMinRangeChanged = true;
+							OnMinRangeChanging(EventArgs.Empty);
+						}
+						if (m_oValue > m_oRangeMax)
+						{
+							m_oValue = m_oRangeMax;
+							m_bPosChanged = true;
+							OnValueChanging(EventArgs.Empty);
+						}
 						if (!DisplayMarker) m_oMarker = m_oRangeMin;
 						m_bMaxRangeChanged = true;
 						OnMaxRangeChanging(EventArgs.Empty);
