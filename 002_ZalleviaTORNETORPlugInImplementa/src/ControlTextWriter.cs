@@ -36,5 +36,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				_textBox.AppendText( NewLine );
 			}
 		}
+
+		public override void Write( char value ) 
+		{
+			if( _textBox != null )
+			{
+				_textBox.AppendText( value.ToString() );
+			}
+		}
 	}
 }
