@@ -27,6 +27,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             m_oaArrayList = new ArrayList();
         }
 
+        protected DeviceList(SerializationInfo oSerInfo, StreamingContext oStrmContext)
+        {
+            m_oaArrayList = new ArrayList();
+            Deserialize(oSerInfo, oStrmContext);
+        }
+
         protected DeviceList
         (
             DeviceManager oDeviceManagerRef,
