@@ -419,8 +419,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             itfProgressCallback.Increment(1);
                         }
 
-                        // Unlike the connect path, a successful Connect is never followed by
-                        // DisConnect here, so the socket opened for the check stays open.
+                        // A successful Connect is closed again right away, since the socket is
+                        // only needed for the check.
                         if (!oCommDevice.Connect())
                         {
                             bError = true;
@@ -430,6 +430,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                 PlugInModule.Translate("DeviceManager.ConnectErr8", " konnte nicht ververbunden werden, da für IP-Adresse oder Datenport des Gerätes ungültige Werte verwendet wurden.\r\n");
                             // Abbau der Verbindung
                             oCommDevice.DisConnect();
+                        }
+                        else
+                        {
+                            try
+                            {
+                                oCommDevice.DisConnect();
+                            }
+                            catch (Exception exDis)
+                            {
+                                System.Diagnostics.Trace.WriteLine("DeviceService_PingForDevice_Worker() DisConnect throw: " + exDis.Message);
+                            }
                         }
 
                         if (itfProgressCallback != null)
