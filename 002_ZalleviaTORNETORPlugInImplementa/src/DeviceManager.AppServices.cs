@@ -394,6 +394,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             bError = true;
                             strErrorMessage = strErrorMessage + "  > " +
                                               PlugInModule.Translate("DeviceManager.ConnectErr13", " PlugIn Verbindung zu Gerät schlug fehl\r\n");
+                            // Rollback: Sequenz freigeben
+                            itfLocSingleSequenz.Dispose();
                         }
                     }
                     catch (Exception err)
