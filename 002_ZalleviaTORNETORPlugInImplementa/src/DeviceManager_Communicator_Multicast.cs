@@ -50,7 +50,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 		}
 
-		private System.Collections.ArrayList	m_oaMulticast_ResponsePackages	= new System.Collections.ArrayList();
+		private System.Collections.ArrayList	m_oaMulticast_ResponsePackages	= System.Collections.ArrayList.Synchronized(new System.Collections.ArrayList());
 
 		/// <summary>
 		/// Initialises multicast receiving and sending.
