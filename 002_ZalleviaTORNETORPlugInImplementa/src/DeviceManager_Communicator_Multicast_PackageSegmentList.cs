@@ -98,7 +98,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 bResult = false;
             }
 
-            if (m_bIsVirgin)
+            if (m_bIsVirgin && bResult)
             {
                 m_bIsVirgin = false;
                 m_oaSegmentArray = new Dictionary<uint, byte[]>();
@@ -107,7 +107,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 m_baUniqueID = baUniqueID;
                 m_baPassword = baPassword;
             }
-            else
+            else if (!m_bIsVirgin)
             {
                 // check that it is the correct package
 
