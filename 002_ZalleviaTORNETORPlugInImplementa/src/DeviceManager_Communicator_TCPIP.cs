@@ -546,7 +546,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 											}
 											LastCommunicationTime = DateTime.Now;
 											if (iBytesRead == 0)
+											{
+												baReceivedData = null;
 												break;
+											}
 						
 											iBytes_FromHeader += iBytesRead; // Index nachstellen
 											iRestSizeToRead -= iBytesRead; 
@@ -555,6 +558,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 									catch (Exception exc26)
 									{
 										Trace.WriteLine("TransmitData: Innere Read Exception:" + exc26.ToString());
+										baReceivedData = null;
+										throw;
 									}
 								}
 								else
