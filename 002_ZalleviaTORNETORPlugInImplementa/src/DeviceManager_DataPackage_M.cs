@@ -366,9 +366,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             catch (System.Exception oException)
             {
                 m_oSendPackageAsync_Ready_EventArgs = new SendPackageAsync_Ready_EventArgs(false, null);
-                // The rethrow happens on a background thread with no caller to catch it. The
-                // finally block still raises the event first, with failed args.
-                throw new DeviceCommunicationException(null, "Fehler in SendPackageAsync_Ready_Raise", oException);
+                // No caller on this background thread could catch the error, so it is only
+                // traced. The finally block then raises the event with failed args.
+                Trace.WriteLine(new DeviceCommunicationException(null, "Fehler in SendPackageAsync_Ready_Raise", oException).ToString());
             }
             finally
             {
@@ -943,7 +943,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     if ((oLocalFile.Exists) && (m_eLocalFile_FileMode == FileMode.CreateNew))
                         return true;
                     
-                    FileStream oLocalFileStream = oLocalFile.Open(m_eLocalFile_FileMode);
+                    FileStream oLocalFileStream = oLocalFile.Open(m_eLocalFile_FileMode, FileAccess.Write);
                     // Returning here leaves the stream open.
                     if (!oLocalFileStream.CanWrite)
                         return false;
