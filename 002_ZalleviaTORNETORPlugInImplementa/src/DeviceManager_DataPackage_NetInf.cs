@@ -1850,9 +1850,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         {
             bool iIsSame = false;
             // The ID string is "XX:XX:XX:XX:XX:XX" (17 characters) whenever the package holds at
-            // least 12 bytes, so the length test over 5 nearly always passes and the MAC and
-            // address branches are reached only for very short packages.
-            if (itfNetProp.DeviceUniqueID.Length > 5 && this.DeviceUniqueID.Length > 5)
+            // least 12 bytes, so an all-zero (unset) ID is also excluded here, letting the MAC and
+            // address branches decide for devices without a unique ID.
+            if (itfNetProp.DeviceUniqueID.Length > 5 && this.DeviceUniqueID.Length > 5 && itfNetProp.DeviceUniqueID != "00:00:00:00:00:00" && this.DeviceUniqueID != "00:00:00:00:00:00")
             {
                 if (itfNetProp.DeviceUniqueID.CompareTo(this.DeviceUniqueID) == 0)
                 {
