@@ -81,6 +81,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				lStartProgressCounter = itfProgressCallback.GetCurrentPosition()+lUseProgressSteps;
 			}
 
+			if(m_bValidated == false && this.ValidateScript() == false)
+			{
+				if(itfProgressCallback != null)
+				{
+					itfProgressCallback.StepTo(lStartProgressCounter);
+				}
+
+				Trace.Write("DeviceManager_FileExchangeScript - ExecuteScriptFehler: Fehler ValidateScript failed");
+				return false;
+			}
+
 			if(m_oOperationScript.m_oaOperationScript.Count <= 0) 
 			{
 				Trace.Write("DeviceManager_FileExchangeScript: ExecuteScript hat keine Einträge");
