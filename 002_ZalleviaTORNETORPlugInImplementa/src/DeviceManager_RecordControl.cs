@@ -45,9 +45,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
                 // Thread vorhanden, aber abgebrochen, neustart
 
-                if (m_oRecordControl_WorkerThread.ThreadState == System.Threading.ThreadState.Aborted)
+                if ((m_oRecordControl_WorkerThread.ThreadState & System.Threading.ThreadState.Aborted) != 0)
                 {
                     Trace.WriteLine("$$$ RecordControl_Run: Start Thread");
+
+                    lock (m_oRecordControl_ThreadLock)
+                    {
+                        m_bRecordControl_ThreadStop = false;
+                    }
+
+                    m_oRecordControl_WorkerThread = new Thread(RecordControl_WorkerThread);
+
+                    m_oRecordControl_WorkerThread.Name = "AutoControlThread";
+                    m_oRecordControl_WorkerThread.IsBackground = true;
+                    m_oRecordControl_WorkerThread.Priority = ThreadPriority.Normal;
                     m_oRecordControl_WorkerThread.Start();
 
                     Thread.Sleep(10);
