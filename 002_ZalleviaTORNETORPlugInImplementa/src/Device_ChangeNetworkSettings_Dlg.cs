@@ -1038,12 +1038,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			if (true == bAllOK)
 			{
 
-				// This parses the stored properties, not the text boxes. It is reached only when
-				// every earlier step succeeded, so both hold parsed values.
-				IPAddress targetAddress = IPAddress.Parse( m_itfNetworkProp.DeviceNetwork_Address	);
-				IPAddress sourceMask	= IPAddress.Parse( m_itfNetworkProp.DeviceNetwork_Mask		);
+				// This parses the stored properties, not the text boxes. With a fixed address it is
+				// reached only when every earlier step succeeded, so both hold parsed values. DHCP
+				// has no address to check.
+				IPAddress targetAddress = (true == m_oRaBNetworkAddress_Dynamic.Checked) ? null : IPAddress.Parse( m_itfNetworkProp.DeviceNetwork_Address	);
+				IPAddress sourceMask	= (true == m_oRaBNetworkAddress_Dynamic.Checked) ? null : IPAddress.Parse( m_itfNetworkProp.DeviceNetwork_Mask		);
 
-				if (false == NetworkUtils.ValidateNetworkAddress(targetAddress, sourceMask))
+				if ((false == m_oRaBNetworkAddress_Dynamic.Checked) && (false == NetworkUtils.ValidateNetworkAddress(targetAddress, sourceMask)))
 				{
 					System.Windows.Forms.MessageBox.Show(((ITranslation_Provider)this.DeviceManager).Translate("Device_ChangeNetworkSettings_Dlg.ValidateNetworksettings_Err2", "Die angegebene IP-Adresse passt nicht zur angegebenen Netzmaske oder die IP-Adresse ist ungültig."), ((ITranslation_Provider)this.DeviceManager).Translate("DialogTitle.Error", "Fehler"));
 					bAllOK = false;
@@ -1404,7 +1405,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                                     targetAddress = new IPAddress((long)test2);
 
                                                     // Break loop if IP was incremented too high
-                                                    bSearchIPs = ((Utils_V0101.IPV4AddressToLong(targetMask) & Utils_V0101.IPV4AddressToLong(targetAddress)) == 0 ? true : false);
+                                                    bSearchIPs = ((((Utils_V0101.IPV4AddressToLong(targetMask) & Utils_V0101.IPV4AddressToLong(targetAddress)) == 0) || ((Utils_V0101.IPV4AddressToLong(targetMask) & Utils_V0101.IPV4AddressToLong(targetAddress)) != (Utils_V0101.IPV4AddressToLong(sourceMask) & Utils_V0101.IPV4AddressToLong(sourceAddress)))) ? true : false);
                                                 }
                                                 else
                                                 {
