@@ -293,10 +293,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		private void m_oBtnOKClose_Click(object sender, System.EventArgs e)
 		{
 			bool bSelfCheck = true;
-			if (m_oTbPassword.Text.Length<0)
+			if (m_oTbPassword.Text.Length<=0)
 			{
 				MessageBox.Show("Bitte Passwort eingeben");
 				bSelfCheck = false;
+				this.DialogResult = DialogResult.None;
 			}
 			if (bSelfCheck)
 			{
