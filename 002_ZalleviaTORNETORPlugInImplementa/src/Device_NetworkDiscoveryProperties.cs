@@ -272,13 +272,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 			// raises no warning. The check reads back the property, which has already clamped the
 			// value.
 			if(this.m_oDevice_NetworkDiscoveryProperties.DeviceNetwork_Search_TTL > 32) {
-				// PlugInModule is dereferenced here without the null check that Translate uses.
-				System.Windows.Forms.MessageBox.Show(PlugInModule.Translate("Device_NetworkDiscoveryProperties_Dlg.SecurityWarning", "Achtung:\nSicherheitshinweis\nMit dieser Einstellung werden auch Geräte ausserhalb ihrer Firma/Organisation gefunden.")
-					, PlugInModule.Translate("DialogTitle.Warning", "Warnung")
+				// Without a plug-in module the German texts are shown, as in Translate.
+				System.Windows.Forms.MessageBox.Show(PlugInModule != null ? PlugInModule.Translate("Device_NetworkDiscoveryProperties_Dlg.SecurityWarning", "Achtung:\nSicherheitshinweis\nMit dieser Einstellung werden auch Geräte ausserhalb ihrer Firma/Organisation gefunden.") : "Achtung:\nSicherheitshinweis\nMit dieser Einstellung werden auch Geräte ausserhalb ihrer Firma/Organisation gefunden."
+					, PlugInModule != null ? PlugInModule.Translate("DialogTitle.Warning", "Warnung") : "Warnung"
 					, System.Windows.Forms.MessageBoxButtons.OK
 					, System.Windows.Forms.MessageBoxIcon.Warning);
 			}
-			m_oDevice_NetworkDiscoveryProperties.DeviceNetwork_Search_Time = (int) (1000 * Convert.ToDouble(m_oCoBDeviceNetwork_Search_Time.Text));
+			if(m_oCoBDeviceNetwork_Search_Time.SelectedIndex >= 0) {
+				m_oDevice_NetworkDiscoveryProperties.DeviceNetwork_Search_Time = (int) (1000 * Convert.ToDouble(m_oCoBDeviceNetwork_Search_Time.Text));
+			}
 		}
 
 		private void Device_NetworkDiscoveryProperties_Dlg_Load(object sender, System.EventArgs e) {
