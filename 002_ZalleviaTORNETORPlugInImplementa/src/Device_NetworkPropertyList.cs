@@ -413,9 +413,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		/// <returns>Kopierte Auflistung des Objektes</returns>
 		public object Clone()
 		{
-			// Returns a shallow ArrayList copy, not a Device_NetworkPropertyList. Its elements are
-			// the same instances, and it raises no events.
-			return (m_oaArrayList.Clone());
+			// Returns a shallow Device_NetworkPropertyList copy. Its elements are the same
+			// instances, and it starts without event handlers.
+			Device_NetworkPropertyList oClone = new Device_NetworkPropertyList();
+			oClone.m_oaArrayList = (ArrayList)m_oaArrayList.Clone();
+			return (oClone);
 		}
 		#endregion IClonable-Member
 	}
