@@ -49,12 +49,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
         ~ExportCtrl()
         {
-            Dispose(true);
+            Dispose(false);
         }
 
         protected override void Dispose(bool disposing)
         {
-            if (!m_bIsDisposed)
+            if (disposing && !m_bIsDisposed)
             {
                 // Set first so a second call, such as from the finalizer after an explicit
                 // Dispose, skips the unhook and release steps.
@@ -104,8 +104,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 m_itfDevice = null;
             }
 
-            // Only the designer container is bound to the disposing flag; the hosted view and
-            // event hooks above are released in either case.
+            // The hosted view and event hooks above, like the designer container, are released
+            // only when disposing.
             if( disposing )
             {
                 if(components != null)
