@@ -1023,7 +1023,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
       // Flag setzen
       this.SetRecordingFlag( false );
 
-      return  true;
+      return  bResult;
     }
 
 
