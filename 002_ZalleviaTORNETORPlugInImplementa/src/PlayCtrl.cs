@@ -57,17 +57,16 @@ public class PlayCtrl : System.Windows.Forms.UserControl, ITabPage_BasicCtrl_V01
    //-------------------------------------------------------------------------
    ~PlayCtrl()
       {
-      // The finalizer passes true, so the disposing branch and base.Dispose also run on the
-      // finalizer thread. The m_bIsDisposed guard keeps the help removal, the player teardown and
-      // the unsubscribes down to a single run.
-      this.Dispose(true);
+      // The finalizer passes false, so the help removal, the player teardown and the
+      // unsubscribes only run from an explicit Dispose call.
+      this.Dispose(false);
       }
    //-------------------------------------------------------------------------
    // Override dispose method to ensure help support is removed
    protected override void Dispose(bool disposing)
       {
       //------------------------------------------
-      if( m_bIsDisposed == false)
+      if( m_bIsDisposed == false && disposing)
          {
          // The flag is set before any teardown step. The worker methods check it and return early,
          // and a second Dispose call skips the whole block.
