@@ -1490,11 +1490,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             set
             {
                 m_strRecordToFile_Path = value;
+                bool bShareRoot = m_strRecordToFile_Path.StartsWith("\\\\", StringComparison.Ordinal);
                 // Collapses each pair of backslashes into one in a single left-to-right pass. For
                 // example, "C:\temp\\rec" becomes "C:\temp\rec", and a run of four backslashes
-                // becomes two. A leading "\\host" becomes "\host" as well. The value must not be
-                // null, because Replace is called on it.
+                // becomes two. A leading "\\host" keeps both of its backslashes. The value must
+                // not be null, because Replace is called on it.
                 m_strRecordToFile_Path = m_strRecordToFile_Path.Replace("\\\\", "\\");
+                if (bShareRoot && !m_strRecordToFile_Path.StartsWith("\\\\", StringComparison.Ordinal))
+                    m_strRecordToFile_Path = "\\" + m_strRecordToFile_Path;
             }
         }
 
