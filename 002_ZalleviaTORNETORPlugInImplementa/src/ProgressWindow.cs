@@ -155,15 +155,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			if ( minimum < maximum )
 			{
 				long lDiv1 = 1;
-				// Divisor picks the smaller of the two factors, so it only fits one end of the
+				// Divisor picks the larger of the two factors, so it fits both ends of the
 				// range. For example, 0..10,000,000,000 gives lDiv2 = 10,000,000,000 /
-				// 2,147,483,647 + 1 = 5, and the bar then runs 0..2,000,000,000. With a negative
-				// minimum below Int32.MinValue and a large maximum, the other end can still exceed
-				// the int range; the worker clamps it later.
+				// 2,147,483,647 + 1 = 5, and the bar then runs 0..2,000,000,000. Any remaining
+				// rounding outside the int range is clamped later by the worker.
 				if ( minimum < Int32.MinValue ) lDiv1 = minimum / Int32.MinValue + 1;
 				long lDiv2 = 1;
 				if ( maximum > Int32.MaxValue ) lDiv2 = maximum / Int32.MaxValue + 1;
-				if ( lDiv1 < lDiv2 )
+				if ( lDiv1 > lDiv2 )
 					Divisor = lDiv1;
 				else
 					Divisor = lDiv2;
@@ -297,7 +296,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			} // lock
 
 			// Each request gets a new thread, so the caller never blocks on Invoke or on the 300
-			// ms pause. The busy flag is only set inside UpdateControls_Worker, so several threads
+			// ms pause. The busy flag is only set inside UpdateControls_WorkerThread, so several threads
 			// can pass this check and then return there.
 			Thread oUpdateControls = new Thread ( new ThreadStart ( UpdateControls_WorkerThread ) );
 			oUpdateControls.Name = "ProgressbarUpdateControls_WorkerThread";
@@ -311,6 +310,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			lock ( this )
 			{
 				if ( m_bUpdateControls_InProgress == true ) return;
+				m_bUpdateControls_InProgress = true;
 			} // lock
 			try
 			{
@@ -329,17 +329,21 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				Trace.WriteLine ( p_Exception.ToString ( ) );
 			} // catch
+			finally
+			{
+				// Führt zur Anzeige im Control, ansonsten nur im Memberfeld!
+				Thread.Sleep ( 300 );
+				lock ( this )
+				{
+					m_bUpdateControls_InProgress = false;
+				} // lock
+			} // finally
 		} // UpdateControls_WorkerThread()
 
 		private void UpdateControls_Worker ( )
 		{
-			lock ( this )
-			{
-				// Check and set happen under one lock, so only one refresh works on the controls
-				// at a time.
-				if ( m_bUpdateControls_InProgress == true ) return;
-				m_bUpdateControls_InProgress = true;
-			} // lock
+			// The busy flag is checked and set by UpdateControls_WorkerThread, so only one
+			// refresh works on the controls at a time.
 			try
 			{
 				// This waits up to 3 s for OnLoad. Before then there is no handle, and touching
@@ -432,15 +436,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				Trace.WriteLine ( "UpdateKnownDeviceMenu_Worker Exception: " + e.ToString ( ) );
 			} // catch
-			finally
-			{
-				// Führt zur Anzeige im Control, ansonsten nur im Memberfeld!
-				Thread.Sleep ( 300 );
-				lock ( this )
-				{
-					m_bUpdateControls_InProgress = false;
-				} // lock
-			} // finally
 		} // UpdateControls_Worker()
 
 		public string InfoText
@@ -776,8 +771,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			// Dialogfenster schließen
 			try
 			{
-				// DoEnd runs on the UI thread, because it changes controls. If the handle is not
-				// created yet, the dialog is not closed here.
+				// DoEnd runs on the UI thread, because it changes controls. It waits until the
+				// dialog has loaded, so the handle exists before the dialog is closed here.
+				m_oEvent_DialogLoaded.WaitOne ( );
 				if ( IsHandleCreated == true )
 				{
 					Invoke ( new MethodInvoker ( DoEnd ) );
