@@ -57,19 +57,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         }
 
         /// <summary>
-        /// The finalizer calls Dispose(true), not Dispose(false), so the help-system and tab-event
-        /// cleanup below also runs from the finalizer thread; the m_bIsDisposed flag keeps that
-        /// cleanup to a single pass.
+        /// The finalizer calls Dispose(false), so the help-system and tab-event cleanup below runs
+        /// only on an explicit Dispose; the m_bIsDisposed flag keeps that cleanup to a single pass.
         /// </summary>
         ~RecordCtrl() {
-            this.Dispose(true);
+            this.Dispose(false);
         }
 
         /// <summary> Clean up any resources being used. </summary>
         protected override void Dispose( bool disposing ) {
             // One-time cleanup guarded by the flag. The designer components and the base class are
             // still disposed on every call below.
-            if( m_bIsDisposed != true ) {
+            if( disposing && m_bIsDisposed != true ) {
                 m_bIsDisposed = true;
 
                 // Remove as Host from help system
