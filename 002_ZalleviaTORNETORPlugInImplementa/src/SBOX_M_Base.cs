@@ -230,7 +230,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		#region interface IClonable
 		public object Clone()
 		{
-			return m_oaArrayList.Clone(); 
+			ProcStepList oClone = new ProcStepList( m_iAbschnitt_Para1 );
+			oClone.m_oaArrayList = (ArrayList) m_oaArrayList.Clone(); 
+			return oClone;
 		}
 
 		#endregion interface IClonable
