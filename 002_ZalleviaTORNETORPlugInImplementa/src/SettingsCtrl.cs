@@ -64,16 +64,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         // Destruktor
         ~SettingsCtrl()
         {
-            Dispose(true);
+            Dispose(false);
         }
 
 
         // Aufräumen
         protected override void Dispose(bool disposing)
         {
-            // Guarded so the cleanup runs once. The finalizer also calls Dispose(true), so this
-            // block can run on the finalizer thread and touch Parent and child controls there.
-            if (m_bIsDisposed == false)
+            // Guarded so the cleanup runs once, and only from an explicit Dispose() call, never
+            // on the finalizer thread.
+            if (disposing && m_bIsDisposed == false)
             {
                 m_bIsDisposed = true;
 
@@ -293,8 +293,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             {
                 ITabPage_BasicCtrl oITabPage_BasicCtrl = (ITabPage_BasicCtrl)oBase;
 
+                oITabPage_BasicCtrl.SelectedIndexChanged -= new System.EventHandler(this.OnSelectedIndexChanged);
                 oITabPage_BasicCtrl.SelectedIndexChanged += new System.EventHandler(this.OnSelectedIndexChanged);
+                oITabPage_BasicCtrl.TabPageSelected -= new System.EventHandler(this.OnTabPageSelected);
                 oITabPage_BasicCtrl.TabPageSelected += new System.EventHandler(this.OnTabPageSelected);
+                oITabPage_BasicCtrl.TabPageDeSelected -= new System.EventHandler(this.OnTabPageDeSelected);
                 oITabPage_BasicCtrl.TabPageDeSelected += new System.EventHandler(this.OnTabPageDeSelected);
             }
         }
@@ -644,8 +647,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         #region ShowSettingsCtrl_Selected()
         /// <summary>
         /// Re-parents this control (WinForms removes it from any previous parent) and lazily
-        /// creates the property and live panels on first call. Calling it repeatedly adds the tab
-        /// event handlers again on each call, so handlers can fire more than once.
+        /// creates the property and live panels on first call. The tab event handlers are
+        /// re-subscribed on each call, so each stays attached only once.
         /// </summary>
         public System.Drawing.Size ShowSettingsCtrl_Selected(System.Windows.Forms.Control oParent, Rectangle oRectShow)
         {
@@ -661,8 +664,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 {
                     ITabPage_DeviceSettings oITabPage_DeviceSettings = (ITabPage_DeviceSettings)this.Parent;
                     
+                    oITabPage_DeviceSettings.SelectedIndexChanged -= new EventHandler(OnSelectedIndexChanged);
                     oITabPage_DeviceSettings.SelectedIndexChanged += new EventHandler(OnSelectedIndexChanged);
+                    oITabPage_DeviceSettings.TabPageSelected -= new EventHandler(OnTabPageSelected);
                     oITabPage_DeviceSettings.TabPageSelected += new EventHandler(OnTabPageSelected);
+                    oITabPage_DeviceSettings.TabPageDeSelected -= new EventHandler(OnTabPageDeSelected);
                     oITabPage_DeviceSettings.TabPageDeSelected += new EventHandler(OnTabPageDeSelected);
                 }
             }
