@@ -80,7 +80,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 		~SingleSequenz ()
 			{
-			Dispose();
+			// Controls and other managed objects belong to the UI thread or may already be
+			// finalized, so they are only released here, not disposed.
+			m_bIsDisposed = true;
 			m_oRecordCtrl = null;
 			m_oPlayCtrl = null;
 			m_oExportCtrl = null;
