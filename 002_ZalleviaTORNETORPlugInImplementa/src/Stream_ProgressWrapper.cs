@@ -92,8 +92,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				}
 				
 				this.OnIOBeginning(new ProgressIOEventArgs(eProgressIOOperationType.Read, nFilePos, nBytesRequested));
+				int nReadNow;
 				{
-				l_lRead += m_oBaseStream.Read(buffer, (int) (offset + nBuffOffset), (int) nBytesRequested);
+				nReadNow = m_oBaseStream.Read(buffer, (int) (offset + nBuffOffset), (int) nBytesRequested);
+				l_lRead += nReadNow;
 				}
 				this.OnIOFinished(new ProgressIOEventArgs(eProgressIOOperationType.Read, nFilePos, nBytesRequested));
 
@@ -107,8 +109,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					this.OnIOBlockFinished(new ProgressIOEventArgs(eProgressIOOperationType.Read, nFilePos, nBytesRequested));
 				}
 
-				l_lToGo -= m_lBlockSize;
-				nBuffOffset += m_lBlockSize;
+				l_lToGo -= nReadNow;
+				nBuffOffset += nReadNow;
+				if (nReadNow == 0)
+					break;
 			}
 
 			return (int) l_lRead;
