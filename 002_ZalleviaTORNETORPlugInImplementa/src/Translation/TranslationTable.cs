@@ -266,12 +266,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Translation
 				
 		public void Insert(int index, TranslationItem value) 
 		{
+			value.CurrentLanguage = m_CurrentLanguage;
+			this.m_InnerHashtable.Add(value.ID, value);
 			InnerList.Insert(index, value);
 		}
 
 		public void Remove(TranslationItem value) 
 		{
 			List.Remove(value);
+			this.m_InnerHashtable.Remove(value.ID);
 		}
 
 		public bool Contains(TranslationItem value) 
