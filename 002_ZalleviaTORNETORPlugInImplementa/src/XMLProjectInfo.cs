@@ -192,6 +192,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					Trace.Write("XMLProjectInfo: " + exc.Message);
 					return null;
 				}
+				finally
+				{
+					xtr.Close();
+				}
 			}
 			catch (Exception exc)
 			{
