@@ -60,6 +60,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 					bCurrentSubIndex = oDataReader.ReadByte();
 					if ((uiCurrentID==usiID) && bCurrentSubIndex==bSubIndex) // header found
 					{
+						if (uiCurrentSize == 255) // extended length?
+						{
+							if (oDataReader.BaseStream.Position+4 > oDataReader.BaseStream.Length) break;
+							uiCurrentSize = oDataReader.ReadUInt32();
+						}
 						bFound = true;
 						break;
 					}
