@@ -245,6 +245,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 				// On rejection, m_strDeviceName keeps the value it had before the click.
 				bClose = false;
+				this.DialogResult = DialogResult.None;
 			}
 
 			if(bClose == true)
