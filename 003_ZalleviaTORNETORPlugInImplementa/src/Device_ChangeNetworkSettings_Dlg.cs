@@ -566,17 +566,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
         /// </summary>
         private void m_oBtnOKClose_Click(object sender, System.EventArgs e)
         {
-            // Each setting is written to the device as soon as it is read. Success only decides
+            // Each setting except the ports is written to the device as soon as it is read. The
+            // ports are written only once both are valid and different. Success only decides
             // whether the dialog closes; it does not undo earlier writes.
             bool Success = true;
+            int iMessagePort = 0;
+            int iDataPort = 0;
 
             // Save settings to variable
             try
             {
-                // Convert.ToInt32 throws on empty, non-numeric or out-of-range text. If only the
-                // data port fails, the message port has already been written.
-                m_itfDevice.DeviceNetwork_MessagePort = Convert.ToInt32(m_oTbDeviceNetwork_MessagePort.Text);
-                m_itfDevice.DeviceNetwork_DataPort = Convert.ToInt32(m_oTbDeviceNetwork_DataPort.Text);
+                // Convert.ToInt32 throws on empty, non-numeric or out-of-range text. Nothing is
+                // written to the device here.
+                iMessagePort = Convert.ToInt32(m_oTbDeviceNetwork_MessagePort.Text);
+                iDataPort = Convert.ToInt32(m_oTbDeviceNetwork_DataPort.Text);
             }
             catch (Exception)
             {
@@ -584,14 +587,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
                                 this.Device.Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Success = false;
             }
-            // This compares the values already stored on the device, not the text boxes. After a
-            // parse failure above, it compares whatever the device held before or was partly set
-            // to.
-            if (m_itfDevice.DeviceNetwork_DataPort == m_itfDevice.DeviceNetwork_MessagePort)
+            // This compares the values read from the text boxes. After a parse failure above, it
+            // is skipped.
+            if (Success && iDataPort == iMessagePort)
             {
                 MessageBox.Show(Device.Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr2", "Die angegebene Port-Nummer müssen unterschiedlich sein"),
                                 this.Device.Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Success = false;
+            }
+            if (Success)
+            {
+                m_itfDevice.DeviceNetwork_MessagePort = iMessagePort;
+                m_itfDevice.DeviceNetwork_DataPort = iDataPort;
             }
            
             if (m_oRaBNetworkAddress_Dynamic.Checked)
