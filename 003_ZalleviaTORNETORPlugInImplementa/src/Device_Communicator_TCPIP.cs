@@ -728,11 +728,37 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 					try
 					{
-						iBytesReaded = m_oMessageStream.Read(baResponse, 0, 140);
+						// read the header up to its end, byte by byte, so no following data is consumed
+						iBytesReaded = 0;
+						while (m_bStopThread == false && (iBytesReaded < 4 || System.Text.Encoding.ASCII.GetString(baResponse, iBytesReaded - 4, 4) != strHTTPEnd))
+						{
+							if (iBytesReaded >= baResponse.Length)
+							{
+								if (baResponse.Length >= iHttpMaxRead2Length) break;
+								Array.Resize(ref baResponse, baResponse.Length * 2);
+							}
+							if (m_oMessageStream.Read(baResponse, iBytesReaded, 1) <= 0)
+							{
+								iBytesReaded = 0;
+								break;
+							}
+							iBytesReaded++;
+						}
 						if(m_bStopThread == true) continue;
 						if (iBytesReaded <= 0)
 						{
+							// connection was closed by the device, reconnect in the next loop
 							iBytesReaded = 0;
+							if (m_oMessageStream != null)
+							{
+								m_oMessageStream.Close();
+								m_oMessageStream = null;
+							}
+							if (m_oTCPMessageSocket != null)
+							{
+								m_oTCPMessageSocket.Close();
+								m_oTCPMessageSocket = null;
+							}
 							Thread.Sleep(200);
 							continue;
 						}
