@@ -325,9 +325,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
                            // A read of 0 means the stream has ended. With an unknown length this
                            // is the normal end; with a stated length it means fewer bytes came
-                           // than announced, and the shorter data is still treated as a success.
+                           // than announced, and the shorter data is reported as a failure.
                            if (ReceivedCurrentCount == 0) // es kommen weniger Daten als in IReceivedDataCount angegeben
-                           { break; }
+                           {
+                               if (iReceivedDataCount >= 0)
+                                   throw new IOException("Response ended before the stated content length was read");
+                               break;
+                           }
 
                            oReceivedData.Write(baReceiveBuffer, 0, ReceivedCurrentCount);
                            iReceiveIndex += ReceivedCurrentCount;
