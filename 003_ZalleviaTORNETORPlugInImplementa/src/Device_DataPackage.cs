@@ -132,7 +132,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
             : base()
         {
             // With empty names all 8 name bytes go out as '_', and a reply is only accepted when
-            // its name equals this empty string, which an 8-character read can never do.
+            // its name is likewise 8 '_' bytes.
             m_strCommandName_Request = "";
             m_strCommandName_Send = "";
             m_usiVersionSend = 0x00;
@@ -306,7 +306,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
                 // Replies whose 8-byte name differs from the request name return false without
                 // changing version, header data or Data.
-                if (strCommandName == m_strCommandName_Request)
+                if (strCommandName == (m_strCommandName_Request + "________").Substring(0, 8))
                 {
                     // Fill // Fixed
                     oMemReader.ReadInt16(); oMemReader.ReadInt16();
@@ -509,8 +509,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
             }
             catch (Exception e)
             {
-                // This rethrow happens on the background thread, where no caller can catch it.
-                throw new DeviceCommunicationException(null, "Fehler in SendPackageAsync_Ready_Raise", e);
+                // Errors are only traced, since no caller could catch them on this background thread.
+                Trace.WriteLine("Fehler in SendPackageAsync_Ready_Raise: " + e.ToString());
             }
         }
 
@@ -670,7 +670,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
             }
             catch (Exception e)
             {
-                throw new DeviceCommunicationException(null, "Fehler in RequestPackageAsync_Ready_Raise", e);
+                Trace.WriteLine("Fehler in RequestPackageAsync_Ready_Raise: " + e.ToString());
             }
         }
         #endregion
