@@ -1151,7 +1151,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			// the caller's thread and slows the sender while a frame is still being decoded. When
 			// the property returns false here, this call has taken the token, so every later path
 			// must release it.
-			if ( (ProcessingLiveData==true) || (baMessageData==null) ) {
+			if ( (baMessageData==null) || (ProcessingLiveData==true) ) {
 				Thread.Sleep(8);	// wait about on schedules & 
 				return;
 			}
