@@ -855,6 +855,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			}
 			set
 			{
+				if (m_iFrameHeight != value)
+					m_bModifiedFlag = true;
 				m_iFrameHeight = value;
 				
 				if (m_bAutoSizeFrame)
