@@ -175,7 +175,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		/// <returns>true if both parameters are equal. false otherwise</returns>
 		public static bool operator ==(Device_Parameter_ID oPara1, IDevice_Parameter_ID itfPara2)
 		{
-			// A null left operand throws NullReferenceException instead of returning false.
+			// A null left operand is equal only to a null right operand.
+			if((object)oPara1 == null)
+				return (object)itfPara2 == null;
 			return oPara1.Equals(itfPara2);
 		}
 
