@@ -149,6 +149,12 @@ public class Device_PropertyCtrl : System.Windows.Forms.UserControl,IDevice_Prop
 			{
 			if( disposing )
 				{
+				if (m_oDevice != null)
+					{
+					if (m_oDevice.Translation_Host != null)
+						m_oDevice.Translation_Host.LanguageChanged    -= this.OnLanguageChanged;
+					m_oDevice.RecordStatusChanged -= this.OnRecordStatusChanged;
+					}
 				if ( components != null )
 					components.Dispose();
 				}
@@ -1074,9 +1080,11 @@ public class Device_PropertyCtrl : System.Windows.Forms.UserControl,IDevice_Prop
             // triggers another ValidateAllAndTransmit, and nested UpdateData calls return at once.
             if (m_bUpdatingData == true)
                 return;
-            // The flag must be cleared again at the end. Because there is no finally block, an
-            // exception escaping outside the try block leaves every handler disabled.
+            // The flag is cleared again in the finally block at the end, even when an exception
+            // escapes.
             m_bUpdatingData = true;
+            try
+            {
             this.SuspendLayout();
             // constraints / triggerbars
             m_oLblFrameRate_Limit.Text                      = m_oDevice_ParameterList.FrameRate_Min.ToString() + '-' + m_oDevice_ParameterList.FrameRate_Max.ToString();
@@ -1340,8 +1348,12 @@ public class Device_PropertyCtrl : System.Windows.Forms.UserControl,IDevice_Prop
             // The repeat and frame rate unit combos are always shown read-only.
             m_oCmBRecordRepeat.Enabled = false; ;
             m_oCmBFrameRateUnit.Enabled = false;
+            }
+            finally
+            {
             this.ResumeLayout();
             m_bUpdatingData = false;
+            }
         }
     //----------------------------------------------------------------------------
 		
@@ -1369,8 +1381,14 @@ public class Device_PropertyCtrl : System.Windows.Forms.UserControl,IDevice_Prop
 	//////////////////////////////////////////
     // RecordStatus
     //////////////////////////////////////////
+    private delegate void RecordStatusChangedInvoker(object sender, DeviceRecordStatusEventArgs e);
 	private void OnRecordStatusChanged(object sender, DeviceRecordStatusEventArgs e)
         {
+        if (this.InvokeRequired)
+            {
+            this.Invoke(new RecordStatusChangedInvoker(OnRecordStatusChanged), new object[] {sender, e});
+            return;
+            }
         // A null argument means a general change, so the whole panel is refreshed. Otherwise only
         // the enabled state follows the record mode and status.
         if (e == null)
