@@ -361,6 +361,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			try
 			{
 				m_oImageBitmapByteArray = baImageData;
+				m_oImageBitmap = null;
 				if (m_oImageBitmapByteArray != null)
 					m_oImageBitmap = new Bitmap(new MemoryStream(m_oImageBitmapByteArray));
 				m_bModifiedFlag = true;
