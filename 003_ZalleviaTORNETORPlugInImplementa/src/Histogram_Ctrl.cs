@@ -224,6 +224,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				// Despite its name this is the usable vertical height of the plot; a 200 pixel
 				// high control gives 200-15-20 = 165.
 				int iAxisXLength = this.Height - iOuterTopBoard - iOuterBottomBoard;
+				if (iAxisXLength <= 0) iAxisXLength = 1;
 
                 //
                 // Scaling Berechnungen, falls man die Skalierungswerte (grauer logarithmischer Raster, pixel-Anzahl) nï¿½ndern will.
@@ -307,9 +308,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 							for (int i=0; i<m_iHistoArraySize; i++) 
 								if (MaxElem < m_iaHistogramValues[i]) MaxElem = m_iaHistogramValues[i];
 
-							// Integer percent of the tallest bar. If it is under 1 percent this is
-							// 0, and the grid loop below divides by it.
+							// Integer percent of the tallest bar. If it is under 1 percent it is
+							// raised to 1, since the grid loop below divides by it.
 							m_iHistogramValue_Max =  100 * MaxElem / PixelCount;
+							if (m_iHistogramValue_Max <= 0) m_iHistogramValue_Max = 1;
 							m_iHistogramValue_MaxScaled = iAxisXLength;
 							for (int i=0; i<VerticalScalePos.Length; i++)
 							{
