@@ -53,13 +53,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 		}
 		/// <summary>
 		/// Guarded so it runs once, whether it is called directly or from the finalizer. It stops
-		/// the helper thread classes, but does not close the data socket or the watchdog timer.
+		/// the helper thread classes and the watchdog timer, and closes the data socket.
 		/// </summary>
 		public override void Dispose()
 		{
 			if (m_bIsDisposed) return;
 
 			m_bIsDisposed = true;
+
+			StopCommunicationWatchDog();
+			DataSocket_DisConnect();
 
 			if (m_oMessageReception_ThreadClass != null)
 			{
@@ -450,6 +453,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 
                         m_oDataStream = null;
 					}
+					m_oMutexDataSocket.ReleaseMutex();
 				}
 				else
 				{
@@ -497,13 +501,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 
 			try
 			{
-				// Waits up to twenty times TimeOut. On success the caller holds the mutex even if
-				// the returned stream is null, and must call DataSocket_Unlock only when a stream
-				// was returned.
+				// Waits up to twenty times TimeOut. When a stream is returned the caller holds the
+				// mutex and must call DataSocket_Unlock; otherwise the mutex is released here.
 				if (m_oMutexDataSocket.WaitOne(20 * TimeOut, false))
 				{
 					if (m_oDataStream != null && m_oDataStream.CanRead && m_oDataStream.CanWrite)
 						oNetworkStream = m_oDataStream;
+					else
+						m_oMutexDataSocket.ReleaseMutex();
 				}
 				else
 				{
@@ -855,6 +860,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 										catch (Exception ex)
 										{
 											Trace.Write("TransmitData: Innere Read Exception:" + ex.ToString() + "\r\n");
+											throw;
 										}
 										oReceiveData = oReceiveStream.ToArray();
 									}
