@@ -446,11 +446,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                               }
 
                               iReadCount = m_oMessageStream.Read(lDataBuffer, iEvalLen, iCurReadAmount);
-                              // Zero means the peer closed the stream; the loop ends with what was
-                              // read so far.
+                              // Zero means the peer closed the stream; the partial body is
+                              // discarded.
                               if (iReadCount == 0)
                               {
-                                break;
+                                throw new System.IO.IOException("MessageReception_Thread: Verbindung vom Gerät geschlossen");
                               }
                               iEvalLen = iEvalLen + iReadCount;
                               iRestLen = iRestLen - iReadCount;
@@ -567,6 +567,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                           catch (Exception ex)
                           {
                             System.Diagnostics.Trace.WriteLine("MessageHandling_Thread: Innere Read Exception:" + ex.ToString());
+                            if (ex is System.IO.IOException || ex is ObjectDisposedException)
+                            {
+                              if (m_oMessageStream != null)
+                              {
+                                m_oMessageStream.Close();
+                                m_oMessageStream = null;
+                              }
+                              if (m_oTCPMessageSocket != null)
+                              {
+                                m_oTCPMessageSocket.Close();
+                                m_oTCPMessageSocket = null;
+                              }
+                            }
                           }
                         }
                         else
@@ -592,6 +605,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 else
                 {
                   Thread.Sleep(200);
+                  throw new System.IO.IOException("MessageReception_Thread: Verbindung vom Gerät geschlossen");
                 }
               }
             }
