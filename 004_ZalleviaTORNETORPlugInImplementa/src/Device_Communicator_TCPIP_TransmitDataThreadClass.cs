@@ -271,6 +271,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         {
             bool bSuccess = false;
             NetworkStream oNetworkStream = null;
+            Device_Communicator_TCPIP oLockedCommunicator = null;
 
             try
             {
@@ -285,7 +286,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                     bSuccess = false; return;
                 }
 
-                if (m_oDeviceCommunicator == null)
+                oLockedCommunicator = m_oDeviceCommunicator;
+                if (oLockedCommunicator == null)
                 {
                     bSuccess = false; return;
                 }
@@ -293,7 +295,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 // The data socket is taken here and must be released exactly once. The finally
                 // block releases it only when this call returned a stream, so the early returns
                 // before this point never unlock.
-                oNetworkStream = m_oDeviceCommunicator.DataSocket_Lock();
+                oNetworkStream = oLockedCommunicator.DataSocket_Lock();
                 if (oNetworkStream == null)
                 {
                     bSuccess = false; return;
@@ -367,10 +369,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 byte[] baReadBuffer = new byte[150];
                 int iLenOfContent;
                 int iLenOfData = 0;
-                // Reads at most 140 bytes into a 150-byte buffer in one call, so the status line,
-                // Content-Length and blank line must all arrive within this first read. Otherwise
+                // Reads until the blank line that ends the header has arrived or the peer closes
+                // the connection. The buffer grows when the header does not fit. Otherwise
                 // one of the header branches below logs and the transfer fails.
-                iLenOfData = oNetworkStream.Read(baReadBuffer, 0, 140);
+                int iLenHeaderRead;
+                while (true)
+                {
+                    if (iLenOfData == baReadBuffer.Length)
+                        Array.Resize(ref baReadBuffer, baReadBuffer.Length * 2);
+                    iLenHeaderRead = oNetworkStream.Read(baReadBuffer, iLenOfData, baReadBuffer.Length - iLenOfData);
+                    if (iLenHeaderRead <= 0) break;
+                    iLenOfData += iLenHeaderRead;
+                    if (Encoding.ASCII.GetString(baReadBuffer, 0, iLenOfData).IndexOf("\r\n\r\n") >= 0) break;
+                }
                 if (iLenOfData <= 0)
                 {
                     bSuccess = false; return;
@@ -514,7 +525,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 // the next transfer can acquire it again.
                 if (oNetworkStream != null)
                 {
-                    m_oDeviceCommunicator.DataSocket_Unlock();
+                    oLockedCommunicator.DataSocket_Unlock();
                     oNetworkStream = null;
                 }
 
