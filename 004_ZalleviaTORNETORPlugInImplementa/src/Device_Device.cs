@@ -1484,10 +1484,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             //Call to independant worker thread within ...
 			if( m_oProcessingLiveData.WaitOne(0, false) == false)
 	            return;
-			// The gate is not set again on this path, so a null message after a successful WaitOne
-			// keeps all later messages out.
+			// The gate is set again on this path, so a null message after a successful WaitOne
+			// does not keep later messages out.
 			if( baMessageData == null)
+			{
+				m_oProcessingLiveData.Set();
 				return;
+			}
 
 	        //wait for worker thread to say hello ...
 			try
@@ -4295,9 +4298,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             //Create Translate - Support for this device
             if( !CreateHelpSupport())
                 Trace.Write("Open():Hilfe konnten nicht empfangen oder erzeugt werden werden\r\n");
-            // The translation table is loaded from the family path of the host, so that host must
-            // be set when this line runs.
-            m_itfSingleSequenz.CreateTranslationSupport( m_itfSingleSequenz.FamilyPath + "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101.TranslationTable.xml");  
+            // The translation table is loaded from the family path of the host, so it is only
+            // loaded when that host is set.
+            if( m_itfSingleSequenz != null)
+                m_itfSingleSequenz.CreateTranslationSupport( m_itfSingleSequenz.FamilyPath + "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101.TranslationTable.xml");  
            
             return true;
         }
