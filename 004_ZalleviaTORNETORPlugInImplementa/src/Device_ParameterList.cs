@@ -161,11 +161,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         protected long		m_lRecordTriggerDelay_Min		= 0;
         protected UInt16	m_usiRecordTriggerDelay_Max_ID	= 9220;
         /// <summary>
-        /// This field has no initialiser, so it stays 0 until it is deserialized or set through its
-        /// ID. While it is 0, RecordTriggerDelay_Max_Uncertain is also 0, and the
-        /// RecordTriggerDelay property clamps every positive delay to 0.
+        /// This field starts at 10000, the same value Deserialize falls back to, so
+        /// RecordTriggerDelay_Max_Uncertain is 15000 until it is deserialized or set through its ID.
         /// </summary>
-        protected long		m_lRecordTriggerDelay_Max;
+        protected long		m_lRecordTriggerDelay_Max		= 10000;
         protected UInt16	m_usiRecordType_ID				= 9221;
         protected int		m_iRecordType					= 0;
         protected UInt16	m_usiRecordDurationType_ID		= 9222;
