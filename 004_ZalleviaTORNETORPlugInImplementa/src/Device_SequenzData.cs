@@ -933,7 +933,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
                 m_oImageBitmapByteArray = null;
                 // The array is dropped before rethrowing, so the lazy rebuild in Image does not
                 // retry the same data.
-                throw new DeviceException ( SequenzDataList.Device , "Could not create Bitmap from received data" , oException );
+                throw new DeviceException ( SequenzDataList != null ? SequenzDataList.Device : null , "Could not create Bitmap from received data" , oException );
 			}
         }
         // ===================================================================================
