@@ -83,9 +83,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
                     if ((usiCurrentID == usiID) && (bCurrentSubIndex == bSubIndex))
                     {
-                        // In the scan, a match returns without reading an extended size, so a size
-                        // of 255 reaches the callers unchanged.
-                        bFound = true; //getroffen, die Pos. lOriginalPos ist richtig
+                        // In the scan, a match also reads the extended size when the size byte is 255.
+                        if (uiCurrentSize >= 255)
+                        {
+                            if ((oDataReader.BaseStream.Position + 4) <= oDataReader.BaseStream.Length)
+                            { //ist groß
+                                uiCurrentSize = oDataReader.ReadUInt32();
+                                bFound = true;
+                            }
+                        }
+                        else
+                        {
+                            bFound = true; //getroffen, die Pos. lOriginalPos ist richtig
+                        }
                     }
                     else
                     {
@@ -429,7 +439,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
             
         /// <summary>
         /// Returns the size Find reports for the record, which is the extended UInt32 size when the
-        /// size byte is 255 and the record was found at the current position. The stream is left
+        /// size byte is 255. The stream is left
         /// after the record head, not after the value.
         /// </summary>
         public static bool ReadObjectSize(BinaryReader oDataReader, ushort usiID, byte bSubIndex, ref UInt32 uiBigObjectSize)
