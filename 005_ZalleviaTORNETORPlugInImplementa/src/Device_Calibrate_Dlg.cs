@@ -240,6 +240,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			Close();
 		}
 	}
+
+	protected override void OnClosing(CancelEventArgs e) {
+		if (m_bCalibrationInProgress) StopCalibrate();
+		base.OnClosing(e);
+	}
 #endregion
 
 	/// <summary>
