@@ -565,22 +565,25 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			bool _bValuesWereOK = true;
 			try
 			{
-				((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_MessagePort=System.Convert.ToInt32(this.m_oTbDeviceNetwork_MessagePort.Text);
-				((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_DataPort=System.Convert.ToInt32(this.m_oTbDeviceNetwork_DataPort.Text);
+				int _iMessagePort = System.Convert.ToInt32(this.m_oTbDeviceNetwork_MessagePort.Text);
+				int _iDataPort = System.Convert.ToInt32(this.m_oTbDeviceNetwork_DataPort.Text);
+				// The ports are compared as typed and written to the device only when both parsed
+				// and differ.
+				if(_iDataPort==_iMessagePort)
+				{
+					MessageBox.Show(((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr2", "Die angegebene Port-Nummer müssen unterschiedlich sein"), ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK,MessageBoxIcon.Hand);
+					_bValuesWereOK = false;
+				}
+				else
+				{
+					((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_MessagePort=_iMessagePort;
+					((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_DataPort=_iDataPort;
+				}
 			}
 			catch(System.Exception _e)
 			{
 				System.Diagnostics.Trace.WriteLine(_e.ToString());
 				MessageBox.Show(((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr1", "Die angegebene Port-Nummer hat keine gültigen Werte"), ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("DialogTitle.Error", "Fehler" ), MessageBoxButtons.OK,MessageBoxIcon.Hand);
-				_bValuesWereOK = false;
-			}
-			// This compares the values stored on the device, not the text boxes, so it runs even
-			// when parsing above failed; in that case it checks whatever ports the device already
-			// held, and a partial failure may have stored the message port before the data port
-			// threw.
-			if(((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_DataPort==((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_MessagePort)
-			{
-				MessageBox.Show(((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr2", "Die angegebene Port-Nummer müssen unterschiedlich sein"), ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK,MessageBoxIcon.Hand);
 				_bValuesWereOK = false;
 			}
 			if (this.m_oRaBNetworkAddress_Dynamic.Checked)
@@ -660,8 +663,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			if (((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_Search_TTL > 32) // we have something essential
 				MessageBox.Show(((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("Device_ChangeNetworkSettings_Dlg.SettingsWarn1",  "Achtung:\nSicherheitshinweis:\nMit dieser Einstellung kann das Gerät auch von ausserhalb ihrer Firma/Organisation gefunden werden."), ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("DialogTitle.Warning", "Warnung"), MessageBoxButtons.OK, MessageBoxIcon.Warning);
 			
-			// The dialog closes only when every check passed, but values that did parse have
-			// already been written to the device whether or not it closes.
+			// The dialog closes only when every check passed, but values that passed their own
+			// check have already been written to the device whether or not it closes.
 			if (_bValuesWereOK)
 			{
 				DialogResult = DialogResult.OK;
