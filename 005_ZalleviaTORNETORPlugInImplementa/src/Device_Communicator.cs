@@ -201,7 +201,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
         /// </summary>
         public virtual bool SendDataAsync_GetReceivedData(byte[] baReceivedData)
         {
-            return false;
+            return TransmitDataAsync_GetReceivedData(baReceivedData);
         }
 
 
@@ -211,7 +211,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
         /// </summary>
         public virtual bool RequestDataAsync_GetReceivedData(byte[] baReceivedData)
         {
-            return false;
+            return TransmitDataAsync_GetReceivedData(baReceivedData);
         }
 
 
