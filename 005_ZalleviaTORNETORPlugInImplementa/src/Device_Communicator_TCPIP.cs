@@ -740,13 +740,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
 
                 byte[] baHttpHeaderAnsworBuffer = new byte[150];
                 int iAnswerLength = 0;
-                // Reads at most 140 bytes once; the status line, Content-Length and the header end
-                // must all arrive in this first read, otherwise parsing fails and null is
-                // returned. Any body bytes that come along in the same read are carried over
-                // below.
+                // Reads until the header end has arrived, growing the buffer when the header does
+                // not fit; if the connection ends first, parsing fails and null is returned. Any
+                // body bytes that come along in the same reads are carried over below.
                 iAnswerLength = oNetWorkStream.Read(baHttpHeaderAnsworBuffer, 0, 140);
                 if (iAnswerLength <= 0) {
                     return oReceiveData;
+                }
+                while (System.Text.Encoding.ASCII.GetString(baHttpHeaderAnsworBuffer, 0, iAnswerLength).IndexOf("\r\n\r\n") < 0) {
+                    if (iAnswerLength == baHttpHeaderAnsworBuffer.Length) Array.Resize(ref baHttpHeaderAnsworBuffer, baHttpHeaderAnsworBuffer.Length * 2);
+                    int iHeaderBytesThisRead = oNetWorkStream.Read(baHttpHeaderAnsworBuffer, iAnswerLength, baHttpHeaderAnsworBuffer.Length - iAnswerLength);
+                    if (iHeaderBytesThisRead <= 0) break;
+                    iAnswerLength += iHeaderBytesThisRead;
                 }
 
                 // Signalisiert, das wirklich Daten empfangen worden
@@ -815,8 +820,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
                                         int iReceivedBytesThisCycle = 0;
                                         int iRetry = 0;
                                         // Each read is tried up to three times; a third exception
-                                        // ends the loop through the outer catch, which returns the
-                                        // partial buffer.
+                                        // ends the loop and is passed on to the caller as a
+                                        // DeviceCommunicationException.
                                         while (iRetry < 3) {
                                             try {
                                                 iReceivedBytesThisCycle = oNetWorkStream.Read(oReceiveData, iSumReceivedBytes, iThisCycleBytes);
@@ -832,11 +837,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
                                             iRetry++;
                                         }
                                         LastCommunicationTime = System.DateTime.Now;
-                                        // A zero-byte read means the peer closed the connection;
-                                        // the loop stops and the buffer may be shorter than
-                                        // Content-Length or hold unfilled tail bytes.
+                                        // A zero-byte read means the peer closed the connection
+                                        // before Content-Length bytes arrived; this is reported
+                                        // as an error.
                                         if (iReceivedBytesThisCycle == 0) {
-                                            break;
+                                            throw new System.IO.IOException("TransmitData(): Connection closed before all data was received");
                                         }
                                         iSumReceivedBytes += iReceivedBytesThisCycle;
                                         iDataMissing2 -= iReceivedBytesThisCycle;
@@ -844,6 +849,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
                                 }
                                 catch (Exception ex) {
                                     System.Diagnostics.Trace.WriteLine("TransmitData: Innere Read Exception:" + ex.ToString());
+                                    throw;
                                 }
 
                             }
