@@ -144,6 +144,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				m_bMessageReceptionActive = false;
 				m_bStopThread = true;
 			}
+			TcpClient oTCPMessageSocket = m_oTCPMessageSocket;
+			if (oTCPMessageSocket != null) oTCPMessageSocket.Close();
 			Thread.Sleep(100);
 			if (m_oMessageReception_Thread != null)
 			{
@@ -197,6 +199,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			byte[] btReceivedBufferBegin = new byte[150];
 			int iReceived = 0;
 			int iReceived_HeaderUsed = 0;
+			int iCarry = 0;
 
 			int iToRead;
 
@@ -328,7 +331,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 						if (m_oMessageStream != null)
 						{
 							// Read into a buffer
-							iReceived = m_oMessageStream.Read(btReceivedBufferBegin, 0, 140);
+							iReceived = iCarry;
+							iCarry = 0;
+							while (iReceived < 140 && System.Text.Encoding.ASCII.GetString(btReceivedBufferBegin, 0, iReceived).IndexOf(strLookFor_Rest) < 0)
+							{
+								int iMore = m_oMessageStream.Read(btReceivedBufferBegin, iReceived, 140 - iReceived);
+								if (iMore <= 0) break;
+								iReceived += iMore;
+							}
 							if (!IsStopThread)
 							{
 								if (iReceived > 0)
@@ -364,11 +374,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 													{
 														byte[] btReceivedBuffer = new byte[iContentLength];
 														iReceived = iReceived - iReceived_HeaderUsed;
+														if (iReceived > iContentLength)
+														{
+															iCarry = iReceived - iContentLength;
+															iReceived = iContentLength;
+														}
 														iToRead = iContentLength - iReceived;
 														int iReadDone = 0;
 														if (iReceived > 0)
 														{
 															System.Array.Copy(btReceivedBufferBegin, iReceived_HeaderUsed, btReceivedBuffer, 0, iReceived);
+														}
+														if (iCarry > 0)
+														{
+															System.Array.Copy(btReceivedBufferBegin, iReceived_HeaderUsed + iReceived, btReceivedBufferBegin, 0, iCarry);
 														}
 														while (iToRead > 0 && IsMessageReceptionActive && !IsStopThread)
 														{
@@ -425,7 +444,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 															}
 														}
 
-														if (bTORNETORMessage && IsMessageReceptionActive && !IsStopThread && m_oDevice != null)
+														if (bTORNETORMessage && iToRead <= 0 && IsMessageReceptionActive && !IsStopThread && m_oDevice != null)
 														{
 															if (btReceivedBuffer.Length > 3)
 															{
@@ -509,6 +528,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								else
 								{
 									Thread.Sleep(200);
+									throw new IOException("MessageReception_Thread: connection closed by remote side");
 								}
 							}
 						}
