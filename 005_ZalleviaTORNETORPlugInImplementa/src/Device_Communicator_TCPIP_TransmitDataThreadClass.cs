@@ -128,8 +128,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                 m_bStopThread = true;
             }
 
-            // A worker still running after this sees a null communicator on its next use, and its
-            // finally block can then throw when it unlocks the socket.
+            // A worker still running after this sees a null communicator on its next use; its
+            // finally block unlocks the socket through the reference it took at start.
             m_oDeviceCommunicator = null;
 
             m_itfCommunicationPackage = null;
@@ -279,6 +279,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
             // Non-null only while the communicator's socket lock is held; the finally block uses
             // this to decide whether to unlock.
             System.Net.Sockets.NetworkStream oDataSocket = null;
+            Device_Communicator_TCPIP oDeviceCommunicator = m_oDeviceCommunicator;
 
             // Every exit path, including the early returns, goes through the finally block, so the
             // caller always gets exactly one ready callback with bSuccess.
@@ -303,7 +304,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                     return;
                 }
 
-                if (m_oDeviceCommunicator == null)
+                if (oDeviceCommunicator == null)
                 {
                     bSuccess = false;
                     return;
@@ -311,7 +312,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
                 // blockiert die Kommunikation / Rückgabeparameter ersetzt DisableDataReception !!
 
-                oDataSocket = m_oDeviceCommunicator.DataSocket_Lock();
+                oDataSocket = oDeviceCommunicator.DataSocket_Lock();
 
                 if (oDataSocket == null)
                 {
@@ -409,15 +410,23 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                 // jetzt das Geantwortete Datenpaket lesen
                 System.Diagnostics.Trace.Write("TransmitDataAsync_Thread: GetResponse()\r\n");
 
-                // Only the first 140 bytes are read into the 150-byte buffer, so the status line,
-                // the Content-Length header and the blank line must all arrive in that first read.
-                // Otherwise the reply is rejected.
+                // Reads into a growing buffer until the blank line that ends the header has
+                // arrived or the connection ends.
                 Byte[] tmpBuf = new Byte[150];
-                int iReceivedBytes;
+                int iReceivedBytes = 0;
+                int iReadBytes;
 
-                // One Read can return fewer bytes than the device sent; any body bytes that come
-                // along are handled below.
-                iReceivedBytes = oDataSocket.Read(tmpBuf, (int)0, 140);
+                // Any body bytes that come along with the header are handled below.
+                do
+                {
+                    if (iReceivedBytes == tmpBuf.Length)
+                        Array.Resize(ref tmpBuf, tmpBuf.Length * 2);
+
+                    iReadBytes = oDataSocket.Read(tmpBuf, iReceivedBytes, tmpBuf.Length - iReceivedBytes);
+                    if (iReadBytes > 0)
+                        iReceivedBytes += iReadBytes;
+                }
+                while (iReadBytes > 0 && System.Text.Encoding.ASCII.GetString(tmpBuf, 0, iReceivedBytes).IndexOf("\r\n\r\n") < 0);
                 if (iReceivedBytes <= 0)
                 {
                     bSuccess = false;
@@ -635,7 +644,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                 // transfer without deadlocking on the socket lock.
                 if (oDataSocket != null)
                 {
-                    m_oDeviceCommunicator.DataSocket_Unlock();
+                    oDeviceCommunicator.DataSocket_Unlock();
                     oDataSocket = null;
                 }
 
