@@ -326,9 +326,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
 
                     // A reply is accepted only when its 8-byte name equals the request name
-                    // exactly, including the '_' padding. A command name shorter than 8 characters
-                    // therefore never matches.
-                    if (strCommandName == this.m_strCommandName_Request)
+                    // as sent, that is cut or padded with '_' to exactly 8 characters.
+                    if (strCommandName == this.m_strCommandName_Request.PadRight(8, '_').Substring(0, 8))
                     {
 
                         //RequestData
