@@ -1637,8 +1637,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		/// </summary>
 		public void LiveDataReceived_Raise(object sender,byte[] baMessageData)
 		{
-			if(!m_oProcessingLiveData.WaitOne(0,false))		return;
 			if(baMessageData == null)					return;
+			if(!m_oProcessingLiveData.WaitOne(0,false))		return;
 
 			try
 			{
@@ -3951,6 +3951,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							// During a recording, 'No' restores the project's values and returns
 							// false.
 							m_oDevice_ParameterList.CopyFrom(oUserParameterList);
+							CloseDevicePlugIn(itfProgressCallback,lStepIncrement);
+							if(itfProgressCallback != null) itfProgressCallback.StepTo(lReachPosition);
 							return false;
 						}
 					}
