@@ -47,8 +47,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		}
 
 		/// <summary>
-		/// Help and language registrations are undone here in the finalizer, not in Dispose, so
-		/// they stay in place until the object is collected.
+		/// Help and language registrations are undone in Dispose; this finalizer undoes them only
+		/// when the control was never disposed.
 		/// </summary>
 		~Device_ExportCtrl()
 		{
@@ -76,6 +76,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		{
 			if( disposing )
 			{
+				IHelp_Host_V0102 oHost = Device as IHelp_Host_V0102;
+				if(oHost != null)
+					oHost.RemoveHelpSupport(this);
+				if (m_oDevice != null && m_oDevice.Translation_Host != null)
+					m_oDevice.Translation_Host.LanguageChanged -= new EventHandler(OnLanguageChanged);
 				if(components != null)
 				{
 					components.Dispose();
