@@ -103,9 +103,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		/// </summary>
 		~Device_LiveCtrl()
 		{
-			// The finalizer calls the public Dispose, which calls Dispose(true) and also touches
-			// managed objects.
-			Dispose();
+			// The finalizer calls Dispose(false), which leaves managed objects and controls alone.
+			Dispose(false);
 		}
 
 		/// <summary>
@@ -116,6 +115,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			// This is set first so that Translate, DisplayUpdateControls_Worker and the live
 			// worker return early once disposal has begun.
 			m_bIsDisposed = true;
+
+			if(!disposing)
+			{
+				base.Dispose(disposing);
+				return;
+			}
 
 			// Deregister from Help System
 			Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102 oHelpHost = Device as Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102;
