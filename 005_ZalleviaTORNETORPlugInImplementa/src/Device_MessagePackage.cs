@@ -73,9 +73,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				return(false);
 
 			// 22 bytes is the fixed header: 8 bytes of name, 4 × 2 bytes of ushorts and 6 reserved
-			// bytes. The uint32 size after them needs 26 bytes, so a 22–25 byte package makes
-			// ReadUInt32 throw.
-			if (baPackageData.Length < 22)
+			// bytes. The uint32 size after them needs 26 bytes, so that is the minimum checked
+			// here.
+			if (baPackageData.Length < 26)
 				return(false);
 
 			// attach to buffer and start reding from there
