@@ -382,7 +382,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							}
 							case TypeCode.Int64:
 							{
-								iRet=(int)((Int64)Value-(Int64)Convert.ChangeType(oValue, TypeCode.Int64));
+								iRet=((Int64)Value).CompareTo((Int64)Convert.ChangeType(oValue, TypeCode.Int64));
 								break;
 							}
 							case TypeCode.UInt64:
@@ -430,10 +430,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 				if (obj is Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_Parameter_ID)
 				{
                     Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_Parameter_ID oPara = (Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_Parameter_ID)obj;
-                    // A bare ID with the same ID and SubIndex passes both checks and reaches the
-                    // throw below.
+                    // A bare ID with the same ID and SubIndex passes both checks and compares
+                    // as 0.
                     if (m_usiID != oPara.ID) return (oPara.ID - m_usiID);
                     if (m_bSubIndex != oPara.SubIndex) return (oPara.SubIndex - m_bSubIndex);
+                    return 0;
 				}
 				throw new System.ArgumentException("Object has no IDevice_Parameter_ID");
 			}
