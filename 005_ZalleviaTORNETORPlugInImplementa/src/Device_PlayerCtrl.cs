@@ -638,12 +638,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
             if (!this.Visible) return;
             if (e == null) return;
 
+            // Only one caller at a time may hand over a frame time. A call that arrives while
+            // another is still in progress returns without updating, so a burst of
+            // notifications ends up drawing the latest frame at most once.
+            if (!Monitor.TryEnter(m_oUpdateRecordData_Locked)) return;
             try
             {
-                // Only one caller at a time may hand over a frame time. A call that arrives while
-                // another is still in progress returns without updating, so a burst of
-                // notifications ends up drawing the latest frame at most once.
-                if (!Monitor.TryEnter(m_oUpdateRecordData_Locked)) return;
                 m_oCurrentTime = e.FrameTime;
                 m_oReferenceTime = e.ReferenceTime;
                 // The new frame and reference times are stored before the thread switch, so
@@ -893,6 +893,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                                     if (iPara != k)
                                     {
                                         m_oLstVIOList.Items.Clear();
+                                        k = 0;
                                         bUpdate_IOList = true;
                                     }
 
