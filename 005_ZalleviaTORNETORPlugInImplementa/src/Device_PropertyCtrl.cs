@@ -279,6 +279,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
             m_bUpdatingData = true;
             this.SuspendLayout();
+            try
+            {
 
             // Set Range of User-Interface
             m_oLblFrameRate_Limit.Text = m_oDevice_ParameterList.FrameRate_Min.ToString() + "-" + m_oDevice_ParameterList.FrameRate_Max.ToString() + "";
@@ -425,8 +427,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                     m_oDevice_ParameterList.AutoBrightness = 0;
 
                 // -1 marks internal lighting as absent. The combo is hidden exactly when LightCtrl
-                // < 0 (see the visibility block below), so a hidden combo writes -1 back.
-                if (m_oCmBLightCtrl.Visible)
+                // < 0 (see the visibility block below), so a negative value writes -1 back.
+                if (m_oDevice_ParameterList.LightCtrl >= 0)
                     m_oDevice_ParameterList.LightCtrl = m_oCmBLightCtrl.SelectedIndex;
                 else
                     m_oDevice_ParameterList.LightCtrl = -1;
@@ -784,10 +786,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                 m_oLblRecordDuration_Limit_Calibration.Hide();
             }
 
-            this.ResumeLayout();
-            // Cleared only at the end of a completed pass. Until then every control handler
-            // ignores its events.
-            m_bUpdatingData = false;
+            }
+            finally
+            {
+                this.ResumeLayout();
+                // Cleared at the end of every pass, also when it throws. Until then every control
+                // handler ignores its events.
+                m_bUpdatingData = false;
+            }
         }
 
         public int DisplayStyle
