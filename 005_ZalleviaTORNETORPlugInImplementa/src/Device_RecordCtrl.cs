@@ -62,17 +62,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		/// </summary>
 		~Device_RecordCtrl()
 		{
-			base.Dispose();
+			Dispose(false);
 		}
 
         protected override void Dispose(bool disposing)
         {
             // Help support is only removed when the device also implements the V0102 help host.
             // Otherwise the call is only traced.
-            if (Device is IHelp_Host_V0102 oHelp_Host_V0102) oHelp_Host_V0102.RemoveHelpSupport(this);
-            else Trace.WriteLine("RemoveHelpSupport() failed in " + this.ToString());
+            if (disposing)
+            {
+                if (Device is IHelp_Host_V0102 oHelp_Host_V0102) oHelp_Host_V0102.RemoveHelpSupport(this);
+                else Trace.WriteLine("RemoveHelpSupport() failed in " + this.ToString());
+            }
 
-            if (m_oDevice != null)
+            if (disposing && m_oDevice != null)
             {
                 if (m_oDevice.Translation_Host != null)
                     m_oDevice.Translation_Host.LanguageChanged -= new System.EventHandler(this.OnLanguageChanged);
