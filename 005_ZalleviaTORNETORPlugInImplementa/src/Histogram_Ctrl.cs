@@ -270,9 +270,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                                 m_iHistogramValue_MaxScaled = iHeight;
                                 for (int iScale100 = 0; iScale100 < VerticalScalePos.Length; iScale100++)
                                 {
-                                    int iVerticalValue = m_iHistogramValue_Max / (VerticalScalePos.Length - 1) * iScale100;
-                                    VerticalScalePos[iScale100] = iHeight * iVerticalValue / m_iHistogramValue_Max;
-                                    VerticalScaleValue[iScale100] = iVerticalValue;
+                                    double dbVerticalValue = m_iHistogramValue_Max * iScale100 / (double)(VerticalScalePos.Length - 1);
+                                    VerticalScalePos[iScale100] = (int)(iHeight * dbVerticalValue / m_iHistogramValue_Max);
+                                    VerticalScaleValue[iScale100] = dbVerticalValue;
                                 }
                                 // Maps m_iHistogramValue_Max percent onto iHeight. With 307200
                                 // pixels, max 10 and iHeight 165, a bin of 30720 draws 165 px.
@@ -357,6 +357,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                         format.Alignment = StringAlignment.Center;
                         format.LineAlignment = StringAlignment.Near;
                         g.DrawString(sText, oFont, oBrushText, (float)(iHelp), (float)(iY_Top + 7), format);
+                        format.Dispose();
                     }
 
                     for (int iScale100 = 0; iScale100 < VerticalScalePos.Length; iScale100++)
@@ -368,8 +369,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                         format.Alignment = StringAlignment.Near;
                         format.LineAlignment = StringAlignment.Center;
                         g.DrawString(sText, oFont, oBrushText, (float)(iX - 35), (float)(iY_Top - iHelp), format);
+                        format.Dispose();
                     }
+                    oFont.Dispose();
                 }
+                pen.Dispose();
+                oBrushValue.Dispose();
+                oBrushInner.Dispose();
+                oBrushText.Dispose();
 
             }
             finally
