@@ -62,11 +62,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		}
 
 		/// <summary>
-		/// The finalizer runs the full Dispose, including the UI cleanup above.
+		/// The finalizer touches no managed objects; the UI cleanup runs only on an explicit Dispose.
 		/// </summary>
 		~OutputPage() 
 		{
-			Dispose();
+			Dispose(false);
 		}
     
 		/// <summary> 
@@ -76,6 +76,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		{
 			// Set first so a DisplayUpdateControls running during teardown returns at once.
 			m_bIsDisposed = true;	//Important! 
+
+			if(!disposing)
+			{
+				base.Dispose( disposing );
+				return;
+			}
 
 			RemoveEventHandlers();
 
@@ -114,6 +120,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					{
 						if( oCtrl is Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_PlayerCtrl )
 						{
+							if(m_oMultiSequenz_UsedForEvents != null)
+								m_oMultiSequenz_UsedForEvents.DisplayRecordData -= new DisplayData(((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_PlayerCtrl)oCtrl).OnDisplayRecordData);
 							// NEEDED: is done by dispose when hiding is done before
 							oCtrl.Hide();
 							oCtrl.Dispose();
@@ -460,7 +468,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				// Sizing runs after show and hide, because PlaceControlsInPanel skips a panel that
 				// is not visible.
 				SizeControls();
-				this.ResumeLayout();
 				base.DisplayUpdateControls();	// only to keep colors up to date
 			}
 			catch(System.Exception ex)
@@ -469,6 +476,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			}
 			finally
 			{
+				this.ResumeLayout();
 				lock (this)
 				{
 					m_bUpdateControls_InProgress = false;
