@@ -17,20 +17,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		#region Konstruktor und Dispose ---------------------------------------------------------------------------------------------------
 		~Play_ManagerCtrl()
 		{			
-			// The finalizer calls the public Dispose, so the teardown above also runs during
-			// finalization.
-			Dispose();
+			// The finalizer skips the managed teardown, which runs only on explicit disposal.
+			Dispose(false);
 		}	
 
 		protected override void Dispose(bool disposing)
 		{
-			// The timer is stopped first so no callback runs against fields being torn down.
-			StopDisplayRefreshTimer();
+			if(disposing)
+			{
+				// The timer is stopped first so no callback runs against fields being torn down.
+				StopDisplayRefreshTimer();
 
-			if(m_oPlugInModule != null)
-				m_oPlugInModule.LanguageChanged -= new EventHandler(OnLanguageChanged);
+				if(m_oPlugInModule != null)
+					m_oPlugInModule.LanguageChanged -= new EventHandler(OnLanguageChanged);
 
-			RemoveEventHandlers();
+				RemoveEventHandlers();
+			}
 
 			if(disposing && (components != null))
 			{
@@ -797,7 +799,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				// the recording's stored shift because TotalMilliseconds ratios of the local
 				// fields are used here.
 				if(m_oPlayFramePeriod.TotalMilliseconds!=0) fPlaySpeed_Factor=m_oTimeSpan_Shift.TotalMilliseconds/m_oPlayFramePeriod.TotalMilliseconds;
-				if(MultiSequenz.Play_SpeedShift_TimeSpan.Ticks<0) fPlaySpeed_Factor*=-1;
+				if(MultiSequenz.Play_SpeedShift_TimeSpan.Ticks<0) fPlaySpeed_Factor=-System.Math.Abs(fPlaySpeed_Factor);
 				Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs.ExportProperties_Dlg oDialog=new Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs.ExportProperties_Dlg(PlugInModule,MultiSequenz,false,true,fPlaySpeed_Factor);
 				oDialog.DisplayType_Device=m_iDisplayType_Device;
 				oDialog.DisplayType_Time=DisplayType_Time;
@@ -843,6 +845,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 return;
             }
 			m_bUpdateControls_InProgress=true;			
+			try
+			{
 
 			// The loops below use this local copy. A concurrent swap of m_oMultiSequenz in
 			// ReUsePlay_ManagerCtrl then cannot change the list partway through an update.
@@ -1000,7 +1004,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			ResumeLayout();			
 			Update();
 			base.DisplayUpdateControls();//gibt den Fenstern die Beschriftung
-			m_bUpdateControls_InProgress=false;
+			}
+			finally
+			{
+				m_bUpdateControls_InProgress=false;
+			}
 		}
 
 		public TimeSpan PlayFramePeriod_Real{get{return m_oPlayFramePeriod_Real;}}
