@@ -685,7 +685,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 						try
 						{
 							oPlugInModule = oSerRetVal as PlugInModule_SBOX_M;
-							if (oSerRetVal == null) oRetVal = (int)6;
+							if (oPlugInModule == null) oRetVal = (int)6;
 						}
 						catch (Exception e)
 						{
@@ -2187,6 +2187,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 							
 							//raise env changed
 							EnvironmentChanged_Raise();
+							return true;
 						}
 					} 
 					catch (Exception ex) 
