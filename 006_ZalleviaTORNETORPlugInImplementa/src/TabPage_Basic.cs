@@ -21,16 +21,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
     ~TabPage_Basic()
     {
-      this.Dispose();
+      this.Dispose(false);
     }
 
     /// <summary>
-    /// Handlers are detached while Parent is still set, because without a parent
-    /// RemoveEventHandlers does nothing.
+    /// Handlers are detached from the control they were attached to, even when Parent
+    /// has already been cleared.
     /// </summary>
     protected override void Dispose(bool disposing)
     {
-      this.RemoveEventHandlers();
+      if (disposing)
+        this.RemoveEventHandlers();
         base.Dispose(disposing);
     }
     #endregion
@@ -119,6 +120,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
         oEvent = this.Parent.GetType().GetEvent("TabPageDeSelected");
         if (oEvent != null)
           oEvent.AddEventHandler(this.Parent, new EventHandler(OnTabPageDeSelected));
+        m_oEventParent = this.Parent;
       }
     }
 
@@ -128,20 +130,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
     public void RemoveEventHandlers()
     {
       //Remove EventHandler from Parent
-      if (this.Parent != null)
+      Control oParent = (m_oEventParent != null) ? m_oEventParent : this.Parent;
+      if (oParent != null)
       {
-        EventInfo oEvent = this.Parent.GetType().GetEvent("SelectedIndexChanged");
+        EventInfo oEvent = oParent.GetType().GetEvent("SelectedIndexChanged");
         if (oEvent != null)
-          oEvent.RemoveEventHandler(this.Parent, new EventHandler(OnSelectedIndexChanged));
+          oEvent.RemoveEventHandler(oParent, new EventHandler(OnSelectedIndexChanged));
 
-        oEvent = this.Parent.GetType().GetEvent("TabPageSelected");
+        oEvent = oParent.GetType().GetEvent("TabPageSelected");
         if (oEvent != null)
-          oEvent.RemoveEventHandler(this.Parent, new EventHandler(OnTabPageSelected));
+          oEvent.RemoveEventHandler(oParent, new EventHandler(OnTabPageSelected));
 
-        oEvent = this.Parent.GetType().GetEvent("TabPageDeSelected");
+        oEvent = oParent.GetType().GetEvent("TabPageDeSelected");
         if (oEvent != null)
-          oEvent.RemoveEventHandler(this.Parent, new EventHandler(OnTabPageDeSelected));
+          oEvent.RemoveEventHandler(oParent, new EventHandler(OnTabPageDeSelected));
       }
+      m_oEventParent = null;
     }
     #endregion
 
@@ -201,6 +205,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
     #region Members
     protected bool m_bEnableDisplayUpdate = true;
     protected bool m_bIsSelected = false;
+    private Control m_oEventParent = null;
     #endregion
   }
 }
