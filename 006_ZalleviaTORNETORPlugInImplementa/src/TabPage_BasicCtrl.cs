@@ -39,7 +39,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
     ~TabPage_BasicCtrl()
     {
-    this.Dispose(true);
+    this.Dispose(false);
     }
 
 
