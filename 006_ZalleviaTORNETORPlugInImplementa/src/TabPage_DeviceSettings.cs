@@ -35,7 +35,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
         ~TabPage_DeviceSettings()
         {
-            Dispose();
+            Dispose(false);
         }
 
         new public void Dispose()
