@@ -80,12 +80,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		}
 
         /// <summary>
-        /// The finalizer goes through the same Dispose path to unsubscribe from the module events.
+        /// The finalizer leaves the release to the base finalizer, which calls Dispose(false).
         /// </summary>
         ~Device_NetworkCtrl()
         {
-			// nicht mehr benötigte Ressourcen freigeben
-			Dispose();
+			// nicht mehr benötigte Ressourcen werden vom Basis-Finalizer freigegeben
         }
         /// <summary> 
         /// Die verwendeten Ressourcen bereinigen.
@@ -94,9 +93,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
         {
             // Unsubscribing from the device manager, the MultiSequenz and the parent comes first,
             // so no event reaches a control that is being disposed.
-            RemoveEventHandlers();
+            if (disposing)
+                RemoveEventHandlers();
 
-            if (m_oPlugInModule != null)
+            if (disposing && m_oPlugInModule != null)
             {
                 m_oPlugInModule.RemoveHelpSupport(this);
                 // EventHandler für Änderung der Sprache abmelden
@@ -104,7 +104,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 // EventHandler für Kamera-Wechsel
                 m_oPlugInModule.ActiveMultiSequenzChanged -= new EventHandler(OnActiveMultiSequenzChanged);
             }
-            else
+            else if (disposing)
             {
                 // Without a module nothing can be unsubscribed there. This is only traced.
                 Trace.WriteLine("RemoveHelpSupport() failed in " + ToString());
@@ -578,7 +578,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
             // Only an unhandled Delete key starts deletion. This path refreshes through the
             // module's UpdateControls only.
-            if (e != null && e.Handled == false && e.KeyCode == Keys.Delete)
+            if (e != null && e.Handled == false && e.KeyCode == Keys.Delete && (ActiveMultiSequenz == null || ActiveMultiSequenz.IsMultiSequenzRecording == false))
             {
                 if (DialogResult.Yes == MessageBox.Show(this, PlugInModule.Translate("Device_NetworkCtrl.DlgText1", "Gerät(e) und die damit verbundenen Daten wirklich löschen ?"), PlugInModule.Translate("Device_NetworkCtrl.DlgTitle1", "Gerät aus Kamera-Netzwerk entfernen"), MessageBoxButtons.YesNo))
                 {
