@@ -1434,10 +1434,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
         strFileName = strFileName.Replace('*', '_');
         strFileName = strFileName.Replace('?', '_');
 
-        // Doubled backslashes are collapsed, so a folder path ending in a backslash does not
-        // produce "\\" before the name.
+        // Doubled backslashes after the first character are collapsed, so a folder path ending in
+        // a backslash does not produce "\\" before the name, while a network path keeps its
+        // leading pair.
         m_strExportVideoFileName_Temp = m_strExportVideoPath + "\\" + strFileName + ".avi";
-        m_strExportVideoFileName_Temp = m_strExportVideoFileName_Temp.Replace("\\\\", "\\");
+        m_strExportVideoFileName_Temp = m_strExportVideoFileName_Temp.Substring(0, 1) + m_strExportVideoFileName_Temp.Substring(1).Replace("\\\\", "\\");
 
         FileInfo oVideoFileInfo = new FileInfo(m_strExportVideoFileName_Temp);
 
@@ -1520,6 +1521,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
     public object Export_Worker_AVI(IProgressCallback itfProgressCallback, object oProcessData)
     {
       object oResult = (object)0;
+      DateTime oTime_ExportCurrent_Saved = m_oTime_ExportCurrent;
       if (itfProgressCallback != null)
         itfProgressCallback.ProcessResult = oResult;
 
@@ -2280,6 +2282,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
       }
       finally
       {
+        m_oTime_ExportCurrent = oTime_ExportCurrent_Saved;
         if (itfProgressCallback != null)
         {
 
@@ -2524,6 +2527,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
               ISequenzData_Image oRecordData;
               // The count includes disposed images that the save pass skips, so the bar may not
               // reach its end.
+              lock (oRecordSequenz.SequenzDataList.SyncRoot)
               foreach (ISequenzData oBaseData in oRecordSequenz.SequenzDataList)
               {
                 oRecordData = oBaseData as ISequenzData_Image;
@@ -2563,6 +2567,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
             {
               // calculate the max with
               ISequenzData_Image oRecordData;
+              lock (oRecordSequenz.SequenzDataList.SyncRoot)
               for (int j = 0; j < oRecordSequenz.SequenzDataList.Count; j++)
               {
                 oRecordData = oRecordSequenz.SequenzDataList[j] as ISequenzData_Image;
