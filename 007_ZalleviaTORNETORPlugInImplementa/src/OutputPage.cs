@@ -102,6 +102,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					{
 						if(oControl is IDevice_PlayerCtrl)
 						{
+							if(null != m_oMultiSequenz_UsedForEvents)
+								m_oMultiSequenz_UsedForEvents.DisplayRecordData -= new DisplayData(((IDevice_PlayerCtrl)oControl).OnDisplayRecordData);
 							oControl.Hide();
 							oControl.Dispose();
 							if(m_oPnlRecordCtrls_AllDevices.Controls.Contains(oControl))
