@@ -494,6 +494,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					bAllowClose = false;
 				}
 
+				if(!bAllowClose)
+					return;
+
 				m_oPlugInModule.Preferences.RecordArchive_MaxNumArchives = iMaxNumArchives;
 
 				// 1 = delete oldest record, 0 = stop saving
