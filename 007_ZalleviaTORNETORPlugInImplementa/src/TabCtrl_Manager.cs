@@ -500,7 +500,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			oTabPage.EnableDisplayUpdate = EnableDisplayUpdate;
 			oTabPage.DisplayUpdateControls();
 			// There is one Play_ManagerCtrl per MultiSequenz, created lazily. If the constructor
-			// throws, only a trace is written and the property stays null for the lines below.
+			// throws, only a trace is written and the page is returned without a player.
 			if (oMultiSequenz.Play_ManagerCtrl == null)
 			{
 				try
@@ -514,10 +514,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					System.Diagnostics.Trace.WriteLine("AddArchiveRecordControls - new Play_ManagerCtrl " + ex.Message);
 				}
 			}
-			if (!oTabPage.Controls.Contains(oMultiSequenz.Play_ManagerCtrl))
-				oTabPage.Controls.Add(oMultiSequenz.Play_ManagerCtrl);
-			// Setting Parent moves the shared control away from any page that held it before.
-			oMultiSequenz.Play_ManagerCtrl.Parent = oTabPage;
+			if (oMultiSequenz.Play_ManagerCtrl != null)
+			{
+				if (!oTabPage.Controls.Contains(oMultiSequenz.Play_ManagerCtrl))
+					oTabPage.Controls.Add(oMultiSequenz.Play_ManagerCtrl);
+				// Setting Parent moves the shared control away from any page that held it before.
+				oMultiSequenz.Play_ManagerCtrl.Parent = oTabPage;
+			}
 			m_oPlugInTabCtrl.ResumeLayout();
 			return oTabPage;
 		}
