@@ -34,7 +34,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
         ~TabPage_ArchiveRecord()
         {
-            Dispose();
             m_oMultiSequenz = null;
         }
         
