@@ -24,17 +24,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
         
         ~TabPage_Basic()
         {
-            // The finalizer calls base.Dispose, and Dispose(bool) below is reached from there too,
-            // so RemoveEventHandlers also runs from the finalizer.
-            base.Dispose();
+            // The finalizer takes the non-disposing path, so RemoveEventHandlers does not run
+            // from the finalizer.
+            Dispose(false);
         }
 
 
         protected override void Dispose(Boolean disposing)
         {
-            // Unhooks from the parent on both the disposing and the finalizer path, before the
+            // Unhooks from the parent on the disposing path only, before the
             // base class frees the control.
-            RemoveEventHandlers();
+            if (disposing) RemoveEventHandlers();
 
             base.Dispose(disposing);
         }
