@@ -44,12 +44,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		}
 		
 		/// <summary>
-		/// The finalizer calls Dispose(true), so on that path the designer components and base
-		/// control are disposed from the finalizer thread as well.
+		/// The finalizer calls Dispose(false), so on that path only unmanaged state is released
+		/// and managed components and help support are left alone.
 		/// </summary>
 		~TabPage_BasicCtrl()
 		{
-			Dispose(true);
+			Dispose(false);
 		}
 		
 
@@ -59,14 +59,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		protected override void Dispose( bool disposing )
 		{
 			// remove Help support
-			if(m_oPlugInModule != null)
+			if(disposing && m_oPlugInModule != null)
 			{
 				// Help support was registered in the module constructor, so it is removed here;
 				// the parameterless constructor leaves the module null and only a trace line is
 				// written.
 				m_oPlugInModule.RemoveHelpSupport(this);
 			}
-			else
+			else if(disposing)
 			{
 				System.Diagnostics.Trace.WriteLine("RemoveHelpSupport() failed in " + this.ToString());
 			}
