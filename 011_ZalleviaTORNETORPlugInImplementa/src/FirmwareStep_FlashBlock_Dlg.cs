@@ -519,7 +519,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
 				b_Ok = false;
 			}
 			
-			m_oFlashBlock.VersionOfImport = new Version(m_oTbVersionOfImport.Text);
+			try
+			{
+				m_oFlashBlock.VersionOfImport = new Version(m_oTbVersionOfImport.Text);
+			}
+			catch
+			{
+				MessageBox.Show("Version not in correct format");
+				b_Ok = false;
+			}
 			m_oFlashBlock.CurrentDevice_Name = m_oTbOldName.Text;
 			m_oFlashBlock.UseCurrentDevice_Data_ForCopy = m_oChBCopyData.Checked;
 
@@ -643,7 +651,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Firmware
                     string s_Name = oDlg.m_oCmbBImportBlock.SelectedItem.ToString();
                     // The length is parsed as decimal, unlike the hex text in the address boxes.
                     // "256" gives 256, and text that is not a number throws FormatException.
-                    uint u_Length = System.Convert.ToUInt32(oDlg.m_oTbLenght.Text);
+                    uint u_Length;
+                    try
+                    {
+                        u_Length = System.Convert.ToUInt32(oDlg.m_oTbLenght.Text);
+                    }
+                    catch
+                    {
+                        MessageBox.Show("Error: Length not valid");
+                        if (!b_ConnectionAvailable)
+                        {
+                            m_itfEShell.DisconnectDevice();
+                        }
+                        return;
+                    }
                     // The lookup needs both the name and the length to match an entry.
                     FlashTableList_Entry m_oEntry = m_itfEShell.FlashTableList.GetEntry(s_Name, u_Length);
 
