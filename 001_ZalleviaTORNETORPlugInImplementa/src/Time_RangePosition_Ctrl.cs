@@ -1769,7 +1769,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							m_oRangeMin = m_oMultiSequenz.GetRecordData_NextExistingTime(m_oRangeMin);
 							if (m_oRangeMin > m_oTotalMaximum) m_oRangeMin = m_oTotalMaximum;
 							if (!DisplayMarker) m_oMarker = m_oRangeMin; // neu setze
-							if (m_oRangeMax < m_oRangeMin) m_oRangeMax = m_oRangeMin;
+							if (m_oRangeMax < m_oRangeMin)
+							{
+								m_oRangeMax = m_oRangeMin;
+								m_bMaxRangeChanged = true;
+								OnMaxRangeChanging(EventArgs.Empty);
+							}
 							if (m_oValue < m_oRangeMin)
 							{
 								m_oValue = m_oRangeMin;
@@ -1802,7 +1807,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						{
 							m_oRangeMax = m_oMultiSequenz.GetRecordData_PreviousExistingTime(m_oRangeMax);
 							if (m_oRangeMax < m_oTotalMinimum) m_oRangeMax = m_oTotalMinimum;
-							if (m_oRangeMax < m_oRangeMin) m_oRangeMin = m_oRangeMax;
+							if (m_oRangeMax < m_oRangeMin)
+							{
+								m_oRangeMin = m_oRangeMax;
+								m_bMinRangeChanged = true;
+								OnMinRangeChanging(EventArgs.Empty);
+							}
+							if (m_oValue > m_oRangeMax)
+							{
+								m_oValue = m_oRangeMax;
+								m_bPosChanged = true;
+								OnValueChanging(EventArgs.Empty);
+							}
 							if (!DisplayMarker) m_oMarker = m_oRangeMin; // neu setzen
 							m_bMaxRangeChanged = true;
 							OnMaxRangeChanging(EventArgs.Empty);
@@ -1896,9 +1912,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					else if (e.KeyChar == '-')
 					{
 						// DateTime arithmetic throws when the result would fall before
-						// DateTime.MinValue, and that would happen here before the clamp runs.
-						m_oRangeMin -= oTimeSpanValue;
-						if (m_oRangeMin < m_oTotalMinimum) m_oRangeMin = m_oTotalMinimum;
+						// DateTime.MinValue, so a step past TotalMinimum is clamped before it runs.
+						if (m_oRangeMin - m_oTotalMinimum > oTimeSpanValue) m_oRangeMin -= oTimeSpanValue;
+						else m_oRangeMin = m_oTotalMinimum;
 						if (!DisplayMarker) m_oMarker = m_oRangeMin;
 						m_bMinRangeChanged = true;
 						OnMinRangeChanging(EventArgs.Empty);
@@ -1915,8 +1931,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					}
 					else if (e.KeyChar == '-')
 					{
-						m_oRangeMax -= oTimeSpanValue;
-						if (m_oRangeMax < m_oTotalMinimum) m_oRangeMax = m_oTotalMinimum;
+						if (m_oRangeMax - m_oTotalMinimum > oTimeSpanValue) m_oRangeMax -= oTimeSpanValue;
+						else m_oRangeMax = m_oTotalMinimum;
 						if (m_oRangeMax < m_oRangeMin)
 						{
 							m_oRangeMin = m_oRangeMax;
@@ -1945,8 +1961,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					}
 					else if (e.KeyChar == '-')
 					{
-						m_oMarker -= oTimeSpanValue;
-						if (m_oMarker < m_oTotalMinimum) m_oMarker = m_oTotalMinimum;
+						if (m_oMarker - m_oTotalMinimum > oTimeSpanValue) m_oMarker -= oTimeSpanValue;
+						else m_oMarker = m_oTotalMinimum;
 						if (m_oMarker > m_oTotalMaximum) m_oMarker = m_oTotalMaximum;
 						m_bMarkerChanged = true;
 						OnMarkerChanging(EventArgs.Empty);
