@@ -1138,7 +1138,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		}
 
 		/// <summary>
-		/// Collapses each doubled backslash to one, including a leading one.
+		/// Applies the same backslash collapsing as RecordToFile_Path.
 		/// </summary>
 		public string ImportProject_Path
 		{
@@ -1146,7 +1146,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			set
 			{
 				m_strImportProject_Path = value;
+				bool bShare = m_strImportProject_Path.StartsWith(@"\\");
 				m_strImportProject_Path = m_strImportProject_Path.Replace(@"\\", @"\");
+				if (bShare && !m_strImportProject_Path.StartsWith(@"\\"))
+				{
+					m_strImportProject_Path = @"\" + m_strImportProject_Path;
+				}
 			}
 		}
 
