@@ -628,6 +628,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 
          try {
             // DoEnd must run on the UI thread because it touches the controls and closes the form.
+            // Waiting for OnLoad makes sure the handle exists, so a fast worker still closes it.
+            m_oEvent_DialogLoaded.WaitOne();
             if(IsHandleCreated) Invoke(new MethodInvoker(DoEnd));
          }
          catch(Exception exc) {
