@@ -31,7 +31,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		private bool m_bMulticastReceivThread_Stop = false;		// Flag zum Stoppen des Threads
 
 
-		private ArrayList m_oaMulticast_ResponsePackages = new ArrayList();
+		private ArrayList m_oaMulticast_ResponsePackages = ArrayList.Synchronized(new ArrayList());
 
 		private Socket[] m_oMulticastSockets = null;				// Sockets zum Multicasten
 		private System.Threading.Thread[] m_oMulticastSockets_ReceiveThreads = null; // Thread um Daten zu empfangen
