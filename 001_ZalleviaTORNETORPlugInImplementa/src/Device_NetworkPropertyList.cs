@@ -150,10 +150,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		#endregion
 		#region System.ICloneable
 		/// <summary>
-		/// Returns a shallow copy of the inner ArrayList, not a Device_NetworkPropertyList, and
-		/// raises no event.
+		/// Returns a shallow Device_NetworkPropertyList copy, with the same elements and without
+		/// event handlers, and raises no event.
 		/// </summary>
-		public object Clone(){ return m_oaArrayList.Clone();}
+		public object Clone(){ Device_NetworkPropertyList oClone = new Device_NetworkPropertyList(); oClone.m_oaArrayList = (System.Collections.ArrayList)m_oaArrayList.Clone(); return oClone;}
 		#endregion
 
 	}
