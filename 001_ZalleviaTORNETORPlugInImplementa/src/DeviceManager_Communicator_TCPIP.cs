@@ -522,8 +522,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 												iBytesRead = oDataStream.Read(baBlock, 0, iLen2Read);
 												this.LastCommunicationTime = DateTime.Now;
 												// A zero-byte read means the peer closed the
-												// connection. The loop stops and returns a shorter
-												// body than Content-Length announced.
+												// connection. The loop stops, and the body, shorter
+												// than Content-Length announced, is dropped below.
 												if (iBytesRead == 0)
 												{
 													// Communication can be corrupt here, maybe we stoped read too early.
@@ -536,15 +536,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 										}
 										finally
 										{
-											// The finally block means whatever body was collected
-											// is still returned when a read throws. The inner
-											// catch only traces the exception.
+											// The finally block stores whatever body was collected.
+											// An incomplete one is dropped, so null is returned,
+											// also when a read throws.
 											baReceiveData = oContentStream.ToArray();
 										}
+										if (iLen > 0) baReceiveData = null;
 									}
 									catch (Exception exc2)
 									{
 										System.Diagnostics.Trace.WriteLine("TransmitData: Innere Read Exception:" + exc2.ToString() );
+										baReceiveData = null;
 									}
 								}
 								else
