@@ -721,13 +721,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			// Each check below shows its own message and clears this flag instead of returning, so
 			// all problems appear in one pass. Values that pass are written to the properties at
 			// once, so the object can hold a partial update while the dialog stays open, and
-			// Cancel does not undo it.
+			// Cancel does not undo it. The ports are written only once both are valid and differ.
 			bool b_OK = true;
+			int iMessagePort = 0;
+			int iDataPort = 0;
 
 			try
 			{
-				m_itfNetworkProp.DeviceNetwork_MessagePort = Convert.ToInt32(m_oTbDeviceNetwork_MessagePort.Text);
-				m_itfNetworkProp.DeviceNetwork_DataPort = Convert.ToInt32(m_oTbDeviceNetwork_DataPort.Text);
+				iMessagePort = Convert.ToInt32(m_oTbDeviceNetwork_MessagePort.Text);
+				iDataPort = Convert.ToInt32(m_oTbDeviceNetwork_DataPort.Text);
 			} catch (Exception ex) {
 				Trace.WriteLine(ex.ToString());
                 MessageBox.Show(this.DeviceManager.Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr1", "Die angegebene Port-Nummer hat keine gültigen Werte"),
@@ -736,14 +738,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				b_OK = false;
 			}
 
-			// This compares the stored properties, not the text, so after a failed parse it checks
-			// whatever values those still hold.
-			if (m_itfNetworkProp.DeviceNetwork_DataPort == m_itfNetworkProp.DeviceNetwork_MessagePort)
+			// This compares the values read from the text boxes; after a failed parse it is skipped.
+			if (b_OK && iDataPort == iMessagePort)
 			{
                 MessageBox.Show(this.DeviceManager.Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr2", "Die angegebene Port-Nummer müssen unterschiedlich sein"),
                                 this.DeviceManager.Translate("DialogTitle.Error", "Fehler"),
 					MessageBoxButtons.OK, MessageBoxIcon.Error);
 				b_OK = false;
+			}
+			if (b_OK)
+			{
+				m_itfNetworkProp.DeviceNetwork_MessagePort = iMessagePort;
+				m_itfNetworkProp.DeviceNetwork_DataPort = iDataPort;
 			}
 
 			if (m_oRaBNetworkAddress_Dynamic.Checked == true)
@@ -1180,6 +1186,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             continue;
 
                         IPAddress oAdapterIPAddress = IPAddress.Parse(asIPAddresses[iPIndex]);
+                        if (oAdapterIPAddress.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork) continue;
 
                         IPAddress oProposedIPAddress = oAdapterIPAddress;
                     
@@ -1197,6 +1204,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
                         for (int iPSIndex = 0; iPSIndex < asIPSubnets.Length; iPSIndex++)
                         {
+                            if (asIPSubnets[iPSIndex] == null || asIPSubnets[iPSIndex].IndexOf('.') < 0) continue;
                             IPAddress oAdapterSubnet = IPAddress.Parse(asIPSubnets[iPSIndex]);
                             IPAddress oProposedSubnet = oAdapterSubnet;
 
@@ -1208,6 +1216,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             for (int iPGIndex = 0; iPGIndex < asIPGateways.Length; iPGIndex++)
                             { 
                                 IPAddress oAdapterGateway = IPAddress.Parse(asIPGateways[iPGIndex]);
+                                // A gateway of another address family counts as no gateway, like a missing one.
+                                if (oAdapterGateway.AddressFamily != System.Net.Sockets.AddressFamily.InterNetwork) oAdapterGateway = new IPAddress(0);
                                 IPAddress oProposedGateway = oAdapterGateway;
 
                                 //Vorschlag berechnen
