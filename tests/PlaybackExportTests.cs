@@ -210,6 +210,40 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			}
 		}
 
+		/// <summary>
+		/// The start marker, picked with the mouse and stepped with '+' past the cursor and the end
+		/// marker: both are pushed along to it, and MaxRangeChanged reports the moved end marker.
+		/// </summary>
+		[Fact]
+		public void TimeBar_StartMarkerSteppedPastTheEndMarker_PushesCursorAndEndMarker()
+		{
+			using (Form oForm = new Form { ClientSize = new Size(400, 80) })
+			{
+				Time_RangePosition_Ctrl oBar = new Time_RangePosition_Ctrl { Dock = DockStyle.Top, Height = 64, Orientation = Time_RangePosition_Ctrl.eRangeBarOrientation.horizontal };
+				oForm.Controls.Add(oBar);
+				oForm.Show();
+				Application.DoEvents();
+				oBar.TotalMaximum = Start.AddSeconds(10);
+				oBar.TotalMinimum = Start;
+				oBar.RangeMaximum = Start.AddSeconds(1);
+				oBar.Value = Start.AddMilliseconds(500);
+				oBar.TimeSpan_ScrollStep = TimeSpan.FromSeconds(2);
+				int iMaxChanged = 0;
+				oBar.MaxRangeChanged += delegate { iMaxChanged++; };
+
+				Point oHandle = Field<Point[]>(oBar, "m_oaLeftRangeShape")[0];
+				Mouse(oBar, "OnMouseDown", oHandle.X + 5, oHandle.Y + 1);
+				Mouse(oBar, "OnMouseUp", oHandle.X + 5, oHandle.Y + 1);
+				typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oBar, new object[] { new KeyPressEventArgs('+') });
+				typeof(Control).GetMethod("OnKeyUp", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(oBar, new object[] { new KeyEventArgs(Keys.Add) });
+
+				Assert.Equal(Start.AddSeconds(2), oBar.RangeMinimum);
+				Assert.Equal(Start.AddSeconds(2), oBar.RangeMaximum);
+				Assert.Equal(Start.AddSeconds(2), oBar.Value);
+				Assert.Equal(1, iMaxChanged);
+			}
+		}
+
 		/// <summary>A speed that is not a number is refused with an error box; the old speed comes back.</summary>
 		[Fact]
 		public void ExportSpeed_NotANumber_IsRefusedAndTheOldValueComesBack()
