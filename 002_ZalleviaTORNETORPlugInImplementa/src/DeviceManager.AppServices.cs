@@ -343,6 +343,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                               "  - " +
                                               PlugInModule.Translate("DeviceManager.ConnectErr12", " PlugIn Daten des Gerätes konnten nicht initialisiert werden\r\n");
                             Trace.WriteLine("AddDevice_Worker() konnte bInitializeDevicePlugIn nicht ausführen");
+                            itfLocSingleSequenz.Dispose();
                         }
                     }
                     else
