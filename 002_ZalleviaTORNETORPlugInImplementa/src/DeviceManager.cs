@@ -76,7 +76,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             }
                             catch (System.Exception ExceptionFromTCPIP)
                             {
-                                oDevice_TCPIP_Communicator.DisConnect();
+                                try
+                                {
+                                    oDevice_TCPIP_Communicator.DisConnect();
+                                }
+                                catch
+                                {
+                                }
                                 Trace.WriteLine("AddDevice_Worker konnte kein Connect ausführen" + ExceptionFromTCPIP.Message);
                                 bErrorOccured = true;
                                 strErrorText += "  - " + PlugInModule.Translate("DeviceManager.ConnectErr8", " konnte nicht ververbunden werden, da für IP-Adresse oder Datenport des Gerätes ungültige Werte verwendet wurden.\r\n");
