@@ -48,7 +48,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		/// </summary>
 		public IEnumerator GetEnumerator()
 		{
-			return this;
+			return EnumerateDevices();
+		}
+
+		private IEnumerator EnumerateDevices()
+		{
+			for (int i = 0; i < Count; i++)
+				yield return DeviceFromIndex(i);
 		}
 
 		/// <summary>
