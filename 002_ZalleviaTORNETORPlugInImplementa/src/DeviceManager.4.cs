@@ -1016,10 +1016,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     }
 
                     bool bAllRecordModesAreEqual = true;
-                    // -1 marks "no mode read yet". The reference mode is taken only from index 0,
-                    // so if the first sequence has no device, eRun stays -1 and is applied as the
-                    // record mode when all statuses agree.
+                    // -1 marks "no mode read yet". The reference mode is taken from the first
+                    // sequence that has a device; every later device is compared with it.
                     eDevice_RecordMode eRun = (eDevice_RecordMode)(-1);
+                    bool bRefModeSet = false;
                     if (bAllDevicesAreOnline)
                     {
                         for (i = 0; i < iMaxSeqList; i++)
@@ -1028,9 +1028,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                             oDevice = oSingleSeq.Device;
                             if (oDevice != null)
                             {
-                                if (i == 0)
+                                if (!bRefModeSet)
                                 {
                                     eRun = oDevice.RecordMode;
+                                    bRefModeSet = true;
                                 }
                                 else
                                 {
@@ -1045,6 +1046,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
                     bool bAllDeviceStatusAreEqual = true;
                     eDevice_RecordStatus_V0101 eRunStatus = eDevice_RecordStatus_V0101.NotAvailable;
+                    bool bRefStatusSet = false;
                     bool bSomeDevicesAreOutOfRunRange = false;
 
                     if (bAllDevicesAreOnline)
@@ -1061,9 +1063,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                 Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.IDevice_V0101 itfDevice = oDevice as Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0101.IDevice_V0101;
                                 if (itfDevice != null)
                                 {
-                                    if (i == 0)
+                                    if (!bRefStatusSet)
                                     {
                                         eRunStatus = itfDevice.RecordStatus_V0101;
+                                        bRefStatusSet = true;
                                     }
                                     else
                                     {
@@ -1082,9 +1085,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                 }
                                 else if (oDevice != null)
                                 {
-                                    if (i == 0)
+                                    if (!bRefStatusSet)
                                     {
                                         eRunStatus = (eDevice_RecordStatus_V0101)oDevice.RecordStatus;
+                                        bRefStatusSet = true;
                                     }
                                     else
                                     {
