@@ -464,6 +464,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				int iBytesRead;
 
 				iBytesRead = oStream.Read(baReceiveBuffer, 0, 140);
+				while (iBytesRead > 0 && iBytesRead < 140 && System.Text.Encoding.ASCII.GetString(baReceiveBuffer, 0, iBytesRead).IndexOf(szHttpLogOkHeader_EndHeader) < 0)
+				{
+					int iHeaderBytesRead = oStream.Read(baReceiveBuffer, iBytesRead, 140 - iBytesRead);
+					if (iHeaderBytesRead <= 0)
+						break;
+					iBytesRead += iHeaderBytesRead;
+				}
 				if (iBytesRead > 0)
 				{
 					LastCommunicationTime = DateTime.Now;
