@@ -331,5 +331,27 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             }
             Directory.Delete(strDir, true);
         }
+
+        // The search properties dialog shows whole seconds; a stored time it does not list (here the shortest one,
+        // 500 ms) is kept when the dialog is closed with OK.
+        [Fact]
+        public void DiscoveryPropertiesDialog_KeepsASearchTimeItDoesNotList()
+        {
+            string strDir;
+            TestPlugInModule oModule = NewProject(out strDir);
+            DeviceManager oDeviceManager = oModule.Active.DeviceManager;
+            Device_NetworkDiscoveryProperties oSearch = oDeviceManager.NetworkDiscoveryProperties;
+            oSearch.DeviceNetwork_Search_TTL = 1;
+            oSearch.DeviceNetwork_Search_Time = 500;
+            Timer oTimer = WhenShown<Device_NetworkDiscoveryProperties_Dlg>(d =>
+            {
+                try { Field<Button>(d, "m_oBtnOKClose").PerformClick(); }
+                catch (FormatException) { d.DialogResult = DialogResult.Cancel; }
+            });
+            Assert.True(oDeviceManager.NetworkDiscovery_ChangeProperties());
+            oTimer.Dispose();
+            Assert.Equal(500, oSearch.DeviceNetwork_Search_Time);
+            Directory.Delete(strDir, true);
+        }
     }
 }
