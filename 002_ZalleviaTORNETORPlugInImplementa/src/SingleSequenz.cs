@@ -57,9 +57,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			if (m_oMultiSequenz.PlugInModule != null)
 				{
 				((ITranslation_Host)m_oMultiSequenz.PlugInModule).LanguageChanged += new EventHandler (OnLanguageChanged);
+				// Needs PlugInModule; without one the language is not read here.
+				OnLanguageChanged (null, null);
 				} // if
-			// Needs PlugInModule; with a null module the language read inside throws.
-			OnLanguageChanged (null, null);
 
 			m_itfDevice_PlugInManager = null;
 			m_itfDevice = null;
