@@ -314,8 +314,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			} // lock
 			try
 			{
-				// A call from the UI thread runs directly; any other thread marshals the work onto
-				// the UI thread with Invoke.
+				// This waits up to 3 s for OnLoad on this thread, so the handle exists and the
+				// refresh below is marshalled onto the UI thread with Invoke.
+				if ( WaitLoaded ( ) == false ) return;
 				if ( InvokeRequired )
 				{
 					Invoke ( new MethodInvoker ( UpdateControls_Worker ) );
