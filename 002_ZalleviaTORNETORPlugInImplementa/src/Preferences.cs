@@ -1511,9 +1511,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             set
             {
                 m_strImportProject_Path = value;
+                bool bShareRoot = m_strImportProject_Path.StartsWith("\\\\", StringComparison.Ordinal);
                 // Same collapsing as RecordToFile_Path: each backslash pair becomes one, in one
-                // pass. The value must not be null.
+                // pass, and a leading "\\host" keeps both. The value must not be null.
                 m_strImportProject_Path = m_strImportProject_Path.Replace("\\\\", "\\");
+                if (bShareRoot && !m_strImportProject_Path.StartsWith("\\\\", StringComparison.Ordinal))
+                    m_strImportProject_Path = "\\" + m_strImportProject_Path;
             }
         }
 
