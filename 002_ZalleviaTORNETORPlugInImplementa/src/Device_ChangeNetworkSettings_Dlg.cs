@@ -849,14 +849,21 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			}
 			/////////////////////////////////////////////////////////////////////////////////
 
+			int iMessagePort = m_itfNetworkProp.DeviceNetwork_MessagePort;
+			int iDataPort = m_itfNetworkProp.DeviceNetwork_DataPort;
 			try
 			{
 				// If the message port fails to convert, the data port line is not reached either,
 				// and both keep their earlier stored values. Ports are written to the properties
-				// at once, even when a later check sets bAllOK to false, so Cancel does not undo
-				// them.
-				m_itfNetworkProp.DeviceNetwork_MessagePort = Convert.ToInt32( m_oTbDeviceNetwork_MessagePort.Text );
-				m_itfNetworkProp.DeviceNetwork_DataPort = Convert.ToInt32( m_oTbDeviceNetwork_DataPort.Text );
+				// only when both convert and differ, but then at once, even when a later check
+				// sets bAllOK to false, so Cancel does not undo them.
+				iMessagePort = Convert.ToInt32( m_oTbDeviceNetwork_MessagePort.Text );
+				iDataPort = Convert.ToInt32( m_oTbDeviceNetwork_DataPort.Text );
+				if( iDataPort != iMessagePort )
+				{
+					m_itfNetworkProp.DeviceNetwork_MessagePort = iMessagePort;
+					m_itfNetworkProp.DeviceNetwork_DataPort = iDataPort;
+				}
 			}
 			catch (System.Exception ex)
 			{
@@ -866,9 +873,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				bAllOK = false;
 			}
 
-			// This compares the stored values, not the text, so after a conversion failure it
-			// checks the previous ports.
-			if( m_itfNetworkProp.DeviceNetwork_DataPort == m_itfNetworkProp.DeviceNetwork_MessagePort )
+			// This compares the converted values, so after a conversion failure it checks the
+			// previous stored port in place of the one that failed.
+			if( iDataPort == iMessagePort )
 			{
 				System.Windows.Forms.MessageBox.Show(((ITranslation_Provider)this.DeviceManager).Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr2", "Die angegebene Port-Nummer müssen unterschiedlich sein"), ((ITranslation_Provider)this.DeviceManager).Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				bAllOK = false;
