@@ -411,7 +411,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 							m_oLastDataTime = DateTime.Now;
 							if (iBytesReaded4Loop == 0)
 							{
-								break;
+								throw new IOException("Response ended before the stated content length was read");
 							}
 							oResponseData.Write(baChunk, 0, iBytesReaded4Loop);
 							iBytesReaded += iBytesReaded4Loop;
@@ -817,7 +817,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 										iBytesReceiveLoop = m_oMessageStream.Read(baChunk, 0, iReceivedBytes);
 										if (iBytesReceiveLoop == 0)
 										{
-											break;
+											throw new IOException("MessageReception_Thread: Verbindung vom Gerät geschlossen");
 										}
 
 										oReceivedData.Write(baChunk, 0, iBytesReceiveLoop);
