@@ -60,8 +60,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
       
        /// <summary>
        /// Header layout: 8-byte command name, format UInt16, version UInt16, received version
-       /// UInt16, header data UInt16, 6 bytes, then a UInt32 length. That is 26 bytes, more than
-       /// the 22 checked, so a 22 to 25 byte buffer makes BinaryReader throw EndOfStreamException.
+       /// UInt16, header data UInt16, 6 bytes, then a UInt32 length. That is 26 bytes, the
+       /// minimum checked here.
        /// </summary>
        protected virtual bool SetMembers_FromPackageData(byte[] baPackageData)
        {
@@ -72,7 +72,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
            
            // Shorter buffers and a null buffer return false, and the members keep their earlier
            // values.
-           if (iMessageLength < 22)
+           if (iMessageLength < 26)
                return false;
 
            System.IO.MemoryStream oMemoryStream = null;
