@@ -275,9 +275,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 									oRetval = (int)(((uint)(object)Value) - ((uint)Convert.ChangeType(oValue2, TypeCode.UInt32)));
 									break;
 								case TypeCode.Int64:
-									// The cast to int keeps only the low 32 bits, so a difference
-									// of exactly 2^32 returns 0 and counts as equal.
-									oRetval = (int)(((long)(object)Value) - ((long)Convert.ChangeType(oValue2, TypeCode.Int64)));
+									// Compared, not subtracted, so a difference beyond the int
+									// range keeps its sign and never returns 0.
+									oRetval = ((long)(object)Value).CompareTo((long)Convert.ChangeType(oValue2, TypeCode.Int64));
 									break;
 								case TypeCode.UInt64:
 									oRetval = (int)(((ulong)(object)Value) - ((ulong)Convert.ChangeType(oValue2, TypeCode.UInt64)));
@@ -332,8 +332,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 				}
 				else 
 				{
-					// Here the object is only an ID. A matching identifier and sub-index drop
-					// through to the throw, because no value is there to compare.
+					// Here the object is only an ID. A matching identifier and sub-index compare
+					// as 0, because no value is there to compare.
 					if(obj is IDevice_Parameter_ID)
 					{
 						IDevice_Parameter_ID oParaID = (IDevice_Parameter_ID)obj;
@@ -342,6 +342,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 							return (oParaID.ID-m_usiID);
 						if(m_bSubIndex != oParaID.SubIndex)
 							return (oParaID.SubIndex-m_bSubIndex);
+						return 0;
 					}
 
 					throw new System.ArgumentException("Object has no IDevice_Parameter_ID");
