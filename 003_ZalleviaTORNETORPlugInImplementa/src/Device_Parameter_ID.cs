@@ -183,7 +183,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 		public static bool operator !=(Device_Parameter_ID oPara1, IDevice_Parameter_ID itfPara2)
 		{
-			return !oPara1.Equals(itfPara2);
+			return !(oPara1 == itfPara2);
 		}
 
 		public static bool operator ==(IDevice_Parameter_ID itfPara1, Device_Parameter_ID oPara2)
