@@ -32,7 +32,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		protected int m_iFrameWidth;
 		protected int m_iFrameHeight;
 		protected int m_iFrameDepth;
-		protected long m_lRecordTriggerDelay_Max;
+		protected long m_lRecordTriggerDelay_Max = 10000;
 		protected long m_lRecordDuration;
 		private Device_Device m_oDevice = null;
 		/// <summary>
