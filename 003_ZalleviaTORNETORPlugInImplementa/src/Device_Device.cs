@@ -2838,8 +2838,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			// trigger plugin to provide help & translation files and create support
 			if( CreateHelpSupport() == false) Trace.Write( "Open():Hilfe konnten nicht empfangen oder erzeugt werden werden\r\n");
 			// The translation table is expected in the sequence's FamilyPath folder under this
-			// plug-in's full name.
-			this.m_itfSingleSequenz.CreateTranslationSupport( this.m_itfSingleSequenz.FamilyPath + "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100.TranslationTable.xml" );
+			// plug-in's full name, so it is only loaded when the sequence is set.
+			if( this.m_itfSingleSequenz != null )
+				this.m_itfSingleSequenz.CreateTranslationSupport( this.m_itfSingleSequenz.FamilyPath + "Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100.TranslationTable.xml" );
 			return ( true );
 		}
 		
