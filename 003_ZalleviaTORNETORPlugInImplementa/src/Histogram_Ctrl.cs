@@ -315,8 +315,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 							m_iHistogramValue_MaxScaled = iAxisXLength;
 							for (int i=0; i<VerticalScalePos.Length; i++)
 							{
-								int Value = m_iHistogramValue_Max/(VerticalScalePos.Length-1)*i;
-								VerticalScalePos[i] = iAxisXLength * Value /  m_iHistogramValue_Max;
+								double Value = m_iHistogramValue_Max*i/(double)(VerticalScalePos.Length-1);
+								VerticalScalePos[i] = (int)(iAxisXLength * Value /  m_iHistogramValue_Max);
 								VerticalScaleValue[i] = Value;
 							}
 						
@@ -414,6 +414,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 						format.Alignment = StringAlignment.Center;
 						format.LineAlignment = StringAlignment.Near;
 						pixelgraph.DrawString(DisplayString, MyFont, AxisTextPen, PosX, iAxisXStart+7, format);
+						format.Dispose();
 					}
 					
 					for(int i=0; i<VerticalScalePos.Length; i++)
@@ -428,8 +429,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 						// Labels start 35 pixels left of the plot, inside the 40 pixel left
 						// border.
 						pixelgraph.DrawString(DisplayString, MyFont, AxisTextPen, iOuterLeftBoard-35, iAxisXStart-(int)(PosY), format);
+						format.Dispose();
 					}
+					MyFont.Dispose();
 				}
+				AxisPen.Dispose();
+				ValuePen.Dispose();
+				InnerPen.Dispose();
+				AxisTextPen.Dispose();
 			}
 			finally
 			{
