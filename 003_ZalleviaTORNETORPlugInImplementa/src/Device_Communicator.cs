@@ -326,7 +326,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
         /// <returns>true bei OK </returns>
         public virtual bool SendDataAsync_GetReceivedData(byte[] baReceivedData)
         {
-            return false;
+            return TransmitDataAsync_GetReceivedData(baReceivedData);
         }
 
         /// <summary>
@@ -336,7 +336,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
         /// <returns>true bei OK </returns>
         public virtual bool RequestDataAsync_GetReceivedData(byte[] baReceivedData)
         {
-            return false;
+            return TransmitDataAsync_GetReceivedData(baReceivedData);
         }
 
         /// <summary>
