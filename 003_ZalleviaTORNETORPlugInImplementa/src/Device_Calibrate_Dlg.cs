@@ -226,6 +226,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			this.Close();
 		}
 
+		protected override void OnClosing(CancelEventArgs e)
+		{
+			if(m_bCalibrationInProgress) StopCalibrate();
+			base.OnClosing(e);
+		}
+
 		public bool CalibrationSuccessfull
 		{
 			get{return m_bCalibrationSuccessfull;}
