@@ -90,11 +90,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		}
 
 		/// <summary>
-		/// The finalizer calls the public Dispose, which goes through the same cleanup path.
+		/// The finalizer calls Dispose(false), which leaves managed objects and controls alone.
 		/// </summary>
 		~Device_LiveCtrl()
 		{
-			Dispose();
+			Dispose(false);
 		}
 		/// <summary> 
 		/// Verwendete Ressourcen bereinigen.
@@ -105,6 +105,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			// Set first so that Translate and DisplayUpdateControls_Worker, which may still be
 			// invoked from device events during teardown, return at once.
 			m_bIsDisposed = true;
+
+			if(!disposing)
+			{
+				base.Dispose(disposing);
+				return;
+			}
 
 			// The tab page handlers are found by the same parent walk used in Load. If the control
 			// has been reparented since then, this walk may reach a different page, or none.
