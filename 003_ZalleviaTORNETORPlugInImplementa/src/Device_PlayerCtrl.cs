@@ -61,7 +61,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 			InitializeComponent();
 
-			// Both handlers are removed again in the finalizer.
+			// Both handlers are removed again in Dispose, or in the finalizer if it never ran.
 			if (m_oDevice.Translation_Host != null) m_oDevice.Translation_Host.LanguageChanged += new System.EventHandler(this.OnLanguageChanged);
 			Translate();
 
@@ -72,7 +72,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
 		#region Destructor
 		/// <summary>
-		/// The finalizer removes the language and display-style handlers and then runs Dispose.
+		/// The finalizer removes the language and display-style handlers and then runs
+		/// Dispose(false), so the components and window are not torn down off the UI thread.
 		/// </summary>
 		~Device_PlayerCtrl()
 		{
@@ -83,7 +84,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			}
 
 			m_oDevice	= null;
-			Dispose(); // call base.Dispose()
+			Dispose(false);
 		}
 		#endregion
 
@@ -112,6 +113,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 			}
 			if( disposing )
 			{
+				if (m_oDevice != null)
+				{
+					if (m_oDevice.Translation_Host != null) m_oDevice.Translation_Host.LanguageChanged -= new System.EventHandler(this.OnLanguageChanged);
+					if (m_oDevice.Record_SequenzDataList != null) m_oDevice.Record_SequenzDataList.DisplayStyleChanged -= new System.EventHandler(OnDisplayStyleChanged);
+				}
 				if (components != null) 
 				{
 					components.Dispose();
