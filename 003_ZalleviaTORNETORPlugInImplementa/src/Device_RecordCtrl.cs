@@ -74,6 +74,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		{
 			if( disposing )
 			{
+				if ((m_oDevice != null) && (m_oDevice.Translation_Host != null))
+					m_oDevice.Translation_Host.LanguageChanged -= new EventHandler(this.OnLanguageChanged);
 				if (components != null)
 				{
 					components.Dispose();
