@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Text;
@@ -212,6 +213,100 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             using (Bitmap oImage = ((V0100.Device_SequenzData)itfLoaded[2]).Image)
                 Assert.True(oImage.GetPixel(16, 12).B > 200 && oImage.GetPixel(16, 12).R < 60);
             itfLoaded.SequenzDataListFile_Close();
+        }
+
+        [Fact]
+        public void RecordStatusMessages_HeaderSplitOverTwoWrites_AndAfterTheDeviceClosedTheMessageConnection_AreReceived()
+        {
+            SboxDeviceOptions oOptions = new SboxDeviceOptions
+            {
+                Address = IPAddress.Parse("127.0.0.33"), DataPort = 0, MessagePort = 0, DiscoveryPort = 0, ShellPort = 0,
+                ApplicationVersion = new Version(1, 0, 0, 0), Password = "sbox", ScriptFiles = false
+            };
+            using (SboxDeviceStandIn oStandIn = new SboxDeviceStandIn(oOptions))
+            {
+                oStandIn.Start();
+                // the message port is played here, so the test decides how the messages arrive
+                TcpListener oMessagePort = new TcpListener(oStandIn.Address, 0);
+                oMessagePort.Start();
+                IDevice_PlugInManager itfManager = LoadPlugInManager("V0100");
+                IDevice itfDevice = itfManager.CreateDevice();
+                Assert.True(itfDevice.InitializeDevice(new TestSequenz(m_strFolder), itfManager.CreateSequenceDataList(), null, null, null));
+                itfDevice.DeviceNetwork_Address = oStandIn.Address.ToString();
+                itfDevice.DeviceNetwork_DataPort = oStandIn.DataPort;
+                itfDevice.DeviceNetwork_MessagePort = ((IPEndPoint)oMessagePort.LocalEndpoint).Port;
+                ArrayList oaStates = ArrayList.Synchronized(new ArrayList());
+                itfDevice.RecordStatusChanged += (s, e) => oaStates.Add(e.RecordStatus);
+                Func<eDevice_RecordStatus, byte[]> Message = eStatus =>
+                {
+                    MemoryStream oPayload = new MemoryStream();
+                    BinaryWriter oWriter = new BinaryWriter(oPayload);
+                    oWriter.Write((int)eDevice_RecordMode.Inactive); oWriter.Write((int)eStatus);
+                    oWriter.Write(0); oWriter.Write(1000); oWriter.Write(5000L); oWriter.Write(0L); oWriter.Write(5000L);
+                    byte[] baTelegram = Telegram("-MAUTOST", oPayload.ToArray());
+                    return Encoding.ASCII.GetBytes("POST /TORNETOR_MA HTTP/1.1\r\nContent-Length: " + baTelegram.Length + "\r\n\r\n").Concat(baTelegram).ToArray();
+                };
+                Func<TcpClient> Accept = () =>
+                {
+                    DateTime oDeadline = DateTime.Now.AddSeconds(5);
+                    while (!oMessagePort.Pending() && DateTime.Now < oDeadline) Thread.Sleep(20);
+                    Assert.True(oMessagePort.Pending(), "no message connection");
+                    return oMessagePort.AcceptTcpClient();
+                };
+                Action<eDevice_RecordStatus> WaitFor = eStatus =>
+                {
+                    DateTime oDeadline = DateTime.Now.AddSeconds(5);
+                    while (!oaStates.Contains(eStatus) && DateTime.Now < oDeadline) Thread.Sleep(20);
+                    Assert.Contains(eStatus, oaStates.Cast<eDevice_RecordStatus>());
+                };
+                try
+                {
+                    Assert.True(itfDevice.OpenDevicePlugIn(Encoding.ASCII.GetBytes(Md5Crypt.Crypt("sbox")), null, 0));
+                    using (TcpClient oConnection = Accept())
+                    {
+                        // the header reaches the plug-in in two parts
+                        byte[] baMessage = Message(eDevice_RecordStatus.Ready_DataAvailable);
+                        oConnection.GetStream().Write(baMessage, 0, 30);
+                        Thread.Sleep(300);
+                        oConnection.GetStream().Write(baMessage, 30, baMessage.Length - 30);
+                        WaitFor(eDevice_RecordStatus.Ready_DataAvailable);
+                    }
+                    // the device closed the message connection: the plug-in connects again and goes on receiving
+                    using (TcpClient oConnection = Accept())
+                    {
+                        byte[] baMessage = Message(eDevice_RecordStatus.Stopped);
+                        oConnection.GetStream().Write(baMessage, 0, baMessage.Length);
+                        WaitFor(eDevice_RecordStatus.Stopped);
+                    }
+                }
+                finally
+                {
+                    itfDevice.CloseDevicePlugIn(null, 0);
+                    oMessagePort.Stop();
+                }
+            }
+        }
+
+        [Fact]
+        public void Histogram_DynamicScale_PaintsAnImageWhoseGrayLevelsAllStayUnderOnePercent()
+        {
+            // "Linear dynamisch" in the live view; a gradient of 256 gray levels, each 1/256 of the pixels
+            using (V0100.Histogram_Ctrl oHistogram = new V0100.Histogram_Ctrl())
+            using (Bitmap oImage = new Bitmap(256, 4))
+            using (Bitmap oScreen = new Bitmap(oHistogram.Width, oHistogram.Height))
+            using (Graphics oGraphics = Graphics.FromImage(oScreen))
+            {
+                for (int x = 0; x < 256; x++)
+                    for (int y = 0; y < 4; y++)
+                        oImage.SetPixel(x, y, Color.FromArgb(x, x, x));
+                oHistogram.DisplayType_VerticalScale = V0100.Histogram_Ctrl.eDisplayType_VerticalScale.Abs_AutoPercent;
+                oHistogram.SetHistogramImage(oImage);
+                typeof(V0100.Histogram_Ctrl).GetMethod("Histogram_Ctrl_Paint", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(oHistogram, new object[] { oHistogram, new PaintEventArgs(oGraphics, oHistogram.ClientRectangle) });
+                // the scale's ticks climb to its top
+                double[] daTicks = Field<double[]>(oHistogram, "VerticalScaleValue");
+                Assert.True(daTicks[daTicks.Length - 1] > daTicks[1] && daTicks[1] > 0);
+            }
         }
     }
 }
