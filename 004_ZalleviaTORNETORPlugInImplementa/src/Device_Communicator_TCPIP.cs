@@ -769,15 +769,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 				#endregion
 
 				#region Antwort lesen
-				// The reply header is read with a single Read of at most 140 bytes, and only that
-				// chunk is searched for the status line, Content-Length and the blank line. If the
-				// device splits its header across TCP segments, or the header is longer than 140
-				// bytes, the search fails and null is returned. Body bytes that arrive in the same
-				// chunk are kept and copied below.
+				// The reply header is read until the blank line that ends it has arrived or the
+				// peer closes the connection; the buffer grows when the header does not fit. Only
+				// these bytes are searched for the status line, Content-Length and the blank line.
+				// Body bytes that arrive in the same reads are kept and copied below.
 				byte[] baHeaderBuffer = new byte[150];
 				int iSearchPosition;
 				int iBytesRead = 0;
 				iBytesRead = oNetworkStream.Read(baHeaderBuffer, 0, 140);
+				int iHeaderRead = iBytesRead;
+				while (iHeaderRead > 0 && Encoding.ASCII.GetString(baHeaderBuffer, 0, iBytesRead).IndexOf("\r\n\r\n") < 0)
+				{
+					if (iBytesRead == baHeaderBuffer.Length)
+						Array.Resize(ref baHeaderBuffer, baHeaderBuffer.Length * 2);
+					iHeaderRead = oNetworkStream.Read(baHeaderBuffer, iBytesRead, baHeaderBuffer.Length - iBytesRead);
+					iBytesRead += iHeaderRead;
+				}
 				if (iBytesRead > 0)
 				{
 					LastCommunicationTime = DateTime.Now;
@@ -846,11 +853,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 												iRead = oNetworkStream.Read(baReadBlock, 0, iReadBlockSize);
 												LastCommunicationTime = DateTime.Now;
 												// A zero-byte read means the peer closed the
-												// connection. The loop stops and returns whatever
-												// has arrived, so the caller can get fewer bytes
-												// than Content-Length.
+												// connection before Content-Length bytes arrived;
+												// this is thrown as an error.
 												if (iRead == 0)
-													break;
+													throw new IOException("TransmitData: Connection closed before all data was received");
 
 												oReceiveStream.Write(baReadBlock, 0, iRead);
 												iReceived += iRead;
