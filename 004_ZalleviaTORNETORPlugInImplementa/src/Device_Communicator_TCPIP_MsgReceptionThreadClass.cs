@@ -370,9 +370,17 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
           {
             if (m_oMessageStream != null)
             {
-              // The whole header must arrive in this single read of at most 140 bytes. Otherwise
-              // the bytes are logged as lacking a header end and dropped.
+              // The whole header must arrive within the first 140 bytes; reading goes on until
+              // its end has arrived. Otherwise the bytes are logged as lacking a header end and
+              // dropped.
               iBytesCount = m_oMessageStream.Read(lHeaderBuffer, 0, 140);
+              while (iBytesCount > 0 && iBytesCount < 140 && System.Text.Encoding.ASCII.GetString(lHeaderBuffer, 0, iBytesCount).IndexOf(conHeadNBodySepStr) < 0)
+              {
+                iReadCount = m_oMessageStream.Read(lHeaderBuffer, iBytesCount, 140 - iBytesCount);
+                if (iReadCount <= 0)
+                  break;
+                iBytesCount = iBytesCount + iReadCount;
+              }
               if (!IsStopThread)
               {
                 if (iBytesCount > 0)
