@@ -1327,6 +1327,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         }
         set
         {
+            if(m_iFrameHeight != value)
+                m_bModifiedFlag = true;
             m_iFrameHeight = value;
             #region PROPERTIES
             // Check Auto Werte
