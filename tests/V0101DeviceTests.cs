@@ -83,5 +83,43 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
                 }
             }
         }
+
+        /// <summary>
+        /// A trigger delay set in the settings of a device that has not been online yet reaches the
+        /// device when it goes online with the project's settings (OverrideInDevice).
+        /// </summary>
+        [Fact]
+        public void Device_OnlineWithProjectSettings_SendsTheTriggerDelaySetBefore()
+        {
+            SboxDeviceOptions oOptions = new SboxDeviceOptions();
+            oOptions.Address = IPAddress.Parse("127.0.0.42");
+            oOptions.DataPort = 0;
+            oOptions.MessagePort = 0;
+            oOptions.DiscoveryPort = 0;
+            oOptions.ShellPort = 0;
+            oOptions.ScriptFiles = false;
+            oOptions.ApplicationVersion = new Version(1, 1, 0, 0);
+            using (SboxDeviceStandIn oStandIn = new SboxDeviceStandIn(oOptions))
+            {
+                oStandIn.Start();
+                IDevice_PlugInManager itfManager = new V0101.Device_PlugInManager();
+                V0101.Device_Device oDevice = (V0101.Device_Device)itfManager.CreateDevice();
+                ISequenzDataList itfList = itfManager.CreateSequenceDataList();
+                Assert.True(oDevice.InitializeDevice(new FakeSingleSequenz(m_strFolder, itfManager, oDevice, itfList), itfList, null, null, null));
+                oDevice.DeviceNetwork_Address = oStandIn.Address.ToString();
+                oDevice.DeviceNetwork_DataPort = oStandIn.DataPort;
+                oDevice.DeviceNetwork_MessagePort = oStandIn.MessagePort;
+                oDevice.Device_Parameters_Typed.RecordTriggerDelay = 500;
+                try
+                {
+                    Assert.True(oDevice.SetDeviceOnline(Encoding.ASCII.GetBytes(Md5Crypt.Crypt("sbox")), eSynchronisationType.OverrideInDevice, null, 0));
+                    Assert.Equal(500L, oStandIn.GetParameter(0x2402));
+                }
+                finally
+                {
+                    oDevice.SetDeviceOffline(null, 0);
+                }
+            }
+        }
     }
 }
