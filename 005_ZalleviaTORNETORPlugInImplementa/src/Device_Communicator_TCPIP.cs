@@ -41,6 +41,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
             if (m_bIsDisposed) return;
             m_bIsDisposed = true;
 
+            StopCommunicationWatchDog();
+            DataSocket_DisConnect();
+
             // The worker threads are disposed before the mutex they may still be using.
             if (m_oMessageReception_ThreadClass != null) {
                 m_oMessageReception_ThreadClass.Dispose();
@@ -483,14 +486,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
 
             try {
                 // Waits up to 20 times the timeout. Example: TimeOut 1000 gives a 20 s wait for
-                // other users of the stream. On success the mutex stays owned until
-                // DataSocket_Unlock.
+                // other users of the stream. When a stream is returned the mutex stays owned until
+                // DataSocket_Unlock; otherwise it is released here.
                 if ( m_oMutexDataSocket.WaitOne(20 * TimeOut, false)) {
                     if (m_oDataStream != null) {
                         if (m_oDataStream.CanRead && m_oDataStream.CanWrite) {
                             oReturnValue = m_oDataStream;
                         }
                     }
+                    if (oReturnValue == null) m_oMutexDataSocket.ReleaseMutex();
                 }
                 else {
                     System.Diagnostics.Trace.WriteLine("DataSocket_Lock: Stream wurde nicht erstellt, da ein anderer Thread die Mutex länger als den Timeout gelockt hat");
@@ -873,9 +877,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102 {
                 throw new DeviceCommunicationException(m_oDevice, "TransmitData Exception", oException);
             }
             finally {
-                // The mutex is released only when the lock produced a stream. When the wait
-                // succeeds but the stream is unusable, null is returned and the mutex stays owned
-                // by this thread.
+                // The mutex is held only when the lock produced a stream; when the wait succeeds
+                // but the stream is unusable, DataSocket_Lock releases it and returns null.
                 if (oNetWorkStream != null) {
                     DataSocket_Unlock();
                     oNetWorkStream = null;
