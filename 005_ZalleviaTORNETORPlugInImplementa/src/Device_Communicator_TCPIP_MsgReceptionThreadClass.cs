@@ -503,6 +503,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 													catch (Exception ex)
 													{
 														Trace.WriteLine("MessageHandling_Thread: Innere Read Exception:" + ex.ToString());
+														if (ex is IOException || ex is ObjectDisposedException)
+														{
+															if (m_oMessageStream != null)
+															{
+																m_oMessageStream.Close();
+																m_oMessageStream = null;
+															}
+															if (m_oTCPMessageSocket != null)
+															{
+																m_oTCPMessageSocket.Close();
+																m_oTCPMessageSocket = null;
+															}
+															iCarry = 0;
+														}
 													}
 												}
 												else
