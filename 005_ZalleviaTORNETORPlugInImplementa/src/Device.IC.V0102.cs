@@ -39,7 +39,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		protected int m_iFrameDepth = 0;
 
 		// Record Trigger
-		protected long m_lRecordTriggerDelay_Max = 0;
+		protected long m_lRecordTriggerDelay_Max = 10000;
 
 		// Record Duration
 		protected long m_lRecordDuration = 0;
@@ -2242,8 +2242,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			get
 			{
 				// The upper bound for RecordTriggerDelay is computed in double and truncated: a
-				// max of 10000 gives 15000, a max of 3 gives 4. With the initial max of 0, the
-				// delay is clamped to 0 until a real max is loaded.
+				// max of 10000 gives 15000, a max of 3 gives 4. The initial max is 10000, the
+				// value Deserialize falls back to, until a real max is loaded.
 				return (long)(RecordTriggerDelay_Max*1.5);
 			}
 		}
