@@ -118,7 +118,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		/// <returns>True if the parameters are equal</returns>
 		public static bool operator==( Device_Parameter_ID oPara1, Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_Parameter_ID itfPara2)
 		{
-			// The left operand must not be null, because Equals is called on it.
+			// A null left operand is equal only to a null right operand.
+			if((object)oPara1 == null)
+				return (object)itfPara2 == null;
 			return oPara1.Equals(itfPara2);
 		}
 
