@@ -170,6 +170,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                 iY_Top = this.Height - 20,
                 iY_Size = this.Width - 60 - 0,
                 iHeight = this.Height - 35;
+                if (iHeight <= 0) iHeight = 1;
 
                 if (bHistogramValues_Scaled_Same == false)
                 {
