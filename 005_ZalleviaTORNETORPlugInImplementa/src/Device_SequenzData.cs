@@ -822,6 +822,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			try 
 			{
 				m_oImageBitmapByteArray = baImageData;
+				m_oImageBitmap = null;
 				if ( m_oImageBitmapByteArray != null )
 					m_oImageBitmap = new Bitmap( new MemoryStream( m_oImageBitmapByteArray ) );
 
@@ -833,7 +834,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			{
 				Trace.Write( "Device_SequenzData.SetImage() : Bilddaten sind fehlerhaft !" );
 				m_oImageBitmapByteArray = null;
-				throw new DeviceException( this.SequenzDataList.Device, "Could not create Bitmap from received data", e );
+				throw new DeviceException( this.SequenzDataList != null ? this.SequenzDataList.Device : null, "Could not create Bitmap from received data", e );
 			}
 		}
 		
