@@ -249,6 +249,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			else {
 				MessageBox.Show(((ITranslation_Provider)Device).Translate( "Device_ChangeName_Dlg.NameErr1", "Der angegebenen Gerätename ist nicht gültig" ), ((ITranslation_Provider)Device).Translate( "DialogTitle.Error", "Fehler" ), MessageBoxButtons.OK, MessageBoxIcon.Error);
 				bResult=false;
+				DialogResult = DialogResult.None;
 			}
 
 			if(bResult) {
