@@ -83,7 +83,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
         ~Device_PlayerCtrl()
         {
-            this.Dispose();
+            this.Dispose(false);
         }
 
         /// <summary>
@@ -93,6 +93,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
         /// </summary>
         protected override void Dispose(bool disposing)
         {
+            if (!disposing)
+            {
+                base.Dispose(disposing);
+                return;
+            }
+
             // Removing of the Help provider
             IHelp_Host_V0102 oHelpHost = this.Device as IHelp_Host_V0102;
             if (oHelpHost != null)
