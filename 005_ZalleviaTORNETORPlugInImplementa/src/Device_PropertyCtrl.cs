@@ -37,7 +37,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
         ~Device_PropertyCtrl()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public virtual void OnLanguageChanged(object sender, EventArgs e)
