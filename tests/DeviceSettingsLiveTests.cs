@@ -362,5 +362,31 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Equal("Ready", Field<ListView>(FindControl(oSession.Host.Module.TabCtrl_Manager.PlugInTabCtrl, c => c is Device_NetworkCtrl), "m_oLstVDeviceList").Items[0].SubItems[2].Text);
 			}
 		}
+
+		[Fact]
+		public void Settings_ChangedOnTheIOTab_LeaveTheInternalLightingOfTheVideoTabAsItIs()
+		{
+			using (Session oSession = new Session("V0102", "127.0.0.168"))
+			{
+				SboxDeviceStandIn oDevice = oSession.Devices[0];
+				V0102.Device_Device oDeviceV0102 = (V0102.Device_Device)oSession.DeviceManager.DeviceFromIndex(0);
+				Control oPropertyCtrl = oSession.SelectDeviceTab(0, "Device_PropertyCtrl");
+				// a camera with internal lighting, set to "immer ein" (LightCtrl 1)
+				oDeviceV0102.Device_Parameters_Typed.LightCtrl = 1;
+				Assert.True(oDeviceV0102.Device_Parameters_Typed.SendAllParameter());
+				((V0102.Device_PropertyCtrl)oPropertyCtrl).UpdateData(false);
+				Assert.Equal(1, Field<ComboBox>(oPropertyCtrl, "m_oCmBLightCtrl").SelectedIndex);
+
+				// the trigger input chosen on the I/O tab is written; the lighting stays on
+				TabControl oTabs = Field<TabControl>(oPropertyCtrl, "m_oPropertyTabCtrl");
+				oTabs.SelectedTab = Field<TabPage>(oPropertyCtrl, "m_oPropTab_IOSettings");
+				Pump(200);
+				ComboBox oTriggerInput = Field<ComboBox>(oPropertyCtrl, "m_oCmBTriggerInput");
+				oTriggerInput.SelectedIndex = oTriggerInput.SelectedIndex == 1 ? 3 : 1;
+				Pump(200);
+				Assert.Equal((long)oTriggerInput.SelectedIndex, oDevice.GetParameter(0x2501));
+				Assert.Equal(1L, oDevice.GetParameter(0x230D));
+			}
+		}
 	}
 }
