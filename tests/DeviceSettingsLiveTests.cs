@@ -388,5 +388,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Equal(1L, oDevice.GetParameter(0x230D));
 			}
 		}
+
+		[Fact]
+		public void Settings_CalibrationDialogClosedWhileCalibrating_StopsTheCalibration()
+		{
+			using (Session oSession = new Session("V0102", "127.0.0.169"))
+			{
+				SboxDeviceStandIn oDevice = oSession.Devices[0];
+				Control oPropertyCtrl = oSession.SelectDeviceTab(0, "Device_PropertyCtrl");
+				// "Kalibrierung starten" (CALIBR 1), then the dialog closed: CALIBR 0 ends the calibration
+				Answering(() => Call(oPropertyCtrl, "m_oBtnCalibrate_Click", oPropertyCtrl, EventArgs.Empty), f =>
+				{
+					Field<Button>(f, "m_oBtnCalibrate").PerformClick();
+					f.Close();
+				});
+				Assert.Equal(2, Sent(oDevice, "-CCALIBR"));
+			}
+		}
 	}
 }
