@@ -130,7 +130,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		/// </summary>
 		~Play_ManagerCtrl()
 		{
-			Dispose();
+			Dispose(false);
 		}
 
 		#region Component Designer generated code
@@ -140,18 +140,21 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		protected override void Dispose(bool disposing)
 		{
 			// The timer is stopped and handlers are detached before the base dispose, so no tick
-			// or event reaches disposed controls.
-			StopDisplayRefreshTimer();
-			RemoveEventHandlers();
+			// or event reaches disposed controls. The finalizer leaves them alone.
+			if( disposing )
+			{
+				StopDisplayRefreshTimer();
+				RemoveEventHandlers();
 
-			if (this.m_oPlugInModule != null)
-			{
-				m_oPlugInModule.RemoveHelpSupport( this );
-				m_oPlugInModule.LanguageChanged -= new System.EventHandler(OnLanguageChanged);
-			}
-			else
-			{
-				System.Diagnostics.Trace.WriteLine("RemoveHelpSupport() failed in "+this.ToString());
+				if (this.m_oPlugInModule != null)
+				{
+					m_oPlugInModule.RemoveHelpSupport( this );
+					m_oPlugInModule.LanguageChanged -= new System.EventHandler(OnLanguageChanged);
+				}
+				else
+				{
+					System.Diagnostics.Trace.WriteLine("RemoveHelpSupport() failed in "+this.ToString());
+				}
 			}
 
 			if( disposing )
@@ -996,6 +999,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			}
 			
 			m_bUpdateControls_InProgress = true;
+			try
+			{
 			
 			MultiSequenz oMultiSequenz = m_oMultiSequenz;
 			// The flag must be cleared on every early return, or all later updates would be
@@ -1155,7 +1160,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			this.Update();
 
 			base.DisplayUpdateControls();
-			m_bUpdateControls_InProgress = false;
+			}
+			finally
+			{
+				m_bUpdateControls_InProgress = false;
+			}
 		}
 
 		#region Public Play-Zugriff
