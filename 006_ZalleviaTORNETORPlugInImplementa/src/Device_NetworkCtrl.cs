@@ -76,12 +76,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		}
 
 		/// <summary>
-		/// The finalizer calls base.Dispose(), so Dispose(bool) can also run on the finalizer
-		/// thread. That is why each step in Dispose(bool) tolerates being repeated and null fields.
+		/// The finalizer calls Dispose(false), which leaves the handlers and the module alone; they
+		/// are detached only on an explicit Dispose. Each step in Dispose(bool) tolerates being
+		/// repeated and null fields.
 		/// </summary>
 		~Device_NetworkCtrl() 
 		{
-			base.Dispose();
+			Dispose(false);
 		}
 
 		#region IDisposable override
@@ -91,11 +92,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		{	
 			// Handlers are detached before the base dispose, so device-manager events cannot reach
 			// a control that is being torn down.
-			RemoveEventHandlers();
+			if (disposing)
+				RemoveEventHandlers();
 
 			// The null check is needed because Dispose can run more than once; the field is
 			// cleared at the end.
-			if ((object)m_oPlugInModule != null)
+			if (disposing && (object)m_oPlugInModule != null)
 			{
 				m_oPlugInModule.LanguageChanged -= new EventHandler(OnLanguageChanged);
 				m_oPlugInModule.ActiveMultiSequenzChanged -= new EventHandler(OnActiveMultiSequenzChanged);
@@ -566,8 +568,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				return;
 
 			// e.Handled is checked so that a key already handled elsewhere does not start a second
-			// delete prompt.
-			if (e != null && !e.Handled && e.KeyCode == Keys.Delete)
+			// delete prompt. While recording the key deletes nothing, as the Delete button is
+			// disabled then.
+			if (e != null && !e.Handled && e.KeyCode == Keys.Delete && (ActiveMultiSequenz == null || !ActiveMultiSequenz.IsMultiSequenzRecording))
 			{
 				if (DialogResult.Yes == MessageBox.Show((IWin32Window)this,
 					PlugInModule.Translate("Device_NetworkCtrl.DlgText1", "Gerät(e) und die damit verbundenen Daten wirklich löschen ?"),
