@@ -1302,8 +1302,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Dialogs
 
                 m_strExportVideoFileName_Temp = m_strExportVideoPath + "\\" + strFileName + ".avi";
                 // A path that already ends in a backslash would yield a doubled separator. For
-                // example, "C:\Export\" + "\" + "rec.avi" collapses to "C:\Export\rec.avi".
-                m_strExportVideoFileName_Temp = m_strExportVideoFileName_Temp.Replace("\\\\", "\\");
+                // example, "C:\Export\" + "\" + "rec.avi" collapses to "C:\Export\rec.avi". The first
+                // character is kept apart, so a network path keeps its leading pair.
+                m_strExportVideoFileName_Temp = m_strExportVideoFileName_Temp.Substring(0, 1) + m_strExportVideoFileName_Temp.Substring(1).Replace("\\\\", "\\");
 
                 FileInfo oFileInfo = new FileInfo(m_strExportVideoFileName_Temp);
                 if (oFileInfo.Exists)
