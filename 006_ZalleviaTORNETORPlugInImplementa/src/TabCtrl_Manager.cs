@@ -646,10 +646,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				}
 
 				// SBOX-Playermanager an die Seite TabPage_ArchiveRecord and hängen [3.0]
-				if (   (!tabPage.Controls.Contains(oMultiSequenz.Play_ManagerCtrl))
-					  )
-					tabPage.Controls.Add(oMultiSequenz.Play_ManagerCtrl);
-				oMultiSequenz.Play_ManagerCtrl.Parent = tabPage;
+				// If creating it failed above, the page is returned without a player.
+				if (oMultiSequenz.Play_ManagerCtrl != null)
+				{
+					if (   (!tabPage.Controls.Contains(oMultiSequenz.Play_ManagerCtrl))
+						  )
+						tabPage.Controls.Add(oMultiSequenz.Play_ManagerCtrl);
+					oMultiSequenz.Play_ManagerCtrl.Parent = tabPage;
+				}
 				
 				m_oPlugInTabCtrl.ResumeLayout();
 				return tabPage;
