@@ -29,13 +29,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
     ~TabPage_ArchiveRecord()
     {
-      this.Dispose();
       this.m_oMultiSequenz = null;
     }
 
     /// <summary>
     /// This public Dispose hides the Component one, so it only runs when called through a
-    /// TabPage_ArchiveRecord reference or from the finalizer.
+    /// TabPage_ArchiveRecord reference; the finalizer does not call it.
     /// </summary>
     public void Dispose()
     {
