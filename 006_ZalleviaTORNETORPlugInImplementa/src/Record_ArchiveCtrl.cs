@@ -62,13 +62,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		}
 
 		/// <summary>
-		/// The finalizer runs Dispose on the finalizer thread. Dispose first detaches events from
-		/// the parent and the module, then drops the module reference last, because
-		/// RemoveEventHandlers needs it.
+		/// The finalizer calls Dispose(false), which detaches no events. An explicit Dispose first
+		/// detaches events from the parent and the module, then drops the module reference last,
+		/// because RemoveEventHandlers needs it.
 		/// </summary>
 		~Record_ArchiveCtrl()
 		{
-			Dispose();
+			Dispose(false);
 		}
 
 		/// <summary>
@@ -76,7 +76,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		/// </summary>
 		protected override void Dispose(bool disposing)
 		{
-			RemoveEventHandlers();
+			if (disposing) RemoveEventHandlers();
 			if (disposing && (components != null) ) { components.Dispose(); }
 			base.Dispose(disposing);
 			m_oPlugInModule = null;
