@@ -92,7 +92,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		/// </summary>
 		~Record_ManagerCtrl()
 		{
-			Dispose();
+			Dispose(false);
 		}
 
 		/// <summary>
@@ -106,14 +106,15 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 			m_bIsDisposed = true;
 			
-			if(m_oPlugInModule != null)
+			if(disposing && m_oPlugInModule != null)
 			{
 				m_oPlugInModule.LanguageChanged				-= new EventHandler(OnLanguageChanged);
 
 				m_oPlugInModule.ActiveMultiSequenzChanged	-= new EventHandler(OnActiveMultiSequenzChanged);
 			}
 
-			RemoveEventHandlers();
+			if( disposing )
+				RemoveEventHandlers();
 
 			if( disposing )
 			{
