@@ -46,11 +46,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		}
 		
 		/// <summary>
-		/// The finalizer runs the same teardown through Dispose().
+		/// The finalizer touches no managed objects; the teardown runs only on an explicit Dispose.
 		/// </summary>
 		~OutputPage() 
 		{
-			Dispose();
+			Dispose(false);
 		}
 
 		/// <summary>
@@ -61,6 +61,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 		protected override void Dispose(bool disposing)
 		{
 			m_bIsDisposed = true;
+			if(!disposing)
+			{
+				base.Dispose(disposing);
+				return;
+			}
 			RemoveEventHandlers();
 
 			if(m_oPlugInModule != null)
@@ -434,8 +439,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 				SizeControls();
 
-				this.ResumeLayout();
-
 				// Handles the logic behind: Tabcontrol Title and Labels
 				base.DisplayUpdateControls();
 			}
@@ -445,6 +448,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			}
 			finally
 			{
+				this.ResumeLayout();
 				// Always clears the flag, even after an exception, or no later update would ever
 				// run.
 				lock(this)
