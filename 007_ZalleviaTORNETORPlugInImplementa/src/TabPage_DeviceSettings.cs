@@ -34,7 +34,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 
         ~TabPage_DeviceSettings()
         {
-            Dispose();
+            Dispose(false);
         }
 
         public void Dispose()
