@@ -15,6 +15,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
     {
         protected bool m_bEnableDisplayUpdate = true;
         protected bool m_bIsSelected = false;
+        private Control m_oEventParent = null;
 
         public TabPage_Basic(string strTabName)
         {
@@ -132,33 +133,38 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
                 {
                     eventInfo.AddEventHandler(Parent, new EventHandler(OnTabPageDeSelected));
                 }
+                m_oEventParent = Parent;
             }
         }
 
         public void RemoveEventHandlers()
         {
-            if (Parent != null)
+            // The control the handlers were added to is used, since Parent is already null once the
+            // page has been removed from its tab control.
+            Control oParent = (m_oEventParent != null) ? m_oEventParent : Parent;
+            if (oParent != null)
             {
                 EventInfo eventInfo;
 
-                eventInfo = Parent.GetType().GetEvent("SelectedIndexChanged");
+                eventInfo = oParent.GetType().GetEvent("SelectedIndexChanged");
                 if (eventInfo != null)
                 {
-                    eventInfo.RemoveEventHandler(Parent, new EventHandler(OnSelectedIndexChanged));
+                    eventInfo.RemoveEventHandler(oParent, new EventHandler(OnSelectedIndexChanged));
                 }
 
-                eventInfo = Parent.GetType().GetEvent("TabPageSelected");
+                eventInfo = oParent.GetType().GetEvent("TabPageSelected");
                 if (eventInfo != null)
                 {
-                    eventInfo.RemoveEventHandler(Parent, new EventHandler(OnTabPageSelected));
+                    eventInfo.RemoveEventHandler(oParent, new EventHandler(OnTabPageSelected));
                 }
 
-                eventInfo = Parent.GetType().GetEvent("TabPageDeSelected");
+                eventInfo = oParent.GetType().GetEvent("TabPageDeSelected");
                 if (eventInfo != null)
                 {
-                    eventInfo.RemoveEventHandler(Parent, new EventHandler(OnTabPageDeSelected));
+                    eventInfo.RemoveEventHandler(oParent, new EventHandler(OnTabPageDeSelected));
                 }
             }
+            m_oEventParent = null;
         }
 
         //SelectedIndexChanged
