@@ -319,5 +319,27 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Equal(41234, BitConverter.ToInt32(oRig.Shell.ReadFlash("ZALLEVIA CONFIG 1"), 0));
 			}
 		}
+
+		/// <summary>
+		/// A flash block's dialog with the import version typed as one number: OK says the format is
+		/// wrong and keeps the dialog open; the block keeps its version.
+		/// </summary>
+		[Fact]
+		public void FlashBlockDialog_VersionOfOneNumber_IsRefusedOnOK()
+		{
+			FirmwareStep_FlashBlock oStep = new FirmwareStep_FlashBlock();
+			oStep.Name = "APPLICATION";
+			oStep.Data = new byte[] { 1, 2, 3 };
+			using (ModalDriver oDriver = new ModalDriver())
+			using (FirmwareStep_FlashBlock_Dlg oDlg = new FirmwareStep_FlashBlock_Dlg(oStep, null))
+			{
+				oDlg.Show();
+				Field<TextBox>(oDlg, "m_oTbVersionOfImport").Text = "2";
+				Click(oDlg, "m_oBtnOKClose");
+				Assert.Contains(oDriver.Boxes, b => b.EndsWith("Version not in correct format"));
+				Assert.NotEqual(DialogResult.OK, oDlg.DialogResult);
+			}
+			Assert.Equal(new Version(0, 0, 0, 0), oStep.VersionOfImport);
+		}
 	}
 }
