@@ -61,12 +61,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
             }
             private void RecordControlDisplayUpdateThreadClass_Thread()
             {
-                // The handler list is read when this thread runs, not when the raise happened.
+                // The handler list is read once when this thread runs, not when the raise happened.
                 // Handlers removed in between are not called, and the list may be empty by then,
                 // so it is checked again here.
-                if (m_oDeviceManager != null && m_oDeviceManager.ak != null)
+                RecordControlDisplayUpdateEventHandler oHandler = (m_oDeviceManager != null) ? m_oDeviceManager.ak : null;
+                if (oHandler != null)
                 {
-                    m_oDeviceManager.ak(m_oSender, m_eEventArgs);
+                    oHandler(m_oSender, m_eEventArgs);
                 }
                 return;
             }
@@ -271,9 +272,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         /// </summary>
         ~SingleSequenzList()
         {
-            // The finalizer runs Dispose, which disposes all elements on the finalizer thread when
-            // the list was never disposed explicitly.
-            Dispose();
+            // Other managed objects may already be finalized here, so held sequences and subscribers
+            // are not touched; only this instance is marked as disposed.
+            m_bIsDisposed = true;
             m_oaArrayList = null;
             m_oMultiSequenz = null;
         }
