@@ -325,12 +325,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				ac += value;
+				m_OnNetworkCommunicationError += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				ac -= value;
+				m_OnNetworkCommunicationError -= value;
 			}
 		}
 
@@ -350,8 +350,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				// Invokes the field directly, so a handler removed on another thread between test
 				// and call may still run.
-				if (ac != null)
-					ac(sender, e);
+				if (m_OnNetworkCommunicationError != null)
+					m_OnNetworkCommunicationError(sender, e);
 			}
 			catch (Exception ex) { System.Diagnostics.Trace.WriteLine(ex.ToString());}
 			finally
@@ -400,12 +400,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				ad += value;
+				m_OnDeviceAddedToNetwork += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				ad -= value;
+				m_OnDeviceAddedToNetwork -= value;
 			}
 		}
 
@@ -413,8 +413,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		public virtual void DeviceAddedToNetwork_Raise(	object sender, 
 														DeviceManager_EventArgs e)
 		{
-			if (ad != null)
-				ad(sender, e);
+			if (m_OnDeviceAddedToNetwork != null)
+				m_OnDeviceAddedToNetwork(sender, e);
 		}
 
 		public event DeviceManagerEventHandler DeviceRemovedFromNetwork
@@ -422,20 +422,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				ae += value;
+				m_OnDeviceRemovedFromNetwork += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				ae -= value;
+				m_OnDeviceRemovedFromNetwork -= value;
 			}
 		}
 
 		public virtual void DeviceRemovedFromNetwork_Raise(	object sender, 
 															DeviceManager_EventArgs e)
 		{
-			if (ae != null)
-				ae(sender, e);
+			if (m_OnDeviceRemovedFromNetwork != null)
+				m_OnDeviceRemovedFromNetwork(sender, e);
 		}
 
 		public event DeviceManagerEventHandler NetworkListChanged
@@ -443,20 +443,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				af += value;
+				m_OnNetworkListChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				af -= value;
+				m_OnNetworkListChanged -= value;
 			}
 		}
 
 		public virtual void NetworkListChanged_Raise(	object sender, 
 														DeviceManager_EventArgs e)
 		{
-			if (af != null)
-				af(sender, e);
+			if (m_OnNetworkListChanged != null)
+				m_OnNetworkListChanged(sender, e);
 		}
 		
 		/// <summary>
@@ -474,20 +474,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				ag += value;
+				m_OnDeviceStatusChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				ag -= value;
+				m_OnDeviceStatusChanged -= value;
 			}
 		}
 
 		public virtual void DeviceStatusChanged_Raise(	object sender, 
 														DeviceManager_EventArgs e)
 		{
-			if (ag != null)
-				ag(sender, e);
+			if (m_OnDeviceStatusChanged != null)
+				m_OnDeviceStatusChanged(sender, e);
 		}
 		
 		private void OnDeviceStatusChanged (	object sender, 
@@ -502,20 +502,20 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			add
 			{
-				ah += value;
+				m_OnNetworkNameChanged += value;
 			}
 			[MethodImpl(MethodImplOptions.Synchronized)]
 			remove
 			{
-				ah -= value;
+				m_OnNetworkNameChanged -= value;
 			}
 		}
 
 		public virtual void NetworkNameChanged_Raise(	object sender, 
 														DeviceManager_EventArgs e)
 		{
-			if (ah != null)
-				ah(sender, e);
+			if (m_OnNetworkNameChanged != null)
+				m_OnNetworkNameChanged(sender, e);
 		}
 
 		/// <summary>

@@ -43,14 +43,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 // subscriptions do not lose each other.
                 lock (this)
                 {
-                    ai += value;
+                    m_OnRecordControlArchivate += value;
                 }
             }
             remove
             {
                 lock (this)
                 {
-                    ai -= value;
+                    m_OnRecordControlArchivate -= value;
                 }
             }
         }
@@ -60,8 +60,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         /// </summary>
         public virtual void RecordControlArchivate_Raise(object sender, RecordControlStatusEventArgs e)
         {
-            if (ai != null)
-                ai(sender, e);
+            if (m_OnRecordControlArchivate != null)
+                m_OnRecordControlArchivate(sender, e);
         }
 
         #endregion

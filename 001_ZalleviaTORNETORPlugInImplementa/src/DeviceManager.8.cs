@@ -49,7 +49,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				// Checked again on this thread because subscriptions can change between raising
 				// and the moment this thread runs.
-				RecordControlDisplayUpdateEventHandler oHandler = (m_oDeviceManager != null) ? m_oDeviceManager.aj : null;
+				RecordControlDisplayUpdateEventHandler oHandler = (m_oDeviceManager != null) ? m_oDeviceManager.m_OnRecordControlDisplayUpdate : null;
 				if (oHandler != null)
 					oHandler(m_oSender, m_eEventArgs);
 			
@@ -70,12 +70,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			add
 			{
-				aj += value;
+				m_OnRecordControlDisplayUpdate += value;
 			}
 			[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.Synchronized)]
 			remove
 			{
-				aj -= value;
+				m_OnRecordControlDisplayUpdate -= value;
 			}
 		}
 
@@ -87,7 +87,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		/// <param name="e">is an instance of the event arguments provided by this event.</param>
 		public virtual void RecordControlDisplayUpdate_Raise(object sender, RecordControlStatusEventArgs e)
 		{
-			if (aj != null)
+			if (m_OnRecordControlDisplayUpdate != null)
 			{
 				// Each raise starts its own thread, so handlers never run on the caller's thread
 				// and two raises may run in any order. Windows Forms handlers must marshal to the

@@ -64,7 +64,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
                 // The handler list is read once when this thread runs, not when the raise happened.
                 // Handlers removed in between are not called, and the list may be empty by then,
                 // so it is checked again here.
-                RecordControlDisplayUpdateEventHandler oHandler = (m_oDeviceManager != null) ? m_oDeviceManager.ak : null;
+                RecordControlDisplayUpdateEventHandler oHandler = (m_oDeviceManager != null) ? m_oDeviceManager.m_OnRecordControlDisplayUpdate : null;
                 if (oHandler != null)
                 {
                     oHandler(m_oSender, m_eEventArgs);
@@ -83,11 +83,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         /// <summary>
         /// Fired if a record control signal displaying process has been finished.
         /// </summary>
-        private RecordControlArchivateEventHandler aj;
+        private RecordControlArchivateEventHandler m_OnRecordControlArchivate;
         public event RecordControlArchivateEventHandler RecordControlArchivate
         {
-            add { aj = (RecordControlArchivateEventHandler)Delegate.Combine(aj, value); }
-            remove { aj = (RecordControlArchivateEventHandler)Delegate.Remove(aj, value); }
+            add { m_OnRecordControlArchivate = (RecordControlArchivateEventHandler)Delegate.Combine(m_OnRecordControlArchivate, value); }
+            remove { m_OnRecordControlArchivate = (RecordControlArchivateEventHandler)Delegate.Remove(m_OnRecordControlArchivate, value); }
         }
         
         /// <summary>
@@ -99,9 +99,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         {
             // Unlike the display update, archive handlers run synchronously on the caller's
             // thread, and any exception they throw propagates to the caller.
-            if (aj != null)
+            if (m_OnRecordControlArchivate != null)
             {
-                aj(sender, e);
+                m_OnRecordControlArchivate(sender, e);
             }
         }
         #endregion
@@ -162,11 +162,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         /// <summary>
         /// Fired for each single signal if a record has been done.
         /// </summary>
-        private RecordControlDisplayUpdateEventHandler ak;
+        private RecordControlDisplayUpdateEventHandler m_OnRecordControlDisplayUpdate;
         public event RecordControlDisplayUpdateEventHandler RecordControlDisplayUpdate
         {
-            add { ak = (RecordControlDisplayUpdateEventHandler)Delegate.Combine(ak, value); }
-            remove { ak = (RecordControlDisplayUpdateEventHandler)Delegate.Remove(ak, value); }
+            add { m_OnRecordControlDisplayUpdate = (RecordControlDisplayUpdateEventHandler)Delegate.Combine(m_OnRecordControlDisplayUpdate, value); }
+            remove { m_OnRecordControlDisplayUpdate = (RecordControlDisplayUpdateEventHandler)Delegate.Remove(m_OnRecordControlDisplayUpdate, value); }
         }
         
         /// <summary>
@@ -178,7 +178,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
         {
             // Display updates never run on the caller's thread. Windows Forms handlers must
             // marshal to the UI thread themselves before touching controls.
-            if (ak != null)
+            if (m_OnRecordControlDisplayUpdate != null)
             {
                 RecordControlDisplayUpdateThreadClass oThread = 
                     new RecordControlDisplayUpdateThreadClass(this, sender, e);
