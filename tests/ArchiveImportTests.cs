@@ -110,7 +110,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 		}
 
 		/// <summary>
-		/// Issue 18's test: a .sbov (concatenated JPEGs) becomes a new archive entry through the V0101
+		/// A .sbov (concatenated JPEGs) becomes a new archive entry through the V0101
 		/// classes: the file is copied into the project, one frame per JPEG reads its own image.
 		/// </summary>
 		[Fact]
@@ -312,7 +312,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			using (HostForm oHost = StartHost(strProject, m_strFamily, "Netz"))
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
-				Answering(() => oModule.ImportProject(), DialogResult.Cancel);	// its file dialog opens though the project folder has < 5 parents (issue 26)
+				Answering(() => oModule.ImportProject(), DialogResult.Cancel);	// its file dialog opens though the project folder has < 5 parents
 				Assert.Equal(0, Import(oModule, strOther + "SBOx-M Network.sbop", oModule.ImportProject_Worker));
 				MultiSequenz oEntry = oModule.MultiSequenzArchive.Cast<MultiSequenz>().Single();
 				Assert.Equal("Fremd", oEntry.MultiSequenzName);

@@ -112,7 +112,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			}
 		}
 
-		// Issue 12: the network tab's Add (search dialog, both found devices ticked), online, rename, delete one, delete all.
+		// The network tab's Add (search dialog, both found devices ticked), online, rename, delete one, delete all.
 		[Fact]
 		public void NetworkTab_SearchAdd_Rename_Delete()
 		{
@@ -148,7 +148,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Equal(2, All(oHost.FrameTabs.Control).OfType<TabPage_DeviceSettings>().Count());	// one settings tab per device
 				Assert.Equal("Netz N", oDevA.NetworkName);
 
-				// the device manager dialog (issue 15) lists what its own search finds
+				// the device manager dialog lists what its own search finds
 				var oFound = new List<string>();
 				Answering(() => ClickToolBar(oCtrl, "m_oBtnDeviceManager"), Handlers("DeviceManager_Dlg", (Func<Form, bool>)(f =>
 					{
@@ -185,7 +185,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Assert.Single(oNetworkNode.Nodes);
 				Assert.False(oDevB.LoggedIn);
 
-				// delete all with three devices (issue 26): B back and C, both added by hand
+				// delete all with three devices: B back and C, both added by hand
 				Assert.True(AddByHand(oDeviceManager, oDevB) && AddByHand(oDeviceManager, oDevC));
 				Assert.Equal(3, oList.Items.Count);
 				Answering(() => ClickToolBar(oCtrl, "m_oBtnDeleteAllDevices"), Handlers(), DialogResult.Yes);
@@ -213,7 +213,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			Directory.Delete(strFamily, true);
 		}
 
-		// Issue 12: Add lists the device its search found; "Manuell" (Device_NetworkProperty_Dlg) refuses equal data
+		// Add lists the device its search found; "Manuell" (Device_NetworkProperty_Dlg) refuses equal data
 		// and message ports, and the corrected entry is refused as already listed; OK adds the found device.
 		[Fact]
 		public void AddDialog_ByHand_RefusesEqualPortsAndDoubles()
@@ -289,7 +289,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			oHost.Dispose();
 		}
 
-		// Issue 13: a stored password the device refuses (11 11) is dropped (since issue 26 by the online's login
+		// A stored password the device refuses (11 11) is dropped (by the online's login
 		// script check, which asks for it at once: cancelled here), the next online asks for it
 		// (Device_EnterPassword_Dlg), stores it md5-crypted, and the login after that needs no prompt.
 		[Fact]
@@ -330,7 +330,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			Directory.Delete(strFamily, true);
 		}
 
-		// Issue 13: one network of three devices announcing 1.0, 1.1 and 1.2: each login script names its own
+		// One network of three devices announcing 1.0, 1.1 and 1.2: each login script names its own
 		// device plug-in assembly, Base loads it, and all go online and offline together.
 		[Fact]
 		public void EachDevicePlugInVersion_LoadsAndGoesOnline()
@@ -347,7 +347,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 					oDeviceManager.EnterEncodeDevicePassword("geheim", oProps, true);
 					Assert.True(Add(oDeviceManager, oProps), oDevice.PlugInAssemblyName);
 				}
-				// going online runs each login script (issue 26): it brings back the device plug-ins' removed translation tables
+				// going online runs each login script: it brings back the device plug-ins' removed translation tables
 				foreach (string strTable in Directory.GetFiles(strFamily, "*.Device.IC.*.TranslationTable.xml")) File.Delete(strTable);
 				bool bOnline = false;
 				Assert.Empty(Answering(() => bOnline = oDeviceManager.SetNetworkOnline(eSynchronisationType.OverrideInPlugIn, true), Handlers()));
@@ -383,7 +383,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			Directory.Delete(strFamily, true);
 		}
 
-		// Issue 13: a device that stops answering raises the communication error; the network tab reconnects
+		// A device that stops answering raises the communication error; the network tab reconnects
 		// the network once the device answers again.
 		[Fact]
 		public void CommunicationError_NetworkReconnectsWhenTheDeviceIsBack()

@@ -16,7 +16,7 @@ using static Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests.TestSupport;
 namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 {
 	/// <summary>
-	/// Issue 22 from the host stand-in: network tab → "Gerätemanager" (DeviceManager_Dlg) → the firmware
+	/// From the host stand-in: network tab → "Gerätemanager" (DeviceManager_Dlg) → the firmware
 	/// dialogs, against a device stand-in whose boot-loader shell the Firmware layer's setting points at.
 	/// The dialogs' modal boxes, progress windows and file dialogs are answered by a timer on the test
 	/// thread. Paths FirmwareTests takes through FirmwareList / FirmwareItem directly are not repeated.

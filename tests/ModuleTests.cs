@@ -138,7 +138,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 							Field<TextBox>(oDlg, "m_oTbRecordArchive_MaxNumArchives").Text = "0";
 							Assert.Equal(new[] { "Fehler" }, ClosingMessageBoxes(() => Click(oDlg, "m_oBtnOKClose_Click")));
 							Assert.NotEqual(DialogResult.OK, oDlg.DialogResult);
-							Assert.NotEqual(0, oPreferences.RecordArchive_MaxNumArchives);	// nothing stored, so Cancel would keep the old value (issue 26)
+							Assert.NotEqual(0, oPreferences.RecordArchive_MaxNumArchives);	// nothing stored, so Cancel would keep the old value
 
 							// the test e-mail goes to the server typed into the dialog
 							Assert.Equal(new[] { "Ergebnis" }, ClosingMessageBoxes(() => Click(oDlg, "m_oBtnTestEMail_Click")));
