@@ -192,7 +192,7 @@ namespace SboxDevice
 	}
 
 	/// <summary>
-	/// The camera's parameters in the order of the device plug-ins' parameter lists (Device.IC.V0102.cs
+	/// The camera's parameters in the order of the device plug-ins' parameter lists (V0102 Device_ParameterList
 	/// InitParameterArray: 46 entries; V0101 the first 38, V0100 the first 35). PARAM_ records are
 	/// [u8 size][u16 ID][u8 sub-index][value], size 4 (i32) or 8 (i64); size 255 is followed by a u32 size.
 	/// Limits (_Min/_Max) and the sensor version are the device's own and are not overwritten by a write.
