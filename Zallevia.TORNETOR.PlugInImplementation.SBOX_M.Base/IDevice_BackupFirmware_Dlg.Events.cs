@@ -33,8 +33,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 }
             }
             this.m_oFirmwareList = new FirmwareList(lUniqueID, this.DeviceManager.Translation_Host);
-            bool flag = false;
-            DeviceManager_Communicator_TCPIP dM = null;
+            bool bDoReboot = false;
+            DeviceManager_Communicator_TCPIP oCom_tcpiP = null;
             // Type 1 devices are reset through a TCP/IP service connection, but only when they
             // have a known ID; 0xbb8 is 3000. Other types are rebooted by multicast on the search
             // address, port and TTL.
@@ -42,10 +42,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             {
                 if (lUniqueID != 0L)
                 {
-                    dM = this.DeviceManager.DeviceService_CreateConnection(this.m_itfNetProp);
-                    if ((dM != null) && dM.SendReset(1, 0xbb8))
+                    oCom_tcpiP = this.DeviceManager.DeviceService_CreateConnection(this.m_itfNetProp);
+                    if ((oCom_tcpiP != null) && oCom_tcpiP.SendReset(1, 0xbb8))
                     {
-                        flag = true;
+                        bDoReboot = true;
                     }
                 }
             }
@@ -53,12 +53,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             {
                 IPAddress address = IPAddress.Parse(this.m_itfNetProp.DeviceNetwork_Search_Address);
                 DeviceManager_Communicator_Multicast multicast = new DeviceManager_Communicator_Multicast(this.DeviceManager, address, this.m_itfNetProp.DeviceNetwork_Search_Port, this.m_itfNetProp.DeviceNetwork_Search_TTL);
-                flag = multicast.RebootDevice(this.m_itfNetProp);
+                bDoReboot = multicast.RebootDevice(this.m_itfNetProp);
             }
             this.m_bEShellMode = false;
             // If no reset was sent, the user is asked to power-cycle the device. The dialog then
             // runs in EShell mode, which hides the network address in UpdateData.
-            if (!flag)
+            if (!bDoReboot)
             {
                 MessageBox.Show(this.DeviceManager.Translate("Device_ChangeFirmware_Dlg.RequestReboot", "Um diese Verbindung herzustellen, muss das Gerät neu gestartet werden.\r\nBestätigen Sie hierzu den Dialog mit 'OK' und führen danach einen Neustart des Gerät innerhalb 20sec. durch (Stromversorgung trennen und wieder verbinden)."), this.DeviceManager.Translate("DialogTitle.Info", "Hinweis"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 this.m_bEShellMode = true;
@@ -68,9 +68,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             if (!this.m_oFirmwareList.DeviceOnline && !this.DoConnectDevice(lUniqueID))
             {
                 this.m_oFirmwareList.DisconnectDevice();
-                if (dM != null)
+                if (oCom_tcpiP != null)
                 {
-                    dM.DisConnect();
+                    oCom_tcpiP.DisConnect();
                 }
                 MessageBox.Show(this.DeviceManager.Translate("Device_ChangeFirmware_Dlg.ConnectionFailed", "Die Verbindung konnte nicht hergestellt werden.\r\nZ.B. weil die maximale Verbindungswartezeit von 20 Sekunden überschritten wurde.\r\nVersuchen Sie es gegebenenfalls erneut."), this.DeviceManager.Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                 base.Close();
@@ -78,12 +78,12 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             }
             // The service connection is needed only to trigger the reset, so it is closed once the
             // connect attempt is over.
-            if (dM != null)
+            if (oCom_tcpiP != null)
             {
-                dM.DisConnect();
+                oCom_tcpiP.DisConnect();
             }
             this.UpdateData();
-            bool flag2 = true;
+            bool bCheckBackupFunction = true;
             // Only bootloaders below major 1 are restricted. For those, "-Q" firmware at 3.4 or
             // later, any "-C" firmware, and any name without "-M" past index 0 cannot make a
             // backup. LastIndexOf > 0 ignores a marker at index 0.
@@ -93,19 +93,19 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 {
                     if ((this.m_oFirmwareList.ConnectedDevice_ApplicationVersion.Major == 3) && (this.m_oFirmwareList.ConnectedDevice_ApplicationVersion.Minor >= 4))
                     {
-                        flag2 = false;
+                        bCheckBackupFunction = false;
                     }
                 }
                 else if (this.m_oFirmwareList.ConnectedDevice_ApplicationName.LastIndexOf("-C") > 0)
                 {
-                    flag2 = false;
+                    bCheckBackupFunction = false;
                 }
                 else if (this.m_oFirmwareList.ConnectedDevice_ApplicationName.LastIndexOf("-M") <= 0)
                 {
-                    flag2 = false;
+                    bCheckBackupFunction = false;
                 }
             }
-            if (!flag2)
+            if (!bCheckBackupFunction)
             {
                 this.m_oFirmwareList.DisconnectDevice();
                 MessageBox.Show(this.DeviceManager.Translate("Device_BackupFirmware_Dlg.BackupNotSupported", "Die Kombination aus Gerätetyp, Firmware Version und Bootloader Version unterstützten nicht die Erstellung einer Sicherungsdatei."), this.DeviceManager.Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
@@ -157,10 +157,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     }
                 }
                 this.m_oLblDeviceNetwork_UniqueID.Text = text;
-                string str2 = this.m_oFirmwareList.ConnectedDevice_BootloaderVersion.ToString();
-                this.m_oLblCurrentBootloaderVersion.Text = str2;
-                string str3 = this.DeviceManager.Translate("Device_ChangeFirmware_Dlg.CurrentFirmwareInfo1", "Firmware ") + this.m_oFirmwareList.ConnectedDevice_ApplicationName + " V" + this.m_oFirmwareList.ConnectedDevice_ApplicationVersion.ToString() + "\r\n" + this.DeviceManager.Translate("Device_ChangeFirmware_Dlg.CurrentFirmwareInfo2", "für Hardware Version ") + this.m_oFirmwareList.ConnectedDevice_HardwareVersion;
-                this.m_oLblCurrentFirmware.Text = str3;
+                string strBLV = this.m_oFirmwareList.ConnectedDevice_BootloaderVersion.ToString();
+                this.m_oLblCurrentBootloaderVersion.Text = strBLV;
+                string strDeviceInfo = this.DeviceManager.Translate("Device_ChangeFirmware_Dlg.CurrentFirmwareInfo1", "Firmware ") + this.m_oFirmwareList.ConnectedDevice_ApplicationName + " V" + this.m_oFirmwareList.ConnectedDevice_ApplicationVersion.ToString() + "\r\n" + this.DeviceManager.Translate("Device_ChangeFirmware_Dlg.CurrentFirmwareInfo2", "für Hardware Version ") + this.m_oFirmwareList.ConnectedDevice_HardwareVersion;
+                this.m_oLblCurrentFirmware.Text = strDeviceInfo;
                 this.m_oBtnOKClose.Enabled = true;
             }
         }
@@ -172,7 +172,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         /// </summary>
         private void m_oBtnOKClose_Click(object sender, EventArgs e)
         {
-            bool flag = false;
+            bool bSucc = false;
             if ((this.m_oFirmwareList != null) && (this.m_oFirmwareList.State == EShell.eState.stConnected))
             {
                 try
@@ -205,22 +205,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     {
                         if (this.DoCreateDeviceBackup(dialog.FileName))
                         {
-                            flag = true;
+                            bSucc = true;
                         }
                         else
                         {
-                            flag = false;
+                            bSucc = false;
                         }
                     }
                 }
                 catch (Exception exception)
                 {
                     Trace.WriteLine(exception.ToString());
-                    flag = false;
+                    bSucc = false;
                 }
             }
             this.m_oFirmwareList.DisconnectDevice();
-            if (flag)
+            if (bSucc)
             {
                 MessageBox.Show(this.DeviceManager.Translate("Device_BackupFirmware_Dlg.FirmwareBackup_Succ1", "Das Erstellen der Geräte-Sicherungsdatei war erfolgreich."), this.DeviceManager.Translate("DialogTitle.Info", "Hinweis"), MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
             }
