@@ -59,10 +59,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
         {
             // Help support is removed only when the manager implements the V0102 help host;
             // otherwise the failure is traced and disposal goes on.
-            Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102 iV = this.DeviceManager as Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102;
-            if (iV != null)
+            Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102 itfHost = this.DeviceManager as Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102;
+            if (itfHost != null)
             {
-                iV.RemoveHelpSupport(this);
+                itfHost.RemoveHelpSupport(this);
             }
             else
             {
