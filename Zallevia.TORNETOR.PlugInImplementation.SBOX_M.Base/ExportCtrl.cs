@@ -61,9 +61,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 m_bIsDisposed = true;
                 // Help support is removed through the V0102 host interface; if the sequence does
                 // not implement it, the removal is only traced.
-                IHelp_Host_V0102 hh = m_oSingleSequenz as IHelp_Host_V0102;
-                if (hh != null) {
-                    hh.RemoveHelpSupport(this);
+                IHelp_Host_V0102 itfHelpHost = m_oSingleSequenz as IHelp_Host_V0102;
+                if (itfHelpHost != null) {
+                    itfHelpHost.RemoveHelpSupport(this);
                 }
                 else {
                     Trace.WriteLine("RemoveHelpSupport() failed in " + this.ToString());
