@@ -42,13 +42,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		}
 		protected override void Dispose( bool disposing )
 		{
-			Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102 itfHHoset_V0102;
+			Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102 itfHelp_Host_V0102;
 			// Help removal runs only when the module also offers the V0102 host interface;
 			// otherwise the dialog just traces and stays registered.
-			itfHHoset_V0102 = m_oMultiSequenz.PlugInModule as Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102;
-			if (itfHHoset_V0102 != null)
+			itfHelp_Host_V0102 = m_oMultiSequenz.PlugInModule as Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Host_V0102;
+			if (itfHelp_Host_V0102 != null)
 			{
-				((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Provider_V0102) itfHHoset_V0102).RemoveHelpSupport(this);
+				((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.V0102.IHelp_Provider_V0102) itfHelp_Host_V0102).RemoveHelpSupport(this);
 			}
 			else
 			{
