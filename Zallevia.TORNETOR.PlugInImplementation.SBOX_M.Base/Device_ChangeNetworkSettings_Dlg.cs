@@ -1354,11 +1354,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                             targetAddress = new IPAddress(Utils_V0101.IPV4AddressToLong(sourceAddress) & Utils_V0101.IPV4AddressToLong(sourceMask));
 
                                             // Align Subnet to 10 IPs
-                                            int test2 = (int)Utils_V0101.IPV4AddressToLong(targetAddress);
-                                            test2 = System.Net.IPAddress.HostToNetworkOrder(test2);
-                                            test2 += 10;
-                                            test2 = System.Net.IPAddress.NetworkToHostOrder(test2);
-                                            targetAddress = new IPAddress((long)test2);
+                                            int i32ProposedIPLong = (int)Utils_V0101.IPV4AddressToLong(targetAddress);
+                                            i32ProposedIPLong = System.Net.IPAddress.HostToNetworkOrder(i32ProposedIPLong);
+                                            i32ProposedIPLong += 10;
+                                            i32ProposedIPLong = System.Net.IPAddress.NetworkToHostOrder(i32ProposedIPLong);
+                                            targetAddress = new IPAddress((long)i32ProposedIPLong);
 
                                             // Search for free IP address
                                             bSearchIPs = false;
@@ -1405,11 +1405,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                                     // Address is in use or not reachable: try the next one
 
                                                     // Increment IP address adress
-                                                    test2 = (int)Utils_V0101.IPV4AddressToLong(targetAddress);
-                                                    test2 = System.Net.IPAddress.HostToNetworkOrder(test2);
-                                                    test2 += 1;
-                                                    test2 = System.Net.IPAddress.NetworkToHostOrder(test2);
-                                                    targetAddress = new IPAddress((long)test2);
+                                                    i32ProposedIPLong = (int)Utils_V0101.IPV4AddressToLong(targetAddress);
+                                                    i32ProposedIPLong = System.Net.IPAddress.HostToNetworkOrder(i32ProposedIPLong);
+                                                    i32ProposedIPLong += 1;
+                                                    i32ProposedIPLong = System.Net.IPAddress.NetworkToHostOrder(i32ProposedIPLong);
+                                                    targetAddress = new IPAddress((long)i32ProposedIPLong);
 
                                                     // Break loop if IP was incremented too high
                                                     bSearchIPs = ((((Utils_V0101.IPV4AddressToLong(targetMask) & Utils_V0101.IPV4AddressToLong(targetAddress)) == 0) || ((Utils_V0101.IPV4AddressToLong(targetMask) & Utils_V0101.IPV4AddressToLong(targetAddress)) != (Utils_V0101.IPV4AddressToLong(sourceMask) & Utils_V0101.IPV4AddressToLong(sourceAddress)))) ? true : false);
