@@ -1255,7 +1255,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 			try
 			{
-                bool bARPressponded = false;
+                bool bAddressFree = false;
                 bool bSearchIPs = false;
                 
                 /////////////////////////////////////////////////////////////////////////////////
@@ -1373,17 +1373,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
                                                 // SendARP returns 0 when a host answered the ARP
                                                 // request. In that case the address is taken and
-                                                // bARPressponded becomes false, so the loop moves
+                                                // bAddressFree becomes false, so the loop moves
                                                 // on. Any non-zero result means nobody answered, and
-                                                // the address becomes a candidate. The flag name
-                                                // reads the other way round from what it holds.
+                                                // the address becomes a candidate.
                                                 if (SendARP((int)Utils_V0101.IPV4AddressToLong(targetAddress), 0, macAddr, ref macLen) == 0)
                                                 {
-                                                    bARPressponded = false;
+                                                    bAddressFree = false;
                                                 }
                                                 else
                                                 {
-                                                    bARPressponded = true;
+                                                    bAddressFree = true;
                                                 }
 
                                                 // A candidate that got no ARP reply is kept only if
@@ -1391,16 +1390,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                                 // reach it with the NIC's address, mask and gateway.
                                                 // Otherwise it is treated like an occupied address
                                                 // and skipped.
-                                                if (true == bARPressponded)
+                                                if (true == bAddressFree)
                                                 {
                                                     // Could not establish communication
                                                     if (false == NetworkUtils.IsHostReachable(sourceAddress, sourceMask, sourceGateway, targetAddress, targetMask, targetGateway))
                                                     {
-                                                        bARPressponded = false;
+                                                        bAddressFree = false;
                                                     }
                                                 }
 
-                                                if (false == bARPressponded)
+                                                if (false == bAddressFree)
                                                 {
                                                     // Address is in use or not reachable: try the next one
 
@@ -1426,7 +1425,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                                                     return;
                                                 }
                                                 /////////////////////////////////////////////////////////////////////////////////
-                                            } while ((false == bARPressponded) && (false == bSearchIPs));
+                                            } while ((false == bAddressFree) && (false == bSearchIPs));
                                         }
                                     }
                                 }
