@@ -502,22 +502,21 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 if (bShow)
                 {
                     
-                    // bExist is true when no list item carries this device yet, so the name is the
-                    // reverse of its meaning. Items are matched by reference on Tag, not by name
-                    // or address.
-                    bool bExist = true;
+                    // bAdd is true when no list item carries this device yet. Items are matched by
+                    // reference on Tag, not by name or address.
+                    bool bAdd = true;
                     System.Windows.Forms.ListViewItem listviewitemFind = null;
 
                     foreach (System.Windows.Forms.ListViewItem listviewitem in m_oLstVNetworkList.Items)
                     {
                         if (listviewitem.Tag == devicenetworkcommunication)
                         {
-                            bExist = false;
+                            bAdd = false;
                             listviewitemFind = listviewitem;
                         }
                     }
 
-                    if (bExist)
+                    if (bAdd)
                     {
                         // create new item
                         System.Windows.Forms.ListViewItem listviewitemTemp = new System.Windows.Forms.ListViewItem(devicenetworkcommunication.DeviceName);
@@ -556,7 +555,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                         m_oLstVNetworkList.Items.Add(listviewitemTemp);                            
        
                     }
-                    else if (!bExist && listviewitemFind != null)
+                    else if (!bAdd && listviewitemFind != null)
                     {
                         // SubItems.Clear() also removes the first sub-item that holds the item
                         // text, so Text is set again before the other five columns are added.
