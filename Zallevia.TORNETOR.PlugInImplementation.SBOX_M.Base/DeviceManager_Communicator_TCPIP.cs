@@ -243,7 +243,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		{
 			m_bIsConnected = false;
 
-			bool bException = true;
+			bool bOk = true;
 			if (m_oDataStream != null)
 			{
 				// Mutex-Besatzung auf unbestimmte Zeit ebenfalls sperren
@@ -260,7 +260,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 						catch (Exception exc1)
 						{
 							Trace.WriteLine("DataSocket_DisConnect: Closing stream to disconnect the socket, but exception: " + exc1.ToString());
-							bException = false;
+							bOk = false;
 						}
 
 						m_oDataStream = null;
@@ -277,7 +277,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					catch (Exception exc1)
 					{
 						Trace.WriteLine("DataSocket_DisConnect: Closing stream WITHOUT mutex lock to disconnect the socket, but exception: " + exc1.ToString());
-						bException = false;
+						bOk = false;
 					}
 
 					m_oDataStream = null;
@@ -293,7 +293,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				} 
 				catch 
 				{
-					bException = false;
+					bOk = false;
 				}
 				m_oTCPDataSocket = null;
 			}
@@ -309,7 +309,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 			m_oMutexDataSocket = new Mutex();
 			GC.Collect();
-			return bException;
+			return bOk;
 		}
 
 		public NetworkStream DataSocket_Lock()
