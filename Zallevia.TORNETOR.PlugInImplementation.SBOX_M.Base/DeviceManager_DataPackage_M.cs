@@ -108,7 +108,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 if (m_strCommandName_Send.Length > iIndex)
                     oBinaryWriter.Write((byte)m_strCommandName_Send[iIndex]);
                 else
-                    oBinaryWriter.Write((byte)(byte)'_');
+                    oBinaryWriter.Write((byte)'_');
             }
             // BinaryWriter writes little-endian, so these header fields go out in that byte order.
             oBinaryWriter.Write((ushort)0);
@@ -156,7 +156,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 if (m_strCommandName_Request.Length > iIndex)
                     oBinaryWriter.Write((byte)m_strCommandName_Request[iIndex]);
                 else
-                    oBinaryWriter.Write((byte)(byte)'_');
+                    oBinaryWriter.Write((byte)'_');
             }
             oBinaryWriter.Write((ushort)0);
             oBinaryWriter.Write((ushort)1);
@@ -760,7 +760,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 if (m_strCommandName_Send.Length > iIndex)
                     oBinaryWriter.Write((byte)m_strCommandName_Send[iIndex]);
                 else
-                    oBinaryWriter.Write((byte)(byte)'_');
+                    oBinaryWriter.Write((byte)'_');
             }
             oBinaryWriter.Write((ushort)0);
             oBinaryWriter.Write((ushort)1);
@@ -810,7 +810,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 if (m_strCommandName_Request.Length > iIndex)
                     oBinaryWriter.Write((byte)m_strCommandName_Request[iIndex]);
                 else
-                    oBinaryWriter.Write((byte)(byte)'_');
+                    oBinaryWriter.Write((byte)'_');
             }
             oBinaryWriter.Write((ushort)0);
             oBinaryWriter.Write((ushort)1);
@@ -894,11 +894,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             // skip them and keep the previous Data.
             if (uiCommandLenth >= 20)
             {
-                m_iDeviceFilePathType = (int)oBinaryReader.ReadInt32();
-                m_iDeviceFileFileFlag = (int)oBinaryReader.ReadInt32();
-                m_iDeviceFileFileOperation = (int)oBinaryReader.ReadInt32();
+                m_iDeviceFilePathType = oBinaryReader.ReadInt32();
+                m_iDeviceFileFileFlag = oBinaryReader.ReadInt32();
+                m_iDeviceFileFileOperation = oBinaryReader.ReadInt32();
                 
-                int iDeviceFileLenth = (int)oBinaryReader.ReadInt32();
+                int iDeviceFileLenth = oBinaryReader.ReadInt32();
                 // ReadBytes may return fewer bytes than requested on a short reply. DeviceFile is
                 // then left unchanged, and the reads below fall on the wrong offsets or throw at
                 // the end of the stream.
@@ -922,7 +922,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     }
                 }
 
-                int iDataLenth = (int)oBinaryReader.ReadInt32();
+                int iDataLenth = oBinaryReader.ReadInt32();
                 // A negative data length makes ReadBytes throw, and that is not caught here.
                 m_baData = oBinaryReader.ReadBytes(iDataLenth);
             }
