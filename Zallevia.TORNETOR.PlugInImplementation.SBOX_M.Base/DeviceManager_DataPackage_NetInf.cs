@@ -661,7 +661,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             }
             set
             {
-                int iValue = (int)value;
+                int iValue = value;
                 int iIndexStart = 42;
                 int iLength = 4;
 
@@ -707,7 +707,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
             }
             set
             {
-                int iValue = (int)value;
+                int iValue = value;
                 int iIndexStart = 46;
                 int iLength = 4;
 
@@ -1085,7 +1085,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                     value = 255;
                 }
 
-                int iValue = (int)value;
+                int iValue = value;
                 int iIndexStart = 90;
                 int iLength = 4;
 
