@@ -235,16 +235,16 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
     {
       // These keys must match the ones read in Deserialize. Play_ManagerCtrl and the modified flag
       // are not stored.
-      oSerInfo.AddValue( "MultiSequenzName",              (string)m_strMultiSequenzName );
-      oSerInfo.AddValue( "MultiSequenzRemark",            (string)m_strMultiSequenzRemark );
-      oSerInfo.AddValue( "DeviceManager",                 (DeviceManager)m_oDeviceManager );
-      oSerInfo.AddValue( "SingleSequenzList",             (SingleSequenzList)m_oaSingleSequenzList ); 
+      oSerInfo.AddValue( "MultiSequenzName",              m_strMultiSequenzName );
+      oSerInfo.AddValue( "MultiSequenzRemark",            m_strMultiSequenzRemark );
+      oSerInfo.AddValue( "DeviceManager",                 m_oDeviceManager );
+      oSerInfo.AddValue( "SingleSequenzList",             m_oaSingleSequenzList ); 
       oSerInfo.AddValue( "Play_SelectedSingleSequenzIndex",     m_iPlay_SelectedSingleSequenzIndex );
       oSerInfo.AddValue( "Play_StartTime",                      m_oPlay_StartTime ); 
       oSerInfo.AddValue( "Play_StopTime",                       m_oPlay_StopTime ); 
       oSerInfo.AddValue( "Play_MarkerTime",                     m_oPlay_MarkerTime ); 
       oSerInfo.AddValue( "Play_CurrentTime",                    m_oPlay_CurrentTime );
-      oSerInfo.AddValue( "Play_SpeedShift_TimeSpan",            (TimeSpan)m_oPlay_SpeedShift_TimeSpan );
+      oSerInfo.AddValue( "Play_SpeedShift_TimeSpan",            m_oPlay_SpeedShift_TimeSpan );
     }
 
 
