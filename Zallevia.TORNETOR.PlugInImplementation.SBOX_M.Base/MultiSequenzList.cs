@@ -338,7 +338,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		public Int32 Add(MultiSequenz value)
 		{
 			m_bModifiedFlag = true;
-			Int32 iReturn = (Int32)m_oaMultiSequenzArrayList.Add(value);
+			Int32 iReturn = m_oaMultiSequenzArrayList.Add(value);
 
 			//raise the event
 			ListContentChanged_Raise();
