@@ -374,18 +374,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					long lMaximum = Maximum;
 
 					int iValue = 0;
-					if ( lValue < Int32.MinValue ) iValue = (int) Int32.MinValue;
-					else if ( lValue > Int32.MaxValue ) iValue = (int) Int32.MaxValue;
+					if ( lValue < Int32.MinValue ) iValue = Int32.MinValue;
+					else if ( lValue > Int32.MaxValue ) iValue = Int32.MaxValue;
 					else iValue = (int) lValue;
 
 					int iMinimum = 0;
-					if ( lMinimum < Int32.MinValue ) iMinimum = (int) Int32.MinValue;
-					else if ( lMinimum > Int32.MaxValue ) iMinimum = (int) Int32.MaxValue;
+					if ( lMinimum < Int32.MinValue ) iMinimum = Int32.MinValue;
+					else if ( lMinimum > Int32.MaxValue ) iMinimum = Int32.MaxValue;
 					else iMinimum = (int) lMinimum;
 
 					int iMaximum = 0;
-					if ( lMaximum < Int32.MinValue ) iMaximum = (int) Int32.MinValue;
-					else if ( lMaximum > Int32.MaxValue ) iMaximum = (int) Int32.MaxValue;
+					if ( lMaximum < Int32.MinValue ) iMaximum = Int32.MinValue;
+					else if ( lMaximum > Int32.MaxValue ) iMaximum = Int32.MaxValue;
 					else iMaximum = (int) lMaximum;
 
 					// This enforces Minimum <= Value <= Maximum in int terms before the
