@@ -285,11 +285,11 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				Cursor oTmpCursor = Cursor.Current;
 				Cursor.Current = Cursors.WaitCursor;
 				// Setze Time-Ranges. Achtung: RecordData_Min|MaxTime ist abhaengig von SingleSequenzList-Counter!
-				this.TotalMinimum = (DateTime) m_oMultiSequenz.GetRecordData_MinTime();
+				this.TotalMinimum = m_oMultiSequenz.GetRecordData_MinTime();
 				// These setters clamp the range, the position and the marker into the new total.
 				// On a fresh control every time starts at DateTime.MinValue, so these two calls
 				// alone leave RangeMinimum and RangeMaximum both at TotalMinimum.
-				this.TotalMaximum = (DateTime) m_oMultiSequenz.GetRecordData_MaxTime();
+				this.TotalMaximum = m_oMultiSequenz.GetRecordData_MaxTime();
 
 				int iMax = m_oMultiSequenz.SingleSequenzList.Count;
 
