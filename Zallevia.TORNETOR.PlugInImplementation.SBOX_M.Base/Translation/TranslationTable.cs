@@ -354,7 +354,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base.Translation
 			int iItemCount = this.List.Count;
 			for(int i=0;i<iItemCount;i++)
 			{
-				TranslationItem item = (TranslationItem)this[i];
+				TranslationItem item = this[i];
 				if (item != null)
 				{
 					if (items[i] == null)
