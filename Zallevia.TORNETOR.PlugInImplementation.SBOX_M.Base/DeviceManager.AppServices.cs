@@ -336,7 +336,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                         // starte Task der das PlugInImplementation-Script starten soll
                         itfLocSingleSequenz = new SingleSequenz(m_oMultiSequenz);
                         // benutze den DeviceManager als ProgressCallback
-                        if (!((SingleSequenz)itfLocSingleSequenz).InitializeDevicePlugIn(loc_strAsseblyName, this, m_Delegate_DeviceCommand, itfDevice_NetworkProperties))
+                        if (!itfLocSingleSequenz.InitializeDevicePlugIn(loc_strAsseblyName, this, m_Delegate_DeviceCommand, itfDevice_NetworkProperties))
                         {
                             bError = true;
                             strErrorMessage = strErrorMessage +
@@ -811,7 +811,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 }
 
                 // starte Logout
-                ExecuteLogoutScript((SingleSequenz)oSingleSequenz, itfProgressCallback, lProgressIncrement);
+                ExecuteLogoutScript(oSingleSequenz, itfProgressCallback, lProgressIncrement);
 
                 // schließe Kommunikation
                 oSingleSequenz.Device.CloseDevicePlugIn(itfProgressCallback, lProgressIncrement);
