@@ -443,7 +443,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			oProgressWindow.StartThread_DoWork(new DelegateProgressWindowThread(AddDevice_Worker), ThreadPriority.Normal, "AddDevice_Worker");
 
 			// Wait for thread and return the resulting sequence.
-			object oDeviceObject = oProgressWindow.ProcessResult as object;
+			object oDeviceObject = oProgressWindow.ProcessResult;
 			if(oDeviceObject is SingleSequenz)
 			{
 				SingleSequenz oORetSingleSequenz = oDeviceObject as SingleSequenz;
