@@ -827,8 +827,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 						// A redraw happens only with an image and either new data or a forced
 						// redraw. Resize, splitter and style changes set m_bForceRedraw so that
 						// the fit below is recomputed even when no new frame has arrived.
-						if(m_oSequenzDataImage != null) // "q37946
-							if(bNewData == true || m_bForceRedraw == true) //Ende q37946
+						if(m_oSequenzDataImage != null)
+							if(bNewData == true || m_bForceRedraw == true)
 							{
 								m_bForceRedraw = false;
 								// Set so that the status lists below are also refreshed on a
@@ -899,7 +899,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 								}
 							}
 
-						if(m_oSequenzDataImage == null) // "q37946
+						if(m_oSequenzDataImage == null)
 						{
 							m_oImageCtrl.Image = null;
 							bImageChanged = true;
@@ -1025,7 +1025,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 					// both lists cleared.
 					try
 					{
-						if(m_oImageCtrl.Image != null) // "q37946
+						if(m_oImageCtrl.Image != null)
 						{
 							Image oOldImage = m_oImageCtrl.Image;
 							m_oImageCtrl.Image = null;
