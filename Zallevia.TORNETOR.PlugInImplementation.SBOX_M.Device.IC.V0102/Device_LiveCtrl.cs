@@ -890,9 +890,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 														m_oSequenzDataImage = oLastSequenzData.Image;// Do not dispose image here since it is only a link to original image
 													}
 												}
-												catch(Exception ticket)
+												catch(Exception exc)
 												{
-													Trace.WriteLine("UpdateLiveData in getting new Live Data image " + ticket.Message);
+													Trace.WriteLine("UpdateLiveData in getting new Live Data image " + exc.Message);
 												}
 											}
 											// The histogram image is read only while the histogram
@@ -907,9 +907,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 									}
 								}
 							}
-							catch(Exception ticket)
+							catch(Exception exc)
 							{
-								Trace.WriteLine("UpdateLiveData in getting new Live Data " + ticket.Message);
+								Trace.WriteLine("UpdateLiveData in getting new Live Data " + exc.Message);
 							}
 						}
 						finally // for Monitor.Enter
@@ -1126,9 +1126,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								}
 							}
 						}
-						catch(Exception ticket)
+						catch(Exception exc)
 						{
-							Trace.WriteLine("UpdateLiveData in ValidData = true" + ticket.Message);
+							Trace.WriteLine("UpdateLiveData in ValidData = true" + exc.Message);
 						}
 					}
 					else
@@ -1158,9 +1158,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 							m_oLstVIOList.Items.Clear();
 							bLstVIOList_Update = true;
 						}
-						catch(Exception ticket)
+						catch(Exception exc)
 						{
-							Trace.WriteLine("UpdateLiveData in ValidData = false" + ticket.Message);
+							Trace.WriteLine("UpdateLiveData in ValidData = false" + exc.Message);
 						}
 					}
 					// resume all controls
@@ -1182,9 +1182,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 								m_oLstVIOList.Update();
 					}
 				}
-				catch(Exception ticket) 
+				catch(Exception exc) 
 				{
-					Trace.WriteLine("UpdateLiveData Exception after ResumeLayout(true)" + ticket.Message);
+					Trace.WriteLine("UpdateLiveData Exception after ResumeLayout(true)" + exc.Message);
 				}
 			}
 			finally
@@ -1396,9 +1396,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 											return m_oSequenzDataImage.Width / dTotal;
 										}
 									}
-									catch(Exception ticket) 
+									catch(Exception exc) 
 									{
-										Trace.WriteLine("DisplayPreferredAspectRatio exception: " + ticket.Message);
+										Trace.WriteLine("DisplayPreferredAspectRatio exception: " + exc.Message);
 									}
 									finally
 									{
@@ -1572,9 +1572,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 					}
 				} // if(oLiveObservedSequenzDataList != null)
 			}
-			catch(Exception ticket) 
+			catch(Exception exc) 
 			{
-				Trace.WriteLine("m_oMnuItem_SaveImage_Click: " + ticket.Message);
+				Trace.WriteLine("m_oMnuItem_SaveImage_Click: " + exc.Message);
 			}
 		}
 
