@@ -231,10 +231,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 		private void m_oBtnOKClose_Click(object sender, System.EventArgs e)
 		{		
 			// check whether the controls haven't an mistakes.
-			bool flag = true;
+			bool bResult = true;
 
 			// Always true, so the click sets OK and closes unconditionally.
-			if (flag)
+			if (bResult)
 			{
 				this.DialogResult = DialogResult.OK;
 				// hide this window
