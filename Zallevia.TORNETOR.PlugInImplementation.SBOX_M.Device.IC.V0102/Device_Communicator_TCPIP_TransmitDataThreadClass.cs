@@ -522,7 +522,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                                             else
                                                 actRequestedChunkSize = remainingBytesCount;
 
-                                            int len4 = 0;
+                                            int readBytesCount = 0;
                                             int RetryCount = 0;
 
                                             // Up to three attempts per chunk; the third failure is
@@ -532,7 +532,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                                             {
                                                 try
                                                 {
-                                                    len4 = oDataSocket.Read(baChunk, 0, actRequestedChunkSize);
+                                                    readBytesCount = oDataSocket.Read(baChunk, 0, actRequestedChunkSize);
                                                     RetryCount = 3;
                                                     break;
                                                 }
@@ -556,13 +556,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
                                             // A zero-length read means the peer closed the
                                             // connection; the loop stops and the length check
                                             // decides the result.
-                                            if (len4 == 0)
+                                            if (readBytesCount == 0)
                                                 break;
 
-                                            oReceivedBody.Write(baChunk, 0, len4);
+                                            oReceivedBody.Write(baChunk, 0, readBytesCount);
 
-                                            copyBytesCount += len4;
-                                            remainingBytesCount -= len4;
+                                            copyBytesCount += readBytesCount;
+                                            remainingBytesCount -= readBytesCount;
 
                                             // nach Teil-Empfang prüfen, ob der Thread weiterlaufen soll
                                             if (IsStopThread == true)
