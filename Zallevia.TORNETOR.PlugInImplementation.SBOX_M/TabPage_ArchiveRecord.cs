@@ -46,7 +46,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
         // Walks backwards because removing a control shifts the indexes of the ones after it.
         for (int i = this.Controls.Count - 1; i >= 0; i--)
         {
-          Control c = (Control)this.Controls[i];
+          Control c = this.Controls[i];
 
           // Only ITabPage_BasicCtrl children are disposed here; other children are left to
           // base.Dispose.
