@@ -95,7 +95,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				// later ones.
 				for(int i=m_oPnlLiveCtrls_AllDevices.Controls.Count - 1; i >= 0; i--)
 				{
-					System.Windows.Forms.Control oCtrl = m_oPnlLiveCtrls_AllDevices.Controls[i] as System.Windows.Forms.Control;
+					System.Windows.Forms.Control oCtrl = m_oPnlLiveCtrls_AllDevices.Controls[i];
 					if(oCtrl != null)
 					{
 						if( oCtrl is Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_LiveCtrl )
@@ -115,7 +115,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 			{
 				for(int i=m_oPnlRecordCtrls_AllDevices.Controls.Count - 1; i >= 0; i--)
 				{
-					System.Windows.Forms.Control oCtrl = m_oPnlRecordCtrls_AllDevices.Controls[i] as System.Windows.Forms.Control;
+					System.Windows.Forms.Control oCtrl = m_oPnlRecordCtrls_AllDevices.Controls[i];
 					if(oCtrl != null)
 					{
 						if( oCtrl is Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_PlayerCtrl )
