@@ -957,7 +957,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				set
 				{
 					if (value == null) return;
-					System.Windows.Forms.TabPage oTab = (System.Windows.Forms.TabPage) value;
+					System.Windows.Forms.TabPage oTab = value;
 				
 					// The target must belong to the inner tab control. The frame tab is selected
 					// first so the inner page actually becomes visible.
