@@ -489,7 +489,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				tabPage.AddEventHandlers();
 				tabPage.Tag = oTreeNode; // weiterleiten via ITabPage.Tag to "TreeNode"
 				// Index 3 is the fourth icon loaded in LoadImages, TreeIcon_Device_PropertyCtrl.
-				tabPage.ImageIndex = 3; // Bild soll in TabPage angezeigt werden
+				tabPage.ImageIndex = (int) eTabCtrlImageIndex.DeviceSettings_Online; // Bild soll in TabPage angezeigt werden
 				
 				tabPage.EnableDisplayUpdate = EnableDisplayUpdate;
 				// The first display update runs now, and it is itself subject to the veto just
@@ -623,7 +623,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 				tabPage.AddEventHandlers();
 				tabPage.Tag = oTreeNode; // weiterleiten via ITabPage.Tag to "TreeNode"
 				// Index 7 is the eighth icon loaded in LoadImages, TreeIcon_Play_ManagerCtrl.
-				tabPage.ImageIndex = 7; // Bild soll in TabPage angezeigt werden
+				tabPage.ImageIndex = (int) eTabCtrlImageIndex.RecordedArchive_Player; // Bild soll in TabPage angezeigt werden
 				
 				tabPage.EnableDisplayUpdate = EnableDisplayUpdate;
 				tabPage.DisplayUpdateControls();
