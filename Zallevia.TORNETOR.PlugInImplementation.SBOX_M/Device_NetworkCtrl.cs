@@ -707,7 +707,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 							// The parent tab icon follows the network state. Online and Empty
 							// both use image 1, and Offline uses image 2.
 							if (Parent is TabPage)
-								((TabPage)Parent).ImageIndex = 1;
+								((TabPage)Parent).ImageIndex = (int) eTabCtrlImageIndex.Network_Online;
 
 							m_oBtnOnlineOfflineDevice.Enabled	= true;
 							m_oBtnOnlineOfflineDevice.Pushed	= true;
@@ -733,7 +733,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 						// In the Offline case, Add keeps whatever state it had before.
 						case eDeviceManager_NetworkState.Offline:
 							if (Parent is TabPage)
-								((TabPage)Parent).ImageIndex = 2;
+								((TabPage)Parent).ImageIndex = (int) eTabCtrlImageIndex.Network_Offline;
 							m_oBtnOnlineOfflineDevice.Enabled	= true;
 							m_oBtnOnlineOfflineDevice.Pushed	= false;
 							m_oBtnOnlineOfflineDevice.Text		= PlugInModule.Translate("CommonTitle.Connect", "Netzwerk verbinden");
@@ -743,7 +743,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 
 						case eDeviceManager_NetworkState.Empty:
 							if (Parent is TabPage)
-								((TabPage)Parent).ImageIndex = 1;
+								((TabPage)Parent).ImageIndex = (int) eTabCtrlImageIndex.Network_Online;
 
 							// The state is Empty, so the connect toggle is disabled and the user
 							// cannot switch the network state.
