@@ -385,7 +385,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 						lEstimatedFileSize = oTmpStreamInfo.Length+10000;
 
 					FileStream oTmpFileStream = File.Create(strFilePath);
-					Stream_ProgressWrapper oTmpStreamWrapper = new Stream_ProgressWrapper(oTmpFileStream, (long)(lEstimatedFileSize/50));
+					Stream_ProgressWrapper oTmpStreamWrapper = new Stream_ProgressWrapper(oTmpFileStream, lEstimatedFileSize/50);
 			
 					itfProgressCallback.Begin(0, lEstimatedFileSize);
 					itfProgressCallback.SetInfoText(string.Format(Translate("DialogTitle.SaveProject","Speichere Projekt: {0} ..."),this.NetworkName));
@@ -638,9 +638,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					{
 						if (bUseProgressMonitor)
 						{
-							Stream_ProgressWrapper oTmpStreamWrapper = new Stream_ProgressWrapper(oTmpFileStream, (long)(oTmpFileStream.Length / 50));
+							Stream_ProgressWrapper oTmpStreamWrapper = new Stream_ProgressWrapper(oTmpFileStream, oTmpFileStream.Length / 50);
 						
-							itfProgressCallback.Begin(0, (long)oTmpStreamWrapper.Length-1);
+							itfProgressCallback.Begin(0, oTmpStreamWrapper.Length-1);
 							itfProgressCallback.SetInfoText(string.Format(Translate("DialogTitle.OpeningProject","Öffne Projekt: {0} ..."), this.NetworkName));
 							itfProgressCallback.AllowAbort = false;
 
@@ -2748,9 +2748,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					{
 						if (bUseProgressMonitor)
 						{
-							Stream_ProgressWrapper oTmpStreamWrapper = new Stream_ProgressWrapper(oTmpFileStream, (long)(oTmpFileStream.Length / 50));
+							Stream_ProgressWrapper oTmpStreamWrapper = new Stream_ProgressWrapper(oTmpFileStream, oTmpFileStream.Length / 50);
 						
-							itfProgressCallback.Begin(0, (long)oTmpStreamWrapper.Length-1);
+							itfProgressCallback.Begin(0, oTmpStreamWrapper.Length-1);
 							itfProgressCallback.SetInfoText(string.Format(Translate("DialogTitle.ImportingProject", "Importiere  Projekt: {0} ..."), strTmpFileFolder));
 							itfProgressCallback.AllowAbort = false;
 
