@@ -42,7 +42,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
                 get
                 {
                     // Only type 1 counts as an invalid password.
-                    if (m_iExceptionType == 1)
+                    if (m_iExceptionType == (int)eSecurityException.InvalidPassword)
                     {
                         return true;
                     }
@@ -57,7 +57,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces
             get
             {
                 // Only type 2 counts as a password timeout.
-                if (m_iExceptionType == 2)
+                if (m_iExceptionType == (int)eSecurityException.PasswordTimeout)
                 {
                     return true;
                 }
