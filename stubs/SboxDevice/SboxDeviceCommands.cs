@@ -156,7 +156,6 @@ namespace SboxDevice
 		private bool StoreNetBlock(byte[] b)
 		{
 			if (b.Length < 446) return false;
-			BinaryReader r = new BinaryReader(new MemoryStream(b));
 			int settings = BitConverter.ToInt32(b, 18);
 			byte[] fixedAddress = b.Skip(2).Take(4).ToArray();
 			IPAddress address = new IPAddress(settings == 0 && fixedAddress.Any(x => x != 0) ? fixedAddress : b.Skip(22).Take(4).ToArray());
