@@ -229,7 +229,7 @@ namespace SboxDevice
 		/// pushed as -MAUTODT). Clears the record memory and sets the clock.</summary>
 		private bool InitializeRecord(int mode, DateTime time)
 		{
-			if (mode < -1 || mode > 2) return false;
+			if (mode < ModeInactive || mode > 2) return false;
 			AbortRecording();
 			lock (m_lock)
 			{
