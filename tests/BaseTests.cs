@@ -317,7 +317,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
                 var oFound = new Device_NetworkPropertyList();
                 Assert.Equal(1, oDeviceManager.DeviceFind(oFound));
                 oDeviceManager.EnterEncodeDevicePassword("geheim", oFound[0], true);
+                // the same port twice is refused with an error box; Cancel then leaves the found device as it was
                 Timer oTimer = WhenShown<Device_ChangeNetworkSettings_Dlg>(d =>
+                {
+                    Field<TextBox>(d, "m_oTbDeviceNetwork_DataPort").Text = Field<TextBox>(d, "m_oTbDeviceNetwork_MessagePort").Text;
+                    d.BeginInvoke((Action)(() => { Field<Button>(d, "m_oBtnOKClose").PerformClick(); Field<Button>(d, "m_oBtnCancel").PerformClick(); }));
+                });
+                Assert.False(oDeviceManager.DeviceService_ChangeNetworkSettings(oFound[0]));
+                oTimer.Dispose();
+                Assert.Equal(oDevice.DataPort, oFound[0].DeviceNetwork_DataPort);
+                Assert.Equal(oDevice.MessagePort, oFound[0].DeviceNetwork_MessagePort);
+                Assert.Equal(0, oDevice.RebootCount);
+                oTimer = WhenShown<Device_ChangeNetworkSettings_Dlg>(d =>
                 {
                     Field<TextBox>(d, "m_oTbDeviceName").Text = "Cam B";
                     Field<TextBox>(d, "m_oTbDeviceNetwork_DataPort").Text = "41500";
@@ -351,35 +362,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             Assert.True(oDeviceManager.NetworkDiscovery_ChangeProperties());
             oTimer.Dispose();
             Assert.Equal(500, oSearch.DeviceNetwork_Search_Time);
-            Directory.Delete(strDir, true);
-        }
-
-        [Fact]
-        public void ChangeNetworkSettings_EqualPortsRefusedThenCancel_KeepsThePorts()
-        {
-            string strDir;
-            TestPlugInModule oModule = NewProject(out strDir);
-            using (SboxDeviceStandIn oDevice = StartDevice("127.0.0.58"))
-            {
-                DeviceManager oDeviceManager = oModule.Active.DeviceManager;
-                Device_NetworkDiscoveryProperties oSearch = oDeviceManager.NetworkDiscoveryProperties;
-                oSearch.DeviceNetwork_Search_Address = oDevice.DiscoveryEndPoint.Address.ToString();
-                oSearch.DeviceNetwork_Search_Port = oDevice.DiscoveryEndPoint.Port;
-                oSearch.DeviceNetwork_Search_Time = 400;
-                var oFound = new Device_NetworkPropertyList();
-                Assert.Equal(1, oDeviceManager.DeviceFind(oFound));
-                // the same port twice is refused with an error box; Cancel then leaves the found device as it was
-                Timer oTimer = WhenShown<Device_ChangeNetworkSettings_Dlg>(d =>
-                {
-                    Field<TextBox>(d, "m_oTbDeviceNetwork_DataPort").Text = Field<TextBox>(d, "m_oTbDeviceNetwork_MessagePort").Text;
-                    d.BeginInvoke((Action)(() => { Field<Button>(d, "m_oBtnOKClose").PerformClick(); Field<Button>(d, "m_oBtnCancel").PerformClick(); }));
-                });
-                Assert.False(oDeviceManager.DeviceService_ChangeNetworkSettings(oFound[0]));
-                oTimer.Dispose();
-                Assert.Equal(oDevice.DataPort, oFound[0].DeviceNetwork_DataPort);
-                Assert.Equal(oDevice.MessagePort, oFound[0].DeviceNetwork_MessagePort);
-                Assert.Equal(0, oDevice.RebootCount);
-            }
             Directory.Delete(strDir, true);
         }
     }

@@ -28,6 +28,35 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             try { Directory.Delete(m_strFolder, true); } catch (IOException) { } catch (UnauthorizedAccessException) { }
         }
 
+        /// <summary>A V0101 device stand-in on strAddress with free ports, started.</summary>
+        private static SboxDeviceStandIn StartStandIn(string strAddress)
+        {
+            SboxDeviceOptions oOptions = new SboxDeviceOptions();
+            oOptions.Address = IPAddress.Parse(strAddress);
+            oOptions.DataPort = 0;
+            oOptions.MessagePort = 0;
+            oOptions.DiscoveryPort = 0;
+            oOptions.ShellPort = 0;
+            oOptions.ScriptFiles = false;
+            oOptions.ApplicationVersion = new Version(1, 1, 0, 0);
+            SboxDeviceStandIn oStandIn = new SboxDeviceStandIn(oOptions);
+            oStandIn.Start();
+            return oStandIn;
+        }
+
+        /// <summary>A device made by the plug-in manager, initialised and pointed at the stand-in.</summary>
+        private V0101.Device_Device NewDevice(SboxDeviceStandIn oStandIn)
+        {
+            IDevice_PlugInManager itfManager = new V0101.Device_PlugInManager();
+            V0101.Device_Device oDevice = (V0101.Device_Device)itfManager.CreateDevice();
+            ISequenzDataList itfList = itfManager.CreateSequenceDataList();
+            Assert.True(oDevice.InitializeDevice(new FakeSingleSequenz(m_strFolder, itfManager, oDevice, itfList), itfList, null, null, null));
+            oDevice.DeviceNetwork_Address = oStandIn.Address.ToString();
+            oDevice.DeviceNetwork_DataPort = oStandIn.DataPort;
+            oDevice.DeviceNetwork_MessagePort = oStandIn.MessagePort;
+            return oDevice;
+        }
+
         /// <summary>
         /// A device made by the plug-in manager connects to the device stand-in (password, SYNCRO,
         /// LOGIN_, status, network and parameter data) and, once a viewer is registered, receives
@@ -36,24 +65,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
         [Fact]
         public void Device_ConnectsAndReceivesLiveFrame()
         {
-            SboxDeviceOptions oOptions = new SboxDeviceOptions();
-            oOptions.Address = IPAddress.Parse("127.0.0.41");
-            oOptions.DataPort = 0;
-            oOptions.MessagePort = 0;
-            oOptions.DiscoveryPort = 0;
-            oOptions.ShellPort = 0;
-            oOptions.ScriptFiles = false;
-            oOptions.ApplicationVersion = new Version(1, 1, 0, 0);
-            using (SboxDeviceStandIn oStandIn = new SboxDeviceStandIn(oOptions))
+            using (SboxDeviceStandIn oStandIn = StartStandIn("127.0.0.41"))
             {
-                oStandIn.Start();
-                IDevice_PlugInManager itfManager = new V0101.Device_PlugInManager();
-                V0101.Device_Device oDevice = (V0101.Device_Device)itfManager.CreateDevice();
-                ISequenzDataList itfList = itfManager.CreateSequenceDataList();
-                Assert.True(oDevice.InitializeDevice(new FakeSingleSequenz(m_strFolder, itfManager, oDevice, itfList), itfList, null, null, null));
-                oDevice.DeviceNetwork_Address = oStandIn.Address.ToString();
-                oDevice.DeviceNetwork_DataPort = oStandIn.DataPort;
-                oDevice.DeviceNetwork_MessagePort = oStandIn.MessagePort;
+                V0101.Device_Device oDevice = NewDevice(oStandIn);
                 try
                 {
                     Assert.True(oDevice.SetDeviceOnline(Encoding.ASCII.GetBytes(Md5Crypt.Crypt("sbox")), eSynchronisationType.OverrideInPlugIn, null, 0));
@@ -91,24 +105,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
         [Fact]
         public void Device_OnlineWithProjectSettings_SendsTheTriggerDelaySetBefore()
         {
-            SboxDeviceOptions oOptions = new SboxDeviceOptions();
-            oOptions.Address = IPAddress.Parse("127.0.0.42");
-            oOptions.DataPort = 0;
-            oOptions.MessagePort = 0;
-            oOptions.DiscoveryPort = 0;
-            oOptions.ShellPort = 0;
-            oOptions.ScriptFiles = false;
-            oOptions.ApplicationVersion = new Version(1, 1, 0, 0);
-            using (SboxDeviceStandIn oStandIn = new SboxDeviceStandIn(oOptions))
+            using (SboxDeviceStandIn oStandIn = StartStandIn("127.0.0.42"))
             {
-                oStandIn.Start();
-                IDevice_PlugInManager itfManager = new V0101.Device_PlugInManager();
-                V0101.Device_Device oDevice = (V0101.Device_Device)itfManager.CreateDevice();
-                ISequenzDataList itfList = itfManager.CreateSequenceDataList();
-                Assert.True(oDevice.InitializeDevice(new FakeSingleSequenz(m_strFolder, itfManager, oDevice, itfList), itfList, null, null, null));
-                oDevice.DeviceNetwork_Address = oStandIn.Address.ToString();
-                oDevice.DeviceNetwork_DataPort = oStandIn.DataPort;
-                oDevice.DeviceNetwork_MessagePort = oStandIn.MessagePort;
+                V0101.Device_Device oDevice = NewDevice(oStandIn);
                 oDevice.Device_Parameters_Typed.RecordTriggerDelay = 500;
                 try
                 {
