@@ -368,7 +368,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
                 m_oSendPackageAsync_Ready_EventArgs = new SendPackageAsync_Ready_EventArgs(false, null);
                 // No caller on this background thread could catch the error, so it is only
                 // traced. The finally block then raises the event with failed args.
-                Trace.WriteLine(new DeviceCommunicationException(null, "Fehler in SendPackageAsync_Ready_Raise", oException).ToString());
+                Trace.WriteLine(oException.ToString());
             }
             finally
             {

@@ -272,9 +272,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base {
 			// raises no warning. The check reads back the property, which has already clamped the
 			// value.
 			if(this.m_oDevice_NetworkDiscoveryProperties.DeviceNetwork_Search_TTL > 32) {
-				// Without a plug-in module the German texts are shown, as in Translate.
-				System.Windows.Forms.MessageBox.Show(PlugInModule != null ? PlugInModule.Translate("Device_NetworkDiscoveryProperties_Dlg.SecurityWarning", "Achtung:\nSicherheitshinweis\nMit dieser Einstellung werden auch Geräte ausserhalb ihrer Firma/Organisation gefunden.") : "Achtung:\nSicherheitshinweis\nMit dieser Einstellung werden auch Geräte ausserhalb ihrer Firma/Organisation gefunden."
-					, PlugInModule != null ? PlugInModule.Translate("DialogTitle.Warning", "Warnung") : "Warnung"
+				// The device manager's Translate shows the German texts when there is no plug-in module.
+				System.Windows.Forms.MessageBox.Show(m_oDeviceManager.Translate("Device_NetworkDiscoveryProperties_Dlg.SecurityWarning", "Achtung:\nSicherheitshinweis\nMit dieser Einstellung werden auch Geräte ausserhalb ihrer Firma/Organisation gefunden.")
+					, m_oDeviceManager.Translate("DialogTitle.Warning", "Warnung")
 					, System.Windows.Forms.MessageBoxButtons.OK
 					, System.Windows.Forms.MessageBoxIcon.Warning);
 			}

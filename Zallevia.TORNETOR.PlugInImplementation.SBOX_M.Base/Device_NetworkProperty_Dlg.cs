@@ -234,13 +234,6 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		}
 		#endregion Properties
 
-		private string TranslateText(string sKey, string sDefault)
-		{
-			if (PlugInModule == null)
-				return sDefault;
-			return PlugInModule.Translate(sKey, sDefault);
-		}
-
 
 		protected void Translate()
 		{
@@ -337,7 +330,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					{
 						System.Diagnostics.Trace.WriteLine(ex2.ToString());
 
-						MessageBox.Show(TranslateText("Device_NetworkProperty_Dlg.ConnectErr1", 
+						MessageBox.Show(m_oDeviceManager.Translate("Device_NetworkProperty_Dlg.ConnectErr1", 
 							"Das Geräte konnte nicht mit den angegebene Netzwerkadresse bzw. -Ports verbunden werden.\n"+
 							"Bitte prüfen Sie die folgenden Punkte:\n"+
 							"     - Das Gerät ist betriebsbereit (siehe LED 'A' an der Geräterückseite).\n"+
@@ -348,7 +341,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 							"     - Die IP-Adresse und Netzwerkmaske des Gerätes und des PCs decken sich.\n"+
 							"\n"+
 							"Mehr Information dazu finden Sie in der Bedienungsanleitung."),
-                            TranslateText("DialogTitle.Error", "Fehler"));
+                            m_oDeviceManager.Translate("DialogTitle.Error", "Fehler"));
 						isOk = false;				
 					}
 					catch (ArgumentNullException ex3)
