@@ -467,6 +467,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 
             // Fill dialog with values
             m_oTbDeviceNetwork_IPAddress.Text = m_itfDevice.DeviceNetwork_Address;
+            m_oTbDeviceNetwork_SubnetMask.Text = m_itfDevice.DeviceNetwork_Mask;
+            m_oTbDeviceNetwork_Gateway.Text = m_itfDevice.DeviceNetwork_Gateway;
             m_oTbDeviceNetwork_MessagePort.Text = m_itfDevice.DeviceNetwork_MessagePort.ToString();
             m_oTbDeviceNetwork_DataPort.Text = m_itfDevice.DeviceNetwork_DataPort.ToString();
 
@@ -654,6 +656,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
                                     this.Device.Translate("DialogTitle.Error", "Fehler"), MessageBoxButtons.OK, MessageBoxIcon.Error);
                     Success = false;
                 }
+                m_itfDevice.DeviceNetwork_Mask = m_oTbDeviceNetwork_SubnetMask.Text.Replace(" ", "");
+                m_itfDevice.DeviceNetwork_Gateway = m_oTbDeviceNetwork_Gateway.Text.Replace(" ", "");
 
             }
 
