@@ -469,6 +469,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 			this.m_oLblDeviceName.Text = ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).GetDisplayName();
 
 			this.m_oTbDeviceNetwork_IPAddress.Text = ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_Address;
+			this.m_oTbDeviceNetwork_SubnetMask.Text = ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_Mask;
+			this.m_oTbDeviceNetwork_Gateway.Text = ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_Gateway;
 			this.m_oTbDeviceNetwork_MessagePort.Text = ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_MessagePort.ToString();
 			this.m_oTbDeviceNetwork_DataPort.Text = ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_DataPort.ToString();
 
@@ -634,6 +636,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 					MessageBox.Show(((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("Device_ChangeNetworkSettings_Dlg.SettingsErr3", "Die angegebene Netzwerk Adresse ist keine gültige IP Adresse"), ((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.ITranslation_Provider)this.Device).Translate("DialogTitle.Error", "Fehler" ), MessageBoxButtons.OK,MessageBoxIcon.Hand);
 					_bValuesWereOK = false;
 				}
+				((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_Mask = this.m_oTbDeviceNetwork_SubnetMask.Text.Replace(" ", "");
+				((Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Interfaces.IDevice_NetworkProperties)this.m_itfDevice).DeviceNetwork_Gateway = this.m_oTbDeviceNetwork_Gateway.Text.Replace(" ", "");
 			}
 
 			int _iIndex =this.m_oCoBDeviceNetwork_MulticastTTL.SelectedIndex;
