@@ -441,6 +441,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					int iBytesRead = 0;
 					// We don't wait for 150 Bytes read !!, we need a fast connection....
 					iBytesRead = oDataStream.Read(baWorkData, 0,140);
+					while ( (iBytesRead > 0) && (iBytesRead < 140) && (System.Text.Encoding.ASCII.GetString(baWorkData,0,iBytesRead).IndexOf("\r\n\r\n") < 0) )
+					{
+						iBytes = oDataStream.Read(baWorkData, iBytesRead, 140 - iBytesRead);
+						if (iBytes <= 0)
+							break;
+						iBytesRead += iBytes;
+					}
 					if (iBytesRead <= 0)
 						return null;
 					this.LastCommunicationTime = DateTime.Now;
@@ -455,7 +462,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					// init
 					iBytes = iBytesRead;
 					// The header is searched as ASCII text. Any body bytes that arrived in the
-					// same read are copied out of baWorkData further down.
+					// same reads are copied out of baWorkData further down.
 					sReceive = System.Text.Encoding.ASCII.GetString(baWorkData,0,iBytesRead);
 					iPos = sReceive.IndexOf(sStart); 
 					if (iPos >= 0)
