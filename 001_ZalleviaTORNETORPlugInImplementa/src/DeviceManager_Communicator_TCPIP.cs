@@ -903,8 +903,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			oPwdPacket.Data = baData;			
 			try
 			{
-				// The exceptions thrown inside this try are caught by the bare catch below, so
-				// every failure reaches the caller as a Password Timeout SecurityException.
+				// The device's refusals thrown inside this try pass on to the caller as they are.
+				// Only a failed transfer reaches the caller as a Password Timeout SecurityException.
 				if (oPwdPacket.SendPackage(this) == false)
 				{
 				    if ( (oPwdPacket.ErrorReply[0] == 0x11) &&
@@ -913,8 +913,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					throw new DeviceException (null, "Could not send password to device");
 				}
 			}
-			catch
+			catch (Exception exc)
 			{
+				if ( (exc is SecurityException) || (exc is DeviceException) )
+					throw;
 				throw new SecurityException(2,
 					"Password Timeout");
 			}
