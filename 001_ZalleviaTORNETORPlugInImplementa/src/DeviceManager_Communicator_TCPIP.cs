@@ -283,11 +283,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				// × TimeOut), so a caller queues behind a slow transfer instead of failing.
 				if (m_oMutexDataSocket.WaitOne(20 * TimeOut,false))
 				{
-					// The mutex stays held even when no usable stream is returned. The caller only
+					// The mutex is released again when no usable stream is returned. The caller only
 					// unlocks when it gets a stream back.
 					if (m_oDataStream != null)
 						if (m_oDataStream.CanRead && m_oDataStream.CanWrite)
 							oReturn = m_oDataStream;
+					if (oReturn == null)
+						DataSocket_Unlock();
 				}
 				else 
 					System.Diagnostics.Trace.WriteLine("DataSocket_Lock: Stream wurde nicht erstellt, da ein anderer Thread die Mutex länger als den Timeout gelockt hat");
