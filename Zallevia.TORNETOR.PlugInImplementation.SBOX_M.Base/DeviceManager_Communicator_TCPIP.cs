@@ -327,6 +327,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					{
 						oStream = m_oDataStream;
 					}
+					else
+					{
+						DataSocket_Unlock();
+					}
 				}
 				else
 				{
