@@ -157,12 +157,13 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
 
     /// <summary>
     /// m_oDevice must be non-null here because its DeviceName names the thread. Flags are reset
-    /// before Start so the new thread does not see a stale stop request.
+    /// before Start so the new thread does not see a stale stop request. While an old thread has
+    /// not ended, no new one is started and false is returned.
     /// </summary>
     public bool StartMessageReception()
     {
-      if (m_oMessageReception_Thread != null)
-        StopMessageReception();
+      if (m_oMessageReception_Thread != null && !StopMessageReception())
+        return false;
 
       m_oMessageReception_Thread = new Thread(new ThreadStart(this.MessageReception_Thread));
       m_oMessageReception_Thread.Name = "Device_Communicator_TCPIP_MsgReceptionThreadClass for " + m_oDevice.DeviceName;
@@ -182,8 +183,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
     }
 
     /// <summary>
-    /// Waits 100 ms, joins for up to 200 ms, and only then aborts. The stream and socket are closed
-    /// from the calling thread. The error flag is cleared too, so a later start begins clean.
+    /// Closes the socket, so a read the thread waits in ends, waits 100 ms, joins for up to 200 ms,
+    /// and only then aborts. A thread that still runs closes and nulls the stream and socket itself
+    /// and false is returned; else they are closed here and the error flag is cleared, so a later
+    /// start begins clean.
     /// </summary>
     public bool StopMessageReception()
     {
@@ -192,6 +195,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
         m_bMessageReceptionActive = false;
         m_bStopThread = true;
       }
+      TcpClient oTCPMessageSocket = m_oTCPMessageSocket;
+      if (oTCPMessageSocket != null)
+        oTCPMessageSocket.Close();
       Thread.Sleep(100);
       if (m_oMessageReception_Thread != null)
       {
@@ -210,6 +216,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0101
             }
           }
         }
+        if (m_oMessageReception_Thread.IsAlive)
+          return false;
         m_oMessageReception_Thread = null;
       }
 
