@@ -589,7 +589,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		public bool StartMessageReception()
 		{
 			// stop thread
-			if (m_oMessageReception_Thread != null) StopMessageReception();
+			if (m_oMessageReception_Thread != null && !StopMessageReception()) return false;
 			m_oMessageReception_Thread = new Thread(new ThreadStart(MessageReception_Thread));
 			m_oMessageReception_Thread.Name = "Device_Communicator_TCPIP_MsgReceptionThreadClass for " + m_oDevice.DeviceName;
 			m_oMessageReception_Thread.Priority = ThreadPriority.AboveNormal;
@@ -604,6 +604,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 		{
 			m_bMessageReceptionActive = false;
 			m_bStopThread = true;
+			// closing the socket ends a read the thread waits in
+			TcpClient oTCPMessageSocket = m_oTCPMessageSocket;
+			if (oTCPMessageSocket != null) oTCPMessageSocket.Close();
 
 			Thread.Sleep(100);
 			if (m_oMessageReception_Thread != null)
@@ -623,6 +626,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0100
 						}
 					}
 				}
+				// a thread that still runs closes and nulls the stream and socket itself
+				if (m_oMessageReception_Thread.IsAlive) return false;
 				m_oMessageReception_Thread = null;
 			}
 			m_bMessageReceptionError = false;
