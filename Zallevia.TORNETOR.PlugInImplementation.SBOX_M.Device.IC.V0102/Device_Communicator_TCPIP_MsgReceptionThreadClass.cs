@@ -121,7 +121,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 
 		public bool StartMessageReception()
 		{
-			if (m_oMessageReception_Thread != null) StopMessageReception();
+			if (m_oMessageReception_Thread != null && !StopMessageReception()) return false;
 
 			m_oMessageReception_Thread = new Thread(new ThreadStart(this.MessageReception_Thread));
 			m_oMessageReception_Thread.Name = "Device_Communicator_TCPIP_MsgReceptionThreadClass for " + m_oDevice.DeviceName;
@@ -167,6 +167,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Device.IC.V0102
 						}
 					}
 				}
+				// a thread that still runs closes and nulls the stream and socket itself
+				if (m_oMessageReception_Thread.IsAlive) return false;
 				m_oMessageReception_Thread = null;
 			}
 			lock (this)
