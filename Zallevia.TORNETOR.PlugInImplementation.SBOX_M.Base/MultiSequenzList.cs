@@ -44,9 +44,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 		~MultiSequenzList()
 		{
-			// The finalizer uses the same Dispose path, so items are cleared even if Dispose was
-			// never called.
-			Dispose();
+			// Other managed objects may already be finalized here, so held sequences and subscribers
+			// are not touched; only this instance is marked as disposed.
+			m_bIsDisposed = true;
 
 			m_oaMultiSequenzArrayList = null;
 			m_itfPlugInModule = null;
@@ -65,7 +65,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		/// </summary>
 		public void Dispose()
 		{
-			// A second Dispose, including the one from the finalizer, does nothing.
+			// A second Dispose does nothing.
 			if (m_bIsDisposed) return;
 			m_bIsDisposed = true;
 

@@ -45,9 +45,9 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
     //---------------------------------------------------------------------------------
     ~MultiSequenzList()
     {
-      // The finalizer runs the same Dispose, so entries are disposed even if the owner never
-      // called Dispose; the flag stops a second pass.
-      Dispose();
+      // Other managed objects may already be finalized here, so held sequences and subscribers
+      // are not touched; only this instance is marked as disposed.
+      m_bIsDisposed = true;
       m_oaMultiSequenzArrayList = null;
       m_itfPlugInModule = null;
     }
