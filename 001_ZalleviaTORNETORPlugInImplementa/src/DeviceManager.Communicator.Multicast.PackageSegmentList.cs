@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Collections.Generic;
 
 using System.IO;
 
@@ -54,14 +55,14 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
       if (m_bIsVirgin)
       {
         m_bIsVirgin = false;
-        m_oaSegmentArray = new byte[iSegmentCount][];
+        m_uiSegmentCount = iSegmentCount;
         m_iPacketID = iPacketID;
         m_baUniqueID = baUniqueID;
         m_baPassword = baPassword;
       }
       else
       {
-        if (iSegmentCount != m_oaSegmentArray.GetLength(0)) bOk = false;
+        if (iSegmentCount != m_uiSegmentCount) bOk = false;
         if (iSegmentID < 0 || iSegmentID >= iSegmentCount) bOk = false;
         if (m_iPacketID != iPacketID) bOk = false;
         if (m_baUniqueID.Length != baUniqueID.Length) bOk = false;
@@ -94,7 +95,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
       return CompletePackage;
     }
     private bool m_bIsVirgin = true;
-    private byte[][] m_oaSegmentArray = new byte[0][];
+    private Dictionary<UInt32, byte[]> m_oaSegmentArray = new Dictionary<UInt32, byte[]>();
+    private UInt32 m_uiSegmentCount = 0;
     private int m_iPacketID = Int32.MaxValue;
     private byte[] m_baUniqueID = null;
     private byte[] m_baPassword = null;
