@@ -567,8 +567,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			//
 			if(m_oFirmwareList.DeviceOnline	== false)
 			{
-				// On connection failure the dialog closes right away, but UpdateData still runs
-				// after Close.
+				// On connection failure the dialog closes right away and the handler returns.
 				if(!DoConnectDevice(lUniqueID))
 				{
 					m_oFirmwareList.DisconnectDevice();
@@ -582,6 +581,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 									System.Windows.Forms.MessageBoxButtons.OK,
 									System.Windows.Forms.MessageBoxIcon.Hand);
 					Close();
+					return;
 				}
 			}
 			// The TCP reset connection is only needed to trigger the reboot and is closed whether

@@ -291,8 +291,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 			if (m_oFirmwareList.DeviceOnline == false)
 			{	// do connect the device
-				// On failure Close() is called, but the rest of this handler still runs.
-				// UpdateData then finds the device offline and leaves OK disabled.
+				// On failure the connections are dropped, Close() is called and the handler returns.
 				if (DoConnectDevice(lUniqueID) == false)
 				{	// fail
 					m_oFirmwareList.DisconnectDevice();
@@ -300,6 +299,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					System.Windows.Forms.MessageBox.Show(DeviceManager.Translate("Device_BackupFirmware_Dlg.ConnectionFailed","Die Verbindung konnte nicht hergestellt werden.\r\nZ.B. weil die maximale Verbindungswartezeit von 20 Sekunden überschritten wurde.\r\nVersuchen Sie es gegebenenfalls erneut."),
 						DeviceManager.Translate("DialogTitle.Error","Fehler"), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
 					this.Close();
+					return;
 				}
 			}
 			if (o_tcpip != null) o_tcpip.DisConnect();

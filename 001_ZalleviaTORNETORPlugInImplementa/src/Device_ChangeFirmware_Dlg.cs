@@ -497,6 +497,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 					if(oCommTCPIP != null) oCommTCPIP.DisConnect();
 					MessageBox.Show(DeviceManager.Translate("Device_ChangeFirmware_Dlg.ConnectionFailed","Die Verbindung konnte nicht hergestellt werden.\r\nZ.B. weil die maximale Verbindungswartezeit von 20 Sekunden überschritten wurde.\r\nVersuchen Sie es gegebenenfalls erneut."),DeviceManager.Translate("DialogTitle.Error","Fehler"),MessageBoxButtons.OK,MessageBoxIcon.Error);
 					this.Close();
+					return;
 				}
 			}
 			//Bootloader-Kommunikator wieder töten
