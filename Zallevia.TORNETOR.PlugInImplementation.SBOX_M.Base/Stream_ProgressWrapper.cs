@@ -9,6 +9,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		#region Maintenance
 		private Stream m_oBaseStream;
 		private long m_lBlockSize;
+		// Bytes read and written so far: the position Position gives when the base stream cannot seek.
+		private long m_lPosition;
 
 		public Stream_ProgressWrapper(Stream oBaseStream) : this(oBaseStream, 64*1024) { }
 
@@ -80,8 +82,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				// Each pass asks for at most one block, and the last pass asks for the remainder.
 				// For example, count 150000 with 65536-byte blocks gives 65536, 65536, then 18928.
 				long nBytesRequested = Math.Min(this.m_lBlockSize, l_lToGo);
-				// Taken from the base stream on every pass, so reads depend on its Position
-				// getter.
+				// Taken on every pass, from the base stream, or from the bytes passed through when it
+				// cannot seek.
 				long nFilePos = this.Position;
 				long nNextBlockNr = nFilePos / this.m_lBlockSize;
 
@@ -96,6 +98,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				{
 				nReadNow = m_oBaseStream.Read(buffer, (int) (offset + nBuffOffset), (int) nBytesRequested);
 				l_lRead += nReadNow;
+				m_lPosition += nReadNow;
 				}
 				this.OnIOFinished(new ProgressIOEventArgs(eProgressIOOperationType.Read, nFilePos, nBytesRequested));
 
@@ -133,6 +136,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			this.OnIOBeginning(new ProgressIOEventArgs(eProgressIOOperationType.Read, nFilePos, 1));
 			{
 			l_nRead = m_oBaseStream.ReadByte();
+			if (l_nRead >= 0) m_lPosition++;
 			}
 			this.OnIOFinished(new ProgressIOEventArgs(eProgressIOOperationType.Read, nFilePos, 1));
 
@@ -153,6 +157,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		public override void WriteByte(byte buffer)
 		{
             m_oBaseStream.WriteByte(buffer);
+            m_lPosition++;
 		}
 
 		long m_lLastWritePos_Update = 0;
@@ -160,6 +165,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		public override void Write(byte[] buffer, int offset, int count)
 		{
 			m_oBaseStream.Write(buffer, offset, count);
+			m_lPosition += count;
 
 			long l_lCurrentPos = this.Position;
 
@@ -187,7 +193,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 		public override long Length { get { return m_oBaseStream.Length; } }
 
-		public override long Position { get { return m_oBaseStream.Position; } set { m_oBaseStream.Position = value; } }
+		public override long Position { get { return m_oBaseStream.CanSeek ? m_oBaseStream.Position : m_lPosition; } set { m_oBaseStream.Position = value; } }
 
 		public override long Seek(long offset, SeekOrigin origin)
 		{

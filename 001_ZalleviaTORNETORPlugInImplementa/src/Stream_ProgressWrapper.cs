@@ -24,6 +24,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		/// never resets it.
 		/// </summary>
 		long m_lLastWritePos_Update = 0;
+		/// <summary>
+		/// Bytes read and written so far: the position Position gives when the base stream cannot seek.
+		/// </summary>
+		long m_lPosition = 0;
 
 		/// <summary>
 		/// Create new instance of Wrapper with default block size.
@@ -150,8 +154,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 			{
 				long currsize = Math.Min(m_lBlockSize, lrem);
 
-				// The position is taken from the base stream before each chunk, so event offsets
-				// give where that chunk starts.
+				// The position is taken before each chunk (from the bytes passed through when the base
+				// stream cannot seek), so event offsets give where that chunk starts.
 				long refpos = this.Position;
 				long blockId = refpos / m_lBlockSize;
 				if (blockId != m_lCurrentBlock)
@@ -164,6 +168,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 				// readsum adds the bytes actually returned, which can be fewer than currsize.
 				long lread = m_oBaseStream.Read(buffer, unchecked((int)(offset + cpos)), unchecked((int)currsize));
 				readsum += lread;
+				m_lPosition += lread;
 				this.OnIOFinished(new ProgressIOEventArgs(eProgressIOOperationType.READ, refpos, currsize));
 
 				// The +1 also ends a block when a chunk stops one byte short of the boundary. With
@@ -204,6 +209,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 
 			this.OnIOBeginning(new ProgressIOEventArgs(eProgressIOOperationType.READ, refpos, 1));
 			readbyte = m_oBaseStream.ReadByte();
+			if (readbyte >= 0) m_lPosition++;
 			this.OnIOFinished(new ProgressIOEventArgs(eProgressIOOperationType.READ, refpos, 1));
 
 			// Same rule as Read with a size of 1. With a block of 65536, reading at position 65534
@@ -225,6 +231,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		{
 			// No progress events are raised for single-byte writes.
 			m_oBaseStream.WriteByte(buffer);
+			m_lPosition++;
 		}
 
 		/// <summary>
@@ -236,6 +243,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		public override void Write(byte[] buffer, int offset, int count)
 		{
 			m_oBaseStream.Write(buffer, offset, count);
+			m_lPosition += count;
 			long refpos = this.Position;
 			// Writes raise only IOBlockFinished, after the data is written, once the position has
 			// moved more than one block past the last report. With a block of 65536 and writes of
@@ -295,7 +303,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Base
 		/// </summary>
 		public override long Position
 		{
-			get { return m_oBaseStream.Position; }
+			get { return m_oBaseStream.CanSeek ? m_oBaseStream.Position : m_lPosition; }
 			set { m_oBaseStream.Position = value; }
 		}
 
