@@ -615,6 +615,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					object oSerRetVal = null;
 
 					BinaryFormatter oTmpSerializationEngine = new BinaryFormatter();
+					oTmpSerializationEngine.Binder = new ProjectSerializationBinder();
 
 					bool bUseProgressMonitor = true; //use progress dlg
 					if (itfProgressCallback == null) bUseProgressMonitor = false;
@@ -2726,6 +2727,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M
 					
 
 					BinaryFormatter oTmpSerializationEngine = new BinaryFormatter();
+					oTmpSerializationEngine.Binder = new ProjectSerializationBinder();
 					bool bUseProgressMonitor = true; //use progress dlg
 					if (itfProgressCallback == null) bUseProgressMonitor = false;
 

@@ -5,6 +5,8 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
 using System.Windows.Forms;
 using SBOX_M.Host;
@@ -287,7 +289,22 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			}
 		}
 
-		/// <summary>A .sbop of another project brings its archive entries, their data files copied in.</summary>
+		/// <summary>Writes the object as its own GetObjectData does, with a Hashtable (a type no project holds) added.</summary>
+		private class WithHashtable : ISerializationSurrogate
+		{
+			public void GetObjectData(object oObject, SerializationInfo oSerInfo, StreamingContext oStrmContext)
+			{
+				((ISerializable)oObject).GetObjectData(oSerInfo, oStrmContext);
+				oSerInfo.AddValue("Notes", new Hashtable());
+			}
+
+			public object SetObjectData(object oObject, SerializationInfo oSerInfo, StreamingContext oStrmContext, ISurrogateSelector itfSelector) { throw new NotSupportedException(); }
+		}
+
+		/// <summary>
+		/// A .sbop of another project brings its archive entries, their data files copied in; one that
+		/// also holds a type no project holds is refused (6) and brings nothing.
+		/// </summary>
 		[Fact]
 		public void ImportProject_BringsTheArchivesOfAnotherProject()
 		{
@@ -297,6 +314,10 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 				Import(oHost.Module, m_strSource + "Video.sbov", oHost.Module.ImportVideo_Worker);
 				oHost.Module.SetArchiveName(oHost.Module.MultiSequenzArchive[0], "Fremd");
 				Assert.Equal(0, oHost.Save());
+				SurrogateSelector oSelector = new SurrogateSelector();
+				oSelector.AddSurrogate(typeof(PlugInModule_SBOX_M), new StreamingContext(StreamingContextStates.All), new WithHashtable());
+				using (FileStream oFile = File.Create(strOther + "Hashtable.sbop"))
+					new BinaryFormatter { SurrogateSelector = oSelector }.Serialize(oFile, oHost.Module);
 				// the open project's own file is refused with the code's message, nothing is added
 				List<string> oMessages = new List<string>();
 				Answering(() => oHost.Module.ImportProject(), DialogResult.OK, f =>
@@ -313,6 +334,8 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			{
 				PlugInModule_SBOX_M oModule = oHost.Module;
 				Answering(() => oModule.ImportProject(), DialogResult.Cancel);	// its file dialog opens though the project folder has < 5 parents
+				Assert.Equal(6, Import(oModule, strOther + "Hashtable.sbop", oModule.ImportProject_Worker));
+				Assert.Empty(oModule.MultiSequenzArchive);
 				Assert.Equal(0, Import(oModule, strOther + "SBOx-M Network.sbop", oModule.ImportProject_Worker));
 				MultiSequenz oEntry = oModule.MultiSequenzArchive.Cast<MultiSequenz>().Single();
 				Assert.Equal("Fremd", oEntry.MultiSequenzName);
