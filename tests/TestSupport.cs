@@ -152,6 +152,18 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
 			throw new MissingFieldException(oObject.GetType().Name, strName);
 		}
 
+		/// <summary>On a device plug-in's network settings dialog: a static address with mask 255.255.255.0 and gateway 127.0.0.1, then OK.</summary>
+		internal static void EnterStaticAddress(Form oDlg, string strAddress)
+		{
+			oDlg.Show();
+			Field<RadioButton>(oDlg, "m_oRaBNetworkAddress_Static").Checked = true;
+			Field<TextBox>(oDlg, "m_oTbDeviceNetwork_IPAddress").Text = strAddress;
+			Field<TextBox>(oDlg, "m_oTbDeviceNetwork_SubnetMask").Text = "255.255.255.0";
+			Field<TextBox>(oDlg, "m_oTbDeviceNetwork_Gateway").Text = "127.0.0.1";
+			Field<Button>(oDlg, "m_oBtnOKClose").PerformClick();
+			Assert.Equal(DialogResult.OK, oDlg.DialogResult);
+		}
+
 		internal static Control FindControl(Control oRoot, Func<Control, bool> oMatch)
 		{
 			if (oMatch(oRoot)) return oRoot;

@@ -295,13 +295,7 @@ namespace Zallevia.TORNETOR.PlugInImplementation.SBOX_M.Tests
             Assert.True(oDevice.InitializeDevice(new TestSequenz(m_strFolder), itfManager.CreateSequenceDataList(), null, null, null));
             using (V0100.Device_ChangeNetworkSettings_Dlg oDlg = new V0100.Device_ChangeNetworkSettings_Dlg(oDevice))
             {
-                oDlg.Show();
-                Field<RadioButton>(oDlg, "m_oRaBNetworkAddress_Static").Checked = true;
-                Field<TextBox>(oDlg, "m_oTbDeviceNetwork_IPAddress").Text = "127.0.0.34";
-                Field<TextBox>(oDlg, "m_oTbDeviceNetwork_SubnetMask").Text = "255.255.255.0";
-                Field<TextBox>(oDlg, "m_oTbDeviceNetwork_Gateway").Text = "127.0.0.1";
-                Field<Button>(oDlg, "m_oBtnOKClose").PerformClick();
-                Assert.Equal(DialogResult.OK, oDlg.DialogResult);
+                EnterStaticAddress(oDlg, "127.0.0.34");
             }
             Assert.Equal("255.255.255.0", oDevice.DeviceNetwork_Mask);
             Assert.Equal("127.0.0.1", oDevice.DeviceNetwork_Gateway);
